@@ -1,0 +1,24 @@
+/// <summary>
+/// The explicit numbers fix each state's integer value whatever the declaration order.
+/// </summary>
+public enum ABSTATE{
+	NONE=0,
+	DOWNLOAD_NEEDED=1,		
+	DOWNLOADING=2,
+	DOWNLOAD_COMPLETED=3,
+	ERROR=4,
+	LOADED=5,
+	UNLOADED=6,
+	CACHING=7
+}
+
+public enum ABUISTATE{
+	ABUISTATE_NONE=0,
+	ABUISTATE_DOWNLOADING=1,
+	ABUISTATE_ERROR=2,
+	ABUISTATE_CONNECTING=3,
+	ABUISTATE_CANCEL=4,
+	ABUISTATE_VERIFYING=5,
+	ABUISTATE_CACHING=6,
+	ABUISTATE_COMPLETED=7
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Left empty; kept so references to this listener still resolve.
+/// </summary>
+public class AmazonIAPEventListener : MonoBehaviour
+{
+}

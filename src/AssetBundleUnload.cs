@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AssetBundleUnload : MonoBehaviour {
+
+    void OnApplicationQuit()
+    {
+        AssetBundles.UnloadAssetBundles();
+    }
+}
