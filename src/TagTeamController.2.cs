@@ -1,5 +1,4 @@
 using System;
-using SwipeController;
 using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;

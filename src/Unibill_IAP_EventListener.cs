@@ -118,10 +118,10 @@ public class Unibill_IAP_EventListener : MonoBehaviour
 
 		// The receipt is a JSON object whose "json" field is itself a JSON string, so it is
 		// decoded twice; a receipt without "json" grants nothing.
-		var Result = (Dictionary<string, object>)MiniJSON.jsonDecode(e.Receipt);
+		var Result = (Dictionary<string, object>)Unibill.Impl.MiniJSON.jsonDecode(e.Receipt);
 		if (Result.ContainsKey ("json"))
 		{
-			var innerJson = (Dictionary<string, object>) MiniJSON.jsonDecode(Result ["json"].ToString());
+			var innerJson = (Dictionary<string, object>) Unibill.Impl.MiniJSON.jsonDecode(Result ["json"].ToString());
 
 			if (Globals.gRGAEnable) {
 				
