@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Xml.Linq;
 using System;
-using RGSKCore;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -5,8 +5,6 @@ using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using ZalreLia;
 using ZalreLia.GameUpdate;
-using Daikon;
-
 /// <summary>
 /// Screen shown while asset bundles download. It reacts to LoadAssetBundles.OnStateChanged, and it
 /// drives the progress text, the Wi-Fi indicator and the error and exit popups.

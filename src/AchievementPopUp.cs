@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using MenuEnums;
-
 /// <summary>
 /// This class is used to show the achievement popup on profile screen.
 /// this class is used in other classes which need this class feature

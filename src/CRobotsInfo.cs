@@ -3,8 +3,6 @@ using System;
 using System.Xml.Serialization;
 using System.Collections.Generic;
 using System.Linq;
-using Evolution.Legend;
-
 #region class CRobotsInfo
 /// <summary>
 /// Catalogue of robots and body parts, built once from text data and reached through Instance.

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using SimpleJSON;
-
 public class ChallengesModeSelection : PopupMessageScreen, IScreen
 {
     private static int NoOfModes = 6;

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using RGUnity3D;
-
 public class CommunicationPopup : PopupMessageScreen
 {
 	#region MEMEBER VARIABLES

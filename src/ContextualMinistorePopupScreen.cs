@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using RGUnity3D;
-
 public class ContextualMinistorePopupScreen : PopupMessageScreen
 {
 	#region MEMBER_VARIABLES

@@ -1,6 +1,4 @@
 using UnityEngine;
-using RGSDK;
-
 public class CreateEditRobotSceen : PopupMessageScreen, IScreen
 {
     UIButton			m_objCreateRobotBtn;					//this is to show create robot btn

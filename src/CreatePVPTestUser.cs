@@ -3,10 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Facebook.Unity;
-using Facebook.MiniJSON;
 using RG_Async;
-using ZalreLia_GameBalancing;
-
 public class CreatePVPTestUser : MonoBehaviour 
 {
 	/// <summary>

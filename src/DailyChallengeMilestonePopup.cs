@@ -1,6 +1,4 @@
 using UnityEngine;
-using RGSDK;
-
 public class DailyChallengeMilestonePopup : PopupMessageScreen {
 
 

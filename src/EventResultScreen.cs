@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using RGUIV2;
 using ZalreLia.Utilities;
 /// <summary>
 /// Result screen for one live-event fight. Fight bookkeeping (win/loss, XP, milestone reward,

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Gameanalytics;
-
 /// <summary>
 /// This file contains all the objects, functions to be used by InAppController.cs and to be used throughout the game.
 /// </summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using EZGUI;
 using ZalreLia;
 using ZalreLia.Utilities;
 using System;

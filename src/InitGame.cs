@@ -1,4 +1,3 @@
-using RGSDK;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,8 +1,5 @@
 using System;
-using RGSDK;
 using UnityEngine;
-using DG.Tweening;
-
 //A popup shown in Challenge special events or Tournaments, that asks the player if they want to convert their current
 //robot on the fly into a specific required robot type - either any one specific element type or specifically a completely non-converted robot
 //The player can not peform this process manually and this popup offers the instant convert and any associated IAP transaction

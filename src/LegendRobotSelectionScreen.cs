@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Com.GEAR.GearUI;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 public class LegendRobotSelectionScreen : PopupMessageScreen, IScreen

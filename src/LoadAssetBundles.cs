@@ -3,7 +3,6 @@ using System.Collections;
 using System.IO;
 using System.Net;
 using System.Threading;
-using ZalreLia_AdWaterfall;
 using System.Collections.Generic;
 
 public class LoadAssetBundles : MonoBehaviour

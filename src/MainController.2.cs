@@ -1,6 +1,4 @@
 using UnityEngine;
-using com.rvg.utilities;
-
 public sealed partial class MainController : MonoBehaviour
 {
 

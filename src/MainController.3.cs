@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Xml.Serialization;
-using RepositoryPatterns;
 using UnityEngine.UI;
 
 #if USE_SERVER

@@ -3,11 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using ZalreLiaBalancing;
-using EventRNG;
 using Facebook.Unity;
-using ZalreLiaIAP;
-
 public sealed partial class MainController : MonoBehaviour
 {
     public void UpdateUserDataScreenHeading()

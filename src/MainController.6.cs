@@ -4,14 +4,7 @@ using UnityEngine;
 
 using RG_Async;
 
-using EZ_Json;
-
 //////////////Ad and IAP/////////////////
-using RGSDK;
-using RGAnalyticsEvents;
-using RalletecEnum;
-using RGUnlocks;
-
 public sealed partial class MainController : MonoBehaviour
 {
 	#region PVP - LOGIN EVENT HANDLERS

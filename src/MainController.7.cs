@@ -8,19 +8,6 @@ using UnityEngine;
 
 using ZalreLia;
 
-using SimpleJSON;
-
-
-using ZalreLia_IAP;
-using ZalreLia_AdWaterfall;
-using ZalreLia_GameBalancing;
-using ZalreLia_Utilities;
-
-
-
-using ZalreLia_SCmanager;
-using ZalreLia_SCmanager.Mono;
-
 using Facebook.Unity;
 
 using RG_Login_Type = RG_Async.RG_AsyncMultiplayer.RG_Login_Type;

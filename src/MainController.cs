@@ -1,5 +1,4 @@
 using RG_Async;
-using ZalreLia.FacebookCustom;
 using ZalreLia.PricingTool;
 using System;
 using System.Collections.Generic;

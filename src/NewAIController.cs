@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using RG_Tournament;
-
 [Serializable]
 public class AISettings
 {

@@ -1,8 +1,5 @@
 using UnityEngine;
 using System;
-using GameBalancing;
-using Utilities;
-
 public partial class NewUpgradeScreen: PopupMessageScreen, IScreen
 {
     //====================================================================================

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using ZalreLia;
-using CommandOpsSurvival_Commands;
 using System.Linq;
 
 public partial class NewUpgradeScreen : PopupMessageScreen , IScreen

@@ -1,4 +1,3 @@
-using RGSteller;
 using UnityEngine;
 
 public partial class NewUpgradeScreen : PopupMessageScreen, IScreen

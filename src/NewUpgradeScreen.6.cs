@@ -1,14 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Com.ElviFen.Utilities;
-using Com.ElviFen.IAP;
-using XMLData;
-using Com.ElviFen.GameBalancing;
-using RepoData;
 using SecureData;
-using Com.AlroLio.Ads;
-
 public partial class NewUpgradeScreen : PopupMessageScreen, IScreen
 {
 	void LegendSilverUpgradePressed(IUIObject obj)

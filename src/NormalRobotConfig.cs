@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using RGWebHandler;
-using GameUtilities;
-
 public class NormalRobotConfig : RobotConfig
 {
 	private float outlineWidth = 1.2F;

@@ -2,8 +2,6 @@ using System;
 using UnityEngine;
 using RG_Async;
 using SecureData;
-using SpriteTextNamespace;
-
 public class PVPLeagueSelectionScreen : PopupMessageScreen, IScreen
 {
 	static int m_iIndex = 0;

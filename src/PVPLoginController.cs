@@ -1,5 +1,4 @@
 using UnityEngine;
-using ZalreLia_Utilities;
 using RG_Async;
 using System;
 using System.Collections;

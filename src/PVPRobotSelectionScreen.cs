@@ -1,13 +1,8 @@
-using IAP;
-using Mod;
-using LitJson;
 using RG_Async;
 using System;
 using System.Xml.Serialization;
 using System.Collections.Generic;
 using UnityEngine;
-using Potion;
-
 public class PVPRobotSelectionScreen : PopupMessageScreen, IScreen
 {
 	private static int m_iIndex;

@@ -1,7 +1,4 @@
-using Async;
 using UnityEngine;
-using PixelArmyCommons;
-
 /// <summary>
 /// Tag strings that name server requests and responses; they are compared as plain strings, so a
 /// value must not be changed on one side only.

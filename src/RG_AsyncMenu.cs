@@ -4,10 +4,6 @@ using System;
 
 using RG_Async;
 
-using RG_Utilities;
-using RG_GameBalancing;
-using RG_IAP;
-
 public class RG_AsyncMenu : MonoBehaviour
 {
     public static MyFaceBook myfacebook;

@@ -2,8 +2,6 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
-using Schema;
-
 /// <summary>
 /// Popup listing won rewards two per row, with an optional box-opening animation before the list is
 /// revealed.

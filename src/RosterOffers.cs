@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using PowerHook.Database;
-using RGSK;
 using System;
 
 /// <summary>

@@ -3,10 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using ZalreLia;
-using ZalreLia.Utility.FunctionalPrograms;
-using ZalreLia.Utility.GameObject;
-using ZalreLia.Utility.DataContainer;
-
 public class SpecialCamera : MonoBehaviour {
 	RobotConfig 							MyRobotConfiguration;
 	Camera									MySpCam;

@@ -1,7 +1,4 @@
 using UnityEngine;
-using Facebook.MiniJSON;
-using Schema;
-
 /// <summary>
 /// Screen name keys. The values are the exact strings used to look up screens, so they must not be
 /// changed.

@@ -1,6 +1,4 @@
 using UnityEngine;
-using WaterfallFramework;
-
 /// <summary>
 /// Pop-up that only shows element information; its single button closes it through the tag
 /// controller.

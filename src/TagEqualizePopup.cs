@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using WaterfallFramework;
-
 /// <summary>
 /// Compares the three roster robots with the next ladder opponents and sells rank raises to match
 /// them, one at a time or all at a discount.

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using SwipeControls;
-
 /// <summary>
 /// Popup offering one random boost per roster fighter for gold, per fighter or all at once at a
 /// discount. Every per-fighter array is sized 3 and indexed by roster slot, matching the child

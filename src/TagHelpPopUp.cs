@@ -1,7 +1,4 @@
 using UnityEngine;
-using SwipeControls;
-using DataSerialization;
-
 /// <summary>
 /// Help popup that shows localized welcome text and closes through the tag UI controller.
 /// </summary>

@@ -3,8 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using EZMobile;
-
 /// <summary>
 /// Class to for reward popup for TagTeam Mode
 /// </summary>

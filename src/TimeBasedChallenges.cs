@@ -1,6 +1,4 @@
 using UnityEngine;
-using Zenmetor.Broadcasting;
-
 using System;
 using System.Collections.Generic;
 

@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using TinyJSON;
 using System.Linq;
 using System.Security.Cryptography;
 using UnityEngine;

@@ -5,11 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
 using Playblazer;
-using SimpleJSON;
 using UnityEngine.SceneManagement;
-using SybeVo.Utils;
-using SybeVo;
-
 namespace BriviTec
 {
     public partial class BriviTecMultiplayer : MonoBehaviour

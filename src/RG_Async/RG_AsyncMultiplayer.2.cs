@@ -5,12 +5,6 @@ using System.Linq;
 
 using Playblazer;
 using Playblazer.Events;
-using Playblazer.Errors;
-
-using PlayblazerMiniJSON;
-
-using RGAsyncWeb;
-
 using UnityEngine;
 
 

@@ -7,9 +7,6 @@ using UnityEngine;
 
 using Playblazer;
 using Facebook.Unity;
-using Facebook.MiniJSON;
-using SimpleJSON;
-
 namespace RG_Async
 {
     /// <summary>

@@ -1,0 +1,113 @@
+// The start: does the engine's part and no more. It loads the splash scene (build index 0), runs frames at a
+// fixed step as fast as it can, and takes input as a device would give it, from typed lines on standard input
+// (or a file given as the first argument): tap PATH, type PATH TEXT, key NAME, wait N, show, quit.
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+
+namespace Host
+{
+	public static class GameHost
+	{
+		public static Action<string> Print = Console.WriteLine;
+
+		public static void Start()
+		{
+			Scenes.Print = s => Print(s);
+			EngineHost.SceneLoader = Scenes.Load;
+			EngineHost.LoadScene(0);
+			EngineHost.Frame();
+			// The first focus after launch.
+			EngineHost.Pause(false);
+		}
+
+		public static void Frames(int count)
+		{
+			for (int i = 0; i < count && !EngineHost.QuitRequested; i++)
+				EngineHost.Frame();
+		}
+
+		// Runs one typed command; returns false on quit.
+		public static bool Execute(string line)
+		{
+			string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0)
+				return true;
+			switch (words[0])
+			{
+			case "quit":
+				return false;
+			case "wait":
+				Frames(words.Length > 1 ? int.Parse(words[1]) : 1);
+				break;
+			case "key":
+				EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
+				Frames(1);
+				break;
+			case "tap":
+			case "type":
+				GameObject target = words.Length > 1 ? EngineHost.FindExisting(words[1]) : null;
+				if (target == null)
+				{
+					Print("no object at " + (words.Length > 1 ? words[1] : ""));
+					break;
+				}
+				object done = words[0] == "tap" ? CallInput("Tap", target) : CallInput("Type", target, words.Length > 2 ? words[2] : "");
+				if (!(done is bool) || !(bool)done)
+					Print("no enabled control at " + words[1]);
+				Frames(1);
+				break;
+			case "show":
+				foreach (GameObject root in EngineHost.RootObjects())
+					if (root != null && root.activeInHierarchy)
+						Print((string)CallInput("Describe", root));
+				break;
+			default:
+				Print("unknown command: " + words[0]);
+				break;
+			}
+			return true;
+		}
+
+		// The UI library's input lives in the game's assembly.
+		static object CallInput(string method, params object[] args)
+		{
+			Type input = Assembly.Load("Program").GetType("EZHostInput");
+			return input == null ? null : input.GetMethod(method).Invoke(null, args);
+		}
+	}
+
+	public static class Program
+	{
+		public static int Main(string[] args)
+		{
+			TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
+			var lines = new BlockingCollection<string>();
+			var reader = new Thread(() =>
+			{
+				string line;
+				while ((line = input.ReadLine()) != null)
+					lines.Add(line);
+			});
+			reader.IsBackground = true;
+			reader.Start();
+			GameHost.Start();
+			while (!EngineHost.QuitRequested)
+			{
+				string line;
+				if (lines.TryTake(out line))
+				{
+					if (!GameHost.Execute(line))
+						break;
+				}
+				else
+					EngineHost.Frame();
+			}
+			EngineHost.Quit();
+			return 0;
+		}
+	}
+}

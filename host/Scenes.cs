@@ -1,0 +1,68 @@
+// The scene table: what each scene of the game holds at its root, by name. The classes are named as
+// strings and created by reflection, so the host builds while classes are still coming into the build.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+namespace Host
+{
+	public static class Scenes
+	{
+		// Build index order: 0 is the splash scene, 1 the intro that RGPermissionPlugin loads.
+		public static readonly string[] BuildOrder = { "Splash", "Intro", "Loading", "Video_Logo", "Menu3Dscene",
+			"ProfileScene", "InappScene", "TagTeamScene", "LiveEventsScene", "PVPScene" };
+
+		// Scene name -> root objects as "objectName:Class[,Class]".
+		static readonly Dictionary<string, string[]> m_Table = new Dictionary<string, string[]>
+		{
+			// The scene-placed singletons that nothing creates stand in the first scene and keep themselves.
+			{ "Splash", new[] { "RGPermissionPlugin:RGPermissionPlugin", "InternetCheker:InternetCheker", "CustomRealTimer:CustomRealTimer",
+				"PostProcessControl:PostProcessControl", "MsgFromXcode:MsgFromXcode", "CloudServer:CloudServer", "ABDownloadManager:ABDownloadManager" } },
+			{ "Intro", new[] { "IntroVideo:IntroVideo" } },
+			{ "Loading", new[] { "Loading:Loading" } },
+			{ "Video_Logo", new[] { "LogoVideo:LogoVideo" } },
+			{ "Menu3Dscene", new[] { "MusicController:MusicController", "SoundManager:SoundManager", "MainUIController:MainController" } },
+			{ "ProfileScene", new[] { "MusicController:MusicController", "SoundManager:SoundManager", "ProfileScreenController:ProfileScreenController" } },
+			{ "InappScene", new[] { "MusicController:MusicController", "SoundManager:SoundManager", "InAppUIController:InAppController" } },
+			{ "TagTeamScene", new[] { "MusicController:MusicController", "SoundManager:SoundManager", "TagUIController:TagUIController" } },
+			{ "LiveEventsScene", new[] { "MusicController:MusicController", "SoundManager:SoundManager", "LiveEventsUIController:LiveEventsUIController" } },
+			{ "PVPScene", new[] { "MusicController:MusicController", "SoundManager:SoundManager", "PVPUIController:PVPUIController", "AsyncController:AsyncController" } },
+			{ "AssetDataScene", new[] { "AssetDataScreen:AssetDataScreen" } },
+		};
+		static readonly string[] m_ArenaRoots = { "MusicController:MusicController", "SoundManager:SoundManager", "CrowdSFXManager:CrowdSFXManager",
+			"InitGame:InitGame", "InitInGameMenu:InitInGameMenu" };
+		static readonly string[] m_VictoryRoots = { "MusicController:MusicController", "SoundManager:SoundManager",
+			"InitVictoryScene:InitVictoryScene", "victory_menu:VictoryMenuController" };
+
+		public static Action<string> Print = Console.WriteLine;
+		static Assembly m_Game;
+
+		// Called by the engine when a scene loads: creates its root objects and returns its name.
+		public static string Load(string name, int index)
+		{
+			if (name == null)
+				name = index >= 0 && index < BuildOrder.Length ? BuildOrder[index] : "Scene" + index;
+			string[] roots;
+			if (!m_Table.TryGetValue(name, out roots))
+				roots = name.EndsWith("_victory") ? m_VictoryRoots : m_ArenaRoots;
+			Print("scene: " + name);
+			if (m_Game == null)
+				m_Game = Assembly.Load("Program");
+			foreach (string root in roots)
+			{
+				string[] parts = root.Split(':');
+				GameObject go = EngineHost.CreateSceneObject(parts[0]);
+				foreach (string cls in parts[1].Split(','))
+				{
+					Type type = m_Game.GetType(cls);
+					if (type == null)
+						Print("  (" + cls + " is not in the build yet)");
+					else
+						go.AddComponent(type);
+				}
+			}
+			return name;
+		}
+	}
+}
