@@ -18,7 +18,7 @@ namespace UnityEngine
 				if (s_values != null) return s_values;
 				s_values = new Dictionary<string, object>();
 				if (File.Exists(FilePath))
-					foreach (KeyValuePair<string, object> p in JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(FilePath)) ?? new Dictionary<string, object>())
+					foreach (KeyValuePair<string, object> p in JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(FilePath), new JsonSerializerSettings { DateParseHandling = DateParseHandling.None }) ?? new Dictionary<string, object>())
 						s_values[p.Key] = p.Value is long l ? (int)l : p.Value is double d ? (float)d : p.Value?.ToString() ?? "";
 				return s_values;
 			}
