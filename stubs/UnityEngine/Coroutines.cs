@@ -57,7 +57,7 @@ namespace UnityEngine
 		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string method)
 		{
 			if (routine == null) return null;
-			if (!owner.gameObject.activeInHierarchy)
+			if (!Object.Alive(owner) || !owner.gameObject.activeInHierarchy)
 			{
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
@@ -75,8 +75,10 @@ namespace UnityEngine
 			{
 				IEnumerator e = c.m_stack.Peek();
 				bool more;
+				Engine.s_depth++;
 				try { more = e.MoveNext(); }
 				catch (Exception ex) { Debug.LogException(ex); c.m_done = true; return; }
+				finally { Engine.s_depth--; }
 				if (c.m_done) return;
 				if (!more)
 				{

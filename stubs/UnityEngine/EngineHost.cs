@@ -39,7 +39,8 @@ namespace UnityEngine
 		static readonly Dictionary<Type, FieldInfo[]> s_fields = new Dictionary<Type, FieldInfo[]>();
 		static readonly Assembly s_engine = typeof(Object).Assembly;
 		static bool s_inFrame, s_pending;
-		static int s_loading, s_depth, s_fillDepth;
+		static int s_loading, s_fillDepth;
+		internal static int s_depth;
 		static string s_pendingName;
 		static int s_pendingIndex;
 		internal static string SceneName = "";
@@ -128,8 +129,10 @@ namespace UnityEngine
 		{
 			object o = RuntimeHelpers.GetUninitializedObject(type);
 			before?.Invoke(o);
-			ConstructorInfo ctor = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-			try { ctor?.Invoke(o, null); }
+			ConstructorInfo ctor = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null)
+				?? type.GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).OrderBy(c => c.GetParameters().Length).FirstOrDefault();
+			object[] args = ctor?.GetParameters().Select(p => p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray();
+			try { ctor?.Invoke(o, args); }
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
 			return o;
 		}
@@ -464,7 +467,8 @@ namespace UnityEngine
 					if (fresh.Length == 0) break;
 					foreach (Behaviour b in fresh) if (b.m_live && !b.m_started) { b.m_started = true; Send(b, "Start"); }
 				}
-				Phase("FixedUpdate");
+				for (int i = 0; i < 10 && Time.NextFixedStep(); i++) Phase("FixedUpdate");
+				Time.s_inFixed = false;
 				Phase("Update");
 				Scheduler.Run(false);
 				Phase("LateUpdate");
