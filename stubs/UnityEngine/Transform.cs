@@ -43,7 +43,11 @@ namespace UnityEngine
 		public Transform root { get { Transform t = this; while (t.m_parent != null) t = t.m_parent; return t; } }
 		public int childCount { get { return m_children.Count; } }
 		public int GetChildCount() { return m_children.Count; }
-		public Transform GetChild(int index) { return m_children[index]; }
+		public Transform GetChild(int index)
+		{
+			while (m_gameObject.m_placeholder && index >= m_children.Count && index < 1000) Engine.NewPlaceholder("child" + m_children.Count, this);
+			return m_children[index];
+		}
 		public int GetSiblingIndex() { return m_parent == null ? 0 : m_parent.m_children.IndexOf(this); }
 		public void SetAsLastSibling() { if (m_parent != null) { m_parent.m_children.Remove(this); m_parent.m_children.Add(this); } }
 		public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
