@@ -28,6 +28,7 @@ namespace UnityEngine
 		public static void PressKey(KeyCode key) { Input.Queue(key); }
 		public static void Touch(Vector2 screenPos) { Input.Queue(screenPos); }
 		public static void Reset() { Engine.Reset(); }
+		public static GameObject CreateSceneObject(string name) { return Engine.NewPlaceholder(name, null); }
 	}
 
 	internal static class Engine
