@@ -70,7 +70,7 @@ public class AIBuffDecisionSystem : MonoBehaviour
 				{
 					if(m_TappableBuffSystem.m_ActiveTappableBuff == null)
 					{
-						if(m_TappableBuffSystem.m_TappableBoostList[i].MyTAPState == TappableBuff.eBuffTapState.BUFF_ENABLED)
+						if(m_TappableBuffSystem.m_TappableBoostList[i].MyTAPState == eBuffTapState.BUFF_TAPPABLE)
 						{
 							m_objTappableBuff = m_TappableBuffSystem.m_TappableBoostList[i];
 							return m_TappableBuffSystem.m_TappableBoostList[i].MyBuffID;
@@ -105,7 +105,7 @@ public class AIBuffDecisionSystem : MonoBehaviour
 	/// </summary>
 	public void AIBuffDecision_FULL_HEALTH()
 	{
-		if(m_objTappableBuff.MyTAPState == TappableBuff.eBuffTapState.BUFF_ENABLED)
+		if(m_objTappableBuff.MyTAPState == eBuffTapState.BUFF_TAPPABLE)
 		{
 			//If AI is in special move reaction make use of the full health buff
 			if(m_objTappableBuff.MyTappableBuffSystem.MyHealthSystem.CurrentHealth < 0.4f * m_objTappableBuff.MyTappableBuffSystem.MyHealthSystem.StartHealth)
@@ -141,7 +141,7 @@ public class AIBuffDecisionSystem : MonoBehaviour
 	/// </summary>
 	public void AIBuffDecision_FULL_BATTLEGUAGE()
 	{
-		if(m_objTappableBuff.MyTAPState == TappableBuff.eBuffTapState.BUFF_ENABLED)
+		if(m_objTappableBuff.MyTAPState == eBuffTapState.BUFF_TAPPABLE)
 		{
 			// If SP move is playing by opponent
 			if(m_objTappableBuff.MyTappableBuffSystem.MyAnimController.bBUFF_IsSPExecutedOnce)
@@ -204,7 +204,7 @@ public class AIBuffDecisionSystem : MonoBehaviour
 	/// </summary>
 	public void AIBuffDecision_DOUBLE_DAMAGE()
 	{
-		if(m_objTappableBuff.MyTAPState == TappableBuff.eBuffTapState.BUFF_ENABLED)
+		if(m_objTappableBuff.MyTAPState == eBuffTapState.BUFF_TAPPABLE)
 		{
 			if(m_objTappableBuff.MyTappableBuffSystem.MyAnimController.IsInSpecialMoveSuccess())
 			{
@@ -279,7 +279,7 @@ public class AIBuffDecisionSystem : MonoBehaviour
 	/// </summary>
 	public void AIBuffDecision_FULL_DEFENSE()
 	{
-		if(m_objTappableBuff.MyTAPState == TappableBuff.eBuffTapState.BUFF_ENABLED)
+		if(m_objTappableBuff.MyTAPState == eBuffTapState.BUFF_TAPPABLE)
 		{
 			if(m_objTappableBuff.MyTappableBuffSystem.MyAnimController.IsInSpecialMoveReaction())
 			{

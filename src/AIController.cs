@@ -134,7 +134,7 @@ public class AIController : AnimationControllerObserver
         CharacterState oppState = oppAnimController.GetState();
 
 		//If either character is down, in a windup, or is sacking, return.		
-        if (myState == CharacterState.Release 
+        if (myState == CharacterState.Knockdown 
         	|| myState == CharacterState.Win 
         	|| myState == CharacterState.FallDown 
         	|| oppState == CharacterState.FallDown 

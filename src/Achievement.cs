@@ -813,7 +813,7 @@ public class Achievement {
 	{
 		int iWinFightCountInLadder = FightAnalysisData.Instance.LadderFightNo;
 		Debug.LogError("############## iWinFightCountInLadder : " + iWinFightCountInLadder);
-		if(FightAnalysisData.Instance.FightModePlayed == eGameModes.LADDER && (int)FightAnalysisData.Instance.PlayerWon == (int)eResult.Won &&
+		if(FightAnalysisData.Instance.FightModePlayed == eGameModes.LADDER && (int)FightAnalysisData.Instance.PlayerWon == (int)ePlayerType.USER_ROBOT &&
 		   iWinFightCountInLadder >= 5)
 		{
 			Debug.LogError("Achievement68 : Submit_AnyQuestions");

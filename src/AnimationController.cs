@@ -828,12 +828,12 @@ public class AnimationController : MonoBehaviour
 
 	public bool IsInReaction()
 	{
-		return (state >= CharacterState.LeftPunchReaction && state <= CharacterState.SPMoveDamageFinish)? true: false;
+		return (state >= CharacterState.LeftPunchReaction && state <= CharacterState.PowerfulTurboReaction)? true: false;
 	}
     
 	public bool IsThisReaction(CharacterState s)
 	{
-        return (s >= CharacterState.LeftPunchReaction && s <= CharacterState.SPMoveDamageFinish) ||
+        return (s >= CharacterState.LeftPunchReaction && s <= CharacterState.PowerfulTurboReaction) ||
         (s >= CharacterState.SpecialMove1Reaction && s <= CharacterState.SpecialMove3BlockReaction) ? true : false;
 	}
 
@@ -1052,7 +1052,7 @@ public class AnimationController : MonoBehaviour
 			hIGM.GameEventsScreenHandle.ShowPlayerSpecialName(value);
 			hIGM.GameEventsScreenHandle.StartSpecialMoveTapping(ePlayerType.USER_ROBOT);
 
-			if(Globals.TutorialScreenInfo.TutorialModeActive && Globals.TutorialScreenInfo.TutorialNotification == eIGTutorilScreen.NONE)
+			if(Globals.TutorialScreenInfo.TutorialModeActive && Globals.TutorialScreenInfo.TutorialNotification == eTutorialNotification.TN_1)
 			{
 				hIGM.m_objIGTutorialScreen.SetState(eIGTutorilScreen.MAX_DAMAGE_TUTORIAL);
 				hIGM.ShowScreen("IngameTutorialScreen");
@@ -1064,7 +1064,7 @@ public class AnimationController : MonoBehaviour
 			hIGM.GameEventsScreenHandle.ShowOpponentSpecialName(value);
 			hIGM.GameEventsScreenHandle.StartSpecialMoveTapping(ePlayerType.OPPONENT_ROBOT);
 
-			if(Globals.TutorialScreenInfo.TutorialModeActive && Globals.TutorialScreenInfo.TutorialNotification == eIGTutorilScreen.NONE)
+			if(Globals.TutorialScreenInfo.TutorialModeActive && Globals.TutorialScreenInfo.TutorialNotification == eTutorialNotification.TN_1)
 			{
 				hIGM.m_objIGTutorialScreen.SetState(eIGTutorilScreen.MAX_DEFENSE_TUTORIAL);
 				hIGM.ShowScreen("IngameTutorialScreen");
@@ -1148,7 +1148,7 @@ public class AnimationController : MonoBehaviour
 			return;
 		}
 		
-		if(Globals.TutorialScreenInfo.TutorialModeActive && Globals.TutorialScreenInfo.TutorialNotification == eIGTutorilScreen.NONE)
+		if(Globals.TutorialScreenInfo.TutorialModeActive && Globals.TutorialScreenInfo.TutorialNotification == eTutorialNotification.TN_1)
 		{
 			SuccessfulSpecialMove(value);
 		}
@@ -1582,7 +1582,7 @@ public class AnimationController : MonoBehaviour
 					HealthSystemReference.SetHealthInstantenousOnSpMoveReaction(HealthDropFactor);
 					
 					SetState(animInfoList[(int)state].nextState,0.1f);
-					if(Globals.TutorialScreenInfo.TutorialModeActive && Globals.TutorialScreenInfo.TutorialNotification == eIGTutorilScreen.NONE)
+					if(Globals.TutorialScreenInfo.TutorialModeActive && Globals.TutorialScreenInfo.TutorialNotification == eTutorialNotification.TN_1)
 					{
 						if(this.m_ePlayerType == ePlayerType.OPPONENT_ROBOT)
 						{
@@ -1874,7 +1874,7 @@ public class AnimationController : MonoBehaviour
 
 	void UpdateBGPNormal()
 	{
-		if(Globals.TutorialScreenInfo.TutorialModeActive && Globals.TutorialScreenInfo.TutorialNotification == eIGTutorilScreen.NONE && hIGM.m_objIGTutorialScreen.GetState() != eIGTutorilScreen.NONE 
+		if(Globals.TutorialScreenInfo.TutorialModeActive && Globals.TutorialScreenInfo.TutorialNotification == eTutorialNotification.TN_1 && hIGM.m_objIGTutorialScreen.GetState() != eIGTutorilScreen.NONE 
 		   && hIGM.m_objIGTutorialScreen.GetState() <= eIGTutorilScreen.BUBBLEPOP_TUTORIAL)
 		{
 			return;

@@ -621,7 +621,7 @@ public class AssetBundles {
 	 */
 	public static Object LoadResource(string path , AssetBundle ab ,  System.Type type)
 	{
-		if(ABConfig.buildFor == eAssetBundleType.PC_ONE_AB_PER_SCENE)
+		if(ABConfig.buildFor == BUILDTYPE.BUILDTYPE_WITHAB)
 		{
 			string key = path.ToLower().Trim();
 			if (m_AssetMap.ContainsKey(key) && m_AssetMap[key] != null)
@@ -707,7 +707,7 @@ public class AssetBundles {
 
 	public static void LoadSelectiveAB(ref List<eAssetBundleType> a_ABTypeNeeded) // load allthe ABs with this enums in a_ABTypeNeeded
 	{	
-		if(ABConfig.buildFor == eAssetBundleType.PC_ONE_AB_PER_SCENE)
+		if(ABConfig.buildFor == BUILDTYPE.BUILDTYPE_WITHAB)
 		{
 			LoadAssetBundles loadingFromServerManager =  GameObject.Find("ABDownloadManager").GetComponent<LoadAssetBundles>(); 
 			loadingFromServerManager.LoadSelectiveAB(ref a_ABTypeNeeded);
@@ -716,7 +716,7 @@ public class AssetBundles {
 	
 	public static void LoadSelectiveABList(ref List<eAssetBundleType> a_ABTypeNeeded) // load allthe ABs with this enums in a_ABTypeNeeded
 	{	
-		if(ABConfig.buildFor == eAssetBundleType.PC_ONE_AB_PER_SCENE)
+		if(ABConfig.buildFor == BUILDTYPE.BUILDTYPE_WITHAB)
 		{
 			LoadAssetBundles loadingFromServerManager =  GameObject.Find("ABDownloadManager").GetComponent<LoadAssetBundles>(); 
 			loadingFromServerManager.LoadSelectiveABList(ref a_ABTypeNeeded);

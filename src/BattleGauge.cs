@@ -51,7 +51,7 @@ public class BattleGauge : MonoBehaviour
     /// </summary>
     public float IncreamentBGP(float val) {
 
-        if (Globals.TutorialScreenInfo.TutorialModeActive && Globals.TutorialScreenInfo.TutorialNotification == eTutorialNotification.NONE)
+        if (Globals.TutorialScreenInfo.TutorialModeActive && Globals.TutorialScreenInfo.TutorialNotification == eTutorialNotification.TN_1)
         {
             if (m_objInGameController.m_objIGTutorialScreen.GetState() == eIGTutorilScreen.FILL_SP_BAR_TUTORIAL || m_objInGameController.m_objIGTutorialScreen.GetState() == eIGTutorilScreen.FILL_SP3_BAR_TUTORIAL)
             {
@@ -74,7 +74,7 @@ public class BattleGauge : MonoBehaviour
             battleGaugePoints = SP_BattleguagePoints[MAX_SPLVL_UNLOCKED];
         }
         // These tutorial steps hold the gauge at level 1 (100 points).
-        if (Globals.TutorialScreenInfo.TutorialModeActive && Globals.TutorialScreenInfo.TutorialNotification == eTutorialNotification.NONE)
+        if (Globals.TutorialScreenInfo.TutorialModeActive && Globals.TutorialScreenInfo.TutorialNotification == eTutorialNotification.TN_1)
         {
             if (m_objInGameController.m_objIGTutorialScreen.GetState() == eIGTutorilScreen.FILL_SP_BAR_TUTORIAL || m_objInGameController.m_objIGTutorialScreen.GetState() == eIGTutorilScreen.SP_TUTORIAL)
             {
@@ -87,7 +87,7 @@ public class BattleGauge : MonoBehaviour
 
         // Accounting for SP and Super potion for player 1
         if (FightAnalysisData.Instance.FightModePlayed == eGameModes.PVP &&
-             m_objAnimController.PlayerType == ePlayerType.PLAYER) 
+             m_objAnimController.PlayerType == ePlayerType.USER_ROBOT) 
         {
             if(PvPController.Instance.currentFightData.m_eActivePotionType == ePotion.POTION_SP ||
                PvPController.Instance.currentFightData.m_eActivePotionType == ePotion.POTION_SUPER)
@@ -289,9 +289,9 @@ public class BattleGauge : MonoBehaviour
         // animation. In the fill-SP3 tutorial step nothing is shown until 300 points.
         if (CheckSpecailMoveAvailable())
         {
-            if (m_objAnimController.PlayerType == ePlayerType.PLAYER)
+            if (m_objAnimController.PlayerType == ePlayerType.USER_ROBOT)
             {
-                if (Globals.TutorialScreenInfo.TutorialModeActive && Globals.TutorialScreenInfo.TutorialNotification == eTutorialNotification.NONE)
+                if (Globals.TutorialScreenInfo.TutorialModeActive && Globals.TutorialScreenInfo.TutorialNotification == eTutorialNotification.TN_1)
                 {
                     if (m_objInGameController.m_objIGTutorialScreen.GetState() == eIGTutorilScreen.FILL_SP3_BAR_TUTORIAL)
                     {
@@ -338,7 +338,7 @@ public class BattleGauge : MonoBehaviour
             // the bar is below 1, i.e. under 300 points.
             if (bar.Value < 1)
             {
-                if (m_objAnimController.PlayerType == ePlayerType.PLAYER)
+                if (m_objAnimController.PlayerType == ePlayerType.USER_ROBOT)
                 {
                     m_objInGameController.HideSPButtons();
                 }

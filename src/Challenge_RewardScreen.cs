@@ -207,7 +207,7 @@ public class Challenge_RewardScreen : PopupMessageScreen, IScreen
 	{
 		m_objMainControllerHandle.RequestForRematch();
 		/* RGA */
-		if(FightAnalysisData.Instance.PlayerWon == ePlayerType.PLAYER_ROBOT){
+		if(FightAnalysisData.Instance.PlayerWon == ePlayerType.USER_ROBOT){
 			ChallengesRGA.SendRGA("Challenges_Fight_Won", "Rematch");
 		}else{
 			ChallengesRGA.SendRGA("Challenges_Fight_Lost", "Rematch");
@@ -237,7 +237,7 @@ public class Challenge_RewardScreen : PopupMessageScreen, IScreen
 		HandleBackKey(true);
 
 		/* RGA */
-		if(FightAnalysisData.Instance.PlayerWon == ePlayerType.PLAYER_ROBOT){
+		if(FightAnalysisData.Instance.PlayerWon == ePlayerType.USER_ROBOT){
 			ChallengesRGA.SendRGA("Challenges_Fight_Won", "Next");
 		}else{
 			ChallengesRGA.SendRGA("Challenges_Fight_Lost", "Next");
@@ -313,7 +313,7 @@ public class Challenge_RewardScreen : PopupMessageScreen, IScreen
 			DailyChallenge.Instance.CheckAndUpdateTheChallenge();
 
 			//Check if ObjectiveCompleted
-			if(FightAnalysisData.Instance.PlayerWon == ePlayerType.PLAYER_ROBOT){
+			if(FightAnalysisData.Instance.PlayerWon == ePlayerType.USER_ROBOT){
 				// see if we have finished this challenge series or Had checkpoint here
 				if (ChPrefs.FightIndexNeedToWin(m_objMainControllerHandle.GetSelectedCh().m_Key)!=-1 && 
 				    ChPrefs.FightIndexNeedToWin(m_objMainControllerHandle.GetSelectedCh().m_Key) <= ChStaticData.m_CHFtSelected){
@@ -724,7 +724,7 @@ public class Challenge_RewardScreen : PopupMessageScreen, IScreen
 		// Coin example: with m_FtReward 150, a fight the player has already moved past (the
 		// required index is -1 or higher than this fight) pays (int)(150*0.2) = 30, and any other
 		// win pays the full 150.
-		if (FightAnalysisData.Instance.PlayerWon == ePlayerType.PLAYER_ROBOT)
+		if (FightAnalysisData.Instance.PlayerWon == ePlayerType.USER_ROBOT)
 		{
 			ChFight f = m_objMainControllerHandle.GetSelectedFt();
 			if (ChPrefs.FightIndexNeedToWin(m_objMainControllerHandle.GetSelectedCh().m_Key)==-1){
@@ -1208,7 +1208,7 @@ public class Challenge_RewardScreen : PopupMessageScreen, IScreen
 				return true;
 		}break;
 		case Ch_FtRw_Const.RW_DEFEAT_OPPO_IN_TIME:
-			if (FightAnalysisData.Instance.PlayerWon == ePlayerType.PLAYER_ROBOT &&
+			if (FightAnalysisData.Instance.PlayerWon == ePlayerType.USER_ROBOT &&
 			    FightAnalysisData.Instance.FightTime <= Globals.ConvertToInt(m_Val))
 			{
 				return true;
@@ -1236,7 +1236,7 @@ public class Challenge_RewardScreen : PopupMessageScreen, IScreen
 				return true;
 		}break;
 		case Ch_FtRw_Const.RW_USE_SP_X_TO_FINISH:
-			if (FightAnalysisData.Instance.PlayerWon != ePlayerType.PLAYER_ROBOT)
+			if (FightAnalysisData.Instance.PlayerWon != ePlayerType.USER_ROBOT)
 				return false;
 			
 			RobotFightAnalysis oRobotY = FightAnalysisData.Instance.m_objUserRobotAnalysisData;
@@ -1283,12 +1283,12 @@ public class Challenge_RewardScreen : PopupMessageScreen, IScreen
 				return true;
 			}break;
 		case Ch_FtRw_Const.RW_HATK_TO_FINISH:
-			if (FightAnalysisData.Instance.PlayerWon == ePlayerType.PLAYER_ROBOT &&
+			if (FightAnalysisData.Instance.PlayerWon == ePlayerType.USER_ROBOT &&
 			    FightAnalysisData.Instance.HasPlayerFinishedGameWithHP())
 				return true;
 			break;
 		case Ch_FtRw_Const.RW_LATK_TO_FINISH:
-			if (FightAnalysisData.Instance.PlayerWon == ePlayerType.PLAYER_ROBOT &&
+			if (FightAnalysisData.Instance.PlayerWon == ePlayerType.USER_ROBOT &&
 			    FightAnalysisData.Instance.HasPlayerFinishedGameWithLP())
 				return true;
 			break;
@@ -1315,7 +1315,7 @@ public class Challenge_RewardScreen : PopupMessageScreen, IScreen
 			// Example: MaxHealth 800 and a value of 25 give 200. The player must win with at least
 			// 200 HP left.
 			int percValue = (int)(oRobo.MaxHealth* Globals.ConvertToInt(m_Val)/100.0f);
-			if(FightAnalysisData.Instance.PlayerWon == ePlayerType.PLAYER_ROBOT && oRobo.HealthRemaining >= percValue)
+			if(FightAnalysisData.Instance.PlayerWon == ePlayerType.USER_ROBOT && oRobo.HealthRemaining >= percValue)
 				return true;
 		}break;
 		case Ch_FtRw_Const.RW_NO_SPECIAL_USED:
@@ -1323,7 +1323,7 @@ public class Challenge_RewardScreen : PopupMessageScreen, IScreen
 				return true;
 			break;
 		case Ch_FtRw_Const.RW_WIN_FIGHT:
-			if (FightAnalysisData.Instance.PlayerWon == ePlayerType.PLAYER_ROBOT)
+			if (FightAnalysisData.Instance.PlayerWon == ePlayerType.USER_ROBOT)
 				return true;
 			break;
 		case Ch_FtRw_Const.RW_COUNTER_OPPO_X_TIMES:
@@ -1899,7 +1899,7 @@ public class Challenge_RewardScreen : PopupMessageScreen, IScreen
 		Utility.FindTransform(m_CM, "combo_value_oppo").GetComponent<SpriteText>().Text = ReportStats.Instance.OpponentCombosUnleashed +string.Empty;
 		
 		Transform m_FR_Banner = Utility.FindTransform( m_CM , "fight_result_heading");
-		if (FightAnalysisData.Instance.PlayerWon == ePlayerType.PLAYER_ROBOT)
+		if (FightAnalysisData.Instance.PlayerWon == ePlayerType.USER_ROBOT)
 		{
 			m_objFightText.Text = BaseScreen.GetValueText("f_comp");
 			Utility.FindTransform( m_FR_Banner , "win_bg").gameObject.SetActive(true);

@@ -523,7 +523,7 @@ public class ChallengesRGA
                     }
 
                     sDimD = SecureData.UserData.Instance.CurrentUserLevel.CurrentLevel + "|" +  DailyChallenge.Instance.m_objDailyChallengeSO.m_listObjectives[DailyChallenge.Instance.m_iCurrObjectiveID].m_ChallengeCnd;
-                    sDimE = FightAnalysisData.Instance.PlayerWon == FightAnalysisData.PlayerWonState.valenceDefeated ? "Win" : "Loss";
+                    sDimE = FightAnalysisData.Instance.PlayerWon == ePlayerType.USER_ROBOT ? "Win" : "Loss";
                     sDimF = DailyChallenge.Instance.m_iCurrMilestone + "|" + DailyChallenge.Instance.m_iObjectiveCurrScore; 
                     sDimG = DailyChallenge.Instance.m_iObjectiveTotalScore.ToString();
                     break;
@@ -553,7 +553,7 @@ public class ChallengesRGA
     /// </summary>
     public static string MatchResult()
     {
-        if (FightAnalysisData.Instance.PlayerWon == FightAnalysisData.PlayerWonState.valenceDefeated)
+        if (FightAnalysisData.Instance.PlayerWon == ePlayerType.USER_ROBOT)
             return "Won";
         else
             return "Lost";

@@ -14,7 +14,8 @@ public enum eCustomRobotAnimTypes
 	HEAVY_MOVE_3,
 	HEAVY_MOVE_4,
 	HEAVY_MOVE_5,
-	WIN
+	WIN,
+	NUMBER_OF_ANIM_TYPES
 }
 
 public class CustomRobot

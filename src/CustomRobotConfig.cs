@@ -6,7 +6,7 @@ using ZalreLia.PricingTool;
 /// Builds a robot from a torso plus five named parts read from a CSV table, then applies the arena
 /// cube map, decals, damage texture and animations.
 /// </summary>
-public class CustomRobotConfig : RobotConfig
+public abstract class CustomRobotConfig : RobotConfig
 {
 	//data members to make a custom Robot
 	public string Torso_RobotName;

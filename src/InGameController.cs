@@ -260,7 +260,7 @@ public class InGameController : MonoBehaviour
                     // assumed to have changed it.
                     Time.timeScale = Console.TimeScaleValue;
                     if (Globals.TutorialScreenInfo.TutorialModeActive == true &&
-                        Globals.TutorialScreenInfo.TutorialNotification == eInGameTutorialNotification.NONE )
+                        Globals.TutorialScreenInfo.TutorialNotification == eTutorialNotification.TN_1 )
                     {
                         ShowScreen("IngameTutorialScreen");
                     }
@@ -314,7 +314,7 @@ public class InGameController : MonoBehaviour
 		// The tutorial screen is only created when tutorial mode is active with no notification
 		// pending. Otherwise m_objIGTutorialScreen stays null, and code that uses it must check
 		// for that.
-		if (Globals.TutorialScreenInfo.TutorialModeActive == true && Globals.TutorialScreenInfo.TutorialNotification == eInGameTutorialNotification.NONE)
+		if (Globals.TutorialScreenInfo.TutorialModeActive == true && Globals.TutorialScreenInfo.TutorialNotification == eTutorialNotification.TN_1)
 		{
             GameObject objIGTutorialScreen = (GameObject)Instantiate(AssetBundles.LoadResource("ingame_menuprefabs/IngameTutorialScreen"));
             objIGTutorialScreen.name = "IngameTutorialScreen";
@@ -504,7 +504,7 @@ public class InGameController : MonoBehaviour
 
                 if (m_acPlayer.BattleMeter.CheckSpecailMoveAvailable())
                 {
-                    if (Globals.TutorialScreenInfo.TutorialModeActive == true && Globals.TutorialScreenInfo.TutorialNotification == eInGameTutorialNotification.NONE)
+                    if (Globals.TutorialScreenInfo.TutorialModeActive == true && Globals.TutorialScreenInfo.TutorialNotification == eTutorialNotification.TN_1)
                     {
                         if (m_objIGTutorialScreen.GetState() != eIGTutorilScreen.FILL_SP3_BAR_TUTORIAL)
                         {
@@ -743,7 +743,7 @@ public class InGameController : MonoBehaviour
 	/// </summary>
 	public void ShowControls()
 	{
-        if (Globals.TutorialScreenInfo.TutorialModeActive == true && Globals.TutorialScreenInfo.TutorialNotification == eInGameTutorialNotification.NONE)
+        if (Globals.TutorialScreenInfo.TutorialModeActive == true && Globals.TutorialScreenInfo.TutorialNotification == eTutorialNotification.TN_1)
         {
 			_ShowControls();
 			if(BaseScreen.MyGameController.IsGameControllerConnected)
@@ -826,7 +826,7 @@ public class InGameController : MonoBehaviour
 	/// </summary>
 	public void EnableControls()
 	{
-        if (Globals.TutorialScreenInfo.TutorialModeActive == true && Globals.TutorialScreenInfo.TutorialNotification == eInGameTutorialNotification.NONE)
+        if (Globals.TutorialScreenInfo.TutorialModeActive == true && Globals.TutorialScreenInfo.TutorialNotification == eTutorialNotification.TN_1)
         {
 			if(BaseScreen.MyGameController.IsGameControllerConnected)
 			{
@@ -863,7 +863,7 @@ public class InGameController : MonoBehaviour
 
 	public void DisableControls()
 	{
-        if (Globals.TutorialScreenInfo.TutorialModeActive == true && Globals.TutorialScreenInfo.TutorialNotification == eInGameTutorialNotification.NONE)
+        if (Globals.TutorialScreenInfo.TutorialModeActive == true && Globals.TutorialScreenInfo.TutorialNotification == eTutorialNotification.TN_1)
         {
 			if(BaseScreen.MyGameController.IsGameControllerConnected)
 			{
@@ -931,7 +931,7 @@ public class InGameController : MonoBehaviour
 
 	public void ShowNavigationControl()
 	{
-        if (Globals.TutorialScreenInfo.TutorialModeActive == true && Globals.TutorialScreenInfo.TutorialNotification == eInGameTutorialNotification.NONE)
+        if (Globals.TutorialScreenInfo.TutorialModeActive == true && Globals.TutorialScreenInfo.TutorialNotification == eTutorialNotification.TN_1)
         {
 			m_transAnalogButton.gameObject.SetActive(true);
 			if(BaseScreen.MyGameController.IsGameControllerConnected)
@@ -978,7 +978,7 @@ public class InGameController : MonoBehaviour
         // The Show* button methods follow one rule. The tutorial shows the touch button, plus the
         // gamepad button when one is connected. Outside the tutorial a gamepad hides the touch
         // button and turns on its mapped gamepad button.
-        if (Globals.TutorialScreenInfo.TutorialModeActive == true && Globals.TutorialScreenInfo.TutorialNotification == eInGameTutorialNotification.NONE)
+        if (Globals.TutorialScreenInfo.TutorialModeActive == true && Globals.TutorialScreenInfo.TutorialNotification == eTutorialNotification.TN_1)
         {
 			m_transLPButton.gameObject.SetActive(true);
 			if(BaseScreen.MyGameController.IsGameControllerConnected)
@@ -1004,7 +1004,7 @@ public class InGameController : MonoBehaviour
 
 	public void ShowHPButtons()
 	{
-        if (Globals.TutorialScreenInfo.TutorialModeActive == true && Globals.TutorialScreenInfo.TutorialNotification == eInGameTutorialNotification.NONE)
+        if (Globals.TutorialScreenInfo.TutorialModeActive == true && Globals.TutorialScreenInfo.TutorialNotification == eTutorialNotification.TN_1)
         {
 			m_transHPButton.gameObject.SetActive(true);
 			if(BaseScreen.MyGameController.IsGameControllerConnected)
@@ -1038,7 +1038,7 @@ public class InGameController : MonoBehaviour
 
 	public void ShowBlockButton()
 	{
-        if (Globals.TutorialScreenInfo.TutorialModeActive == true && Globals.TutorialScreenInfo.TutorialNotification == eInGameTutorialNotification.NONE)
+        if (Globals.TutorialScreenInfo.TutorialModeActive == true && Globals.TutorialScreenInfo.TutorialNotification == eTutorialNotification.TN_1)
         {
 			m_transBlockButton.gameObject.SetActive(true);
 			if(BaseScreen.MyGameController.IsGameControllerConnected)
@@ -1078,7 +1078,7 @@ public class InGameController : MonoBehaviour
 		// The special button's colour follows the player's current special-move colour from the
 		// battle meter.
 		m_objSpButton_Anim.Color = m_acPlayer.BattleMeter.mSp_Color;
-        if (Globals.TutorialScreenInfo.TutorialModeActive == true && Globals.TutorialScreenInfo.TutorialNotification == eInGameTutorialNotification.NONE)
+        if (Globals.TutorialScreenInfo.TutorialModeActive == true && Globals.TutorialScreenInfo.TutorialNotification == eTutorialNotification.TN_1)
         {
 			m_transSPButton.gameObject.SetActive(true);
 			if(BaseScreen.MyGameController.IsGameControllerConnected)
@@ -1104,7 +1104,7 @@ public class InGameController : MonoBehaviour
 
 	public void EnableSPButton()
 	{
-        if (Globals.TutorialScreenInfo.TutorialModeActive == true && Globals.TutorialScreenInfo.TutorialNotification == eInGameTutorialNotification.NONE)
+        if (Globals.TutorialScreenInfo.TutorialModeActive == true && Globals.TutorialScreenInfo.TutorialNotification == eTutorialNotification.TN_1)
         {
 			m_objSPButton.ControlIsEnabled = true;
 			EnableBattleGuageAnim(ePlayerType.USER_ROBOT);
@@ -1129,7 +1129,7 @@ public class InGameController : MonoBehaviour
 
 	public void DisableSPButton()
 	{
-        if (Globals.TutorialScreenInfo.TutorialModeActive == true && Globals.TutorialScreenInfo.TutorialNotification == eInGameTutorialNotification.NONE)
+        if (Globals.TutorialScreenInfo.TutorialModeActive == true && Globals.TutorialScreenInfo.TutorialNotification == eTutorialNotification.TN_1)
         {
 			m_objSPButton.ControlIsEnabled = false;
 			DisableBattleGuageAnim(ePlayerType.USER_ROBOT);
@@ -1154,7 +1154,7 @@ public class InGameController : MonoBehaviour
 
 	public void EnableBlockButton()
 	{
-        if (Globals.TutorialScreenInfo.TutorialModeActive == true && Globals.TutorialScreenInfo.TutorialNotification == eInGameTutorialNotification.NONE)
+        if (Globals.TutorialScreenInfo.TutorialModeActive == true && Globals.TutorialScreenInfo.TutorialNotification == eTutorialNotification.TN_1)
         {
 			if(BaseScreen.MyGameController.IsGameControllerConnected)
 			{
@@ -1177,7 +1177,7 @@ public class InGameController : MonoBehaviour
 
 	public void DisableBlockButton()
 	{
-        if (Globals.TutorialScreenInfo.TutorialModeActive == true && Globals.TutorialScreenInfo.TutorialNotification == eInGameTutorialNotification.NONE)
+        if (Globals.TutorialScreenInfo.TutorialModeActive == true && Globals.TutorialScreenInfo.TutorialNotification == eTutorialNotification.TN_1)
         {
 			m_objBlockButton.ControlIsEnabled = false;
 			if(BaseScreen.MyGameController.IsGameControllerConnected)

@@ -507,7 +507,7 @@ public class IngameTutorialScreen : BaseScreen, IScreen
 			case eIGTutorilScreen.CONTROL_BLOCK_TUTORIAL:
 				// Counts only while the player's robot is in block reaction, that is, a blocked
 				// opponent hit.
-				if( playerType == ePlayerType.BLUE_ROBOT && m_objPlayerAnimController.IsInBlockReaction())
+				if( playerType == ePlayerType.USER_ROBOT && m_objPlayerAnimController.IsInBlockReaction())
 				{
 					BlockReactionCnt++;
 					if(BlockReactionCnt>=MAX_BLOCK_REACTION)

@@ -652,7 +652,7 @@ public class InitGame : MonoBehaviour
         }
 
         // The tutorial path resumes the HUD timer here as well as below, so it resumes twice.
-        if (Globals.TutorialScreenInfo.TutorialModeActive && Globals.TutorialScreenInfo.TutorialNotification == TUTORIAL_NOTIFICATION.TUTORIAL_COMPLETE)
+        if (Globals.TutorialScreenInfo.TutorialModeActive && Globals.TutorialScreenInfo.TutorialNotification == eTutorialNotification.TN_1)
         {
             m_goOpponentRobot.GetComponent<NewAIController>().enabled = true;
             m_objIGMenu.ResumeHUDTimer();
@@ -746,7 +746,7 @@ public class InitGame : MonoBehaviour
     public void ArenaAnimationOver()
     {
         // for tutorial skip countdown
-        if (Globals.TutorialScreenInfo.TutorialModeActive && Globals.TutorialScreenInfo.TutorialNotification == TUTORIAL_NOTIFICATION.TUTORIAL_COMPLETE)
+        if (Globals.TutorialScreenInfo.TutorialModeActive && Globals.TutorialScreenInfo.TutorialNotification == eTutorialNotification.TN_1)
         {
             m_objIGMenu.CrowdSFXManagerHandle.Stop(CrowdSoundEffect.Crowd_Chant);
             Invoke("PlayerIntro", 0);
@@ -876,7 +876,7 @@ public class InitGame : MonoBehaviour
                                                                  useAsura,
                                                                  false, eElement.NONE, string.Empty);
 
-        if (Globals.TutorialScreenInfo.TutorialModeActive && Globals.TutorialScreenInfo.TutorialNotification == TUTORIAL_NOTIFICATION.TUTORIAL_COMPLETE)
+        if (Globals.TutorialScreenInfo.TutorialModeActive && Globals.TutorialScreenInfo.TutorialNotification == eTutorialNotification.TN_1)
         {
             if (Debug.isDebugBuild)
                 Debug.Log("Loading Dream Fight Additional Animations");
@@ -993,7 +993,7 @@ public class InitGame : MonoBehaviour
         // Slot 0 holds the robot's own AI sheet, or the tutorial sheet in the tutorial. Slot 1
         // always holds the practice sheet.
         newAc.settingsArray[0] = new NewAISettings();
-        if (Globals.TutorialScreenInfo.TutorialModeActive && Globals.TutorialScreenInfo.TutorialNotification == TUTORIAL_NOTIFICATION.TUTORIAL_COMPLETE)
+        if (Globals.TutorialScreenInfo.TutorialModeActive && Globals.TutorialScreenInfo.TutorialNotification == eTutorialNotification.TN_1)
         {
             newAc.settingsArray[0].aiDataFile = Utility.GetFileData("AIConfig/AITutorial.txt");
         }
@@ -1012,7 +1012,7 @@ public class InitGame : MonoBehaviour
         if (FightAnalysisData.Instance.FightModePlayed == eGameModes.CHALLENGE)
             newAc.SetDiffculty(0);
         else if ((FightAnalysisData.Instance.FightModePlayed == eGameModes.FREESPARRING && (CareerScreen.eSelDifficulty == eFreeSparringDifficulty.PRACTICE)) ||
-                 Globals.TutorialScreenInfo.TutorialModeActive && Globals.TutorialScreenInfo.TutorialNotification == TUTORIAL_NOTIFICATION.TUTORIAL_COMPLETE)
+                 Globals.TutorialScreenInfo.TutorialModeActive && Globals.TutorialScreenInfo.TutorialNotification == eTutorialNotification.TN_1)
             newAc.SetDiffculty(1);
         else
             newAc.SetDiffculty(0);
@@ -1305,7 +1305,7 @@ public class InitGame : MonoBehaviour
         m_acPlayer.BattleMeter.InitBattleGuageConstants(Globals.playerRobot);
 
         //To Init Sp Value with 1 when in tutorial
-        if (Globals.TutorialScreenInfo.TutorialModeActive && Globals.TutorialScreenInfo.TutorialNotification == TUTORIAL_NOTIFICATION.TUTORIAL_COMPLETE)
+        if (Globals.TutorialScreenInfo.TutorialModeActive && Globals.TutorialScreenInfo.TutorialNotification == eTutorialNotification.TN_1)
         {
             // In the tutorial the player starts with a preset special-move meter value instead of
             // an empty one.
@@ -1473,7 +1473,7 @@ public class InitGame : MonoBehaviour
     void LoadPlayerBuffBasedOnUserData()
     {
         // In the tutorial, no boosts are equipped up to and including the challenge trainer step.
-        if (Globals.TutorialScreenInfo.TutorialModeActive && Globals.TutorialScreenInfo.TutorialNotification <= TUTORIAL_NOTIFICATION.NEW_CHALLENGE_TRAINER)
+        if (Globals.TutorialScreenInfo.TutorialModeActive && Globals.TutorialScreenInfo.TutorialNotification <= eTutorialNotification.TN_7)
             return;
 
         if (SecureData.UserData.Instance.CurrentTappableBuff != eTappableBuff.INVALID)
@@ -1482,7 +1482,7 @@ public class InitGame : MonoBehaviour
 
     void LoadAIBuffBasedOnGameMode()
     {
-        if (Globals.TutorialScreenInfo.TutorialModeActive && Globals.TutorialScreenInfo.TutorialNotification <= TUTORIAL_NOTIFICATION.NEW_CHALLENGE_TRAINER)
+        if (Globals.TutorialScreenInfo.TutorialModeActive && Globals.TutorialScreenInfo.TutorialNotification <= eTutorialNotification.TN_7)
             return;
 
         if (FightAnalysisData.Instance.FightModePlayed == eGameModes.TOURNAMENT)

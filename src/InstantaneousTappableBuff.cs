@@ -28,12 +28,12 @@ public class InstantaneousTappableBuff : TappableBuff
 
 		// For the opponent, its boost array slot is cleared to INVALID so the used buff is not
 		// offered again.
-		if(m_ePlayerType == ePlayerType.USER)m_soundMangerHandle.PlaySound(SoundEffect.Player_Buff_sfx);
+		if(m_ePlayerType == ePlayerType.USER_ROBOT)m_soundMangerHandle.PlaySound(SoundEffect.Player_Buff_sfx);
 		else {SecureData.UserData.Instance.m_BoostSystem.UpdateOpponentBoost(this.BoostArrayIndexNo,eTappableBuff.INVALID);
 			m_soundMangerHandle.PlaySound(SoundEffect.Opponent_Buff_sfx);}
 
 		// Only an enabled buff applies; a repeat tap while BUFF_TAPPED only plays the sound again.
-		if(m_eBuffTapState == eBuffTapState.BUFF_ENABLED)
+		if(m_eBuffTapState == eBuffTapState.BUFF_TAPPABLE)
 		{
 			switch(m_eTappableBuffID)
 			{

@@ -96,17 +96,17 @@ public class Joystick : AnalogControl {
 		{
 			bPressed 	= true; 
 			bDown 		= true;
-			SetAnalogState(ControlTypes.ANALOG_STATE.RIGHT);			
+			SetAnalogState(ANALOG_STATE.RIGHT);			
 		}
 		else if(Input.GetKey(KeyCode.D))
 		{
 			bDown 		= true;
-			SetAnalogState(ControlTypes.ANALOG_STATE.RIGHT);
+			SetAnalogState(ANALOG_STATE.RIGHT);
 		}
 		else if(Input.GetKeyUp(KeyCode.D))
 		{
 			bRelease 	= true;
-			SetAnalogState(ControlTypes.ANALOG_STATE.RIGHT);
+			SetAnalogState(ANALOG_STATE.RIGHT);
 			CheckForTapOrDoubleTap();
 		}
 		
@@ -115,17 +115,17 @@ public class Joystick : AnalogControl {
 		{	
 			bPressed 	= true; 
 			bDown 		= true;
-			SetAnalogState(ControlTypes.ANALOG_STATE.RIGHT_UP);		
+			SetAnalogState(ANALOG_STATE.RIGHT_UP);		
 		}
 		else if(Input.GetKey(KeyCode.E))
 		{
 			bDown 		= true;
-			SetAnalogState(ControlTypes.ANALOG_STATE.RIGHT_UP);
+			SetAnalogState(ANALOG_STATE.RIGHT_UP);
 		}
 		else if(Input.GetKeyUp(KeyCode.E))
 		{
 			bRelease 	= true;
-			SetAnalogState(ControlTypes.ANALOG_STATE.RIGHT_UP);
+			SetAnalogState(ANALOG_STATE.RIGHT_UP);
 			CheckForTapOrDoubleTap();
 		}
 		
@@ -134,17 +134,17 @@ public class Joystick : AnalogControl {
 		{
 			bPressed 	= true; 
 			bDown 		= true;
-			SetAnalogState(ControlTypes.ANALOG_STATE.UP);
+			SetAnalogState(ANALOG_STATE.UP);
 		}
 		else if(Input.GetKey(KeyCode.W))
 		{
 			bDown 		= true;
-			SetAnalogState(ControlTypes.ANALOG_STATE.UP);
+			SetAnalogState(ANALOG_STATE.UP);
 		}
 		else if(Input.GetKeyUp(KeyCode.W))
 		{
 			bRelease 	= true;
-			SetAnalogState(ControlTypes.ANALOG_STATE.UP);
+			SetAnalogState(ANALOG_STATE.UP);
 			CheckForTapOrDoubleTap();
 		}
 		
@@ -153,17 +153,17 @@ public class Joystick : AnalogControl {
 		{
 			bPressed 	= true; 
 			bDown 		= true;
-			SetAnalogState(ControlTypes.ANALOG_STATE.LEFT_UP);
+			SetAnalogState(ANALOG_STATE.LEFT_UP);
 		}
 		else if(Input.GetKey(KeyCode.Q))
 		{
 			bDown 		= true;
-			SetAnalogState(ControlTypes.ANALOG_STATE.LEFT_UP);
+			SetAnalogState(ANALOG_STATE.LEFT_UP);
 		}
 		else if(Input.GetKeyUp(KeyCode.Q))
 		{
 			bRelease 	= true;
-			SetAnalogState(ControlTypes.ANALOG_STATE.LEFT_UP);
+			SetAnalogState(ANALOG_STATE.LEFT_UP);
 			CheckForTapOrDoubleTap();
 		}
 		
@@ -172,17 +172,17 @@ public class Joystick : AnalogControl {
 		{
 			bPressed 	= true; 
 			bDown 		= true;
-			SetAnalogState(ControlTypes.ANALOG_STATE.LEFT);
+			SetAnalogState(ANALOG_STATE.LEFT);
 		}
 		else if(Input.GetKey(KeyCode.A))
 		{
 			bDown 		= true;
-			SetAnalogState(ControlTypes.ANALOG_STATE.LEFT);
+			SetAnalogState(ANALOG_STATE.LEFT);
 		}
 		else if(Input.GetKeyUp(KeyCode.A))
 		{
 			bRelease 	= true;
-			SetAnalogState(ControlTypes.ANALOG_STATE.LEFT);
+			SetAnalogState(ANALOG_STATE.LEFT);
 			CheckForTapOrDoubleTap();
 		}
 		
@@ -191,17 +191,17 @@ public class Joystick : AnalogControl {
 		{
 			bPressed 	= true; 
 			bDown 		= true;
-			SetAnalogState(ControlTypes.ANALOG_STATE.LEFT_DOWN);
+			SetAnalogState(ANALOG_STATE.LEFT_DOWN);
 		}
 		else if(Input.GetKey(KeyCode.Z))
 		{
 			bDown 		= true;
-			SetAnalogState(ControlTypes.ANALOG_STATE.LEFT_DOWN);
+			SetAnalogState(ANALOG_STATE.LEFT_DOWN);
 		}
 		else if(Input.GetKeyUp(KeyCode.Z))
 		{
 			bRelease 	= true;
-			SetAnalogState(ControlTypes.ANALOG_STATE.LEFT_DOWN);
+			SetAnalogState(ANALOG_STATE.LEFT_DOWN);
 			CheckForTapOrDoubleTap();
 		}
 		
@@ -210,17 +210,17 @@ public class Joystick : AnalogControl {
 		{
 			bPressed 	= true; 
 			bDown 		= true;
-			SetAnalogState(ControlTypes.ANALOG_STATE.DOWN);
+			SetAnalogState(ANALOG_STATE.DOWN);
 		}
 		else if(Input.GetKey(KeyCode.X))
 		{
 			bDown 		= true;
-			SetAnalogState(ControlTypes.ANALOG_STATE.DOWN);
+			SetAnalogState(ANALOG_STATE.DOWN);
 		}
 		else if(Input.GetKeyUp(KeyCode.X))
 		{
 			bRelease 	= true;
-			SetAnalogState(ControlTypes.ANALOG_STATE.DOWN);
+			SetAnalogState(ANALOG_STATE.DOWN);
 			CheckForTapOrDoubleTap();
 		}
 		
@@ -229,17 +229,17 @@ public class Joystick : AnalogControl {
 		{
 			bPressed 	= true; 
 			bDown 		= true;
-			SetAnalogState(ControlTypes.ANALOG_STATE.RIGHT_DOWN);
+			SetAnalogState(ANALOG_STATE.RIGHT_DOWN);
 		}
 		else if(Input.GetKey(KeyCode.C))
 		{
 			bDown 		= true;
-			SetAnalogState(ControlTypes.ANALOG_STATE.RIGHT_DOWN);
+			SetAnalogState(ANALOG_STATE.RIGHT_DOWN);
 		}
 		else if(Input.GetKeyUp(KeyCode.C))
 		{
 			bRelease 	= true;
-			SetAnalogState(ControlTypes.ANALOG_STATE.RIGHT_DOWN);
+			SetAnalogState(ANALOG_STATE.RIGHT_DOWN);
 			CheckForTapOrDoubleTap();
 		}
 		

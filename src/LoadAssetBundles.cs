@@ -155,7 +155,7 @@ public class LoadAssetBundles : MonoBehaviour
     {
         string graphicsdeviceName = SystemInfo.graphicsDeviceVendor;
 
-        if (ABConfig.buildFor == BUILDENVIRONMENT.DEVICE)
+        if (ABConfig.buildFor == BUILDTYPE.BUILDTYPE_WITHAB)
         {
             if (testWithLocalAssetBundles)
             {
@@ -560,7 +560,7 @@ public class LoadAssetBundles : MonoBehaviour
 
     public void LoadSelectiveAB(ref List<eAssetBundleType> a_ABTypeNeeded)
     {
-        if (ABConfig.buildFor != BUILDENVIRONMENT.DEVICE)
+        if (ABConfig.buildFor != BUILDTYPE.BUILDTYPE_WITHAB)
         {
             return;
         }
@@ -618,7 +618,7 @@ public class LoadAssetBundles : MonoBehaviour
 
     public void LoadSelectiveABList(ref List<eAssetBundleType> a_ABTypeNeeded)
     {
-        if (ABConfig.buildFor != BUILDENVIRONMENT.DEVICE)
+        if (ABConfig.buildFor != BUILDTYPE.BUILDTYPE_WITHAB)
         {
             return;
         }

@@ -170,27 +170,27 @@ public class NewCustomRobotConfig : RobotConfig
     {
         // CustomRobotAnimInfo is indexed by the enum value, so the array must be at least as long
         // as the largest index used. A stored name "x" yields the clip key "x_intro".
-        string robotname = m_objRobotInfo.CustomRobotData.CustomRobotAnimInfo[(int)eCustomRobotAnimTypes.SPEACIALTYPE_INTRO];
+        string robotname = m_objRobotInfo.CustomRobotData.CustomRobotAnimInfo[(int)eCustomRobotAnimTypes.INTRO];
         UniqueAnimNames.Add(CharacterState.Intro, robotname + "_" + "intro");
 
-        robotname = m_objRobotInfo.CustomRobotData.CustomRobotAnimInfo[(int)eCustomRobotAnimTypes.SPEACIALTYPE_WIN];
+        robotname = m_objRobotInfo.CustomRobotData.CustomRobotAnimInfo[(int)eCustomRobotAnimTypes.WIN];
         UniqueAnimNames.Add(CharacterState.Win, robotname + "_" + "win");
 
-        robotname = m_objRobotInfo.CustomRobotData.CustomRobotAnimInfo[(int)eCustomRobotAnimTypes.SPEACIALTYPE_1];
+        robotname = m_objRobotInfo.CustomRobotData.CustomRobotAnimInfo[(int)eCustomRobotAnimTypes.SPECIAL_MOVE_1];
         UniqueAnimNames.Add(CharacterState.SpecialMove1, robotname + "_" + "specialmove1");
         UniqueAnimNames.Add(CharacterState.SpecialMove1Fail, robotname + "_" + "specialmove1fail");
 
 
-        robotname = m_objRobotInfo.CustomRobotData.CustomRobotAnimInfo[(int)eCustomRobotAnimTypes.SPEACIALTYPE_2];
+        robotname = m_objRobotInfo.CustomRobotData.CustomRobotAnimInfo[(int)eCustomRobotAnimTypes.SPECIAL_MOVE_2];
         UniqueAnimNames.Add(CharacterState.SpecialMove2, robotname + "_" + "specialmove1");
         UniqueAnimNames.Add(CharacterState.SpecialMove2Fail, robotname + "_" + "specialmove1fail");
 
 
-        robotname = m_objRobotInfo.CustomRobotData.CustomRobotAnimInfo[(int)eCustomRobotAnimTypes.SPEACIALTYPE_3];
+        robotname = m_objRobotInfo.CustomRobotData.CustomRobotAnimInfo[(int)eCustomRobotAnimTypes.SPECIAL_MOVE_3];
         UniqueAnimNames.Add(CharacterState.SpecialMove3, robotname + "_" + "specialmove1");
         UniqueAnimNames.Add(CharacterState.SpecialMove3Fail, robotname + "_" + "specialmove1fail");
 
-        robotname = m_objRobotInfo.CustomRobotData.CustomRobotAnimInfo[(int)eCustomRobotAnimTypes.SPEACIALTYPE_RIPOFF];
+        robotname = m_objRobotInfo.CustomRobotData.CustomRobotAnimInfo[(int)eCustomRobotAnimTypes.RIPOFF];
         UniqueAnimNames.Add(CharacterState.RipOff, robotname + "_" + "ripoff");
         UniqueAnimNames.Add(CharacterState.RipOffFail, robotname + "_" + "ripofffail");
     }
@@ -300,26 +300,26 @@ public class NewCustomRobotConfig : RobotConfig
                 switch (key)
                 {
                     case CharacterState.Intro:
-                        robotname = m_objRobotInfo.CustomRobotData.CustomRobotAnimInfo[(int)eCustomRobotAnimTypes.SPEACIALTYPE_INTRO];
+                        robotname = m_objRobotInfo.CustomRobotData.CustomRobotAnimInfo[(int)eCustomRobotAnimTypes.INTRO];
                         break;
                     case CharacterState.Win:
-                        robotname = m_objRobotInfo.CustomRobotData.CustomRobotAnimInfo[(int)eCustomRobotAnimTypes.SPEACIALTYPE_WIN];
+                        robotname = m_objRobotInfo.CustomRobotData.CustomRobotAnimInfo[(int)eCustomRobotAnimTypes.WIN];
                         break;
                     case CharacterState.RipOff:
                     case CharacterState.RipOffFail:
-                        robotname = m_objRobotInfo.CustomRobotData.CustomRobotAnimInfo[(int)eCustomRobotAnimTypes.SPEACIALTYPE_RIPOFF];
+                        robotname = m_objRobotInfo.CustomRobotData.CustomRobotAnimInfo[(int)eCustomRobotAnimTypes.RIPOFF];
                         break;
                     case CharacterState.SpecialMove1:
                     case CharacterState.SpecialMove1Fail:
-                        robotname = m_objRobotInfo.CustomRobotData.CustomRobotAnimInfo[(int)eCustomRobotAnimTypes.SPEACIALTYPE_1];
+                        robotname = m_objRobotInfo.CustomRobotData.CustomRobotAnimInfo[(int)eCustomRobotAnimTypes.SPECIAL_MOVE_1];
                         break;
                     case CharacterState.SpecialMove2:
                     case CharacterState.SpecialMove2Fail:
-                        robotname = m_objRobotInfo.CustomRobotData.CustomRobotAnimInfo[(int)eCustomRobotAnimTypes.SPEACIALTYPE_2];
+                        robotname = m_objRobotInfo.CustomRobotData.CustomRobotAnimInfo[(int)eCustomRobotAnimTypes.SPECIAL_MOVE_2];
                         break;
                     case CharacterState.SpecialMove3:
                     case CharacterState.SpecialMove3Fail:
-                        robotname = m_objRobotInfo.CustomRobotData.CustomRobotAnimInfo[(int)eCustomRobotAnimTypes.SPEACIALTYPE_3];
+                        robotname = m_objRobotInfo.CustomRobotData.CustomRobotAnimInfo[(int)eCustomRobotAnimTypes.SPECIAL_MOVE_3];
                         break;
                     default:
                         break;

@@ -378,7 +378,7 @@ public class NewPartsSelectionScreen : PopupMessageScreen, IScreen
 				// The stored key makes the unlock popup appear only once. It is shown from the
 				// unlock fight of the unlock tier onward.
 				CustomPlayerPref.SetInt("ElementalPartsUnlocked", 1, true);
-				ShowPopUpMessage(PopupMessageScreen.NotifyPopUp.NOTIFY_OK, GetValueText("elemental_unlocked_header"), GetValueText("elemental_unlocked_main"), new EZValueChangedDelegate((callback) =>
+				ShowPopUpMessage(NotifyPopUp.NOTIFY_OK, GetValueText("elemental_unlocked_header"), GetValueText("elemental_unlocked_main"), new EZValueChangedDelegate((callback) =>
 				{
 					SoundMangerHandle.PlaySound(SoundEffect.Button_Tap);
 					ClosePopUpMessage();
@@ -2514,7 +2514,7 @@ public class NewPartsSelectionScreen : PopupMessageScreen, IScreen
 			int insufficentCoin = Globals.FULL_PARTS_PURCHASE_COIN_COST - SecureData.UserData.Instance.Balance.Coins;
 			string popUpFlags = "build_later_text|store_btn_txt";
 			string popupText = string.Format(GetValueText("base_bronze_text"), insufficentCoin) + "\n\n" + GetValueText("visit_store_for_more");
-			ShowPopUpMessage(PopupMessageScreen.NotifyPopUp.NOTIFY_CUSTOM_TWO_BTN, GetValueText("warning_title"), popupText, null, null, CbPopUpBuildLater, popUpFlags);
+			ShowPopUpMessage(NotifyPopUp.NOTIFY_CUSTOM_TWO_BTN, GetValueText("warning_title"), popupText, null, null, CbPopUpBuildLater, popUpFlags);
 
 			return;
 		}
@@ -2608,7 +2608,7 @@ public class NewPartsSelectionScreen : PopupMessageScreen, IScreen
 					m_objMainControllerHandle.UpdateUserDataOnScreen();
 				}
 
-				ShowPopUpMessage(PopupMessageScreen.NotifyPopUp.NOTIFY_OK, string.Empty, GetValueText("purchasesuccess_text"), null, (callBack) =>
+				ShowPopUpMessage(NotifyPopUp.NOTIFY_OK, string.Empty, GetValueText("purchasesuccess_text"), null, (callBack) =>
 				{
 					SoundMangerHandle.PlaySound(SoundEffect.Button_Tap);
 					ClosePopUpMessage();
@@ -2755,7 +2755,7 @@ public class NewPartsSelectionScreen : PopupMessageScreen, IScreen
 					m_objMainControllerHandle.UpdateUserDataOnScreen();
 				}
 
-				ShowPopUpMessage(PopupMessageScreen.NotifyPopUp.NOTIFY_OK, string.Empty, GetValueText("purchasesuccess_text"), null, (callBack) =>
+				ShowPopUpMessage(NotifyPopUp.NOTIFY_OK, string.Empty, GetValueText("purchasesuccess_text"), null, (callBack) =>
 				{
 					SoundMangerHandle.PlaySound(SoundEffect.Button_Tap);
 					ClosePopUpMessage();
@@ -2937,7 +2937,7 @@ public class NewPartsSelectionScreen : PopupMessageScreen, IScreen
 		}
 		else if (MainController.m_objCustomRobotData != null && !MainController.m_objCustomRobotData.IsRobotCreationComplete())
 		{
-			ShowPopUpMessage(PopupMessageScreen.NotifyPopUp.NOTIFY_OK, null, GetValueText("Robot_incomplete"),
+			ShowPopUpMessage(NotifyPopUp.NOTIFY_OK, null, GetValueText("Robot_incomplete"),
 				delegate(IUIObject callback)
 				{
 					ClosePopUpMessage();
@@ -3077,7 +3077,7 @@ public class NewPartsSelectionScreen : PopupMessageScreen, IScreen
                 {
                     return;
                 }
-				ShowPopUpMessage(PopupMessageScreen.NotifyPopUp.NOTIFY_YES_NO
+				ShowPopUpMessage(NotifyPopUp.NOTIFY_YES_NO
 					, GetValueText("exit_confirmation_title")
 					, GetValueText("exit_confirmation_txt")
 					, null

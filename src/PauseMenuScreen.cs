@@ -367,7 +367,7 @@ public class PauseMenuScreen : PopupMessageScreen, IScreen
     /// </summary>
     void ReloadLevel(IUIObject obj)
     {
-        if (Globals.TutorialScreenInfo.TutorialModeActive && Globals.TutorialScreenInfo.TutorialNotification <= eNotificationType.BATTLE_STARTS)
+        if (Globals.TutorialScreenInfo.TutorialModeActive && Globals.TutorialScreenInfo.TutorialNotification <= eTutorialNotification.TN_2)
         {
             curPauseSubMenuType = ePauseSubMenuTypes.NONE;
             m_objInGameControllerHandle._ReloadLevel(false);
@@ -612,7 +612,7 @@ public class PauseMenuScreen : PopupMessageScreen, IScreen
         // If the tutorial greeting is still pending, resuming shows the tutorial screen. If the
         // countdown has finished, it shows the HUD. Otherwise it only hides the menu so the
         // countdown can carry on.
-        if (Globals.TutorialScreenInfo.TutorialModeActive && Globals.TutorialScreenInfo.TutorialNotification == eNotificationType.GREETING)
+        if (Globals.TutorialScreenInfo.TutorialModeActive && Globals.TutorialScreenInfo.TutorialNotification == eTutorialNotification.TN_1)
         {
             m_objInGameControllerHandle.ShowScreen("IngameTutorialScreen");
         }

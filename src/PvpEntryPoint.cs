@@ -32,13 +32,13 @@ public class PvpEntryPoint : PopupMessageScreen
 		{
 			ClosePopUpMessage();
 
-			this.Globals.LastScreenInfo.CurrentScreen = "EventSelectionScreen";
-			this.Globals.LastScreenInfo.Contoller = 6;
+			Globals.LastScreenInfo.CurrentScreen = "EventSelectionScreen";
+			Globals.LastScreenInfo.Contoller = 6;
 
-			this.Globals.eCurrLoadingType = eLoadingType.LOADING6;
+			Globals.eCurrLoadingType = eLoadingType.LOADING6;
 			// Nothing is loaded here directly; setting the next level is what requests the scene
 			// change.
-			this.Globals.NextLeveltoLoad = "LiveEventsScene";
+			Globals.NextLeveltoLoad = "LiveEventsScene";
 		}
 	}
 

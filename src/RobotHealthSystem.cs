@@ -189,7 +189,7 @@ public class CriticalDamageData
 			CriticalDamageItem obj = CriticalDamageSystem.Instance.GetCriticalDamageItem(iDiffRankPercentage);
 			// Player and AI robots read different columns of the same critical damage row, so the
 			// same rank gap can give each side a different chance and size of critical damage.
-			if(m_objAnimController.PlayerType == ePlayerType.PLAYER_ROBOT)
+			if(m_objAnimController.PlayerType == ePlayerType.USER_ROBOT)
 			{
 				CDData.m_DiffInRank = iDiffRank;
 				CDData.m_DamageInPercent = obj.m_DamageInPercentPL;
@@ -465,7 +465,7 @@ public class CriticalDamageData
 				break;
 		}
         // Health increased
-        if (FightAnalysisData.Instance.FightModePlayed == eGameModes.PVP && m_objAnimController.PlayerType == ePlayerType.PLAYER_ROBOT)
+        if (FightAnalysisData.Instance.FightModePlayed == eGameModes.PVP && m_objAnimController.PlayerType == ePlayerType.USER_ROBOT)
         {
             if (PvPController.Instance.currentFightData.m_eActivePotionType == ePotion.POTION_HEALTH || PvPController.Instance.currentFightData.m_eActivePotionType == ePotion.POTION_SUPER)
             {
@@ -687,7 +687,7 @@ public class CriticalDamageData
 
                             // A perfect block cancels everything queued so far, not just this hit.
                             m_fDamageInflicted = 0;
-                            (m_objAnimController.PlayerType == ePlayerType.PLAYER_ROBOT ? m_objInGameController.m_objInitGame.GetPlayerAnimEvent() : m_objInGameController.m_objInitGame.GetOppAnimEvent()).SpawnAbiltyVfx(SparkingPartReactant.MiddleBody, -1, eMods.PERFECT_BLOCK);
+                            (m_objAnimController.PlayerType == ePlayerType.USER_ROBOT ? m_objInGameController.m_objInitGame.GetPlayerAnimEvent() : m_objInGameController.m_objInitGame.GetOppAnimEvent()).SpawnAbiltyVfx(SparkingPartReactant.MiddleBody, -1, eMods.PERFECT_BLOCK);
                             bSkipRemainingMods = true;
                         }
                     }
@@ -718,7 +718,7 @@ public class CriticalDamageData
                             m_fCurrentHealth = m_fStartHealth;
                         }
 
-                        (m_objAnimController.PlayerType == ePlayerType.PLAYER_ROBOT ? m_objInGameController.m_objInitGame.GetPlayerAnimEvent() : m_objInGameController.m_objInitGame.GetOppAnimEvent()).SpawnAbiltyVfx(SparkingPartReactant.MiddleBody, -1, eMods.CRIT_DMG_TO_HEALTH);
+                        (m_objAnimController.PlayerType == ePlayerType.USER_ROBOT ? m_objInGameController.m_objInitGame.GetPlayerAnimEvent() : m_objInGameController.m_objInitGame.GetOppAnimEvent()).SpawnAbiltyVfx(SparkingPartReactant.MiddleBody, -1, eMods.CRIT_DMG_TO_HEALTH);
                     }
                     else if (m_objAnimController.OppAnimController.RobotConfiguration.RobotInformation.m_objModValues != null && m_objAnimController.OppAnimController.RobotConfiguration.RobotInformation.m_objModValues.m_eMod == eMods.INCREASE_LP_DMG && m_objAnimController.IsInLPReaction())
                     {
@@ -726,7 +726,7 @@ public class CriticalDamageData
 
                         if (m_objAnimController.OppAnimController.RobotConfiguration.RobotInformation.m_objModValues.m_iValue1 >= m_objAnimController.OppAnimController.RobotConfiguration.RobotInformation.m_objModValues.m_iParam1)
                         {
-                            (m_objAnimController.PlayerType == ePlayerType.PLAYER_ROBOT ? m_objInGameController.m_objInitGame.GetOppAnimEvent() : m_objInGameController.m_objInitGame.GetPlayerAnimEvent()).SpawnAbiltyVfx(SparkingPartReactant.RightHand, -1, eMods.INCREASE_LP_DMG);
+                            (m_objAnimController.PlayerType == ePlayerType.USER_ROBOT ? m_objInGameController.m_objInitGame.GetOppAnimEvent() : m_objInGameController.m_objInitGame.GetPlayerAnimEvent()).SpawnAbiltyVfx(SparkingPartReactant.RightHand, -1, eMods.INCREASE_LP_DMG);
                         }
                     }
                     else
@@ -742,7 +742,7 @@ public class CriticalDamageData
                                     // queue and clamps, so that health can go negative until the
                                     // opponent's next frame clamps it.
                                     m_objAnimController.OppAnimController.HealthSystemReference.CurrentHealth -= (m_objAnimController.OppAnimController.HealthSystemReference.m_fStartHealth * m_objAnimController.RobotConfiguration.RobotInformation.m_objModValues.m_iParam2 / 100.0f);
-                                    (m_objAnimController.PlayerType == ePlayerType.PLAYER_ROBOT ? m_objInGameController.m_objInitGame.GetOppAnimEvent() : m_objInGameController.m_objInitGame.GetPlayerAnimEvent()).SpawnAbiltyVfx(SparkingPartReactant.MiddleBody, -1, eMods.REDUCE_OPP_HEALTH);
+                                    (m_objAnimController.PlayerType == ePlayerType.USER_ROBOT ? m_objInGameController.m_objInitGame.GetOppAnimEvent() : m_objInGameController.m_objInitGame.GetPlayerAnimEvent()).SpawnAbiltyVfx(SparkingPartReactant.MiddleBody, -1, eMods.REDUCE_OPP_HEALTH);
                                     bSkipRemainingMods = true;
                                 }
                             }
@@ -759,7 +759,7 @@ public class CriticalDamageData
                                 {
                                     m_objAnimController.RobotConfiguration.RobotInformation.m_objModValues.m_iValue1 = 1;
                                     m_objAnimController.RobotConfiguration.RobotInformation.m_objModValues.m_fValue2 = m_objAnimController.RobotConfiguration.RobotInformation.m_objModValues.m_iParam3;
-                                    (m_objAnimController.PlayerType == ePlayerType.PLAYER_ROBOT ? m_objInGameController.m_objInitGame.GetPlayerAnimEvent() : m_objInGameController.m_objInitGame.GetOppAnimEvent()).SpawnAbiltyVfx(SparkingPartReactant.MiddleBody, m_objAnimController.RobotConfiguration.RobotInformation.m_objModValues.m_iParam3, eMods.FINAL_BREATH);
+                                    (m_objAnimController.PlayerType == ePlayerType.USER_ROBOT ? m_objInGameController.m_objInitGame.GetPlayerAnimEvent() : m_objInGameController.m_objInitGame.GetOppAnimEvent()).SpawnAbiltyVfx(SparkingPartReactant.MiddleBody, m_objAnimController.RobotConfiguration.RobotInformation.m_objModValues.m_iParam3, eMods.FINAL_BREATH);
                                 }
                             }
                             else if (m_objAnimController.OppAnimController.RobotConfiguration.RobotInformation.m_objModValues != null &&
@@ -1024,7 +1024,7 @@ public class CriticalDamageData
         {
             // Regeneration pauses for animation states in this enum range, which depends on the
             // enum's order.
-            if (!(m_objAnimController.GetState() >= eAnimationState.PLAYER_PERFECT_SPECIAL_MOVE_BLOCK_REACTION && m_objAnimController.GetState() <= eAnimationState.GENERAL_ROBOT_OPP_BLCK_REA_SP_WINDOW_ONE))
+            if (!(m_objAnimController.GetState() >= CharacterState.SpecialMove1Reaction && m_objAnimController.GetState() <= CharacterState.RipOffReaction))
             {
                 m_fCurrentHealth += m_fMaxHealth * m_objAnimController.CHHealthRegenFactor * Time.deltaTime;
                 if (m_fCurrentHealth > m_fMaxHealth)

@@ -149,7 +149,7 @@ public class TagTeamController
             m_objOpponentRobots[i].m_goRobot.transform.parent = m_objOpponentRobots[i].m_goParent.transform;
             m_objOpponentRobots[i].m_goSPCam.transform.parent = m_objOpponentRobots[i].m_goParent.transform;
             // Tag data is created only when both the initial and later tag types are set.
-            if (m_objOpponentRobots[i].m_objRobotInfo.m_tagTypeInitial != TAG_TYPE.NONE && m_objOpponentRobots[i].m_objRobotInfo.m_tagTypeAfter != TAG_TYPE.NONE)
+            if (m_objOpponentRobots[i].m_objRobotInfo.m_tagTypeInitial != AITaggingController.AI_Type.NONE && m_objOpponentRobots[i].m_objRobotInfo.m_tagTypeAfter != AITaggingController.AI_Type.NONE)
             {
                 m_objOpponentRobots[i].tagData = new TagData(m_objOpponentRobots[i].m_objRobotInfo.m_tagTypeInitial, m_objOpponentRobots[i].m_objRobotInfo.m_tagTypeAfter);
             }
@@ -266,7 +266,7 @@ public class TagTeamController
      
         robot.m_acRobot.BattleMeter.BattleMeterBar = Utility.FindTransform(barTransform, "battlemeter").GetComponent<UIProgressBar>();
 
-        if (Globals.TutorialScreenInfo.TutorialModeActive && Globals.TutorialScreenInfo.TutorialNotification == TutorialNotification.PlayerSPPoint)
+        if (Globals.TutorialScreenInfo.TutorialModeActive && Globals.TutorialScreenInfo.TutorialNotification == eTutorialNotification.TN_1)
         {
             robot.m_acRobot.BattleMeter.BattleGaugePoints = IngameTutorialScreen.PlayerInitialSPvalue;
         }
@@ -1127,26 +1127,26 @@ public class TagTeamController
     /// </summary>
     public static bool IsThisReaction(CharacterState s)
     {
-        return ((s >= CharacterState.HITREACTION && s <= CharacterState.GUARDREACTION_X) ||
-                (s >= CharacterState.ICON_REACTION && s <= CharacterState.ICON_BODY_REACTION5) ||
-                 (s >= CharacterState.REACTION_NEW1 && s <= CharacterState.REACTION_NEW5));
+        return ((s >= CharacterState.UpperBlock && s <= CharacterState.PowerfulTurboReaction) ||
+                (s >= CharacterState.SpecialMove1Reaction && s <= CharacterState.RipOffReaction) ||
+                 (s >= CharacterState.GetUp && s <= CharacterState.Corpse));
     }
 
     public static bool IsThisAction(CharacterState s)
     {
-        return s >= CharacterState.HP_Soul_Damned && s <= CharacterState.HIGHSTEP_RUN;
+        return s >= CharacterState.LeftPunch && s <= CharacterState.PowerfulTurbo;
     }
 
     public static bool IsThisSpecial(CharacterState s)
     {
-        return (s >= CharacterState.SP_HI && s <= CharacterState.SP_LP) ||
-                (s >= CharacterState.SP_transformation && s <= CharacterState.SP_Strong);
+        return (s >= CharacterState.SpecialMove1 && s <= CharacterState.SpecialMove3Fail) ||
+                (s >= CharacterState.RipOff && s <= CharacterState.RipOffFail);
     }
 
     public static bool IsThisHp(CharacterState s)
     {
-        // HP move states are the range HP_LP..HP_LK.
-        return s >= CharacterState.HP_LP && s <= CharacterState.HP_LK;
+        // HP move states are the range DoubleUppercut..PowerfulTurbo.
+        return s >= CharacterState.DoubleUppercut && s <= CharacterState.PowerfulTurbo;
     }
 
     /// <summary>

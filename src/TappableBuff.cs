@@ -94,7 +94,7 @@ public class TappableBuff : MonoBehaviour
         m_soundMangerHandle = GameObject.Find("SoundManager").GetComponent<SoundManager>();
 
         //Buff button is loaded
-        if (m_ePlayerType == ePlayerType.PLAYER)
+        if (m_ePlayerType == ePlayerType.USER_ROBOT)
         {
             // Only the player's indicator gets a tap button or controller binding; an opponent
             // indicator stays without any input.

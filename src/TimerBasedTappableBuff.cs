@@ -90,7 +90,7 @@ public class TimerBasedTappableBuff : TappableBuff
 		base.MyBuffButtonTapped();
 		// Sound and opponent boost slot update run on every tap, even when the buff is already
 		// tapped.
-		if ( m_ePlayerType == ePlayerType.ME )
+		if ( m_ePlayerType == ePlayerType.USER_ROBOT )
 		{
 			m_soundMangerHandle.PlaySound( SoundEffect.Player_Buff_sfx );
 		}
@@ -101,7 +101,7 @@ public class TimerBasedTappableBuff : TappableBuff
 		}
 		
 		// Effects apply only on the first tap; later taps do not restart the timer.
-		if( m_eBuffTapState == eBuffTapState.BUFF_NOT_TAPPED )
+		if( m_eBuffTapState == eBuffTapState.BUFF_TAPPABLE )
 		{
 			switch( m_eTappableBuffID )
 			{
@@ -145,7 +145,7 @@ public class TimerBasedTappableBuff : TappableBuff
 	private void DestroyBuffButton ()
 	{
 		if(! BaseScreen.MyGameController.IsGameControllerConnected)
-		if ( m_transTappableBuffButton != null && m_ePlayerType==ePlayerType.ME ) Destroy ( m_transTappableBuffButton.gameObject );
+		if ( m_transTappableBuffButton != null && m_ePlayerType==ePlayerType.USER_ROBOT ) Destroy ( m_transTappableBuffButton.gameObject );
 	}
 	
 }

@@ -130,7 +130,7 @@ public class WINSCREEN_RGA {
 			string ladderNo=string.Empty;
 			// After a non-default result the saved ladder number is reported one higher, e.g. a
 			// stored 4 in tier R2 gives "R2_Fight_5".
-			if(FightAnalysisData.Instance.PlayerWon!=default(eFightResult))
+			if(FightAnalysisData.Instance.PlayerWon!=default(ePlayerType))
 				ladderNo=(CustomPlayerPref.GetInt("CurrentLadderNo" + tierString)+1).ToString();
 			else
 				ladderNo=CustomPlayerPref.GetInt("CurrentLadderNo" + tierString).ToString();

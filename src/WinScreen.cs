@@ -364,16 +364,16 @@ public class WinScreen : PopupMessageScreen, IScreen
 		case eGameModes.CHALLENGE:
 			// The rematch number sent is the count of retries already used plus one. For example,
 			// if 2 free retries have been used, the event reads "Rematch:3".
-			this.WINSCREEN_RGA.SendRGA("CHALLENGES_Fight_Rematch_Popup", "Rematch:" + (this.RetryUsed() + 1).ToString());
+			WINSCREEN_RGA.SendRGA("CHALLENGES_Fight_Rematch_Popup", "Rematch:" + (this.RetryUsed() + 1).ToString());
 			break;
 		case eGameModes.FREESPARRING:
-			this.WINSCREEN_RGA.SendRGA("FS_Fight_Rematch_Popup", "Rematch:" + (this.RetryUsed() + 1).ToString());
+			WINSCREEN_RGA.SendRGA("FS_Fight_Rematch_Popup", "Rematch:" + (this.RetryUsed() + 1).ToString());
 			break;
 		case eGameModes.LADDER:
-			this.WINSCREEN_RGA.SendRGA("TA_Fight_Rematch_Popup", "Rematch:" + (this.RetryUsed() + 1).ToString());
+			WINSCREEN_RGA.SendRGA("TA_Fight_Rematch_Popup", "Rematch:" + (this.RetryUsed() + 1).ToString());
 			break;
 		case eGameModes.TOURNAMENT:
-			this.WINSCREEN_RGA.SendRGA("Ch_Fight_Rematch_Popup", "Rematch:" + (this.RetryUsed() + 1).ToString());
+			WINSCREEN_RGA.SendRGA("Ch_Fight_Rematch_Popup", "Rematch:" + (this.RetryUsed() + 1).ToString());
 			break;
 		}
 		// This reloads the fight level. Retry counting and battery cost are not handled in this
@@ -758,7 +758,7 @@ public class WinScreen : PopupMessageScreen, IScreen
 		{
 			// "No_Thanks" records how many free retries had been used when the player declined the
 			// rematch.
-			this.WINSCREEN_RGA.SendRGA("CHALLENGES_Fight_Rematch_Popup", "No_Thanks:" + this.RetryUsed());
+			WINSCREEN_RGA.SendRGA("CHALLENGES_Fight_Rematch_Popup", "No_Thanks:" + this.RetryUsed());
 			Globals.LastScreenInfo.CurrentScreen = "challenge_reward_screen";
 			Globals.UploadProgressionData();
 			Globals.NextLeveltoLoad = "Menu3Dscene";
@@ -774,13 +774,13 @@ public class WinScreen : PopupMessageScreen, IScreen
 			switch (FightAnalysisData.Instance.FightModePlayed)
 			{
 			case eGameModes.FREESPARRING:
-				this.WINSCREEN_RGA.SendRGA("FS_Fight_Rematch_Popup", "No_Thanks:" + this.RetryUsed());
+				WINSCREEN_RGA.SendRGA("FS_Fight_Rematch_Popup", "No_Thanks:" + this.RetryUsed());
 				break;
 			case eGameModes.LADDER:
-				this.WINSCREEN_RGA.SendRGA("TA_Fight_Rematch_Popup", "No_Thanks:" + this.RetryUsed());
+				WINSCREEN_RGA.SendRGA("TA_Fight_Rematch_Popup", "No_Thanks:" + this.RetryUsed());
 				break;
 			case eGameModes.TOURNAMENT:
-				this.WINSCREEN_RGA.SendRGA("Ch_Fight_Rematch_Popup", "No_Thanks:" + this.RetryUsed());
+				WINSCREEN_RGA.SendRGA("Ch_Fight_Rematch_Popup", "No_Thanks:" + this.RetryUsed());
 				break;
 			}
 			UnityEngine.Application.LoadLevel("Loading");
