@@ -106,7 +106,7 @@ public class ActionButton : MonoBehaviour {
 				}
 			}
 
-			ButtonState = bDown ? ActionButtonState.Press : ActionButtonState.Normal;
+			ButtonState = bDown ? ActionButtonState.Active : ActionButtonState.Normal;
 			// The sprite state is set only on change, so the current animation is not restarted
 			// every frame.
 			if((int)ButtonState != ps.CurAnimIndex)

@@ -1802,7 +1802,7 @@ public class AnimationController : MonoBehaviour
 
 				if(RobotConfiguration.RobotInformation.m_objModValues != null)
 				{
-					if(RobotConfiguration.RobotInformation.m_objModValues.m_eMod == eMODsType.ADRENALIN)
+					if(RobotConfiguration.RobotInformation.m_objModValues.m_eMod == eMods.INCREASE_LP_DMG)
 					{
 						if(opponentAnimController.IsInLPReaction())
 						{
@@ -1875,7 +1875,7 @@ public class AnimationController : MonoBehaviour
 	void UpdateBGPNormal()
 	{
 		if(Globals.TutorialScreenInfo.TutorialModeActive && Globals.TutorialScreenInfo.TutorialNotification == eTutorialNotification.TN_1 && hIGM.m_objIGTutorialScreen.GetState() != eIGTutorilScreen.NONE 
-		   && hIGM.m_objIGTutorialScreen.GetState() <= eIGTutorilScreen.BUBBLEPOP_TUTORIAL)
+		   && hIGM.m_objIGTutorialScreen.GetState() <= eIGTutorilScreen.RIPOFF_TUTORIAL)
 		{
 			return;
 		}

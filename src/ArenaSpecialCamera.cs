@@ -78,7 +78,7 @@ public class ArenaSpecialCamera : MonoBehaviour {
    
     
     private void PlaySPCam() {
-        if (SPCamState == eArenaSpCameraState.NONE)
+        if (SPCamState == eArenaSpCameraState.None)
             return;
         
         GameCam.enabled = false;
@@ -125,7 +125,7 @@ public class ArenaSpecialCamera : MonoBehaviour {
         // the first clip.
         set {
             spcam_state = value;
-            if (SPCamState == eArenaSpCameraState.NONE) {
+            if (SPCamState == eArenaSpCameraState.None) {
                 DisableSPCam();
             }
             else {

@@ -571,7 +571,7 @@ public class HUDScreen : BaseScreen , IScreen {
 					m_btnPlayerModIcon.GetComponent<Renderer>().material.SetTexture("_MainTex", myTexture);
 					// FRENZY starts showing a count of 0 out of m_iParam1. UpdateModValues moves
 					// it forward.
-					if (Globals.playerRobot.m_objModValues.m_eMod == eMods.FRENZY)
+					if (Globals.playerRobot.m_objModValues.m_eMod == eMods.INCREASE_LP_DMG)
 					{
 						m_btnPlayerModIcon.Text = "0/" + Globals.playerRobot.m_objModValues.m_iParam1;
 					}
@@ -586,7 +586,7 @@ public class HUDScreen : BaseScreen , IScreen {
 				{
 					m_btnOppModIncon.GetComponent<Renderer>().material.SetTexture("_MainTex", myTexture);
 
-					if (Globals.opponentRobot.m_objModValues.m_eMod == eMods.FRENZY)
+					if (Globals.opponentRobot.m_objModValues.m_eMod == eMods.INCREASE_LP_DMG)
                     {
 						m_btnOppModIncon.Text = "0/" + Globals.opponentRobot.m_objModValues.m_iParam1;
                     }
@@ -608,7 +608,7 @@ public class HUDScreen : BaseScreen , IScreen {
 		{
             if(Globals.playerRobot.m_objModValues != null && Globals.playerRobot.m_objModValues.m_eMod != eMods.NONE)
 			{
-				if (Globals.playerRobot.m_objModValues.m_eMod == eMods.FRENZY)
+				if (Globals.playerRobot.m_objModValues.m_eMod == eMods.INCREASE_LP_DMG)
 				{
 					m_btnPlayerModIcon.Text = Globals.playerRobot.m_objModValues.m_iValue1 + "/" + Globals.playerRobot.m_objModValues.m_iParam1; 
 				}
@@ -628,7 +628,7 @@ public class HUDScreen : BaseScreen , IScreen {
 		{
             if(Globals.opponentRobot.m_objModValues != null && Globals.opponentRobot.m_objModValues.m_eMod != eMods.NONE)
 			{
-				if (Globals.opponentRobot.m_objModValues.m_eMod == eMods.FRENZY)
+				if (Globals.opponentRobot.m_objModValues.m_eMod == eMods.INCREASE_LP_DMG)
 				{
 					m_btnOppModIncon.Text = Globals.opponentRobot.m_objModValues.m_iValue1 + "/" + Globals.opponentRobot.m_objModValues.m_iParam1;
 				}

@@ -249,7 +249,7 @@ public class InGameController : MonoBehaviour
 			}
 			else if (GameStateMachine.GetState() == GameState.GamePaused && m_objCurrentScreen == m_objPauseMenuScreen)
 			{
-                if ((m_objPauseMenuScreen.curPauseSubMenuType == ePauseSubMenuTypes.PRIMARY_PAUSE_MENU))
+                if ((m_objPauseMenuScreen.curPauseSubMenuType == ePauseSubMenuTypes.PAUSE_MENU))
                 {
                     SoundMangerHandle.PlaySound(SoundEffect.Button_Tap);
                     MusicControlHandle.Play(eIngameMusicType.THEME_MUSIC);
@@ -710,7 +710,7 @@ public class InGameController : MonoBehaviour
 
 		EZScreenPlacement l_gcButtonPlacement_LB = Utility.FindTransform(m_transControls, "LB").GetComponentInChildren<EZScreenPlacement>();
 		EZScreenPlacement l_gcButtonPlacement_RB = Utility.FindTransform(m_transControls, "RB").GetComponentInChildren<EZScreenPlacement>();
-		if (eConfigID > eButtonConfig.BC)
+		if (eConfigID > eButtonConfig.CONFIG_3)
 		{
 			l_gcButtonPlacement_LB.relativeTo.horizontal = EZScreenPlacement.HORIZONTAL_ALIGN.SCREEN_RIGHT;
 			l_gcButtonPlacement_LB.PositionOnScreen();
@@ -777,7 +777,7 @@ public class InGameController : MonoBehaviour
 			Transform lButtonGroup = m_transControls.Find("LB");
 			Transform rButtonGroup = m_transControls.Find("RB");
 			eButtonConfig buttonconfigid = (eButtonConfig)CustomPlayerPref.GetInt("CurrentButtonConfig");
-			if (buttonconfigid > eButtonConfig.BC)
+			if (buttonconfigid > eButtonConfig.CONFIG_3)
 			{
 				lButtonGroup.position = new Vector3(lButtonGroup.position.x - Globals.fIPhoneXOffsetX, lButtonGroup.position.y, lButtonGroup.position.z);
 				rButtonGroup.position = new Vector3(rButtonGroup.position.x + Globals.fIPhoneXOffsetX, rButtonGroup.position.y, rButtonGroup.position.z);

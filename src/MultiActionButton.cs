@@ -86,12 +86,12 @@ public class MultiActionButton : MonoBehaviour
         {
             case MultiActionButtonType.SP_MOVE_1:
 
-                ButtonState = bPressed ? MultiActionButtonState.SP_MOVE_ON : MultiActionButtonState.SP_MOVE_OFF;
+                ButtonState = bPressed ? MultiActionButtonState.SP_MOVE_1_ACTIVE : MultiActionButtonState.SP_MOVE_1_NORMAL;
                 break;
 
             case MultiActionButtonType.RIP_OFF_1:
 
-                ButtonState = bPressed ? MultiActionButtonState.RIP_OFF_ON : MultiActionButtonState.RIP_OFF_OFF;
+                ButtonState = bPressed ? MultiActionButtonState.RIP_OFF_1_ACTIVE : MultiActionButtonState.RIP_OFF_1_NORMAL;
 
                 break;
         }

@@ -626,7 +626,7 @@ public class PvPController
 		// A fight counts as won when its result is 1. With 3 fights the tie mark is 1.5, so 2 wins
 		// is WON. With 2 fights, 1 win is a TIE.
 		float tiedWins = ((int)currentFightData.m_eSelectedPVPMode/2.0f);
-		currentFightData.eResult = totalWins > tiedWins ? ePvPResult.WON : (totalWins < tiedWins ? ePvPResult.LOST : ePvPResult.TIE);
+		currentFightData.eResult = totalWins > tiedWins ? ePvPResult.WON : (totalWins < tiedWins ? ePvPResult.LOST : ePvPResult.DRAW);
 		currentFightData.m_listScore.Clear();
 
 		for(int i=0; i< (int)currentFightData.m_eSelectedPVPMode; i++)

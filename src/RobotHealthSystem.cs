@@ -479,7 +479,7 @@ public class CriticalDamageData
 
         m_fCurrentHealth = m_fStartHealth;
 
-        if(m_objAnimController.OppAnimController.RobotConfiguration.RobotInformation.RobotAbility == eRobotAbility.Corrosive)
+        if(m_objAnimController.OppAnimController.RobotConfiguration.RobotInformation.RobotAbility == eRobotAbility.CorrosiveFists)
         {
             RobotAbilityValues corrosivefistValues = m_objAnimController.OppAnimController.RobotConfiguration.RobotInformation.m_RobotAbilityValues;
             if (Debug.isDebugBuild) Debug.Log(m_objAnimController.OppAnimController + " has Corrosive Fists");
@@ -595,7 +595,7 @@ public class CriticalDamageData
             isCriticalHit = true;
         }
         // Corrosive Fists ability
-        if(m_objAnimController.OppAnimController.RobotConfiguration.RobotInformation.RobotAbility == eRobotAbility.Corrosive)
+        if(m_objAnimController.OppAnimController.RobotConfiguration.RobotInformation.RobotAbility == eRobotAbility.CorrosiveFists)
         {
             if(m_objAnimController.IsInReaction() || m_objAnimController.IsInSpecialMoveReaction())
             {

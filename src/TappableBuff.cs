@@ -263,7 +263,7 @@ public class TappableBuff : MonoBehaviour
 
         // Configs ordered after RIGHTHANDER_L1R2_L2R1 swap the LB and RB anchors to the opposite
         // screen sides and mirror the button row.
-        if (eConfigID > eButtonConfig.RIGHTHANDER_L1R2_L2R1)
+        if (eConfigID > eButtonConfig.CONFIG_3)
         {			
             ezLeftBtn.relativeTo.horizontal = EZScreenPlacement.HORIZONTAL_ALIGN.SCREEN_RIGHT;
             ezLeftBtn.PositionOnScreen();
