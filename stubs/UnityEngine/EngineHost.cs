@@ -35,7 +35,8 @@ namespace UnityEngine
 		internal static readonly List<GameObject> s_roots = new List<GameObject>();
 		static readonly List<Behaviour> s_behaviours = new List<Behaviour>();
 		static readonly List<KeyValuePair<Object, float>> s_doomed = new List<KeyValuePair<Object, float>>();
-		static readonly Dictionary<string, MethodInfo> s_methods = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<(Type, string, int), MethodInfo> s_methods = new Dictionary<(Type, string, int), MethodInfo>();
+		static readonly MethodInfo s_memberwise = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 		static readonly Dictionary<Type, FieldInfo[]> s_fields = new Dictionary<Type, FieldInfo[]>();
 		static readonly Assembly s_engine = typeof(Object).Assembly;
 		static bool s_inFrame, s_pending;
@@ -55,7 +56,7 @@ namespace UnityEngine
 		// ---- messages ----
 		static MethodInfo Method(Type type, string name, int args, Type stop)
 		{
-			string key = type.FullName + "|" + name + "|" + args;
+			(Type, string, int) key = (type, name, args);
 			if (s_methods.TryGetValue(key, out MethodInfo m)) return m;
 			for (Type t = type; m == null && t != null && t != stop; t = t.BaseType)
 				m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
@@ -347,8 +348,8 @@ namespace UnityEngine
 		static object Copy(object v, Dictionary<object, object> map, int depth)
 		{
 			if (v == null || v is string || v.GetType().IsValueType) return v;
-			if (v is Object o) return map.TryGetValue(o, out object r) ? r : o;
-			if (depth > 8) return v;
+			if (map.TryGetValue(v, out object r)) return r;
+			if (v is Object || depth > 8) return v;
 			Type t = v.GetType();
 			if (v is Array a)
 			{
@@ -362,14 +363,21 @@ namespace UnityEngine
 				foreach (object x in (IList)v) n.Add(Copy(x, map, depth + 1));
 				return n;
 			}
-			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Dictionary<,>)) return Activator.CreateInstance(t, v);
-			if (IsSerializableClass(t))
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Dictionary<,>))
 			{
-				object n = New(t, null);
-				foreach (FieldInfo f in SerializedFields(t)) f.SetValue(n, Copy(f.GetValue(v), map, depth + 1));
+				IDictionary n = (IDictionary)Activator.CreateInstance(t);
+				foreach (DictionaryEntry e in (IDictionary)v) n[Copy(e.Key, map, depth + 1)] = Copy(e.Value, map, depth + 1);
 				return n;
 			}
-			return v;
+			bool engine = t.Assembly == s_engine && !typeof(Delegate).IsAssignableFrom(t);
+			if (!engine && !IsSerializableClass(t)) return v;
+			object c = engine ? s_memberwise.Invoke(v, null) : New(t, null);
+			map[v] = c;
+			if (!engine) foreach (FieldInfo f in SerializedFields(t)) f.SetValue(c, Copy(f.GetValue(v), map, depth + 1));
+			else for (Type b = t; b != null && b != typeof(object); b = b.BaseType)
+				foreach (FieldInfo f in b.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					f.SetValue(c, Copy(f.GetValue(v), map, depth + 1));
+			return c;
 		}
 
 		internal static Object Place(Object o, Vector3 position, Quaternion rotation)
