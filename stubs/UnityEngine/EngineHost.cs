@@ -33,7 +33,7 @@ namespace UnityEngine
 	internal static class Engine
 	{
 		internal static readonly List<GameObject> s_roots = new List<GameObject>();
-		static readonly List<Behaviour> s_behaviours = new List<Behaviour>();
+		static readonly List<Behaviour> s_behaviours = new List<Behaviour>(), s_deferred = new List<Behaviour>();
 		static readonly List<KeyValuePair<Object, float>> s_doomed = new List<KeyValuePair<Object, float>>();
 		static readonly Dictionary<(Type, string, int), MethodInfo> s_methods = new Dictionary<(Type, string, int), MethodInfo>();
 		static readonly MethodInfo s_memberwise = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
@@ -101,6 +101,7 @@ namespace UnityEngine
 		{
 			GameObject go = b.m_gameObject;
 			bool active = !dying && !b.m_destroyed && go != null && go.activeInHierarchy;
+			if (active && !b.m_awake && CreatingPlaceholders) { s_deferred.Add(b); return; }
 			if (active && !b.m_awake)
 			{
 				b.m_awake = true;
@@ -457,6 +458,10 @@ namespace UnityEngine
 				try { string loaded = EngineHost.SceneLoader?.Invoke(name, index); if (loaded != null) SceneName = loaded; }
 				catch (Exception e) { Debug.LogException(e); }
 				finally { s_loading--; }
+				// As in a scene load, the scene's behaviours wake once all of its objects are there.
+				Behaviour[] woken = s_deferred.ToArray();
+				s_deferred.Clear();
+				foreach (Behaviour b in woken) if (!b.m_destroyed) Refresh(b, false);
 			}
 		}
 
@@ -503,6 +508,7 @@ namespace UnityEngine
 			foreach (GameObject root in s_roots.ToArray()) DestroyNow(root);
 			s_roots.Clear();
 			s_behaviours.Clear();
+			s_deferred.Clear();
 			s_doomed.Clear();
 			Scheduler.Clear();
 			Resources.Clear();
