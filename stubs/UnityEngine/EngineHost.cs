@@ -282,7 +282,7 @@ namespace UnityEngine
 			foreach (GameObject g in objs)
 			{
 				if (type.IsInstanceOfType(g)) found.Add(g);
-				foreach (Component c in g.m_components) if (type.IsInstanceOfType(c) && !c.m_destroyed && (all || !(c is Behaviour b) || b.m_enabled)) found.Add(c);
+				foreach (Component c in g.m_components) if (type.IsInstanceOfType(c) && !c.m_destroyed) found.Add(c);
 			}
 			if (all) found.AddRange(Resources.Assets().Where(o => type.IsInstanceOfType(o) && !(o is GameObject)));
 			Object[] result = (Object[])Array.CreateInstance(typeof(Object).IsAssignableFrom(type) ? type : typeof(Object), found.Count);
