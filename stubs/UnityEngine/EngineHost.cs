@@ -50,8 +50,15 @@ namespace UnityEngine
 
 		internal static bool CreatingPlaceholders { get { return s_loading > 0 && s_depth == 0; } }
 
-		internal static void AddRoot(GameObject go) { if (!go.m_asset && !s_roots.Contains(go)) s_roots.Add(go); }
-		internal static void RemoveRoot(GameObject go) { s_roots.Remove(go); }
+		internal static void AddRoot(GameObject go) { if (!go.m_asset) s_roots.Add(go); }
+		internal static void RemoveRoot(GameObject go) { Drop(s_roots, go); }
+
+		// Removes by identity: a destroyed object equals null, and so every other destroyed object.
+		internal static void Drop<T>(List<T> list, T item) where T : class
+		{
+			int i = list.FindIndex(x => ReferenceEquals(x, item));
+			if (i >= 0) list.RemoveAt(i);
+		}
 
 		// ---- messages ----
 		static MethodInfo Method(Type type, string name, int args, Type stop)
@@ -402,15 +409,15 @@ namespace UnityEngine
 				RefreshTree(go, true);
 				End(go);
 				Transform p = go.m_transform.m_parent;
-				if (p != null) p.m_children.Remove(go.m_transform); else RemoveRoot(go);
+				if (p != null) Drop(p.m_children, go.m_transform); else RemoveRoot(go);
 			}
 			else if (obj is Transform) Debug.LogError("Destroying the Transform component is not permitted; destroy the GameObject instead.");
 			else if (obj is Component c)
 			{
-				if (c is Behaviour b) { Refresh(b, true); if (b.m_awake) Send(b, "OnDestroy"); s_behaviours.Remove(b); }
+				if (c is Behaviour b) { Refresh(b, true); if (b.m_awake) Send(b, "OnDestroy"); Drop(s_behaviours, b); }
 				if (c is MonoBehaviour mb) { Scheduler.Stop(mb, x => true); Scheduler.CancelInvoke(mb, null); }
 				c.m_destroyed = true;
-				c.m_gameObject?.m_components.Remove(c);
+				if (c.m_gameObject != null) Drop(c.m_gameObject.m_components, c);
 			}
 			else obj.m_destroyed = true;
 		}
@@ -419,7 +426,7 @@ namespace UnityEngine
 		{
 			foreach (Component c in go.m_components.ToArray())
 			{
-				if (c is Behaviour b) { if (b.m_awake) Send(b, "OnDestroy"); s_behaviours.Remove(b); }
+				if (c is Behaviour b) { if (b.m_awake) Send(b, "OnDestroy"); Drop(s_behaviours, b); }
 				if (c is MonoBehaviour mb) { Scheduler.Stop(mb, x => true); Scheduler.CancelInvoke(mb, null); }
 				c.m_destroyed = true;
 			}

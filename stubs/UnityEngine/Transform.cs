@@ -60,7 +60,7 @@ namespace UnityEngine
 			for (Transform t = parent; t != null; t = t.m_parent) if (t == this) return;
 			Vector3 pos = position, scale = lossyScale;
 			Quaternion rot = rotation;
-			if (m_parent != null) m_parent.m_children.Remove(this); else Engine.RemoveRoot(m_gameObject);
+			if (m_parent != null) Engine.Drop(m_parent.m_children, this); else Engine.RemoveRoot(m_gameObject);
 			m_parent = parent;
 			if (parent != null) parent.m_children.Add(this); else Engine.AddRoot(m_gameObject);
 			if (worldPositionStays)
