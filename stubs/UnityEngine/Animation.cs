@@ -9,7 +9,6 @@ namespace UnityEngine
 	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
 	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-	public enum AnimationBlendMode { Blend = 0, Additive = 1 }
 
 	public class Motion : Object { }
 	public class TrackedReference { }
@@ -19,9 +18,7 @@ namespace UnityEngine
 		public string functionName { get; set; } = "";
 		public float time { get; set; }
 		public float floatParameter { get; set; }
-		public int intParameter { get; set; }
 		public string stringParameter { get; set; } = "";
-		public Object objectReferenceParameter { get; set; }
 		public AnimationState animationState { get; internal set; }
 	}
 
@@ -48,8 +45,6 @@ namespace UnityEngine
 
 		public int AddKey(Keyframe key) { m_keys.Add(key); m_keys = m_keys.OrderBy(k => k.time).ToList(); return m_keys.IndexOf(key); }
 		public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
-		public void RemoveKey(int index) { m_keys.RemoveAt(index); }
-		public int MoveKey(int index, Keyframe key) { m_keys.RemoveAt(index); return AddKey(key); }
 
 		// Hermite interpolation between keys, clamped at both ends.
 		public float Evaluate(float time)
@@ -71,8 +66,6 @@ namespace UnityEngine
 			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, s), new Keyframe(timeEnd, valueEnd, s, 0f));
 		}
 
-		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd) { return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd)); }
-		public static AnimationCurve Constant(float timeStart, float timeEnd, float value) { return new AnimationCurve(new Keyframe(timeStart, value), new Keyframe(timeEnd, value)); }
 	}
 
 	public sealed class AnimationClip : Motion
@@ -84,7 +77,6 @@ namespace UnityEngine
 		public float frameRate { get; set; } = 60f;
 		public WrapMode wrapMode { get; set; }
 		public bool legacy { get; set; } = true;
-		public Bounds localBounds { get; set; }
 		public AnimationEvent[] events { get { return m_events.ToArray(); } set { m_events.Clear(); if (value != null) m_events.AddRange(value); } }
 
 		public void AddEvent(AnimationEvent evt) { if (evt != null) m_events.Add(evt); }
@@ -95,8 +87,6 @@ namespace UnityEngine
 			if (curve != null && curve.length > 0) m_length = Math.Max(m_length, curve[curve.length - 1].time);
 		}
 
-		public void ClearCurves() { m_length = 0f; }
-		public void EnsureQuaternionContinuity() { }
 		public void SampleAnimation(GameObject go, float time) { }
 	}
 
@@ -118,7 +108,6 @@ namespace UnityEngine
 		public string name { get; set; }
 		public float weight { get; set; } = 1f;
 		public int layer { get; set; }
-		public AnimationBlendMode blendMode { get; set; }
 		public float length { get { return clip != null ? clip.length : 0f; } }
 		WrapMode Wrap { get { WrapMode w = m_wrap != WrapMode.Default ? m_wrap : animation.wrapMode != WrapMode.Default ? animation.wrapMode : clip != null ? clip.wrapMode : WrapMode.Default; return w; } }
 		public WrapMode wrapMode { get { return m_wrap; } set { m_wrap = value; } }
@@ -138,7 +127,6 @@ namespace UnityEngine
 			set { Rebase(value); m_fired = value - 1E-06f; }
 		}
 
-		public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
 		public float speed { get { return m_speed; } set { Rebase(RawTime); m_speed = value; } }
 
 		void Rebase(float t)
@@ -195,7 +183,6 @@ namespace UnityEngine
 		public AnimationClip clip { get { return m_clip; } set { m_clip = value; } }
 		public bool playAutomatically { get; set; } = true;
 		public WrapMode wrapMode { get; set; }
-		public bool animatePhysics { get; set; }
 		public bool isPlaying { get { return m_states.Any(s => s.enabled); } }
 
 		AnimationState Find(string name) { return m_states.FirstOrDefault(s => s.name == name); }
@@ -223,7 +210,6 @@ namespace UnityEngine
 		}
 
 		public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame) { AddClip(clip, newName); }
-		public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame, bool addLoopFrame) { AddClip(clip, newName); }
 		public void RemoveClip(string clipName) { m_states.RemoveAll(s => s.name == clipName); }
 		public void RemoveClip(AnimationClip clip) { m_states.RemoveAll(s => s.clip == clip); }
 		public AnimationClip GetClip(string name) { AnimationState s = Find(name); return s != null ? s.clip : null; }
@@ -253,13 +239,9 @@ namespace UnityEngine
 		public void CrossFade(string animation) { Play(animation); }
 		public void CrossFade(string animation, float fadeLength) { Play(animation); }
 		public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
-		public void Blend(string animation) { Need(animation).Play(); }
-		public void Blend(string animation, float targetWeight) { Need(animation).Play(); }
-		public void Blend(string animation, float targetWeight, float fadeLength) { Need(animation).Play(); }
 		public AnimationState CrossFadeQueued(string animation) { return PlayQueued(animation, QueueMode.CompleteOthers); }
 		public AnimationState CrossFadeQueued(string animation, float fadeLength) { return PlayQueued(animation, QueueMode.CompleteOthers); }
 		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue) { return PlayQueued(animation, queue); }
-		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue, PlayMode mode) { return PlayQueued(animation, queue); }
 		public AnimationState PlayQueued(string animation) { return PlayQueued(animation, QueueMode.CompleteOthers); }
 
 		public AnimationState PlayQueued(string animation, QueueMode queue)
@@ -272,10 +254,6 @@ namespace UnityEngine
 
 		public void Stop() { foreach (AnimationState s in m_states) s.Stop(); m_queue.Clear(); }
 		public void Stop(string name) { AnimationState s = Find(name); if (s != null) s.Stop(); }
-		public void Rewind() { foreach (AnimationState s in m_states) s.time = 0f; }
-		public void Rewind(string name) { AnimationState s = Find(name); if (s != null) s.time = 0f; }
-		public void Sample() { }
-		public void SyncLayer(int layer) { }
 		public IEnumerator GetEnumerator() { return m_states.ToArray().GetEnumerator(); }
 
 		void Start()

@@ -7,12 +7,10 @@ namespace UnityEngine
 {
 	public enum AudioType { UNKNOWN = 0, ACC = 1, AIFF = 2, IT = 10, MOD = 12, MPEG = 13, OGGVORBIS = 14, S3M = 17, WAV = 20, XM = 21, XMA = 22, VAG = 23, AUDIOQUEUE = 24 }
 	public enum AudioRolloffMode { Logarithmic = 0, Linear = 1, Custom = 2 }
-	public enum AudioDataLoadState { Unloaded = 0, Loading = 1, Loaded = 2, Failed = 3 }
 
 	public sealed class AudioClip : Object
 	{
 		public delegate void PCMReaderCallback(float[] data);
-		public delegate void PCMSetPositionCallback(int position);
 
 		float[] m_data;
 
@@ -32,9 +30,6 @@ namespace UnityEngine
 		public int frequency { get; private set; }
 		public float length { get { return (float)samples / frequency; } }
 		public bool isReadyToPlay { get { return true; } }
-		public AudioDataLoadState loadState { get { return AudioDataLoadState.Loaded; } }
-		public bool LoadAudioData() { return true; }
-		public bool UnloadAudioData() { return true; }
 
 		float[] Data { get { return m_data ?? (m_data = new float[samples * channels]); } }
 
@@ -42,7 +37,6 @@ namespace UnityEngine
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream) { return Create(name, lengthSamples, channels, frequency, stream); }
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream, PCMReaderCallback pcmreadercallback) { return Create(name, lengthSamples, channels, frequency, stream); }
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream, PCMReaderCallback pcmreadercallback) { return Create(name, lengthSamples, channels, frequency, stream); }
-		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream, PCMReaderCallback pcmreadercallback, PCMSetPositionCallback pcmsetpositioncallback) { return Create(name, lengthSamples, channels, frequency, stream); }
 
 		// Interleaved samples from offsetSamples (per channel) on; a read past the end wraps, as the engine does.
 		public bool GetData(float[] data, int offsetSamples)
@@ -114,12 +108,6 @@ namespace UnityEngine
 		public float minDistance { get; set; } = 1f;
 		public float maxDistance { get; set; } = 500f;
 		public AudioRolloffMode rolloffMode { get; set; }
-		public float spatialBlend { get; set; }
-		public float panStereo { get; set; }
-		public float dopplerLevel { get; set; } = 1f;
-		public bool ignoreListenerPause { get; set; }
-		public bool ignoreListenerVolume { get; set; }
-		public bool bypassEffects { get; set; }
 
 		float Elapsed { get { return ((m_pausedAt >= 0f ? m_pausedAt : Time.unscaledTime) - m_start) * Math.Abs(pitch); } }
 
@@ -135,10 +123,8 @@ namespace UnityEngine
 			set { m_start = (m_pausedAt >= 0f ? m_pausedAt : Time.unscaledTime) - value / Math.Max(0.01f, Math.Abs(pitch)); }
 		}
 
-		public int timeSamples { get { return clip == null ? 0 : (int)(time * clip.frequency); } set { if (clip != null) time = (float)value / clip.frequency; } }
 
 		public void Play() { PlayDelayed(0f); }
-		public void Play(ulong delay) { PlayDelayed(clip != null ? (float)delay / clip.frequency : 0f); }
 
 		public void PlayDelayed(float delay)
 		{
@@ -159,13 +145,7 @@ namespace UnityEngine
 			m_pausedAt = -1f;
 		}
 
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
-		public void GetSpectrumData(float[] samples, int channel, FFTWindow window) { Array.Clear(samples, 0, samples.Length); }
-		public void GetOutputData(float[] samples, int channel) { Array.Clear(samples, 0, samples.Length); }
 	}
-
-	public enum FFTWindow { Rectangular = 0, Triangle = 1, Hamming = 2, Hanning = 3, Blackman = 4, BlackmanHarris = 5 }
 
 	public sealed class AudioListener : Behaviour
 	{

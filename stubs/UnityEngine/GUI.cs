@@ -5,14 +5,11 @@ namespace UnityEngine
 {
 	public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }
 	public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, UpperRight = 2, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5, LowerLeft = 6, LowerCenter = 7, LowerRight = 8 }
-	public enum ScaleMode { StretchToFill = 0, ScaleAndCrop = 1, ScaleToFit = 2 }
-	public enum TextClipping { Overflow = 0, Clip = 1 }
 
 	public sealed class Font : Object
 	{
 		public Font() { }
 		public Font(string name) { this.name = name; }
-		public int fontSize { get { return 16; } }
 	}
 
 	public class RectOffset
@@ -25,8 +22,6 @@ namespace UnityEngine
 		public int bottom { get; set; }
 		public int horizontal { get { return left + right; } }
 		public int vertical { get { return top + bottom; } }
-		public Rect Add(Rect rect) { return new Rect(rect.x - left, rect.y - top, rect.width + horizontal, rect.height + vertical); }
-		public Rect Remove(Rect rect) { return new Rect(rect.x + left, rect.y + top, rect.width - horizontal, rect.height - vertical); }
 		internal RectOffset Copy() { return new RectOffset(left, right, top, bottom); }
 	}
 
@@ -35,13 +30,9 @@ namespace UnityEngine
 		public GUIContent() { }
 		public GUIContent(string text) { this.text = text; }
 		public GUIContent(Texture image) { this.image = image; }
-		public GUIContent(string text, Texture image) { this.text = text; this.image = image; }
-		public GUIContent(string text, string tooltip) { this.text = text; this.tooltip = tooltip; }
-		public GUIContent(GUIContent src) { text = src.text; image = src.image; tooltip = src.tooltip; }
 		public string text { get; set; } = "";
 		public Texture image { get; set; }
 		public string tooltip { get; set; } = "";
-		public static GUIContent none { get { return new GUIContent(""); } }
 	}
 
 	public class GUIStyleState
@@ -59,10 +50,8 @@ namespace UnityEngine
 		{
 			if (other == null) return;
 			name = other.name; font = other.font; fontSize = other.fontSize; fontStyle = other.fontStyle; alignment = other.alignment;
-			wordWrap = other.wordWrap; richText = other.richText; clipping = other.clipping; fixedWidth = other.fixedWidth; fixedHeight = other.fixedHeight;
-			stretchWidth = other.stretchWidth; stretchHeight = other.stretchHeight; contentOffset = other.contentOffset; imagePosition = other.imagePosition;
-			normal = other.normal.Copy(); hover = other.hover.Copy(); active = other.active.Copy(); focused = other.focused.Copy();
-			onNormal = other.onNormal.Copy(); onHover = other.onHover.Copy(); onActive = other.onActive.Copy(); onFocused = other.onFocused.Copy();
+			wordWrap = other.wordWrap; richText = other.richText; fixedWidth = other.fixedWidth; fixedHeight = other.fixedHeight;
+			normal = other.normal.Copy(); hover = other.hover.Copy(); active = other.active.Copy(); focused = other.focused.Copy(); onNormal = other.onNormal.Copy();
 			padding = other.padding.Copy(); margin = other.margin.Copy(); border = other.border.Copy(); overflow = other.overflow.Copy();
 		}
 
@@ -74,37 +63,19 @@ namespace UnityEngine
 		public TextAnchor alignment { get; set; }
 		public bool wordWrap { get; set; }
 		public bool richText { get; set; } = true;
-		public TextClipping clipping { get; set; }
 		public float fixedWidth { get; set; }
 		public float fixedHeight { get; set; }
-		public bool stretchWidth { get; set; } = true;
-		public bool stretchHeight { get; set; }
-		public Vector2 contentOffset { get; set; }
-		public int imagePosition { get; set; }
-		public float lineHeight { get { return fontSize > 0 ? fontSize * 1.2f : 16f; } }
 		public GUIStyleState normal { get; set; } = new GUIStyleState();
 		public GUIStyleState hover { get; set; } = new GUIStyleState();
 		public GUIStyleState active { get; set; } = new GUIStyleState();
 		public GUIStyleState focused { get; set; } = new GUIStyleState();
 		public GUIStyleState onNormal { get; set; } = new GUIStyleState();
-		public GUIStyleState onHover { get; set; } = new GUIStyleState();
-		public GUIStyleState onActive { get; set; } = new GUIStyleState();
-		public GUIStyleState onFocused { get; set; } = new GUIStyleState();
 		public RectOffset padding { get; set; } = new RectOffset();
 		public RectOffset margin { get; set; } = new RectOffset();
 		public RectOffset border { get; set; } = new RectOffset();
 		public RectOffset overflow { get; set; } = new RectOffset();
 
-		// A rough text measure: half the font size per character, one line high.
-		public Vector2 CalcSize(GUIContent content)
-		{
-			string t = content != null ? content.text ?? "" : "";
-			float size = fontSize > 0 ? fontSize : 12f;
-			return new Vector2(t.Length * size * 0.5f + padding.horizontal, lineHeight + padding.vertical);
-		}
 
-		public float CalcHeight(GUIContent content, float width) { return CalcSize(content).y; }
-		public static implicit operator GUIStyle(string str) { return new GUIStyle { name = str }; }
 	}
 
 	public sealed class GUISkin : ScriptableObject
@@ -115,17 +86,10 @@ namespace UnityEngine
 		public GUIStyle button { get; set; } = new GUIStyle { name = "button", alignment = TextAnchor.MiddleCenter };
 		public GUIStyle toggle { get; set; } = new GUIStyle { name = "toggle" };
 		public GUIStyle textField { get; set; } = new GUIStyle { name = "textfield" };
-		public GUIStyle textArea { get; set; } = new GUIStyle { name = "textarea" };
-		public GUIStyle window { get; set; } = new GUIStyle { name = "window" };
 		public GUIStyle horizontalSlider { get; set; } = new GUIStyle { name = "horizontalslider" };
 		public GUIStyle horizontalSliderThumb { get; set; } = new GUIStyle { name = "horizontalsliderthumb" };
-		public GUIStyle verticalSlider { get; set; } = new GUIStyle { name = "verticalslider" };
-		public GUIStyle verticalSliderThumb { get; set; } = new GUIStyle { name = "verticalsliderthumb" };
-		public GUIStyle horizontalScrollbar { get; set; } = new GUIStyle { name = "horizontalscrollbar" };
-		public GUIStyle horizontalScrollbarThumb { get; set; } = new GUIStyle { name = "horizontalscrollbarthumb" };
 		public GUIStyle verticalScrollbar { get; set; } = new GUIStyle { name = "verticalscrollbar" };
 		public GUIStyle verticalScrollbarThumb { get; set; } = new GUIStyle { name = "verticalscrollbarthumb" };
-		public GUIStyle scrollView { get; set; } = new GUIStyle { name = "scrollview" };
 		public GUIStyle[] customStyles { get; set; } = new GUIStyle[0];
 		public GUIStyle GetStyle(string styleName) { return FindStyle(styleName) ?? new GUIStyle { name = styleName }; }
 		public GUIStyle FindStyle(string styleName) { return Array.Find(customStyles, s => s.name == styleName); }
@@ -141,9 +105,6 @@ namespace UnityEngine
 		public static Color backgroundColor { get; set; } = Color.white;
 		public static bool enabled { get; set; } = true;
 		public static bool changed { get; set; }
-		public static int depth { get; set; }
-		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
-		public static string tooltip { get; set; } = "";
 
 		public static void Label(Rect position, string text) { }
 		public static void Label(Rect position, string text, GUIStyle style) { }
@@ -163,40 +124,16 @@ namespace UnityEngine
 		public static bool Button(Rect position, Texture image, GUIStyle style) { return false; }
 		public static bool Button(Rect position, GUIContent content) { return false; }
 		public static bool Button(Rect position, GUIContent content, GUIStyle style) { return false; }
-		public static bool RepeatButton(Rect position, string text) { return false; }
 		public static bool Toggle(Rect position, bool value, string text) { return value; }
 		public static bool Toggle(Rect position, bool value, string text, GUIStyle style) { return value; }
-		public static bool Toggle(Rect position, bool value, Texture image, GUIStyle style) { return value; }
-		public static bool Toggle(Rect position, bool value, GUIContent content, GUIStyle style) { return value; }
 		public static string TextField(Rect position, string text) { return text; }
 		public static string TextField(Rect position, string text, int maxLength) { return text; }
-		public static string TextField(Rect position, string text, GUIStyle style) { return text; }
 		public static string TextField(Rect position, string text, int maxLength, GUIStyle style) { return text; }
-		public static string TextArea(Rect position, string text) { return text; }
-		public static string PasswordField(Rect position, string password, char maskChar) { return password; }
 		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) { return Mathf.Clamp(value, Mathf.Min(leftValue, rightValue), Mathf.Max(leftValue, rightValue)); }
 		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue, GUIStyle slider, GUIStyle thumb) { return HorizontalSlider(position, value, leftValue, rightValue); }
-		public static float VerticalSlider(Rect position, float value, float topValue, float bottomValue) { return HorizontalSlider(position, value, topValue, bottomValue); }
-		public static int Toolbar(Rect position, int selected, string[] texts) { return selected; }
-		public static int SelectionGrid(Rect position, int selected, string[] texts, int xCount) { return selected; }
 		public static void DrawTexture(Rect position, Texture image) { }
-		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { }
-		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend) { }
-		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend, float imageAspect) { }
-		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords) { }
 		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect) { return scrollPosition; }
-		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect, bool alwaysShowHorizontal, bool alwaysShowVertical) { return scrollPosition; }
 		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar) { return scrollPosition; }
 		public static void EndScrollView() { }
-		public static void EndScrollView(bool handleScrollWheel) { }
-		public static void BeginGroup(Rect position) { }
-		public static void BeginGroup(Rect position, GUIStyle style) { }
-		public static void EndGroup() { }
-		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text) { return clientRect; }
-		public static void DragWindow() { }
-		public static void FocusControl(string name) { }
-		public static void SetNextControlName(string name) { }
-		public static string GetNameOfFocusedControl() { return ""; }
-		public delegate void WindowFunction(int id);
 	}
 }

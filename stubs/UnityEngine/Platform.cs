@@ -14,15 +14,7 @@ namespace UnityEngine
 	public enum FullScreenMovieControlMode { Full = 0, Minimal = 1, CancelOnInput = 2, Hidden = 3 }
 	public enum FullScreenMovieScalingMode { None = 0, AspectFit = 1, AspectFill = 2, Fill = 3 }
 	public enum TouchScreenKeyboardType { Default = 0, ASCIICapable = 1, NumbersAndPunctuation = 2, URL = 3, NumberPad = 4, PhonePad = 5, NamePhonePad = 6, EmailAddress = 7 }
-	public enum BatteryStatus { Unknown = 0, Charging = 1, Discharging = 2, NotCharging = 3, Full = 4 }
-	public enum DeviceType { Unknown = 0, Handheld = 1, Console = 2, Desktop = 3 }
 
-	public struct Resolution
-	{
-		public int width { get; set; }
-		public int height { get; set; }
-		public int refreshRate { get; set; }
-	}
 
 	public sealed class Screen
 	{
@@ -32,13 +24,6 @@ namespace UnityEngine
 		public static bool fullScreen { get; set; } = true;
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
 		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-		public static bool autorotateToPortrait { get; set; }
-		public static bool autorotateToPortraitUpsideDown { get; set; }
-		public static bool autorotateToLandscapeLeft { get; set; } = true;
-		public static bool autorotateToLandscapeRight { get; set; } = true;
-		public static bool showCursor { get; set; } = true;
-		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
-		public static Resolution[] resolutions { get { return new[] { currentResolution }; } }
 		public static void SetResolution(int width, int height, bool fullscreen) { SetResolution(width, height, fullscreen, 0); }
 
 		public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate)
@@ -63,12 +48,10 @@ namespace UnityEngine
 		static string Read(string path) { try { return File.Exists(path) ? File.ReadAllText(path).Trim() : null; } catch { return null; } }
 
 		public static int processorCount { get { return Environment.ProcessorCount; } }
-		public static int processorFrequency { get { return 0; } }
 		public static int systemMemorySize { get { return (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024)); } }
 		public static string operatingSystem { get { return RuntimeInformation.OSDescription; } }
 		public static string deviceName { get { return Environment.MachineName; } }
 		public static string deviceModel { get { return Read("/sys/devices/virtual/dmi/id/product_name") ?? RuntimeInformation.OSArchitecture + " PC"; } }
-		public static DeviceType deviceType { get { return DeviceType.Handheld; } }
 
 		public static string processorType
 		{
@@ -105,41 +88,24 @@ namespace UnityEngine
 		public static int graphicsMemorySize { get { return 512; } }
 		public static int graphicsShaderLevel { get { return 30; } }
 		public static int graphicsPixelFillrate { get { return -1; } }
-		public static int maxTextureSize { get { return 4096; } }
 		public static bool supportsImageEffects { get { return true; } }
 		public static bool supportsRenderTextures { get { return true; } }
 		public static bool supportsShadows { get { return true; } }
 		public static bool supportsStencil { get { return true; } }
 		public static bool supportsVertexPrograms { get { return true; } }
-		public static bool supportsGyroscope { get { return false; } }
-		public static bool supportsVibration { get { return false; } }
-		public static bool supportsLocationService { get { return false; } }
-		public static float batteryLevel { get { return -1f; } }
-		public static BatteryStatus batteryStatus { get { return BatteryStatus.Unknown; } }
 		public static bool SupportsRenderTextureFormat(RenderTextureFormat format) { return true; }
-		public static bool SupportsTextureFormat(TextureFormat format) { return true; }
 	}
 
 	public sealed class Handheld
 	{
-		public static bool PlayFullScreenMovie(string path) { return true; }
-		public static bool PlayFullScreenMovie(string path, Color bgColor) { return true; }
-		public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode) { return true; }
 		public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode, FullScreenMovieScalingMode scalingMode) { return true; }
 		public static void Vibrate() { }
-		public static void StartActivityIndicator() { }
-		public static void StopActivityIndicator() { }
-		public static bool use32BitDisplayBuffer { get; set; } = true;
 	}
 
 	public struct LocationInfo
 	{
 		public float latitude { get; set; }
 		public float longitude { get; set; }
-		public float altitude { get; set; }
-		public float horizontalAccuracy { get; set; }
-		public float verticalAccuracy { get; set; }
-		public double timestamp { get; set; }
 	}
 
 	// Java interop does nothing here: calls return the type's default, or an inert Java object stand-in.
@@ -159,8 +125,6 @@ namespace UnityEngine
 		public void Set<T>(string fieldName, T val) { }
 		public T GetStatic<T>(string fieldName) { return Result<T>(m_class + "." + fieldName); }
 		public void SetStatic<T>(string fieldName, T val) { }
-		public IntPtr GetRawObject() { return IntPtr.Zero; }
-		public IntPtr GetRawClass() { return IntPtr.Zero; }
 		public void Dispose() { }
 	}
 
@@ -186,11 +150,9 @@ namespace UnityEngine
 	public sealed class Caching
 	{
 		public static bool enabled { get; set; } = true;
-		public static bool ready { get { return true; } }
 		public static long maximumAvailableDiskSpace { get; set; } = 4L * 1024 * 1024 * 1024;
 		public static long spaceOccupied { get { return 0; } }
 		public static long spaceFree { get { return maximumAvailableDiskSpace - spaceOccupied; } }
-		public static int expirationDelay { get; set; } = 150 * 24 * 3600;
 
 		// Nothing is ever downloaded, so nothing is cached.
 		public static bool IsVersionCached(string url, int version) { return false; }
@@ -201,7 +163,6 @@ namespace UnityEngine
 	{
 		public static bool enabled { get; set; }
 		public static void BeginSample(string name) { }
-		public static void BeginSample(string name, Object targetObject) { }
 		public static void EndSample() { }
 	}
 
@@ -212,26 +173,16 @@ namespace UnityEngine
 		public string ip { get; private set; }
 		public bool isDone { get { return Time.frameCount > m_frame; } }
 		public int time { get { return -1; } }
-		public void DestroyPing() { }
 	}
 
 	public sealed class AssetBundle : Object
 	{
-		public Object mainAsset { get { return null; } }
 
 		// The bundle's contents can't be had: each asset comes as Resources gives it (the file under Resources, else a placeholder).
 		public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
-		public T LoadAsset<T>(string name) where T : Object { return LoadAsset(name, typeof(T)) as T; }
 		public Object LoadAsset(string name, Type type) { return Resources.Load(name, type); }
-		public Object Load(string name) { return LoadAsset(name); }
-		public Object Load(string name, Type type) { return LoadAsset(name, type); }
-		public Object[] LoadAllAssets() { return new Object[0]; }
-		public bool Contains(string name) { return Resources.Load(name) != null; }
-		public string[] GetAllAssetNames() { return new string[0]; }
-		public string[] GetAllScenePaths() { return new string[0]; }
 		public void Unload(bool unloadAllLoadedObjects) { }
 		public static AssetBundle LoadFromFile(string path) { return File.Exists(path) ? new AssetBundle { name = Path.GetFileName(path) } : null; }
-		public static AssetBundle LoadFromMemory(byte[] binary) { return binary != null && binary.Length > 0 ? new AssetBundle() : null; }
 	}
 
 	public sealed class WWWForm
@@ -242,9 +193,6 @@ namespace UnityEngine
 		public byte[] data { get { return Encoding.UTF8.GetBytes(string.Join("&", m_fields.Select(f => Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value)))); } }
 		public void AddField(string fieldName, string value) { m_fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
 		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-		public void AddBinaryData(string fieldName, byte[] contents) { AddBinaryData(fieldName, contents, "file.dat", null); }
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName) { AddBinaryData(fieldName, contents, fileName, null); }
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType) { AddField(fieldName, Convert.ToBase64String(contents ?? new byte[0])); }
 	}
 
 	// No network: a file:// URL reads the file at once; any other URL ends after a frame with a "no network" error.
@@ -282,13 +230,10 @@ namespace UnityEngine
 		public string url { get; private set; }
 		public bool isDone { get { return m_local || Time.frameCount > m_frame; } }
 		public float progress { get { return isDone ? 1f : 0f; } }
-		public float uploadProgress { get { return isDone ? 1f : 0f; } }
-		public int bytesDownloaded { get { return isDone ? m_bytes.Length : 0; } }
 		public string error { get { return isDone ? m_error : null; } }
 		public byte[] bytes { get { return isDone ? m_bytes : new byte[0]; } }
 		public string text { get { return isDone ? Encoding.UTF8.GetString(m_bytes) : ""; } }
 		public string data { get { return text; } }
-		public Dictionary<string, string> responseHeaders { get { return new Dictionary<string, string>(); } }
 
 		public Texture2D texture
 		{
@@ -300,9 +245,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Texture2D textureNonReadable { get { return texture; } }
-		public void LoadImageIntoTexture(Texture2D tex) { if (tex != null) tex.LoadImage(bytes); }
-		public AudioClip audioClip { get { return GetAudioClip(false); } }
 		public AudioClip GetAudioClip(bool threeD) { return GetAudioClip(threeD, false, AudioType.UNKNOWN); }
 		public AudioClip GetAudioClip(bool threeD, bool stream) { return GetAudioClip(threeD, stream, AudioType.UNKNOWN); }
 		public AudioClip GetAudioClip(bool threeD, bool stream, AudioType audioType) { return AudioClip.FromWav(Path.GetFileNameWithoutExtension(url), bytes) ?? AudioClip.Create(Path.GetFileNameWithoutExtension(url), 0, 1, 44100, stream); }
@@ -318,8 +260,6 @@ namespace UnityEngine
 
 		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
 		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc) { return new WWW(url); }
-		public static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? "").Replace("%20", "+"); }
-		public static string UnEscapeURL(string s) { return Uri.UnescapeDataString((s ?? "").Replace('+', ' ')); }
 		public void Dispose() { }
 	}
 

@@ -11,12 +11,10 @@ namespace UnityEngine
 	public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2, MirrorOnce = 3 }
 	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, R16 = 9, DXT1 = 10, DXT5 = 12, RGBA4444 = 13, BGRA32 = 14, PVRTC_RGB2 = 30, PVRTC_RGBA2 = 31, PVRTC_RGB4 = 32, PVRTC_RGBA4 = 33, ETC_RGB4 = 34, ETC2_RGBA8 = 47 }
 	public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Shadowmap = 3, RGB565 = 4, ARGB4444 = 5, ARGB1555 = 6, Default = 7, ARGB2101010 = 8, DefaultHDR = 9, ARGBFloat = 11, RGFloat = 12, RGHalf = 13, RFloat = 14, RHalf = 15, R8 = 16 }
-	public enum RenderTextureReadWrite { Default = 0, Linear = 1, sRGB = 2 }
 	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
 	[Flags] public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
 	public enum LightType { Spot = 0, Directional = 1, Point = 2, Area = 3 }
 	public enum LightShadows { None = 0, Hard = 1, Soft = 2 }
-	public enum ShadowCastingMode { Off = 0, On = 1, TwoSided = 2, ShadowsOnly = 3 }
 
 	public class Shader : Object
 	{
@@ -28,7 +26,6 @@ namespace UnityEngine
 		public static int globalMaximumLOD { get; set; } = int.MaxValue;
 		public int maximumLOD { get; set; } = int.MaxValue;
 		public bool isSupported { get { return true; } }
-		public int renderQueue { get { return 2000; } }
 
 		// Every shader name is found: the scene's shaders can't be had, so each stands as a named holder.
 		public static Shader Find(string name)
@@ -64,18 +61,12 @@ namespace UnityEngine
 		public static void DisableKeyword(string keyword) { s_keywords.Remove(keyword); }
 		public static bool IsKeywordEnabled(string keyword) { return s_keywords.Contains(keyword); }
 		public static void SetGlobalFloat(string name, float value) { s_globals[name] = value; }
-		public static void SetGlobalFloat(int nameID, float value) { s_globals[IDToName(nameID)] = value; }
-		public static void SetGlobalInt(string name, int value) { s_globals[name] = (float)value; }
 		public static void SetGlobalColor(string name, Color value) { s_globals[name] = value; }
 		public static void SetGlobalVector(string name, Vector4 value) { s_globals[name] = value; }
 		public static void SetGlobalTexture(string name, Texture value) { s_globals[name] = value; }
-		public static void SetGlobalTexture(int nameID, Texture value) { s_globals[IDToName(nameID)] = value; }
 		public static void SetGlobalMatrix(string name, Matrix4x4 value) { s_globals[name] = value; }
 		public static float GetGlobalFloat(string name) { return s_globals.TryGetValue(name, out object v) && v is float f ? f : 0f; }
-		public static Color GetGlobalColor(string name) { return s_globals.TryGetValue(name, out object v) && v is Color c ? c : default(Color); }
-		public static Vector4 GetGlobalVector(string name) { return s_globals.TryGetValue(name, out object v) && v is Vector4 c ? c : default(Vector4); }
 		public static Texture GetGlobalTexture(string name) { return s_globals.TryGetValue(name, out object v) ? v as Texture : null; }
-		public static void WarmupAllShaders() { }
 	}
 
 	public class Material : Object
@@ -85,16 +76,11 @@ namespace UnityEngine
 
 		public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
 		public Material(Material source) { CopyFrom(source); name = source.name; }
-		public Material(string contents) { shader = Shader.Find(contents); }
 
 		public Shader shader { get; set; }
-		public int renderQueue { get; set; } = 2000;
-		public int passCount { get { return 1; } }
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
-		public string[] shaderKeywords { get { return m_keywords.ToArray(); } set { m_keywords = new HashSet<string>(value ?? new string[0]); } }
 
 		void CopyFrom(Material source)
 		{
@@ -102,41 +88,24 @@ namespace UnityEngine
 			foreach (KeyValuePair<string, object> p in source.m_props) m_props[p.Key] = p.Value;
 			m_keywords = new HashSet<string>(source.m_keywords);
 			shader = source.shader;
-			renderQueue = source.renderQueue;
 		}
 
-		public void CopyPropertiesFromMaterial(Material mat) { CopyFrom(mat); }
 		T Get<T>(string name, T fallback) { return m_props.TryGetValue(name, out object v) && v is T t ? t : fallback; }
 
-		public bool HasProperty(string name) { return m_props.ContainsKey(name); }
-		public bool HasProperty(int nameID) { return HasProperty(Shader.IDToName(nameID)); }
 		public void SetFloat(string name, float value) { m_props[name] = value; }
-		public void SetFloat(int nameID, float value) { SetFloat(Shader.IDToName(nameID), value); }
 		public float GetFloat(string name) { return Get(name, 0f); }
-		public float GetFloat(int nameID) { return GetFloat(Shader.IDToName(nameID)); }
-		public void SetInt(string name, int value) { m_props[name] = (float)value; }
-		public int GetInt(string name) { return (int)GetFloat(name); }
 		public void SetColor(string name, Color value) { m_props[name] = value; }
-		public void SetColor(int nameID, Color value) { SetColor(Shader.IDToName(nameID), value); }
 		public Color GetColor(string name) { return Get(name, name == "_Color" ? Color.white : default(Color)); }
-		public Color GetColor(int nameID) { return GetColor(Shader.IDToName(nameID)); }
 		public void SetVector(string name, Vector4 value) { m_props[name] = value; }
-		public void SetVector(int nameID, Vector4 value) { SetVector(Shader.IDToName(nameID), value); }
 		public Vector4 GetVector(string name) { return Get(name, default(Vector4)); }
 		public void SetTexture(string name, Texture value) { m_props[name] = value; }
-		public void SetTexture(int nameID, Texture value) { SetTexture(Shader.IDToName(nameID), value); }
 		public Texture GetTexture(string name) { return Get<Texture>(name, null); }
-		public Texture GetTexture(int nameID) { return GetTexture(Shader.IDToName(nameID)); }
 		public void SetMatrix(string name, Matrix4x4 value) { m_props[name] = value; }
-		public Matrix4x4 GetMatrix(string name) { return Get(name, Matrix4x4.identity); }
 		public void SetTextureOffset(string name, Vector2 value) { m_props[name + "_ST.offset"] = value; }
 		public Vector2 GetTextureOffset(string name) { return Get(name + "_ST.offset", Vector2.zero); }
-		public void SetTextureScale(string name, Vector2 value) { m_props[name + "_ST.scale"] = value; }
-		public Vector2 GetTextureScale(string name) { return Get(name + "_ST.scale", Vector2.one); }
 		public void EnableKeyword(string keyword) { m_keywords.Add(keyword); }
 		public void DisableKeyword(string keyword) { m_keywords.Remove(keyword); }
 		public bool IsKeywordEnabled(string keyword) { return m_keywords.Contains(keyword); }
-		public void SetPass(int pass) { }
 	}
 
 	public class Texture : Object
@@ -147,8 +116,6 @@ namespace UnityEngine
 		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
 		public TextureWrapMode wrapMode { get; set; }
 		public int anisoLevel { get; set; } = 1;
-		public float mipMapBias { get; set; }
-		public Vector2 texelSize { get { return new Vector2(1f / Math.Max(1, width), 1f / Math.Max(1, height)); } }
 	}
 
 	public sealed class Texture2D : Texture
@@ -165,11 +132,8 @@ namespace UnityEngine
 		}
 
 		public TextureFormat format { get; private set; }
-		public int mipmapCount { get { return 1; } }
 		public override int width { get { return m_width; } set { } }
 		public override int height { get { return m_height; } set { } }
-		public static Texture2D whiteTexture { get { Texture2D t = new Texture2D(4, 4); t.SetPixels(Enumerable.Repeat(Color.white, 16).ToArray()); return t; } }
-		public static Texture2D blackTexture { get { Texture2D t = new Texture2D(4, 4); t.SetPixels(Enumerable.Repeat(Color.black, 16).ToArray()); return t; } }
 
 		public bool Resize(int width, int height)
 		{
@@ -179,19 +143,12 @@ namespace UnityEngine
 			return true;
 		}
 
-		public bool Resize(int width, int height, TextureFormat format, bool hasMipMap) { this.format = format; return Resize(width, height); }
 		public Color GetPixel(int x, int y) { x = Mathf.Clamp(x, 0, m_width - 1); y = Mathf.Clamp(y, 0, m_height - 1); return m_pixels.Length == 0 ? Color.clear : m_pixels[y * m_width + x]; }
 		public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < m_width && y < m_height) m_pixels[y * m_width + x] = color; }
-		public Color GetPixelBilinear(float u, float v) { return GetPixel((int)(Mathf.Repeat(u, 1f) * m_width), (int)(Mathf.Repeat(v, 1f) * m_height)); }
 		public Color[] GetPixels() { return (Color[])m_pixels.Clone(); }
 		public void SetPixels(Color[] colors) { Array.Copy(colors, m_pixels, Math.Min(colors.Length, m_pixels.Length)); }
-		public void SetPixels(Color[] colors, int miplevel) { SetPixels(colors); }
-		public Color32[] GetPixels32() { return m_pixels.Select(c => (Color32)c).ToArray(); }
-		public void SetPixels32(Color32[] colors) { SetPixels(colors.Select(c => (Color)c).ToArray()); }
 		public void Apply() { }
 		public void Apply(bool updateMipmaps) { }
-		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
-		public void Compress(bool highQuality) { }
 
 		// Copies from the active render texture; rendering is inert, so the source holds its clear colour.
 		public void ReadPixels(Rect source, int destX, int destY)
@@ -207,7 +164,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { ReadPixels(source, destX, destY); }
 
 		public byte[] EncodeToPNG()
 		{
@@ -240,7 +196,6 @@ namespace UnityEngine
 			return png.ToArray();
 		}
 
-		public byte[] EncodeToJPG() { return EncodeToPNG(); }
 
 		// Takes the size from a PNG (or JPEG) header; an 8-bit RGB/RGBA PNG is decoded to its pixels.
 		public bool LoadImage(byte[] data)
@@ -267,7 +222,6 @@ namespace UnityEngine
 			return false;
 		}
 
-		public bool LoadImage(byte[] data, bool markNonReadable) { return LoadImage(data); }
 
 		void DecodePng(byte[] data)
 		{
@@ -349,13 +303,10 @@ namespace UnityEngine
 		public int depth { get; set; }
 		public RenderTextureFormat format { get; set; }
 		public bool useMipMap { get; set; }
-		public bool autoGenerateMips { get; set; }
 		public int antiAliasing { get; set; } = 1;
-		public bool isPowerOfTwo { get; set; }
 
 		public static RenderTexture GetTemporary(int width, int height) { return GetTemporary(width, height, 0, RenderTextureFormat.Default); }
 		public static RenderTexture GetTemporary(int width, int height, int depthBuffer) { return GetTemporary(width, height, depthBuffer, RenderTextureFormat.Default); }
-		public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format, RenderTextureReadWrite readWrite) { return GetTemporary(width, height, depthBuffer, format); }
 		public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format)
 		{
 			lock (s_pool)
@@ -380,8 +331,6 @@ namespace UnityEngine
 		public bool IsCreated() { return m_created; }
 		public void Release() { m_created = false; }
 		public void DiscardContents() { }
-		public void DiscardContents(bool discardColor, bool discardDepth) { }
-		public void MarkRestoreExpected() { }
 	}
 
 	public class Camera : Behaviour
@@ -397,16 +346,13 @@ namespace UnityEngine
 		public float orthographicSize { get; set; } = 5f;
 		public float depth { get; set; }
 		public int cullingMask { get; set; } = -1;
-		public int eventMask { get; set; } = -1;
 		public Color backgroundColor { get; set; } = new Color(0.192f, 0.302f, 0.475f, 0f);
 		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
 		public DepthTextureMode depthTextureMode { get; set; }
 		public RenderTexture targetTexture { get; set; }
 		public bool hdr { get; set; }
 		public bool allowHDR { get { return hdr; } set { hdr = value; } }
-		public bool useOcclusionCulling { get; set; } = true;
 		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
-		public RenderingPath renderingPath { get; set; }
 
 		public static Camera current { get { return s_current ?? main; } }
 		public static Camera main { get { return Live().FirstOrDefault(c => c.tag == "MainCamera"); } }
@@ -427,7 +373,6 @@ namespace UnityEngine
 		public int pixelWidth { get { return (int)pixelRect.width; } }
 		public int pixelHeight { get { return (int)pixelRect.height; } }
 		public float aspect { get { return m_aspect ?? (pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1f); } set { m_aspect = value; } }
-		public void ResetAspect() { m_aspect = null; }
 
 		public Matrix4x4 projectionMatrix
 		{
@@ -435,7 +380,6 @@ namespace UnityEngine
 			set { m_projection = value; }
 		}
 
-		public void ResetProjectionMatrix() { m_projection = null; }
 
 		// Unity's view space looks down -z.
 		public Matrix4x4 worldToCameraMatrix
@@ -443,7 +387,6 @@ namespace UnityEngine
 			get { return Matrix4x4.Scale(new Vector3(1f, 1f, -1f)) * Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one).inverse; }
 		}
 
-		public Matrix4x4 cameraToWorldMatrix { get { return worldToCameraMatrix.inverse; } }
 
 		public Vector3 WorldToViewportPoint(Vector3 position)
 		{
@@ -469,18 +412,9 @@ namespace UnityEngine
 		public Vector3 ViewportToScreenPoint(Vector3 p) { Rect r = pixelRect; return new Vector3(r.x + p.x * r.width, r.y + p.y * r.height, p.z); }
 		public Vector3 ScreenToViewportPoint(Vector3 p) { Rect r = pixelRect; return new Vector3((p.x - r.x) / r.width, (p.y - r.y) / r.height, p.z); }
 
-		public Ray ViewportPointToRay(Vector3 position)
-		{
-			Vector3 from = orthographic ? ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane)) : transform.position;
-			return new Ray(from, ViewportToWorldPoint(new Vector3(position.x, position.y, farClipPlane)) - from);
-		}
-
-		public Ray ScreenPointToRay(Vector3 position) { return ViewportPointToRay(ScreenToViewportPoint(position)); }
 
 		public void Render() { s_current = this; if (targetTexture != null) targetTexture.m_clear = backgroundColor; s_current = null; }
 		public void RenderWithShader(Shader shader, string replacementTag) { Render(); }
-		public void SetReplacementShader(Shader shader, string replacementTag) { }
-		public void ResetReplacementShader() { }
 
 		public void CopyFrom(Camera other)
 		{
@@ -494,7 +428,6 @@ namespace UnityEngine
 		}
 	}
 
-	public enum RenderingPath { UsePlayerSettings = -1, VertexLit = 0, Forward = 1, DeferredLighting = 2, DeferredShading = 3 }
 
 	public class Renderer : Component
 	{
@@ -504,11 +437,8 @@ namespace UnityEngine
 		public bool enabled { get; set; } = true;
 		public bool useLightProbes { get; set; }
 		public bool castShadows { get; set; } = true;
-		public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
 		public bool receiveShadows { get; set; } = true;
-		public int lightmapIndex { get; set; } = -1;
 		public int sortingOrder { get; set; }
-		public string sortingLayerName { get; set; } = "Default";
 		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 		public Bounds bounds { get { MeshFilter f = gameObject.GetComponents<MeshFilter>().FirstOrDefault(); return new Bounds(transform.position, f != null && f.sharedMesh != null ? f.sharedMesh.bounds.size : Vector3.zero); } }
 
@@ -539,10 +469,8 @@ namespace UnityEngine
 	public class SkinnedMeshRenderer : Renderer
 	{
 		public Transform[] bones { get; set; } = new Transform[0];
-		public Transform rootBone { get; set; }
 		public Mesh sharedMesh { get; set; }
 		public bool updateWhenOffscreen { get; set; }
-		public Bounds localBounds { get; set; }
 	}
 
 	public struct BoneWeight
@@ -559,9 +487,7 @@ namespace UnityEngine
 		public Vector3[] normals { get; set; } = new Vector3[0];
 		public Vector4[] tangents { get; set; } = new Vector4[0];
 		public Vector2[] uv { get; set; } = new Vector2[0];
-		public Vector2[] uv2 { get; set; } = new Vector2[0];
 		public Color[] colors { get; set; } = new Color[0];
-		public Color32[] colors32 { get; set; } = new Color32[0];
 		public int[] triangles { get; set; } = new int[0];
 		public Matrix4x4[] bindposes { get; set; } = new Matrix4x4[0];
 		public BoneWeight[] boneWeights { get; set; } = new BoneWeight[0];
@@ -569,12 +495,7 @@ namespace UnityEngine
 		public int vertexCount { get { return m_vertices.Length; } }
 		public int subMeshCount { get; set; } = 1;
 
-		public void Clear() { m_vertices = new Vector3[0]; normals = new Vector3[0]; tangents = new Vector4[0]; uv = new Vector2[0]; uv2 = new Vector2[0]; triangles = new int[0]; colors = new Color[0]; bounds = default(Bounds); }
-		public void Clear(bool keepVertexLayout) { Clear(); }
-		public int[] GetTriangles(int submesh) { return triangles; }
-		public void SetTriangles(int[] tris, int submesh) { triangles = tris; }
-		public void Optimize() { }
-		public void MarkDynamic() { }
+		public void Clear() { m_vertices = new Vector3[0]; normals = new Vector3[0]; tangents = new Vector4[0]; uv = new Vector2[0]; triangles = new int[0]; colors = new Color[0]; bounds = default(Bounds); }
 
 		public void RecalculateBounds()
 		{
@@ -584,17 +505,7 @@ namespace UnityEngine
 			bounds = b;
 		}
 
-		public void RecalculateNormals()
-		{
-			Vector3[] n = new Vector3[m_vertices.Length];
-			for (int i = 0; i + 2 < triangles.Length; i += 3)
-			{
-				int a = triangles[i], b = triangles[i + 1], c = triangles[i + 2];
-				Vector3 f = Vector3.Cross(m_vertices[b] - m_vertices[a], m_vertices[c] - m_vertices[a]);
-				n[a] += f; n[b] += f; n[c] += f;
-			}
-			normals = n.Select(v => v.normalized).ToArray();
-		}
+
 	}
 
 	public sealed class MeshFilter : Component
@@ -609,7 +520,6 @@ namespace UnityEngine
 		public static void Blit(Texture source, RenderTexture dest) { Blit(source, dest, null, -1); }
 		public static void Blit(Texture source, RenderTexture dest, Material mat) { Blit(source, dest, mat, -1); }
 		public static void Blit(Texture source, Material mat) { }
-		public static void Blit(Texture source, Material mat, int pass) { }
 
 		// Inert but for the target's content: it takes the source's clear colour.
 		public static void Blit(Texture source, RenderTexture dest, Material mat, int pass)
@@ -619,30 +529,17 @@ namespace UnityEngine
 		}
 
 		public static void DrawTexture(Rect screenRect, Texture texture) { }
-		public static void DrawTexture(Rect screenRect, Texture texture, Material mat) { }
 		public static void DrawTexture(Rect screenRect, Texture texture, Rect sourceRect, int leftBorder, int rightBorder, int topBorder, int bottomBorder) { }
 		public static void DrawTexture(Rect screenRect, Texture texture, Rect sourceRect, int leftBorder, int rightBorder, int topBorder, int bottomBorder, Color color) { }
-		public static void DrawTexture(Rect screenRect, Texture texture, Rect sourceRect, int leftBorder, int rightBorder, int topBorder, int bottomBorder, Material mat) { }
-		public static void DrawMesh(Mesh mesh, Matrix4x4 matrix, Material material, int layer) { }
-		public static void SetRenderTarget(RenderTexture rt) { RenderTexture.active = rt; }
 	}
 
 	public sealed class GL
 	{
-		public static bool invertCulling { get; set; }
 		public static Matrix4x4 GetGPUProjectionMatrix(Matrix4x4 proj, bool renderIntoTexture) { return proj; }
 		public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor) { if (clearColor && RenderTexture.active != null) RenderTexture.active.m_clear = backgroundColor; }
 		public static void PushMatrix() { }
 		public static void PopMatrix() { }
 		public static void LoadOrtho() { }
-		public static void LoadIdentity() { }
-		public static void Begin(int mode) { }
-		public static void End() { }
-		public static void Vertex3(float x, float y, float z) { }
-		public static void TexCoord2(float x, float y) { }
-		public static void MultiTexCoord2(int unit, float x, float y) { }
-		public static void Color(Color c) { }
-		public const int QUADS = 7, LINES = 1, TRIANGLES = 4;
 	}
 
 	public class Light : Behaviour
@@ -653,7 +550,6 @@ namespace UnityEngine
 		public float range { get; set; } = 10f;
 		public float spotAngle { get; set; } = 30f;
 		public LightShadows shadows { get; set; }
-		public float shadowStrength { get; set; } = 1f;
 		public int cullingMask { get; set; } = -1;
 	}
 
@@ -666,12 +562,8 @@ namespace UnityEngine
 	public class Projector : Behaviour
 	{
 		public Material material { get; set; }
-		public float nearClipPlane { get; set; } = 0.1f;
-		public float farClipPlane { get; set; } = 100f;
 		public float fieldOfView { get; set; } = 60f;
 		public bool orthographic { get; set; }
-		public float orthographicSize { get; set; } = 10f;
-		public int ignoreLayers { get; set; }
 	}
 
 	public class GUIElement : Behaviour { }
@@ -694,8 +586,6 @@ namespace UnityEngine
 		public static bool fog { get; set; }
 		public static Color fogColor { get; set; } = Color.gray;
 		public static float fogDensity { get; set; } = 0.01f;
-		public static float fogStartDistance { get; set; }
-		public static float fogEndDistance { get; set; } = 300f;
 		public static Color ambientLight { get; set; } = new Color(0.2f, 0.2f, 0.2f, 1f);
 		public static Material skybox { get; set; }
 	}
@@ -715,11 +605,7 @@ namespace UnityEngine
 		public static int antiAliasing { get; set; }
 		public static int vSyncCount { get; set; } = 1;
 		public static float shadowDistance { get; set; } = 40f;
-		public static int masterTextureLimit { get; set; }
-		public static int pixelLightCount { get; set; } = 1;
-		public static float lodBias { get; set; } = 1f;
 		public static int GetQualityLevel() { return s_level; }
 		public static void SetQualityLevel(int index) { s_level = Mathf.Clamp(index, 0, names.Length - 1); }
-		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { SetQualityLevel(index); }
 	}
 }
