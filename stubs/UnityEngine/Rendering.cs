@@ -432,7 +432,8 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		Material[] m_shared = new Material[0];
-		bool m_instanced;
+		int InstancedBy;
+		bool Instanced { get { return InstancedBy == GetInstanceID(); } set { InstancedBy = value ? GetInstanceID() : 0; } }
 
 		public bool enabled { get; set; } = true;
 		public bool useLightProbes { get; set; }
@@ -445,22 +446,27 @@ namespace UnityEngine
 		// A prefab's renderer always holds a material; a placeholder gets a blank one.
 		public Material sharedMaterial
 		{
-			get { if (m_shared.Length == 0) m_shared = new Material[] { new Material(Shader.Find("Standard")) { name = "Default-Material" } }; return m_shared[0]; }
-			set { if (m_shared.Length == 0) m_shared = new Material[1]; m_shared[0] = value; m_instanced = false; }
+			get { return Shared()[0]; }
+			set { if (m_shared.Length == 0) m_shared = new Material[1]; m_shared[0] = value; Instanced = false; }
 		}
 
-		public Material[] sharedMaterials { get { sharedMaterial.ToString(); return (Material[])m_shared.Clone(); } set { m_shared = (Material[])(value ?? new Material[0]).Clone(); m_instanced = false; } }
+		public Material[] sharedMaterials { get { return (Material[])Shared().Clone(); } set { m_shared = (Material[])(value ?? new Material[0]).Clone(); Instanced = false; } }
 
-		// Reading material or materials makes this renderer's own copies, once.
-		public Material material { get { Instance(); return m_shared[0]; } set { sharedMaterial = value; m_instanced = true; } }
-		public Material[] materials { get { Instance(); return (Material[])m_shared.Clone(); } set { sharedMaterials = value; m_instanced = true; } }
+		// Reading material or materials makes this renderer's own copies, once (a clone of the renderer makes its own again).
+		public Material material { get { Instance(); return m_shared[0]; } set { sharedMaterial = value; Instanced = true; } }
+		public Material[] materials { get { Instance(); return (Material[])m_shared.Clone(); } set { sharedMaterials = value; Instanced = true; } }
+
+		Material[] Shared()
+		{
+			if (m_shared.Length == 0) m_shared = new Material[] { new Material(Shader.Find("Standard")) { name = "Default-Material" } };
+			return m_shared;
+		}
 
 		void Instance()
 		{
-			if (m_instanced && m_shared.Length > 0) return;
-			sharedMaterial.ToString();
-			m_shared = m_shared.Select(m => m == null ? null : new Material(m) { name = m.name + " (Instance)" }).ToArray();
-			m_instanced = true;
+			if (Instanced && m_shared.Length > 0) return;
+			m_shared = Shared().Select(m => m == null ? null : new Material(m) { name = m.name + " (Instance)" }).ToArray();
+			Instanced = true;
 		}
 	}
 
