@@ -65,7 +65,6 @@ namespace UnityEngine
 			float s = (valueEnd - valueStart) / (timeEnd - timeStart);
 			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, s), new Keyframe(timeEnd, valueEnd, s, 0f));
 		}
-
 	}
 
 	public sealed class AnimationClip : Motion

@@ -123,7 +123,6 @@ namespace UnityEngine
 			set { m_start = (m_pausedAt >= 0f ? m_pausedAt : Time.unscaledTime) - value / Math.Max(0.01f, Math.Abs(pitch)); }
 		}
 
-
 		public void Play() { PlayDelayed(0f); }
 
 		public void PlayDelayed(float delay)
@@ -144,7 +143,6 @@ namespace UnityEngine
 			m_start += Time.unscaledTime - m_pausedAt;
 			m_pausedAt = -1f;
 		}
-
 	}
 
 	public sealed class AudioListener : Behaviour

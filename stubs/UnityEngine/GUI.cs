@@ -74,8 +74,6 @@ namespace UnityEngine
 		public RectOffset margin { get; set; } = new RectOffset();
 		public RectOffset border { get; set; } = new RectOffset();
 		public RectOffset overflow { get; set; } = new RectOffset();
-
-
 	}
 
 	public sealed class GUISkin : ScriptableObject

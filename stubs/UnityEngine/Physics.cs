@@ -62,7 +62,6 @@ namespace UnityEngine
 		public int direction { get; set; } = 1;
 	}
 
-
 	public class Physics
 	{
 		public const int DefaultRaycastLayers = -5, AllLayers = -1, IgnoreRaycastLayer = 4;

@@ -15,7 +15,6 @@ namespace UnityEngine
 	public enum FullScreenMovieScalingMode { None = 0, AspectFit = 1, AspectFill = 2, Fill = 3 }
 	public enum TouchScreenKeyboardType { Default = 0, ASCIICapable = 1, NumbersAndPunctuation = 2, URL = 3, NumberPad = 4, PhonePad = 5, NamePhonePad = 6, EmailAddress = 7 }
 
-
 	public sealed class Screen
 	{
 		public static int width { get; set; } = 1280;
@@ -177,7 +176,6 @@ namespace UnityEngine
 
 	public sealed class AssetBundle : Object
 	{
-
 		// The bundle's contents can't be had: each asset comes as Resources gives it (the file under Resources, else a placeholder).
 		public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
 		public Object LoadAsset(string name, Type type) { return Resources.Load(name, type); }

@@ -164,7 +164,6 @@ namespace UnityEngine
 			}
 		}
 
-
 		public byte[] EncodeToPNG()
 		{
 			MemoryStream raw = new MemoryStream();
@@ -196,7 +195,6 @@ namespace UnityEngine
 			return png.ToArray();
 		}
 
-
 		// Takes the size from a PNG (or JPEG) header; an 8-bit RGB/RGBA PNG is decoded to its pixels.
 		public bool LoadImage(byte[] data)
 		{
@@ -221,7 +219,6 @@ namespace UnityEngine
 			}
 			return false;
 		}
-
 
 		void DecodePng(byte[] data)
 		{
@@ -380,13 +377,11 @@ namespace UnityEngine
 			set { m_projection = value; }
 		}
 
-
 		// Unity's view space looks down -z.
 		public Matrix4x4 worldToCameraMatrix
 		{
 			get { return Matrix4x4.Scale(new Vector3(1f, 1f, -1f)) * Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one).inverse; }
 		}
-
 
 		public Vector3 WorldToViewportPoint(Vector3 position)
 		{
@@ -412,7 +407,6 @@ namespace UnityEngine
 		public Vector3 ViewportToScreenPoint(Vector3 p) { Rect r = pixelRect; return new Vector3(r.x + p.x * r.width, r.y + p.y * r.height, p.z); }
 		public Vector3 ScreenToViewportPoint(Vector3 p) { Rect r = pixelRect; return new Vector3((p.x - r.x) / r.width, (p.y - r.y) / r.height, p.z); }
 
-
 		public void Render() { s_current = this; if (targetTexture != null) targetTexture.m_clear = backgroundColor; s_current = null; }
 		public void RenderWithShader(Shader shader, string replacementTag) { Render(); }
 
@@ -427,7 +421,6 @@ namespace UnityEngine
 			transform.rotation = other.transform.rotation;
 		}
 	}
-
 
 	public class Renderer : Component
 	{
@@ -510,8 +503,6 @@ namespace UnityEngine
 			foreach (Vector3 v in m_vertices) b.Encapsulate(v);
 			bounds = b;
 		}
-
-
 	}
 
 	public sealed class MeshFilter : Component
