@@ -91,26 +91,26 @@ namespace UnityEngine
 
 	public sealed class AnimationState : TrackedReference
 	{
+		readonly Animation m_animation;
 		float m_base, m_start, m_speed = 1f, m_fired = -1f;
 		bool m_enabled;
+		WrapMode m_wrap;
 
 		internal AnimationState(Animation owner, AnimationClip clip, string name)
 		{
-			animation = owner;
+			m_animation = owner;
 			this.clip = clip;
 			this.name = name;
 		}
 
-		internal Animation animation;
-		internal WrapMode m_wrap;
 		public AnimationClip clip { get; internal set; }
 		public string name { get; set; }
 		public float weight { get; set; } = 1f;
 		public int layer { get; set; }
 		public float length { get { return clip != null ? clip.length : 0f; } }
-		WrapMode Wrap { get { WrapMode w = m_wrap != WrapMode.Default ? m_wrap : animation.wrapMode != WrapMode.Default ? animation.wrapMode : clip != null ? clip.wrapMode : WrapMode.Default; return w; } }
-		public WrapMode wrapMode { get { return m_wrap; } set { m_wrap = value; } }
-		bool Repeats { get { WrapMode w = Wrap; return w == WrapMode.Loop || w == WrapMode.PingPong || w == WrapMode.ClampForever; } }
+		// The state's own mode, else the component's, else the clip's.
+		public WrapMode wrapMode { get { return m_wrap != WrapMode.Default ? m_wrap : m_animation.wrapMode != WrapMode.Default ? m_animation.wrapMode : clip != null ? clip.wrapMode : WrapMode.Default; } set { m_wrap = value; } }
+		bool Repeats { get { WrapMode w = wrapMode; return w == WrapMode.Loop || w == WrapMode.PingPong || w == WrapMode.ClampForever; } }
 
 		public bool enabled
 		{
@@ -122,7 +122,7 @@ namespace UnityEngine
 
 		public float time
 		{
-			get { float t = RawTime; return Wrap == WrapMode.Loop && length > 0f ? t % length : Repeats || !m_enabled ? t : Math.Min(t, length); }
+			get { float t = RawTime; return wrapMode == WrapMode.Loop && length > 0f ? t % length : Repeats || !m_enabled ? t : Math.Min(t, length); }
 			set { Rebase(value); m_fired = value - 1E-06f; }
 		}
 
@@ -161,7 +161,7 @@ namespace UnityEngine
 					if (t > m_fired)
 					{
 						e.animationState = this;
-						foreach (MonoBehaviour b in animation.gameObject.GetComponents<MonoBehaviour>())
+						foreach (MonoBehaviour b in m_animation.gameObject.GetComponents<MonoBehaviour>())
 						{
 							if (b.isActiveAndEnabled) Engine.Send(b, e.functionName, e);
 						}
