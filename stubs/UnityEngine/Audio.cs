@@ -161,10 +161,11 @@ namespace UnityEngine
 
 		public static string[] devices { get { return new string[] { Device }; } }
 
+		// 0 and 0: any rate is taken (the file is resampled to it).
 		public static void GetDeviceCaps(string deviceName, out int minFreq, out int maxFreq)
 		{
-			minFreq = 8000;
-			maxFreq = 48000;
+			minFreq = 0;
+			maxFreq = 0;
 		}
 
 		public static AudioClip Start(string deviceName, bool loop, int lengthSec, int frequency)
