@@ -356,7 +356,7 @@ public class BaseScreen : MonoBehaviour
         // This persists the chosen index. On the auto-detect path that means the detected language
         // is saved, and the system language is not consulted again on later launches.
         ChangeLangauge(m_eSelectedLanguage);
-        if(Globals.gRGAEnable && Globals.CurrTutorialState == eTutorialState.Invalid)
+        if(Globals.gRGAEnable && Globals.CurrTutorialState == eTutorialStates.NONE)
         {
             RalletecMobileAnalyticsManager.getInstance().SendEvent("Language_Selected", m_eSelectedLanguage.ToString(), string.Empty, string.Empty, string.Empty);
         }

@@ -667,7 +667,7 @@ public class InAppScreen : PopupMessageScreen, IScreen
 			// SINGLE offers hold "part-league" joined by '-'; the other offer types list packs
 			// joined by '|', each "name-parttype-league[-element]". The content prefab is chosen
 			// by pack count, and at most six packs are filled.
-			if(CohortedInfoHandler.Instance.m_objCurrMPPackInfo.m_eOfferType == eOfferType.SINGLE)
+			if(CohortedInfoHandler.Instance.m_objCurrMPPackInfo.m_eOfferType == eCOfferType.SINGLE)
 			{
 				GameObject objContents = (GameObject)GameObject.Instantiate (AssetBundles.LoadResource("menuprefabs/inapp/cohortedoffer_poster/content_1") , Vector3.zero ,Quaternion.identity);
 				objContents.transform.SetParent(transPack);

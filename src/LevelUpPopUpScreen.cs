@@ -158,7 +158,7 @@ public class LevelUpPopUpScreen : BaseScreen
                 // and league. The last two are upper-cased so they parse as enum names. Fewer
                 // fields throw here.
                 string[] temp       = r_box.m_rewardItems[i].m_name.Split('-');
-                PartInfo pInfo      = CRobotsInfo.Instance.GetPartInfo( temp[0]  , 
+                CPart pInfo      = CRobotsInfo.Instance.GetPartInfo( temp[0]  , 
                                                                   (eBodyPartType)System.Enum.Parse(typeof(eBodyPartType),temp[1].ToUpper()) , 
                                                                   (eLeague)System.Enum.Parse(typeof(eLeague),temp[2].ToUpper()));
                 int rank            = pInfo.GetPartStageAPS(eUpgradeStage.Base).Rank;	

@@ -314,7 +314,8 @@ public enum eCardType
 public enum eCOfferType
 {
 	ROBOT = 0,
-	PARTS
+	PARTS,
+	SINGLE
 }
 
 /// <summary>
