@@ -237,7 +237,7 @@ public class RG_AsyncMenu : MonoBehaviour
             // Both arguments are ints, so frand is a whole number from 1 to 99. Values 51 to 99
             // win, which is 49 out of 99 outcomes.
             float frand = UnityEngine.Random.Range(1,100);
-            fightResult = frand > 50 ? RG_AsyncMultiplayer.RG_Result_Type.Win : RG_AsyncMultiplayer.RG_Result_Type.Lose;
+            fightResult = frand > 50 ? RG_AsyncMultiplayer.RG_Result_Type.Win : RG_AsyncMultiplayer.RG_Result_Type.Loss;
         }
         else if (currentScreen == eMenuScreens.UserSelectionScren)
         {
@@ -1588,7 +1588,7 @@ public class RG_AsyncMenu : MonoBehaviour
                                 score = UnityEngine.Random.Range(10, 1000);
 
                                 float frand = UnityEngine.Random.Range(1, 100);
-                                fightResult = frand > 50 ? RG_AsyncMultiplayer.RG_Result_Type.Win : RG_AsyncMultiplayer.RG_Result_Type.Lose;
+                                fightResult = frand > 50 ? RG_AsyncMultiplayer.RG_Result_Type.Win : RG_AsyncMultiplayer.RG_Result_Type.Loss;
                             }
 
                             if (GUI.Button(FriendRequestBtRect, "+", buttonStyle_5))

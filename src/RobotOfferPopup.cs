@@ -1,4 +1,4 @@
-using RG_AsyncMultiplayer;
+using RG_Async;
 using UnityEngine;
 using System.Collections.Generic;
 

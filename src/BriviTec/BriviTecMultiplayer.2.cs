@@ -6,9 +6,9 @@ using Playblazer;
 using Playblazer.MiniJSON;
 using Newtonsoft.Json;
 
-namespace BriviTec
+namespace RG_Async
 {
-    public partial class BriviTecMultiplayer : MonoBehaviour
+    public partial class RG_AsyncMultiplayer : MonoBehaviour
     {
         #region Playblazer SDK Related Methods
 
@@ -420,7 +420,7 @@ namespace BriviTec
 			   player != null && !string.IsNullOrEmpty(player.userName))
 			{
                 opponent = oppn;
-                CreateSession(opponent, revenge, league); //create the session before giving the callback, so the user can override the attributes on RG_Session sent as a callback before calling BriviTecMultiplayer.SendSession
+                CreateSession(opponent, revenge, league); //create the session before giving the callback, so the user can override the attributes on RG_Session sent as a callback before calling RG_AsyncMultiplayer.SendSession
 			}
 
 			// Success means the current session now targets this opponent. If validation failed

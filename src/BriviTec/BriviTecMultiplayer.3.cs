@@ -5,9 +5,9 @@ using System.Collections.Generic;
 
 using Playblazer;
 
-namespace BriviTec
+namespace RG_Async
 {
-	public partial class BriviTecMultiplayer : MonoBehaviour
+	public partial class RG_AsyncMultiplayer : MonoBehaviour
 	{
 		public enum RG_Login_Type { None = 0, UserName, Guest, Facebook, Twitter, Google, Email, RG_ID, Max };
 		public enum RG_Device_Type { None = 0, Android, Amazon, Samsung, iOS, Windows, UnityEditor, Max };

@@ -13,9 +13,9 @@ using Newtonsoft.Json;
 using ZalreLia;
 using Facebook.Unity;
 
-namespace BriviTec
+namespace RG_Async
 {
-    public partial class BriviTecMultiplayer : MonoBehaviour
+    public partial class RG_AsyncMultiplayer : MonoBehaviour
     {
         #region rate_limitise_alternative
         /// <summary>
@@ -37,7 +37,7 @@ namespace BriviTec
             this.currentPlayerUser = user;
             // Login time is taken from the server-synced clock and floored to whole seconds, so
             // 1712.9 becomes "1712"; the same string is copied into profileScores below.
-            BriviTecMultiplayer.Instance.playerLoggedInOn = Math.Floor(currentTimeInSeconds).ToString();
+            RG_AsyncMultiplayer.Instance.playerLoggedInOn = Math.Floor(currentTimeInSeconds).ToString();
 
             if (user.attribs != null && user.attribs.Count > 0)
             {
@@ -99,7 +99,7 @@ namespace BriviTec
 
                 // Runs after Create/CopyFrom so the copy from the server cannot overwrite the
                 // login time set above.
-                player.profileScores.loggedInOn = BriviTecMultiplayer.Instance.playerLoggedInOn;
+                player.profileScores.loggedInOn = RG_AsyncMultiplayer.Instance.playerLoggedInOn;
             }
 
             if (user.wallet != null)
@@ -402,7 +402,7 @@ namespace BriviTec
                                         else
                                         {
                                             if (AddCheckingLeague(lbConfig.id))
-                                                BriviTecMultiplayer.Instance.GetMyGameScores(lbConfig.id, string.Format("{0};{1};{2}", rewardsTag, _lgId, lbConfig.id));
+                                                RG_AsyncMultiplayer.Instance.GetMyGameScores(lbConfig.id, string.Format("{0};{1};{2}", rewardsTag, _lgId, lbConfig.id));
                                         }
                                     }
                                 }
@@ -422,7 +422,7 @@ namespace BriviTec
                 // The ids of every league with a pending reward are reported as over before
                 // listeners receive the list, and the list is passed as is, including entries
                 // added earlier.
-                BriviTecMultiplayer.Instance.SetLeaguesOver(_lbIds);
+                RG_AsyncMultiplayer.Instance.SetLeaguesOver(_lbIds);
                 _lbIds.Clear();
                 _lbIds = null;
                 if (OnCanProcessLeagueRewards != null)
@@ -472,7 +472,7 @@ namespace BriviTec
                     // Requests go out for every id in the list, not only ones added in this call,
                     // so an id that is still unresolved is asked for again on each check.
                     foreach (string lgId in unKnownLeagues)
-                        BriviTecMultiplayer.Instance.GetLeagueInfo(lgId, string.Format("{0};{1};{2}", rewardsTag, lgId, string.Empty));
+                        RG_AsyncMultiplayer.Instance.GetLeagueInfo(lgId, string.Format("{0};{1};{2}", rewardsTag, lgId, string.Empty));
                 }
             }
         }
@@ -576,7 +576,7 @@ namespace BriviTec
         /// </summary>
         void HandleApplicationPause(bool bPause)
         {
-            if (RG_ServerLayer.IsEnabled && BriviTecMultiplayer.Instance != null && BriviTecMultiplayer.Instance.IsUserLoggedIn && bApplicationPaused != bPause)
+            if (RG_ServerLayer.IsEnabled && RG_AsyncMultiplayer.Instance != null && RG_AsyncMultiplayer.Instance.IsUserLoggedIn && bApplicationPaused != bPause)
             {
                 bApplicationPaused = bPause;
 
@@ -591,7 +591,7 @@ namespace BriviTec
                     diff = Math.Abs(_currTime - pauseTime);
 
                     if (diff >= 10)
-                        BriviTecMultiplayer.Instance.GetCurrentTime("pause");
+                        RG_AsyncMultiplayer.Instance.GetCurrentTime("pause");
                 }
             }
         }

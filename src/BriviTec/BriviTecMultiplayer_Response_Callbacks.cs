@@ -10,9 +10,9 @@ using UnityEngine.SceneManagement;
 using SybeVo.Utils;
 using SybeVo;
 
-namespace BriviTec
+namespace RG_Async
 {
-    public partial class BriviTecMultiplayer : MonoBehaviour
+    public partial class RG_AsyncMultiplayer : MonoBehaviour
     {
         //RG_COMM COMMON - START
 
@@ -74,7 +74,7 @@ namespace BriviTec
                     if (OnUpdateUserNameFailureEvent != null)
                         OnUpdateUserNameFailureEvent(user_exists.err_code, user_exists.err_str, tag);
                 }
-                else if (loginType != RG_LoginType.None)
+                else if (loginType != RG_Login_Type.None)
                 {
                     if (!string.IsNullOrEmpty(userName) && currentPlayerUser != null)
                     {

@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
 using Playblazer.Groups;
-using BriviTec;
+using RG_Async;
 using UnityEngine;
 using Newtonsoft.Json;
 
-namespace BriviTec
+namespace RG_Async
 {
     #region RG_ClanJoinRequest
 
@@ -102,7 +102,7 @@ namespace BriviTec
                 // A missing expiry is treated as never expiring: it becomes DateTime.MaxValue
                 // before conversion, so the countdown starts very large.
                 DateTime expiry = r.expiry ?? DateTime.MinValue;
-                expiresAt = BriviTecMultiplayer.ConvertToUnixTimestamp(expiry == DateTime.MinValue ? DateTime.MaxValue : expiry);
+                expiresAt = RG_AsyncMultiplayer.ConvertToUnixTimestamp(expiry == DateTime.MinValue ? DateTime.MaxValue : expiry);
                 // An expiry at or before the epoch converts to zero or less and marks the request
                 // expired at once.
                 bExpired = expiresAt <= 0;
@@ -176,7 +176,7 @@ namespace BriviTec
                     string k = GetKey();
                     RG_WWWRequest.AddTexture(pic, k);
                 }
-                name = BriviTecMultiplayer.GetName(userName, firstName, lastName, email);
+                name = RG_AsyncMultiplayer.GetName(userName, firstName, lastName, email);
             }
         }
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
-namespace BriviTec
+namespace RG_Async
 {
 	/// <summary>
 	/// A player profile that can be turned to and from JSON, together with its scores, sessions,
@@ -109,7 +109,7 @@ namespace BriviTec
 			}
 			this.profileScores.userName = this.userName;
 			// The login was just ensured above, so reading login.Email here is always valid.
-			this.profileScores.name = BriviTecMultiplayer.GetName(this.userName, this.firstName, this.lastName, this.login.Email);
+			this.profileScores.name = RG_AsyncMultiplayer.GetName(this.userName, this.firstName, this.lastName, this.login.Email);
 
 			if(this.sessions == null)
 			{
@@ -195,7 +195,7 @@ namespace BriviTec
 			this.tempUser.roles = "" + this.roles;
 			this.tempUser.firstName = "" + this.firstName;
 			this.tempUser.lastName = "" + this.lastName;
-			this.tempUser.name = BriviTecMultiplayer.GetName(this.userName, this.firstName, this.lastName, this.login.Email);
+			this.tempUser.name = RG_AsyncMultiplayer.GetName(this.userName, this.firstName, this.lastName, this.login.Email);
 			this.tempUser.country = "" + this.country;
 			this.tempUser.language = "" + this.language;
 			this.tempUser.latitude = this.latitude;
@@ -244,7 +244,7 @@ namespace BriviTec
 
 				if(bSuccess)
 				{
-					BriviTecMultiplayer.Instance.UpdateExistingLeagues(leagueIds);
+					RG_AsyncMultiplayer.Instance.UpdateExistingLeagues(leagueIds);
 				}
 			}
 
@@ -261,7 +261,7 @@ namespace BriviTec
 
 				this.existingLeagues.Add(league.type_id, leagueId);
 
-				BriviTecMultiplayer.Instance.UpdateExistingLeagues(league.type_id);
+				RG_AsyncMultiplayer.Instance.UpdateExistingLeagues(league.type_id);
 
 				return true;
 			}
@@ -308,7 +308,7 @@ namespace BriviTec
 						this.existingLeagues.Remove(each);
 					}
 
-					BriviTecMultiplayer.Instance.UpdateExistingLeagues(leagueIdsStr);
+					RG_AsyncMultiplayer.Instance.UpdateExistingLeagues(leagueIdsStr);
 				}
 
 				removeIds.Clear();
@@ -349,7 +349,7 @@ namespace BriviTec
 						this.existingLeagues.Remove(each);
 					}
 
-					BriviTecMultiplayer.Instance.UpdateExistingLeagues(leagueIds);
+					RG_AsyncMultiplayer.Instance.UpdateExistingLeagues(leagueIds);
 				}
 
 				removeIds.Clear();
@@ -396,7 +396,7 @@ namespace BriviTec
 						this.existingLeagues.Remove(each);
 					}
 
-					BriviTecMultiplayer.Instance.UpdateExistingLeagues(leagueIds);
+					RG_AsyncMultiplayer.Instance.UpdateExistingLeagues(leagueIds);
 				}
 
 				removeIds.Clear();
@@ -442,7 +442,7 @@ namespace BriviTec
 						this.existingLeagues.Remove(each);
 					}
 
-					BriviTecMultiplayer.Instance.UpdateExistingLeagues(leagueIds);
+					RG_AsyncMultiplayer.Instance.UpdateExistingLeagues(leagueIds);
 				}
 
 				removeIds.Clear();
@@ -595,12 +595,12 @@ namespace BriviTec
 			}
 		}
 
-		public void LoadPicture(BriviTecMultiplayer.RG_Login_Type lType)
+		public void LoadPicture(RG_AsyncMultiplayer.RG_Login_Type lType)
 		{
 			switch(lType)
 			{
-				case BriviTecMultiplayer.RG_Login_Type.Facebook: LoadPicture(login.FB_PicUrl); break;
-				case BriviTecMultiplayer.RG_Login_Type.Google: LoadPicture(login.GP_PicUrl); break;
+				case RG_AsyncMultiplayer.RG_Login_Type.Facebook: LoadPicture(login.FB_PicUrl); break;
+				case RG_AsyncMultiplayer.RG_Login_Type.Google: LoadPicture(login.GP_PicUrl); break;
 			}
 		}
 
@@ -624,7 +624,7 @@ namespace BriviTec
 		
 		private void OnPicSuccess(object texture)
 		{
-			RG_ExternDeclarations.NativeLog(BriviTecMultiplayer.log_prefix + "OnPicSuccess " + this.userName, RG_ExternDeclarations.LogType.Normal);
+			RG_ExternDeclarations.NativeLog(RG_AsyncMultiplayer.log_prefix + "OnPicSuccess " + this.userName, RG_ExternDeclarations.LogType.Normal);
 			if(texture != null && texture.GetType() == typeof(Texture2D)) this.pic = (Texture2D)texture;
 		}
 

@@ -2,9 +2,9 @@ using UnityEngine;
 using Playblazer;
 using Playblazer.Apps;
 using Playblazer.SDK;
-using BriviTec;
+using RG_Async;
 
-namespace BriviTec
+namespace RG_Async
 {
     /// <summary>
     /// Holds the backend settings as statics and owns the single PBManager game object; set the

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-namespace BriviTec
+namespace RG_Async
 {
 	/// <summary>
 	/// One web download. When it is built with a user name, the loaded texture is cached under that
@@ -91,7 +91,7 @@ namespace BriviTec
 		{
 			if(string.IsNullOrEmpty(key) == false && texture != null)
 			{
-				RG_ExternDeclarations.NativeLog(BriviTecMultiplayer.log_prefix + "AddTexture " + key, RG_ExternDeclarations.LogType.Normal);
+				RG_ExternDeclarations.NativeLog(RG_AsyncMultiplayer.log_prefix + "AddTexture " + key, RG_ExternDeclarations.LogType.Normal);
 				if(textureList == null) textureList = new Dictionary<string, Texture2D>();
 				if(textureList.ContainsKey(key) == true)
 				{

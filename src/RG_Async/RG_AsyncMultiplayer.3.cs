@@ -36,7 +36,7 @@ namespace RG_Async
         {
             Playblazer.PBUser pbUser = null;
 
-            if (uLoginType != RG_Login_Type.Unknown && !string.IsNullOrEmpty(uName))
+            if (uLoginType != RG_Login_Type.None && !string.IsNullOrEmpty(uName))
             {
                 // The cached currentPlayerUser is reused only when the name matches both the local
                 // player and the server-side username attribute. Any other name gets a fresh
@@ -108,7 +108,7 @@ namespace RG_Async
         /// </summary>
         public void CreateLogin(string uName, RG_Login_Type uLoginType = RG_Login_Type.UserName, Hashtable uProfileData = null, RG_GameData gameData = null, string customData = null, string extras = null, List<string> roles = null, string tag = null)
         {
-            if (!string.IsNullOrEmpty(uName) && uLoginType != RG_Login_Type.Unknown)
+            if (!string.IsNullOrEmpty(uName) && uLoginType != RG_Login_Type.None)
             {
                 // profileData is replaced only by a non-empty table. An empty or null argument
                 // leaves the previously stored profile in place.
@@ -271,13 +271,13 @@ namespace RG_Async
         /// </summary>
         public void Login(string uName, RG_Login_Type uLoginType = RG_Login_Type.UserName, string tag = null)
         {
-            if (uLoginType == RG_Login_Type.Unknown || string.IsNullOrEmpty(uName))
+            if (uLoginType == RG_Login_Type.None || string.IsNullOrEmpty(uName))
             {
                 uName = userName;
                 uLoginType = loginType;
             }
 
-            if (uLoginType != RG_Login_Type.Unknown)
+            if (uLoginType != RG_Login_Type.None)
             {
                 loginType = uLoginType;
             }
@@ -397,7 +397,7 @@ namespace RG_Async
         /// </summary>
         public void UpdateProfile(Dictionary<string, string> attribs = null, string tag = null)
         {
-            if (loginType != RG_Login_Type.Unknown && !string.IsNullOrEmpty(userName) && currentPlayerUser != null && InitialCheck(tag))
+            if (loginType != RG_Login_Type.None && !string.IsNullOrEmpty(userName) && currentPlayerUser != null && InitialCheck(tag))
             {
                 if (attribs != null && attribs.Count > 0)
                 {
@@ -530,7 +530,7 @@ namespace RG_Async
         /// </summary>
         public void UpdateGameData(string tag = null)
         {
-            if (loginType != RG_Login_Type.Unknown && !string.IsNullOrEmpty(userName) && currentPlayerUser != null && InitialCheck(tag) && player.gameData != null)
+            if (loginType != RG_Login_Type.None && !string.IsNullOrEmpty(userName) && currentPlayerUser != null && InitialCheck(tag) && player.gameData != null)
             {
                 if (player.gameData.attribs != null && player.gameData.attribs.Count > 0)
                 {
@@ -546,7 +546,7 @@ namespace RG_Async
         
         public void UpdateExistingLeagues(string tag = null)
         {
-            if (loginType != RG_Login_Type.Unknown && !string.IsNullOrEmpty(userName) && currentPlayerUser != null && InitialCheck(tag) && player.existingLeagues != null)
+            if (loginType != RG_Login_Type.None && !string.IsNullOrEmpty(userName) && currentPlayerUser != null && InitialCheck(tag) && player.existingLeagues != null)
             {
                 currentPlayerUser.SetAttribute("existingLeagues", "" + Newtonsoft.Json.JsonConvert.SerializeObject(player.existingLeagues));
                 bUpdateExistingLeagues = true;
@@ -560,7 +560,7 @@ namespace RG_Async
         /// </summary>
         public void UpdateDeviceID(string deviceID, string uName, RG_Login_Type lType = RG_Login_Type.UserName, string tag = null)
         {
-            if (!string.IsNullOrEmpty(uName) && lType != RG_Login_Type.Unknown && isPlayerValid)
+            if (!string.IsNullOrEmpty(uName) && lType != RG_Login_Type.None && isPlayerValid)
             {
                 var pbUser = GetUser(lType, uName);
                 if (pbUser != null && InitialCheck(tag))
@@ -586,7 +586,7 @@ namespace RG_Async
 
         public void UpdateUserName(string uName, string tag = null)
         {
-            if (loginType != RG_Login_Type.Unknown && !string.IsNullOrEmpty(userName) && currentPlayerUser != null && !string.IsNullOrEmpty(uName) && uName != userName && InitialCheck(tag))
+            if (loginType != RG_Login_Type.None && !string.IsNullOrEmpty(userName) && currentPlayerUser != null && !string.IsNullOrEmpty(uName) && uName != userName && InitialCheck(tag))
             {
                 // The new name is appended after "|||", e.g. "rename|||bob", so it can be split
                 // back out of the tag.
@@ -719,7 +719,7 @@ namespace RG_Async
         /// </summary>
         public void RegisterDeviceToken(string deviceToken, string tag = null)
         {
-            if (!string.IsNullOrEmpty(deviceToken) && loginType != RG_Login_Type.Unknown && !string.IsNullOrEmpty(userName) && currentPlayerUser != null && InitialCheck(tag))
+            if (!string.IsNullOrEmpty(deviceToken) && loginType != RG_Login_Type.None && !string.IsNullOrEmpty(userName) && currentPlayerUser != null && InitialCheck(tag))
             {
                 if (string.IsNullOrEmpty(tag))
                 {
@@ -732,7 +732,7 @@ namespace RG_Async
 
         public void UnRegisterDeviceToken(string tag = null)
         {
-            if (loginType != RG_Login_Type.Unknown && !string.IsNullOrEmpty(userName) && currentPlayerUser != null && InitialCheck(tag))
+            if (loginType != RG_Login_Type.None && !string.IsNullOrEmpty(userName) && currentPlayerUser != null && InitialCheck(tag))
             {
                 Playblazer.PBManager.UnregisterDeviceFromPushNotifications(currentPlayerUser, tag);
             }
