@@ -562,7 +562,7 @@ namespace RG_Async
 #if UNITY_ANDROID
                 if (bPlayerValid && OnLinkAccountSuccessEvent != null)
                 {
-                    OnLinkAccountSuccessEvent((bLinkFB == true) ? RG_Login_Type.FB : RG_Login_Type.GP, tag);
+                    OnLinkAccountSuccessEvent((bLinkFB == true) ? RG_Login_Type.Facebook : RG_Login_Type.Google, tag);
                 }
 #endif
 
