@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Security.Cryptography;
 using Playblazer;
 using UnityEngine.SceneManagement;
-
 namespace RG_Async
 {
     public partial class RG_AsyncMultiplayer : MonoBehaviour
