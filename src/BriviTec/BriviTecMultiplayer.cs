@@ -700,8 +700,8 @@ namespace RG_Async
             PBManager.OnProfileLockedError += new Action<PBException, string>(OnProfileLockedError);
             PBManager.OnServerMaintenanceError += new Action<PBException, string>(OnServerMaintenanceError);
 
-            Timer.OnCurrentTimeRequestSuccess += new Action<long, DateTime, string>(OnCurrentTimeRequestSuccessEvent);
-            Timer.OnCurrentTimeRequestFailed += new Action<PBException, string>(OnCurrentTimeRequestFailedEvent);
+            Playblazer.Events.Timer.OnCurrentTimeRequestSuccess += new Action<long, DateTime, string>(OnCurrentTimeRequestSuccessEvent);
+            Playblazer.Events.Timer.OnCurrentTimeRequestFailed += new Action<PBException, string>(OnCurrentTimeRequestFailedEvent);
 
             UserProfile.OnProfileCreated += new Action<PBUser, string>(OnProfileCreatedEvent);
             UserProfile.OnProfileCreationFailed += new Action<PBException, string>(OnProfileCreationFailedEvent);
