@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
 using UnityEngine;
+using UnityEngine.SocialPlatforms;
 
 namespace GooglePlayGames.BasicApi
 {
@@ -24,8 +25,23 @@ namespace GooglePlayGames
 {
     using GooglePlayGames.BasicApi;
 
-    public class PlayGamesPlatform
+    public class PlayGamesPlatform : ISocialPlatform
     {
+        class LocalUser : ILocalUser
+        {
+            public string userName { get { return Instance.userName; } }
+            public string id { get { return authenticated ? "g" + userName.GetHashCode().ToString("x8") : "0"; } }
+            public bool isFriend { get { return false; } }
+            public UserState state { get { return authenticated ? UserState.Online : UserState.Offline; } }
+            public Texture2D image { get { return null; } }
+            public bool authenticated { get { return Instance.authenticated; } }
+            public bool underage { get { return false; } }
+            public IUserProfile[] friends { get { return new IUserProfile[0]; } }
+            public void Authenticate(Action<bool> callback) { Instance.Authenticate(callback); }
+            public void Authenticate(Action<bool, string> callback) { Instance.Authenticate(ok => { if (callback != null) callback(ok, ok ? null : "Not initialized"); }); }
+            public void LoadFriends(Action<bool> callback) { Playblazer.PBServer.Later(() => { if (callback != null) callback(authenticated); }); }
+        }
+
         class Store
         {
             public bool SignedIn;
@@ -34,6 +50,7 @@ namespace GooglePlayGames
         }
 
         static PlayGamesPlatform instance;
+        readonly LocalUser user = new LocalUser();
         static PlayGamesClientConfiguration configuration;
 
         public static bool DebugLogEnabled { get; set; }
@@ -53,6 +70,7 @@ namespace GooglePlayGames
         public static PlayGamesPlatform Activate()
         {
             if (configuration == null) configuration = PlayGamesClientConfiguration.DefaultConfiguration;
+            Social.Active = Instance;
             return Instance;
         }
 
@@ -75,6 +93,9 @@ namespace GooglePlayGames
         }
 
         public bool authenticated { get { return configuration != null && Load().SignedIn; } }
+        public ILocalUser localUser { get { return user; } }
+        public void ShowAchievementsUI() { }
+        public void ShowLeaderboardUI() { }
 
         public void Authenticate(Action<bool> callback)
         {
