@@ -882,6 +882,8 @@ public struct POINTER_INFO
 	public GameObject targetObject;
 	public UnityEngine.KeyCode keyCode;
 	public bool isBackSpace;
+	public INPUT_EVENT evt;
+	public enum INPUT_EVENT { NO_CHANGE, PRESS, RELEASE, TAP, MOVE, MOVE_OFF, RELEASE_OFF, DRAG }
 }
 
 //IOSMESSAGE
