@@ -1,7 +1,8 @@
 // Stand-in for the EZGUI library's sprites and controls (SpriteRoot, PackedSprite, SpriteText, UIButton,
 // UIRadioBtn, UIStateToggleBtn, UIProgressBar, UISlider, UIScrollKnob, UITextField): they keep their real
 // state and call the delegates the game registers when input arrives (see EZHostInput).
-// POINTER_INFO, IUIContainer and the EZ*Delegate types are declared in src/Enumeration.cs.
+// POINTER_INFO, IUIContainer and the EZ*Delegate types are declared in src/Enumeration.cs; its sprite-atlas
+// delegates also name UnityEditor's TextureImporterSettings, which stands here as an empty holder.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -93,6 +94,10 @@ public class UVAnimationList
     }
 
     public int Length { get { return m_list.Count; } }
+}
+
+public class TextureImporterSettings
+{
 }
 
 public class UIPanelManager : MonoBehaviour
@@ -301,7 +306,7 @@ public class AutoSpriteControlBase : SpriteRoot, IUIObject
         ValueChanged();
     }
 
-    protected void ValueChanged()
+    internal void ValueChanged()
     {
         if (changeDelegate != null)
             changeDelegate(this);
@@ -405,13 +410,11 @@ public class UIRadioBtn : AutoSpriteControlBase
 
     public int radioGroup;
     public bool useParentForGrouping = true;
-    public bool defaultValue;
     private bool m_value;
-    private bool m_valueSet;
 
     public bool Value
     {
-        get { return m_valueSet ? m_value : defaultValue; }
+        get { return m_value; }
         set { SetValue(value, true); }
     }
 
@@ -423,16 +426,18 @@ public class UIRadioBtn : AutoSpriteControlBase
 
     private void SetValue(bool value, bool notify)
     {
-        bool changed = Value != value;
+        bool changed = m_value != value;
         m_value = value;
-        m_valueSet = true;
         if (value)
         {
+            s_all.RemoveAll(r => r == null);
             foreach (UIRadioBtn other in s_all.ToArray())
             {
-                if (other != this && other != null && other.Value && InGroupWith(other))
+                if (other != this && other.m_value && InGroupWith(other))
                     other.SetValue(false, notify);
             }
+            if (!s_all.Contains(this))
+                s_all.Add(this);
         }
         if (changed && notify)
             ValueChanged();
@@ -448,17 +453,6 @@ public class UIRadioBtn : AutoSpriteControlBase
     protected override void OnTapped()
     {
         Value = true;
-    }
-
-    protected virtual void Awake()
-    {
-        s_all.Add(this);
-    }
-
-    protected override void OnDestroy()
-    {
-        base.OnDestroy();
-        s_all.Remove(this);
     }
 
     public override string Describe()
@@ -566,10 +560,7 @@ public class UISlider : AutoSpriteControlBase
     public void SetValueByInput(float v)
     {
         Value = v;
-        POINTER_INFO ptr = new POINTER_INFO();
-        ptr.targetObject = GetKnob().gameObject;
-        ptr.evt = GetKnob().whenToInvoke;
-        GetKnob().OnInput(ref ptr);
+        GetKnob().ValueChanged();
         ValueChanged();
     }
 

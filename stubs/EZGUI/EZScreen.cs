@@ -164,7 +164,7 @@ public static class EZHostInput
         StringBuilder sb = new StringBuilder();
         if (root != null)
             Describe(root.transform, sb);
-        return sb.ToString();
+        return sb.ToString().TrimEnd('\n');
     }
 
     private static void Describe(Transform t, StringBuilder sb)
