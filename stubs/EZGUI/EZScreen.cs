@@ -132,13 +132,25 @@ public static class EZHostInput
     {
         AutoSpriteControlBase c = Control(target);
         if (c == null)
-            return false;
+            return TapItem(target);
         POINTER_INFO ptr = new POINTER_INFO();
         ptr.targetObject = target;
         ptr.evt = POINTER_INFO.INPUT_EVENT.PRESS;
         c.OnInput(ref ptr);
         ptr.evt = c.whenToInvoke == POINTER_INFO.INPUT_EVENT.RELEASE || c.whenToInvoke == POINTER_INFO.INPUT_EVENT.RELEASE_OFF ? c.whenToInvoke : POINTER_INFO.INPUT_EVENT.TAP;
         c.OnInput(ref ptr);
+        return true;
+    }
+
+    // A list item without a control of its own: the list selects it and reports the change.
+    private static bool TapItem(GameObject target)
+    {
+        UIListItemContainer item = FindOn<UIListItemContainer>(target);
+        UIScrollList list = FindInParents<UIScrollList>(target.transform.parent);
+        if (item == null || list == null || !target.activeInHierarchy || !item.controlIsEnabled || (UIManager.Exists() && UIManager.instance.blockInput))
+            return false;
+        list.DidClick(item);
+        list.ValueChanged();
         return true;
     }
 

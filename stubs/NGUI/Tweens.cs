@@ -73,11 +73,6 @@ public abstract class UITweener : MonoBehaviour
         set { m_factor = Mathf.Clamp01(value); }
     }
 
-    public AnimationOrTween.Direction direction
-    {
-        get { return m_sign < 0f ? AnimationOrTween.Direction.Reverse : AnimationOrTween.Direction.Forward; }
-    }
-
     protected virtual void Start()
     {
         Update();
