@@ -418,10 +418,10 @@ public class UIRadioBtn : AutoSpriteControlBase
         set { SetValue(value, true); }
     }
 
-    // Sets the value and pops the rest of the group without calling the change delegates.
-    public void SetValueRSC(bool value)
+    // Sets the value and pops the rest of the group; the change delegates only when asked.
+    public void SetValueRSC(bool value, bool callDelegate = false)
     {
-        SetValue(value, false);
+        SetValue(value, callDelegate);
     }
 
     private void SetValue(bool value, bool notify)
