@@ -113,7 +113,7 @@ public class SpriteRoot : MonoBehaviour
     public float height;
     public ANCHOR_METHOD anchor = ANCHOR_METHOD.MIDDLE_CENTER;
     [NonSerialized] public Camera renderCamera;
-    protected bool m_hidden;
+    [SerializeField] protected bool m_hidden;
 
     public Color Color
     {
@@ -251,7 +251,7 @@ public class AutoSpriteControlBase : SpriteRoot, IUIObject
     public string methodToInvoke = "";
     public POINTER_INFO.INPUT_EVENT whenToInvoke = POINTER_INFO.INPUT_EVENT.TAP;
     public float delay;
-    protected bool m_controlIsEnabled = true;
+    [SerializeField] protected bool m_controlIsEnabled = true;
     protected bool deleted;
     protected EZValueChangedDelegate changeDelegate;
     protected EZInputDelegate inputDelegate;
@@ -410,7 +410,7 @@ public class UIRadioBtn : AutoSpriteControlBase
 
     public int radioGroup;
     public bool useParentForGrouping = true;
-    private bool m_value;
+    [SerializeField] private bool m_value;
 
     public bool Value
     {
@@ -455,6 +455,12 @@ public class UIRadioBtn : AutoSpriteControlBase
         Value = true;
     }
 
+    protected virtual void Awake()
+    {
+        if (m_value && !s_all.Contains(this))
+            s_all.Add(this);
+    }
+
     public override string Describe()
     {
         return base.Describe() + (Value ? " on" : " off");
@@ -467,8 +473,8 @@ public class UIStateToggleBtn : AutoSpriteControlBase
     public enum eState { OFF, ON }
     public enum eInfoStates { RESTING, INFO }
 
-    private readonly List<string> m_stateNames = new List<string>();
-    private int m_curState;
+    [SerializeField] private List<string> m_stateNames = new List<string>();
+    [SerializeField] private int m_curState;
 
     public int StateNum { get { return m_curState; } }
 
@@ -520,7 +526,7 @@ public class UIStateToggleBtn : AutoSpriteControlBase
 
 public class UIProgressBar : AutoSpriteControlBase
 {
-    private float m_value;
+    [SerializeField] private float m_value;
 
     public float Value
     {
@@ -536,7 +542,7 @@ public class UIProgressBar : AutoSpriteControlBase
 
 public class UISlider : AutoSpriteControlBase
 {
-    private float m_value;
+    [SerializeField] private float m_value;
     private UIScrollKnob m_knob;
 
     public float Value
