@@ -28,14 +28,16 @@ namespace UnityEngine
 		public static void PressKey(KeyCode key) { Input.Queue(key); }
 		public static void Touch(Vector2 screenPos) { Input.Queue(screenPos); }
 		public static void Reset() { Engine.Reset(); }
+		public static GameObject CreateSceneObject(string name) { return Engine.NewPlaceholder(name, null); }
 	}
 
 	internal static class Engine
 	{
 		internal static readonly List<GameObject> s_roots = new List<GameObject>();
-		static readonly List<Behaviour> s_behaviours = new List<Behaviour>();
+		static readonly List<Behaviour> s_behaviours = new List<Behaviour>(), s_deferred = new List<Behaviour>();
 		static readonly List<KeyValuePair<Object, float>> s_doomed = new List<KeyValuePair<Object, float>>();
-		static readonly Dictionary<string, MethodInfo> s_methods = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<(Type, string, int), MethodInfo> s_methods = new Dictionary<(Type, string, int), MethodInfo>();
+		static readonly MethodInfo s_memberwise = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 		static readonly Dictionary<Type, FieldInfo[]> s_fields = new Dictionary<Type, FieldInfo[]>();
 		static readonly Assembly s_engine = typeof(Object).Assembly;
 		static bool s_inFrame, s_pending;
@@ -49,13 +51,20 @@ namespace UnityEngine
 
 		internal static bool CreatingPlaceholders { get { return s_loading > 0 && s_depth == 0; } }
 
-		internal static void AddRoot(GameObject go) { if (!go.m_asset && !s_roots.Contains(go)) s_roots.Add(go); }
-		internal static void RemoveRoot(GameObject go) { s_roots.Remove(go); }
+		internal static void AddRoot(GameObject go) { if (!go.m_asset) s_roots.Add(go); }
+		internal static void RemoveRoot(GameObject go) { Drop(s_roots, go); }
+
+		// Removes by identity: a destroyed object equals null, and so every other destroyed object.
+		internal static void Drop<T>(List<T> list, T item) where T : class
+		{
+			int i = list.FindIndex(x => ReferenceEquals(x, item));
+			if (i >= 0) list.RemoveAt(i);
+		}
 
 		// ---- messages ----
 		static MethodInfo Method(Type type, string name, int args, Type stop)
 		{
-			string key = type.FullName + "|" + name + "|" + args;
+			(Type, string, int) key = (type, name, args);
 			if (s_methods.TryGetValue(key, out MethodInfo m)) return m;
 			for (Type t = type; m == null && t != null && t != stop; t = t.BaseType)
 				m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
@@ -100,6 +109,7 @@ namespace UnityEngine
 		{
 			GameObject go = b.m_gameObject;
 			bool active = !dying && !b.m_destroyed && go != null && go.activeInHierarchy;
+			if (active && !b.m_awake && CreatingPlaceholders) { s_deferred.Add(b); return; }
 			if (active && !b.m_awake)
 			{
 				b.m_awake = true;
@@ -280,7 +290,7 @@ namespace UnityEngine
 			foreach (GameObject g in objs)
 			{
 				if (type.IsInstanceOfType(g)) found.Add(g);
-				foreach (Component c in g.m_components) if (type.IsInstanceOfType(c) && !c.m_destroyed && (all || !(c is Behaviour b) || b.m_enabled)) found.Add(c);
+				foreach (Component c in g.m_components) if (type.IsInstanceOfType(c) && !c.m_destroyed) found.Add(c);
 			}
 			if (all) found.AddRange(Resources.Assets().Where(o => type.IsInstanceOfType(o) && !(o is GameObject)));
 			Object[] result = (Object[])Array.CreateInstance(typeof(Object).IsAssignableFrom(type) ? type : typeof(Object), found.Count);
@@ -347,8 +357,8 @@ namespace UnityEngine
 		static object Copy(object v, Dictionary<object, object> map, int depth)
 		{
 			if (v == null || v is string || v.GetType().IsValueType) return v;
-			if (v is Object o) return map.TryGetValue(o, out object r) ? r : o;
-			if (depth > 8) return v;
+			if (map.TryGetValue(v, out object r)) return r;
+			if (v is Object || depth > 8) return v;
 			Type t = v.GetType();
 			if (v is Array a)
 			{
@@ -362,14 +372,21 @@ namespace UnityEngine
 				foreach (object x in (IList)v) n.Add(Copy(x, map, depth + 1));
 				return n;
 			}
-			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Dictionary<,>)) return Activator.CreateInstance(t, v);
-			if (IsSerializableClass(t))
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Dictionary<,>))
 			{
-				object n = New(t, null);
-				foreach (FieldInfo f in SerializedFields(t)) f.SetValue(n, Copy(f.GetValue(v), map, depth + 1));
+				IDictionary n = (IDictionary)Activator.CreateInstance(t);
+				foreach (DictionaryEntry e in (IDictionary)v) n[Copy(e.Key, map, depth + 1)] = Copy(e.Value, map, depth + 1);
 				return n;
 			}
-			return v;
+			bool engine = t.Assembly == s_engine && !typeof(Delegate).IsAssignableFrom(t);
+			if (!engine && !IsSerializableClass(t)) return v;
+			object c = engine ? s_memberwise.Invoke(v, null) : New(t, null);
+			map[v] = c;
+			if (!engine) foreach (FieldInfo f in SerializedFields(t)) f.SetValue(c, Copy(f.GetValue(v), map, depth + 1));
+			else for (Type b = t; b != null && b != typeof(object); b = b.BaseType)
+				foreach (FieldInfo f in b.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					f.SetValue(c, Copy(f.GetValue(v), map, depth + 1));
+			return c;
 		}
 
 		internal static Object Place(Object o, Vector3 position, Quaternion rotation)
@@ -393,15 +410,15 @@ namespace UnityEngine
 				RefreshTree(go, true);
 				End(go);
 				Transform p = go.m_transform.m_parent;
-				if (p != null) p.m_children.Remove(go.m_transform); else RemoveRoot(go);
+				if (p != null) Drop(p.m_children, go.m_transform); else RemoveRoot(go);
 			}
 			else if (obj is Transform) Debug.LogError("Destroying the Transform component is not permitted; destroy the GameObject instead.");
 			else if (obj is Component c)
 			{
-				if (c is Behaviour b) { Refresh(b, true); if (b.m_awake) Send(b, "OnDestroy"); s_behaviours.Remove(b); }
+				if (c is Behaviour b) { Refresh(b, true); if (b.m_awake) Send(b, "OnDestroy"); Drop(s_behaviours, b); }
 				if (c is MonoBehaviour mb) { Scheduler.Stop(mb, x => true); Scheduler.CancelInvoke(mb, null); }
 				c.m_destroyed = true;
-				c.m_gameObject?.m_components.Remove(c);
+				if (c.m_gameObject != null) Drop(c.m_gameObject.m_components, c);
 			}
 			else obj.m_destroyed = true;
 		}
@@ -410,7 +427,7 @@ namespace UnityEngine
 		{
 			foreach (Component c in go.m_components.ToArray())
 			{
-				if (c is Behaviour b) { if (b.m_awake) Send(b, "OnDestroy"); s_behaviours.Remove(b); }
+				if (c is Behaviour b) { if (b.m_awake) Send(b, "OnDestroy"); Drop(s_behaviours, b); }
 				if (c is MonoBehaviour mb) { Scheduler.Stop(mb, x => true); Scheduler.CancelInvoke(mb, null); }
 				c.m_destroyed = true;
 			}
@@ -449,6 +466,10 @@ namespace UnityEngine
 				try { string loaded = EngineHost.SceneLoader?.Invoke(name, index); if (loaded != null) SceneName = loaded; }
 				catch (Exception e) { Debug.LogException(e); }
 				finally { s_loading--; }
+				// As in a scene load, the scene's behaviours wake once all of its objects are there.
+				Behaviour[] woken = s_deferred.ToArray();
+				s_deferred.Clear();
+				foreach (Behaviour b in woken) if (!b.m_destroyed) Refresh(b, false);
 			}
 		}
 
@@ -495,6 +516,7 @@ namespace UnityEngine
 			foreach (GameObject root in s_roots.ToArray()) DestroyNow(root);
 			s_roots.Clear();
 			s_behaviours.Clear();
+			s_deferred.Clear();
 			s_doomed.Clear();
 			Scheduler.Clear();
 			Resources.Clear();
