@@ -85,7 +85,8 @@ public class IronSource
 		NextFrame.Post(() => IronSourceEvents.onOfferwallShowFailedEvent?.Invoke(new IronSourceError(0, "No offerwall to show")));
 	}
 
-	public void loadBanner(IronSourceBannerSize size, IronSourceBannerPosition position, string placement)
+	// position: the game's IronSourceBannerPosition (src/Enumeration.cs), taken as an Enum so this stand-in builds without that file.
+	public void loadBanner(IronSourceBannerSize size, Enum position, string placement)
 	{
 	}
 

@@ -1,4 +1,5 @@
 // Stand-in for the RootMotionComputer locomotion script: holds its settings; the engine stand-in plays no animation curves, so the root moves by nothing.
+using System;
 using UnityEngine;
 
 public class RootMotionComputer : MonoBehaviour
@@ -6,7 +7,8 @@ public class RootMotionComputer : MonoBehaviour
 	public Transform rootNode;
 	public Animation anim;
 	public Transform pelvis;
-	public RootMotionComputationMode computationMode;
+	// The game's RootMotionComputationMode (src/MultiActionButton.2.cs), held as an Enum so this stand-in builds without that file.
+	public Enum computationMode;
 	public bool applyMotion;
 	public bool isDebugMode;
 	public Vector3 deltaPosition;

@@ -136,7 +136,10 @@ public static class Unibiller
 			{ "developerPayload", developerPayload ?? string.Empty }
 		});
 		item.receipt = JsonConvert.SerializeObject(new Dictionary<string, object> { { "json", json }, { "developerPayload", developerPayload ?? string.Empty } });
-		ZalreLia.IAPVerificationManager.IssuedByBillingStandIn.Add(token);
+		lock (ZalreLia.Billing.IAPVerificationManager.IssuedByBillingStandIn)
+		{
+			ZalreLia.Billing.IAPVerificationManager.IssuedByBillingStandIn.Add(token);
+		}
 		s_PurchaseCounts[item.Id] = GetPurchaseCount(item.Id) + 1;
 		PurchaseEvent e = new PurchaseEvent(item, true, item.receipt, transactionId);
 		NextFrame.Post(delegate
