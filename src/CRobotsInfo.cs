@@ -763,6 +763,7 @@ public class CRobotsInfo
 }
 #endregion class CRobotsInfo
 
+#if REPEAT_COPY // built from 13_RobotsInfo.cs
 #region class CRobot
 /// <summary>
 /// Robot catalogue entry for one league. The stage key "base" or an upgrade name maps to cumulative
@@ -845,3 +846,4 @@ public class CUpgrade
 }
 
 #endregion class CUpgrade
+#endif

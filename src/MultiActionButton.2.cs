@@ -39,7 +39,9 @@ public enum Light_State
 /// <summary>
 /// Loads a Unity object from a path for the type asked for.
 /// </summary>
+#if REPEAT_COPY // built from Enumeration.cs
 public delegate UnityEngine.Object LoadAssetDelegate(string path, System.Type type);
+#endif
 
 /// <summary>
 /// The numbers in each summary are the declared order and match the implicit values, 0 to 5;
@@ -945,7 +947,9 @@ public enum PVPLoginScreens
 /// <summary>
 /// Maps a path string to another path string.
 /// </summary>
+#if REPEAT_COPY // built from Enumeration.cs
 public delegate string PathFromGUIDDelegate(string path);
+#endif
 
 /// <summary>
 /// Sides start at 1, so the default value 0 is neither Left nor Right.

@@ -508,6 +508,7 @@ public partial class NewUpgradeScreen : PopupMessageScreen, IScreen
 		}
 	}
 
+#if REPEAT_COPY // built from NewUpgradeScreen.10.cs
 	public class UpgradeReward
 	{
 		public int iTier;
@@ -519,6 +520,7 @@ public partial class NewUpgradeScreen : PopupMessageScreen, IScreen
 			lstStageTimer = new List<int>();
 		}
 	}
+#endif
 
 	private int GetTimeToSkip(eLeague eLeague, int stage)
 	{
