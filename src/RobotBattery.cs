@@ -36,19 +36,23 @@ public class RobotBattery
 
 	
 	// End.
+	protected virtual string LevelKey { get { return "userUSER_DEFAULT_BATTERY"; } }
+	protected virtual string LastFillingTickKey { get { return "userLastFillingTick"; } }
+	protected virtual string MaxLevelKey { get { return "USER_MAX_BATTERY_LEVEL"; } }
+	protected virtual string RechargeItemKey { get { return "RECHARGE_BATTERY"; } }
 	
 	public RobotBattery()
 	{
 		
 		
 		// A stored 0 means no saved max, so it falls back to the store item or 5.
-		int MaxLevel = CustomPlayerPref.GetInt("USER_MAX_BATTERY_LEVEL");
+		int MaxLevel = CustomPlayerPref.GetInt(MaxLevelKey);
 		if(MaxLevel == 0)
 		{
 
 				if(Globals.virtualItems != null)
 				{
-					item = Globals.virtualItems.GetItem("RECHARGE_BATTERY");
+					item = Globals.virtualItems.GetItem(RechargeItemKey);
 				}
 
 			if(item == null)
@@ -69,7 +73,7 @@ public class RobotBattery
 
 				if(Globals.virtualItems != null)
 				{
-					item = Globals.virtualItems.GetItem("RECHARGE_BATTERY");
+					item = Globals.virtualItems.GetItem(RechargeItemKey);
 				}
 
 		if(item == null)
@@ -88,8 +92,8 @@ public class RobotBattery
 			m_iBatteryLevelFillingTime = 2;
 		}
 		
-		m_iLevel = CustomPlayerPref.GetInt("userUSER_DEFAULT_BATTERY");
-		string str = CustomPlayerPref.GetString("userLastFillingTick");
+		m_iLevel = CustomPlayerPref.GetInt(LevelKey);
+		string str = CustomPlayerPref.GetString(LastFillingTickKey);
 		
 		// No saved tick means first run, so the battery starts full.
 		if( str == string.Empty )
@@ -114,7 +118,7 @@ public class RobotBattery
 		{
 			m_iLevel = m_maxBatteryLevel;
 		}
-		CustomPlayerPref.SetInt("userUSER_DEFAULT_BATTERY", m_iLevel, true);
+		CustomPlayerPref.SetInt(LevelKey, m_iLevel, true);
 	}
 	
 	public void SetBatteryLevel(int iVal)
@@ -126,7 +130,7 @@ public class RobotBattery
 			m_iLevel = m_maxBatteryLevel;
 		}
 		
-		CustomPlayerPref.SetInt("userUSER_DEFAULT_BATTERY", m_iLevel, true); 
+		CustomPlayerPref.SetInt(LevelKey, m_iLevel, true); 
 	}
 	
 	public int BatteryRequiredForFight(eGameModes mode) 
@@ -188,7 +192,7 @@ public class RobotBattery
 					// The tick moves back by the leftover seconds so partial progress toward the
 					// next unit is kept.
 					m_fLastFillingTick = Globals.GetDateTime().AddSeconds(-totalsecs).Ticks;
-					CustomPlayerPref.SetString("userLastFillingTick", m_fLastFillingTick.ToString(), true); // extra seconds subtracted from current time;
+					CustomPlayerPref.SetString(LastFillingTickKey, m_fLastFillingTick.ToString(), true); // extra seconds subtracted from current time;
 					return true;
 				}
 			}
@@ -210,7 +214,7 @@ public class RobotBattery
 		if (BatteryLevel == m_maxBatteryLevel) // first time decrease battery
 		{
 			m_fLastFillingTick = Globals.GetDateTime().Ticks;
-			CustomPlayerPref.SetString("userLastFillingTick", m_fLastFillingTick.ToString(), true);
+			CustomPlayerPref.SetString(LastFillingTickKey, m_fLastFillingTick.ToString(), true);
 		}
 		
 		// A cost larger than the level leaves the level unchanged, but the level is still saved.
@@ -228,7 +232,7 @@ public class RobotBattery
 			}
 			
 		}
-		CustomPlayerPref.SetInt("userUSER_DEFAULT_BATTERY", m_iLevel, true);
+		CustomPlayerPref.SetInt(LevelKey, m_iLevel, true);
 	}
 	
 	public void FillBatteryLevelByValue(int iVal, bool bShowAnimation = true)
@@ -299,7 +303,7 @@ public class RobotBattery
 	
 	public int MaxBatteryLevel
 	{
-		set {m_maxBatteryLevel = value; CustomPlayerPref.SetInt("USER_MAX_BATTERY_LEVEL", m_maxBatteryLevel, true);}
+		set {m_maxBatteryLevel = value; CustomPlayerPref.SetInt(MaxLevelKey, m_maxBatteryLevel, true);}
 		get { return m_maxBatteryLevel; }
 	}
 	

@@ -1,0 +1,6 @@
+/// <summary>
+/// Combined stats of the custom robot being built.
+/// </summary>
+public class CustomRobotHPS : APS
+{
+}
