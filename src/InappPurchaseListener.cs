@@ -1177,7 +1177,7 @@ public class InappPurchaseListener : PopupMessageScreen
         foreach (string item in inputList)
         {
             // Check for if already present in the list 
-            if (!outputList.Contains(item) && m_InAppData.getConsumableType(item) == eConsumableType.nonconsumable)
+            if (!outputList.Contains(item) && m_InAppData.getConsumableType(item) == SecureData.eInAppConsumableTypes.NON_CONSUMABLE)
             {
                 //Check for the product if consumable or non-consumable item
                 outputList.Add(item);
