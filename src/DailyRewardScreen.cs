@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
+using PolishShift.DC;
 
 public class DailyRewardScreen : PopupMessageScreen, IScreen
 {	

@@ -1232,6 +1232,7 @@ public enum eBodyPartType
 /// <summary>
 /// MAX is 11, one past WIN, and counts every animation slot from INTRO at 0.
 /// </summary>
+#if REPEAT_COPY // built from CustomRobot.cs
 public enum eCustomRobotAnimTypes
 {
 	INTRO=0,
@@ -1247,6 +1248,7 @@ public enum eCustomRobotAnimTypes
 	WIN,
 	MAX
 };
+#endif
 
 /// <summary>
 /// MAX is 3, the number of categories before it.
