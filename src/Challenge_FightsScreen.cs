@@ -1687,7 +1687,7 @@ public class Challenge_FightsScreen : PopupMessageScreen, IScreen
             ChCategory chCat = ChallengesInfo.Instance.GetChCategories()[ChStaticData.m_CHCatSelected];
             ChChallenge ch = m_objMainControllerHandle.GetSelectedCh();
             string gameMode = ch.m_Key + "_" + ChStaticData.m_CHFtSelected;
-            Globals.SendRGA("RPS_Comparison_PopUp", eGameModes.CHALLENGE.ToString(), gameMode, "Clicks", string.Empty);
+            Globals.SendRGA("RPS_Comparison_PopUp", eGameModes.CHALLENGE.ToString(), gameMode, "Clicks", string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty);
         }
 
         m_objMainControllerHandle.ShowCustomPopUp(ePopupType.RPS_COMPARISON_POPUP);

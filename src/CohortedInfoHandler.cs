@@ -460,7 +460,7 @@ public class CohortedInfoHandler
     /// Applies only to C1 users who have enough sessions. When bCheckOnly is false, the first call
     /// starts the countdown and saves its end time.
     /// </summary>
-    public SilverBonusPackInfo IsSilverBonusPackAvailable(bool bCheckOnly)
+    public SilverBonusPackInfo IsSilverBonusPackAvailable(bool bCheckOnly = false)
     {
         if (Globals.UserType == eUserType.C1 && m_objSBPackInfo.m_iReqSessions <= Globals.UserSessions && m_objSBPackInfo.m_eOfferStatus != eOfferStatus.OVER)
         {

@@ -630,7 +630,7 @@ public class CustomRobot
 			
 	}
 	
-	public void ChangeSelection(eBodyPartType prevSelectedPart, eBodyPartType newSelectedPart, bool disableEffect)
+	public void ChangeSelection(eBodyPartType prevSelectedPart, eBodyPartType newSelectedPart, bool disableEffect = false)
 	{
 		if (null == objRobot)
 			return;

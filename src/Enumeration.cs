@@ -847,7 +847,7 @@ internal interface IScreen
     /// Screen type being displayed</param>
     /// <param name="subIndex">
     /// Subindex for the screen where applicable</param>
-    void ShowScreen( int index, int subIndex );
+    void ShowScreen( int index = 0, int subIndex = 0 );
     /// <summary>
     /// A way to clean up on request...hide the single screen and
     /// deallocate null objects here....

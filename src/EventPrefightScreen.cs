@@ -194,7 +194,7 @@ public class EventPrefightScreen : PopupMessageScreen, IScreen
 	/// A zero index or subIndex keeps the previously stored static value, so reopening with zeros
 	/// restores the last position.
 	/// </summary>
-	public void ShowScreen(int index, int subIndex)
+	public void ShowScreen(int index = 0, int subIndex = 0)
 	{
 		if(index != 0)
 		{

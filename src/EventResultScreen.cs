@@ -136,7 +136,7 @@ public class EventResultScreen : PopupMessageScreen, IScreen
         gameObject.transform.gameObject.SetActive(false);
     }
 
-    public void ShowScreen(int index, int subIndex)
+    public void ShowScreen(int index = 0, int subIndex = 0)
     {
         // A zero argument keeps the previous value. Because the indexes are static, they persist
         // across screen instances.

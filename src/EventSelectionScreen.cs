@@ -63,7 +63,7 @@ public class EventSelectionScreen : PopupMessageScreen, IScreen
 	/// A zero index or subIndex keeps the previously stored value, so callers can reopen the screen
 	/// without restating them.
 	/// </summary>
-	public void ShowScreen(int index, int subIndex)
+	public void ShowScreen(int index = 0, int subIndex = 0)
 	{
 		if(index!=0)
 		{

@@ -519,7 +519,7 @@ public class FreeCoinPopup : PopupMessageScreen, IScreen
         ClosePopUpMessage();
 	}
 
-	public void ShowScreen(int index, int subIndex)
+	public void ShowScreen(int index = 0, int subIndex = 0)
     {
         // Zero means keep the stored value, so callers can pass 0 to reuse the last index.
         if (index != 0)
@@ -570,7 +570,7 @@ public class FreeCoinPopup : PopupMessageScreen, IScreen
 		return m_iSubIndex;
 	}
 
-	public void CloseFreeCoinScreen(IUIObject obj)
+	public void CloseFreeCoinScreen(IUIObject obj = null)
 	{
 		BaseScreen.SoundMangerHandle.PlaySound(SoundEffect.Button_Tap);
 

@@ -159,7 +159,7 @@ public class GachaInventoryScreen : PopupMessageScreen, IScreen
     /// outlive this object. The selection is reset and both buttons are disabled until a card is
     /// picked.
     /// </summary>
-    public void ShowScreen(int index, int subIndex)
+    public void ShowScreen(int index = 0, int subIndex = 0)
     {
         m_ValidSelectedIndex = -1;
 

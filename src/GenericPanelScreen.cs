@@ -37,7 +37,7 @@ public class GenericPanelScreen : PopupMessageScreen, IScreen {
 	{
 	}
 	
-	public void ShowScreen(int index,int subIndex)
+	public void ShowScreen(int index = 0,int subIndex = 0)
 	{
 		// Zero leaves the stored value unchanged, so a caller cannot reset the index to zero
 		// through this method.

@@ -3,6 +3,8 @@ using ZalreLia.PricingTool;
 
 public partial class Globals
 {
+	public const char chrNewLine = '\n', chrComma = ',';
+
 	#region TutorialStates
 
 	public static eTutorialStates CurrTutorialState

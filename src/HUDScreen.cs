@@ -534,7 +534,7 @@ public class HUDScreen : BaseScreen , IScreen {
         m_MatchStartTime = 0;
 	}
 	
-	public void ShowScreen(int index, int subIndex) 
+	public void ShowScreen(int index = 0, int subIndex = 0) 
 	{
 	    // Zero keeps the previous value. These indexes are static, so every HUDScreen shares them.
 	    if (0 != index)

@@ -588,7 +588,7 @@ public class InAppScreen : PopupMessageScreen, IScreen
 				diffResult = DateTime.FromBinary(CohortedInfoHandler.Instance.m_objSBPackInfo.m_lTime) - Globals.GetDateTime();
 				
 				Globals.SendRGA("Cohorted_Store" , "Impression" , "Silver_Bonus_Pack" , CohortedInfoHandler.Instance.m_objSBPackInfo.m_iQuantity.ToString() , Globals.UserSessions.ToString() , ((int)diffResult.TotalMinutes).ToString() ,string.Empty,
-				                string.Empty ,string.Empty,string.Empty,string.Empty,string.Empty,string.Empty,string.Empty,string.Empty,string.Empty);
+				                string.Empty ,string.Empty,string.Empty,string.Empty,string.Empty,string.Empty,string.Empty,string.Empty);
 			}
 
 		}

@@ -69,7 +69,7 @@ public class InBoxScreen : PopupMessageScreen, IScreen
 		InitializeInboxSystem();
 	}
 	
-	public void ShowScreen(int index, int subIndex)
+	public void ShowScreen(int index = 0, int subIndex = 0)
 	{
 		if (index != 0)
 			m_iIndex = index;

@@ -555,7 +555,7 @@ public class IngameTutorialScreen : BaseScreen, IScreen
 	
 
 	//Interface Methods
-	public void ShowScreen(int index, int subIndex)
+	public void ShowScreen(int index = 0, int subIndex = 0)
 	{
 		IsActive = true;
 		// Zero means keep the earlier index, so callers passing 0, 0 do not overwrite stored

@@ -324,7 +324,7 @@ public class LiveEventsUIController : MonoBehaviour
 			m_objUserDataScreen.ShowScreen();
 			m_objUserDataScreen.ActivateGachaInventoryBtn();
 			m_objUserDataScreen.ActiveAchievementButton();
-			m_objUserDataScreen.SetStoreButton(bToenable: true);
+			m_objUserDataScreen.SetStoreButton(val: true);
 			m_objEventSelectionScreen.ShowScreen();
 			m_objCurrentScreen = m_objEventSelectionScreen;
 			break;
@@ -332,7 +332,7 @@ public class LiveEventsUIController : MonoBehaviour
 			m_objUserDataScreen.ShowScreen();
 			m_objUserDataScreen.ActivateGachaInventoryBtn();
 			m_objUserDataScreen.ActiveAchievementButton();
-			m_objUserDataScreen.SetStoreButton(bToenable: true);
+			m_objUserDataScreen.SetStoreButton(val: true);
 			m_objEventPrefighScreen.ShowScreen();
 			m_objCurrentScreen = m_objEventPrefighScreen;
 			break;
@@ -340,7 +340,7 @@ public class LiveEventsUIController : MonoBehaviour
 			m_objUserDataScreen.ShowScreen();
 			m_objUserDataScreen.ActivateGachaInventoryBtn();
 			m_objUserDataScreen.ActiveAchievementButton();
-			m_objUserDataScreen.SetStoreButton(bToenable: true);
+			m_objUserDataScreen.SetStoreButton(val: true);
 			m_objEventResultScreen.ShowScreen();
 			m_objCurrentScreen = m_objEventResultScreen;
 			break;
@@ -350,7 +350,7 @@ public class LiveEventsUIController : MonoBehaviour
 			m_objUserDataScreen.ShowScreen();
 			m_objUserDataScreen.DisableGachaInventoryBtn();
 			m_objUserDataScreen.DeactivateAchievementButton();
-			m_objUserDataScreen.SetStoreButton(bToenable: false);
+			m_objUserDataScreen.SetStoreButton(val: false);
 			obj_GachaInventoryScreen.ShowScreen();
 			m_objCurrentScreen = obj_GachaInventoryScreen;
 			break;

@@ -74,7 +74,7 @@ public partial class NewUpgradeScreen : PopupMessageScreen, IScreen
 		{
 			// A module shortfall only gets an OK popup. Modules are not offered through
 			// ShowInsufficientPopup.
-			ShowPopUpMessage (NotifyPopUp.NOTIFY_OK,string.Empty, BaseScreen.GetValueText("insufficient_modules_text"),okDelegate:(IUIObject callback)=>
+			ShowPopUpMessage (NotifyPopUp.NOTIFY_OK,string.Empty, BaseScreen.GetValueText("insufficient_modules_text"),CallBackMethodName:(IUIObject callback)=>
 			{
 				BaseScreen.SoundMangerHandle.PlaySound(SoundEffect.Button_Tap);
 				ClosePopUpMessage ();
@@ -305,7 +305,7 @@ public partial class NewUpgradeScreen : PopupMessageScreen, IScreen
 		else
 		{
 			// A lack of either coins or shards ends here, with no store offer.
-			ShowPopUpMessage (NotifyPopUp.NOTIFY_OK,string.Empty, "Insufficient funds !!",okDelegate:(IUIObject callback)=>
+			ShowPopUpMessage (NotifyPopUp.NOTIFY_OK,string.Empty, "Insufficient funds !!",CallBackMethodName:(IUIObject callback)=>
 			                  {
 				BaseScreen.SoundMangerHandle.PlaySound(SoundEffect.Button_Tap);
 				ClosePopUpMessage ();
@@ -380,7 +380,7 @@ public partial class NewUpgradeScreen : PopupMessageScreen, IScreen
 		}
 		else
 		{
-			ShowPopUpMessage (NotifyPopUp.NOTIFY_OK,string.Empty, string.Format(BaseScreen.GetValueText("upgrade_insufficent_token_text"), BaseScreen.GetValueText(selectedPart.ToString())), okDelegate:
+			ShowPopUpMessage (NotifyPopUp.NOTIFY_OK,string.Empty, string.Format(BaseScreen.GetValueText("upgrade_insufficent_token_text"), BaseScreen.GetValueText(selectedPart.ToString())), CallBackMethodName:
 			                  (IUIObject callback)=>
 			                  {
 				BaseScreen.SoundMangerHandle.PlaySound(SoundEffect.Button_Tap);
@@ -674,11 +674,11 @@ public partial class NewUpgradeScreen : PopupMessageScreen, IScreen
 		{
 			if(aType == eStoreType.COIN)
 			{
-				ShowPopUpMessage (NotifyPopUp.NOTIFY_YES_NO,string.Empty, BaseScreen.GetValueText("insufficientcoins_text"),okDelegate:GetMoreCoins);
+				ShowPopUpMessage (NotifyPopUp.NOTIFY_YES_NO,string.Empty, BaseScreen.GetValueText("insufficientcoins_text"),CallBackMethodName:GetMoreCoins);
 			}
 			else
 			{
-				ShowPopUpMessage (NotifyPopUp.NOTIFY_YES_NO,string.Empty, BaseScreen.GetValueText("insufficientcash_text"),okDelegate:GetMoreCash);
+				ShowPopUpMessage (NotifyPopUp.NOTIFY_YES_NO,string.Empty, BaseScreen.GetValueText("insufficientcash_text"),CallBackMethodName:GetMoreCash);
 			}
 		}
 	}

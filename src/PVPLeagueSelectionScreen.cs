@@ -74,7 +74,7 @@ public class PVPLeagueSelectionScreen : PopupMessageScreen, IScreen
 		gameObject.transform.gameObject.SetActive (false);
 	}
 
-	public void ShowScreen(int index, int subIndex)
+	public void ShowScreen(int index = 0, int subIndex = 0)
 	{
 		// Zero means "keep the previous value", so the static indices persist across shows when
 		// callers pass 0.

@@ -92,7 +92,7 @@ public class PVPOpponentSelectionScreen : PopupMessageScreen, IScreen
     /// </summary>
     /// <param name="index">Screen values passed from other screen to this screen.</param>
     /// <param name="subIndex">Screen values passed from other screen to this screen.</param>
-    public void ShowScreen(int index, int subIndex)
+    public void ShowScreen(int index = 0, int subIndex = 0)
 	{
 		// A zero argument keeps the previously stored value rather than overwriting it.
 		if(index != 0)

@@ -71,7 +71,7 @@ public class PVPPrefightScreen : PopupMessageScreen, IScreen
         transform.gameObject.SetActive(false);
     }
 
-    public void ShowScreen(int index, int subIndex)
+    public void ShowScreen(int index = 0, int subIndex = 0)
     {
         // A zero index or subIndex keeps the previous value. The fields are static, so they are
         // shared by every instance of this screen.

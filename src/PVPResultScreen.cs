@@ -145,7 +145,7 @@ public class PVPResultScreen : PopupMessageScreen, IScreen {
         this.gameObject.SetActive(false);
     }
 
-	public void ShowScreen(int index, int subIndex){
+	public void ShowScreen(int index = 0, int subIndex = 0){
         // A zero index or sub-index keeps the value saved from the previous show. These fields are
         // static, so the value survives across instances.
         if(index != 0){

@@ -555,7 +555,7 @@ public class PVPRobotSelectionScreen : PopupMessageScreen, IScreen
                     LegendRobotSelectionScreen.LastEquippedLegendRobot = PvPController.Instance.currentFightData.selectedRobots[selectedSlot].RobotName;
                 }
  
-				Globals.PushScreen("upgrade_internal_parts_new", "pvp_robot_selection_screen", null, "PVPScene");
+				Globals.PushScreen("upgrade_internal_parts_new", "pvp_robot_selection_screen", null, "PVPScene", 0, 7);
                 FightAnalysisData.Instance.FightModePlayed = eGameModes.NONE;	
                 Globals.eCurrLoadingType = eLoadingType.LOADING5;
                 Globals.LastScreenInfo.CurrentScreen = "upgrade_internal_parts_new";
@@ -585,7 +585,7 @@ public class PVPRobotSelectionScreen : PopupMessageScreen, IScreen
                     Globals.LastScreenInfo.CurrentScreen = "paint_shop_screen";
                 }
 
-                Globals.PushScreen(Globals.LastScreenInfo.CurrentScreen, "pvp_robot_selection_screen", null, "PVPScene");
+                Globals.PushScreen(Globals.LastScreenInfo.CurrentScreen, "pvp_robot_selection_screen", null, "PVPScene", 0, 7);
                 FightAnalysisData.Instance.FightModePlayed = eGameModes.NONE;
                 Globals.eCurrLoadingType = eLoadingType.LOADING5;
                 Globals.LastScreenInfo.Contoller = (int)eControllerType.MENU;
@@ -659,7 +659,7 @@ public class PVPRobotSelectionScreen : PopupMessageScreen, IScreen
         if (slot != -1)
         {
             CreateNewByorSlot(slot);
-            Globals.PushScreen("NewPartsSelectionScreen", "pvp_robot_selection_screen", null, "PVPScene");
+            Globals.PushScreen("NewPartsSelectionScreen", "pvp_robot_selection_screen", null, "PVPScene", 0, 7);
             FightAnalysisData.Instance.FightModePlayed = eGameModes.NONE;
             Globals.eCurrLoadingType = eLoadingType.LOADING6;
             Globals.LastScreenInfo.CurrentScreen = "NewPartsSelectionScreen";
@@ -688,7 +688,7 @@ public class PVPRobotSelectionScreen : PopupMessageScreen, IScreen
             MainController.m_objTempCustomRobotData = null;
         }
 
-        Globals.PushScreen("LegendRobotSelectionScreen", "pvp_robot_selection_screen", null, "PVPScene");
+        Globals.PushScreen("LegendRobotSelectionScreen", "pvp_robot_selection_screen", null, "PVPScene", 0, 7);
         FightAnalysisData.Instance.FightModePlayed = eGameModes.NONE;
         Globals.eCurrLoadingType = eLoadingType.LOADING6;
         Globals.LastScreenInfo.CurrentScreen = "LegendRobotSelectionScreen";

@@ -197,7 +197,7 @@ public class PauseMenuScreen : PopupMessageScreen, IScreen
     /// A zero index or subIndex keeps the previous static value. That means 0 cannot be used to
     /// reset them.
     /// </summary>
-    public void ShowScreen(int index, int subIndex)
+    public void ShowScreen(int index = 0, int subIndex = 0)
     {
         if (index != 0) { m_iIndex = index; }
         if (subIndex != 0) { m_iSubIndex = subIndex; }

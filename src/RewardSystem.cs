@@ -382,7 +382,7 @@ public class RewardSystem
 	/// Claim the reward items.
 	/// </summary>
 	/// <param name="_box">Reward Box.</param>
-	public void Claim(RewardBox _box, bool sendRGA, string fightMode = null, string fightName = null)
+	public void Claim(RewardBox _box, bool sendRGA = true, string fightMode = null, string fightName = null)
 	{
 		string RGASource = string.Empty;
 		string RGAID = string.Empty;

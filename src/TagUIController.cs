@@ -1055,7 +1055,7 @@ public class TagUIController : MonoBehaviour
     /// The ministore reads this data when CMINI_STORE_POPUP is shown, so it must be set before that
     /// popup opens.
     /// </summary>
-    public void SetMinistoreData(eStoreType aType, int aInsuffcientBy, string aScreen, string aItem)
+    public void SetMinistoreData(eStoreType aType, int aInsuffcientBy, string aScreen, string aItem = "")
     {
         m_objCMinistorePopUpScreen.eCurrencyType = aType;
         m_objCMinistorePopUpScreen.iInsufficientBy = aInsuffcientBy;

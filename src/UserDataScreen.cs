@@ -838,7 +838,7 @@ public class UserDataScreen : PopupMessageScreen, IScreen
 	/// Zero means "keep the previous value" for both index and subIndex. As a result, they can
 	/// never be set back to 0 through this method.
 	/// </summary>
-	public void ShowScreen(int index, int subIndex)
+	public void ShowScreen(int index = 0, int subIndex = 0)
 	{
 		if(index != 0)
 			m_iIndex = index;

@@ -397,7 +397,7 @@ public class WinScreen : PopupMessageScreen, IScreen
 		this.m_objLowerText.transform.localPosition = this.m_LowerTextPosition;
 	}
 
-	public void ShowScreen(int index, int subIndex)
+	public void ShowScreen(int index = 0, int subIndex = 0)
 	{
 		// Zero means "keep the previous value". The index fields are static, so they keep their
 		// values across instances of the screen.
