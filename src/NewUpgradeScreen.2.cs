@@ -335,10 +335,10 @@ public partial class NewUpgradeScreen: PopupMessageScreen, IScreen
         m_FullUpgradePanelCloseBtn.SetValueChangedDelegate(FullUpgradePanelClosebtnClicked);
         // Discounts are indexed by league tier from 0 to 3. m_FullUpgradeDiscount needs at least
         // four slots, and any code that indexes it must keep this tier order.
-        m_FullUpgradeDiscount[0] = GameBalancing.Globals.FULL_UPGRADE_BRONZE_DISCOUNT;
-        m_FullUpgradeDiscount[1] = GameBalancing.Globals.FULL_UPGRADE_SILVER_DISCOUNT;
-        m_FullUpgradeDiscount[2] = GameBalancing.Globals.FULL_UPGRADE_GOLD_DISCOUNT;
-        m_FullUpgradeDiscount[3] = GameBalancing.Globals.FULL_UPGRADE_PLATINUM_DISCOUNT;
+        m_FullUpgradeDiscount[0] = Globals.FULL_UPGRADE_BRONZE_DISCOUNT;
+        m_FullUpgradeDiscount[1] = Globals.FULL_UPGRADE_SILVER_DISCOUNT;
+        m_FullUpgradeDiscount[2] = Globals.FULL_UPGRADE_GOLD_DISCOUNT;
+        m_FullUpgradeDiscount[3] = Globals.FULL_UPGRADE_PLATINUM_DISCOUNT;
 
         // The info button is looked up here but gets its handler in InitScreen, so GetAllHandler
         // must run before InitScreen.

@@ -10,7 +10,7 @@ public class RalletecMobileAnalyticsManager
     /// <summary>
     /// Forwards to AnalyticsManager.SendEvent, so the same enable flags apply.
     /// </summary>
-    public void SendEvent(string eventName, string subEventName, string currencyName, string currencyValue, string accountBalance)
+    public void SendEvent(string eventName, string subEventName, string currencyName = "", string currencyValue = "", string accountBalance = "")
     {
         AnalyticsManager.SendEvent(eventName, subEventName, currencyName, currencyValue, accountBalance);
     }

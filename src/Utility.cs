@@ -115,7 +115,7 @@ public static class Utility
         return range.x + (UnityEngine.Random.value * (range.y - range.x));
     }
     // This method for getting child transform from transform 'parent' parameter
-    public static Transform FindTransform(Transform parent, string name)
+    public static Transform FindTransform(this Transform parent, string name)
     {
         if (parent == null)
             return null;
@@ -590,7 +590,7 @@ public static class Utility
         return null;
     } 
 
-    public static void HideTransform(Transform trans,float zValue = -50f)
+    public static void HideTransform(this Transform trans,float zValue = -50f)
     {
         // Hiding moves the transform only along local Z. X and Y are kept, so Unhide returns it to
         // the same spot.

@@ -23,7 +23,7 @@ namespace SecureData {
 			public int m_index;
 			public string m_eCashItem;
 			public int m_iQuantity;
-			public float m_offerTime;
+			public double m_offerTime;
 			public int m_offerQty;
 			public bool m_IsOfferItemVisible;
 			public bool m_bIsOnDiscount;
@@ -36,7 +36,7 @@ namespace SecureData {
 			public int m_index;
 			public string m_eCoinsItem;
 			public int[] m_iQuantity = new int[5];
-			public float m_offerTime;
+			public double m_offerTime;
 			public int m_offerQty;
 			public bool m_IsOfferItemVisible;
 			public bool[] m_bIsOnDiscount = new bool[5];

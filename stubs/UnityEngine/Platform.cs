@@ -90,7 +90,7 @@ namespace UnityEngine
 		public static bool supportsImageEffects { get { return true; } }
 		public static bool supportsRenderTextures { get { return true; } }
 		public static bool supportsShadows { get { return true; } }
-		public static bool supportsStencil { get { return true; } }
+		public static int supportsStencil { get { return 1; } }
 		public static bool supportsVertexPrograms { get { return true; } }
 		public static bool SupportsRenderTextureFormat(RenderTextureFormat format) { return true; }
 	}

@@ -79,29 +79,6 @@ namespace ZalreLia.AdMediation
 		}
 	}
 
-	public static class RGAdMediationManager
-	{
-		// The game's bridge class for each ad SDK; it registers itself in its Awake.
-		private static readonly Dictionary<AdSdk, string> s_bridgeClasses = new Dictionary<AdSdk, string>()
-		{
-			{ AdSdk.IRONSOURCE, "RGIronSourceManager" },
-		};
-
-		public static void Initialize()
-		{
-			foreach (KeyValuePair<AdSdk, string> pair in s_bridgeClasses)
-			{
-				Type bridge = typeof(RGAdSDK).Assembly.GetType(pair.Value);
-				if (bridge == null)
-				{
-					ZalreLiaLogs.LogError("RGAdMediationManager.Initialize()->>" + pair.Value + " is not in the build");
-					continue;
-				}
-				bridge.GetMethod("Initialize", Type.EmptyTypes).Invoke(null, null);
-			}
-		}
-	}
-
 	public static class AdMediationManager
 	{
 		public delegate void OnAdRequestResult(AdRequestInfo adRequestInfo);
@@ -225,6 +202,18 @@ namespace ZalreLia.AdMediation
 			{
 				callback(info);
 			}
+		}
+	}
+}
+
+namespace ZalreLia
+{
+	// The game starts its ad SDK bridges through this.
+	public static class RGAdMediationManager
+	{
+		public static void Initialize()
+		{
+			RGIronSourceManager.Initialize();
 		}
 	}
 }

@@ -137,7 +137,7 @@ public static class RGGameOfWhalesManager
 	}
 
 	// Seconds left as hh:mm:ss.
-	public static string GetTimeRemainingText(float seconds)
+	public static string GetTimeRemainingText(double seconds)
 	{
 		TimeSpan time = TimeSpan.FromSeconds(Math.Max(0f, seconds));
 		return string.Format("{0:D2}:{1:D2}:{2:D2}", (int)time.TotalHours, time.Minutes, time.Seconds);
