@@ -9,7 +9,7 @@ public class ABDownloadDemoUI : MonoBehaviour {
 	public LoadAssetBundles   mLAB;
 	public ABDownloadManager   mABDManager;
 	
-	ABUISTATE state = ABUISTATE.ABUISTATE_DEFAULT;
+	ABUISTATE state = ABUISTATE.ABUISTATE_NONE;
 	string msg = "Default Msg";
 	
 	// Use this for initialization

@@ -364,28 +364,28 @@ public class Achievement {
         Debug.LogError(">>>>>>>>>>>>>>> Tournament.Instance.CurrentProgressedTier : " + Tournament.Instance.CurrentProgressedTier);
 		for(int iTier=0;iTier<Tournament.Instance.CurrentProgressedTier;iTier++)
 		{
-			if(iTier == (int)eTier.BronzeCollection)
+			if(iTier == (int)eTier.UW1)
 			{
 				m_eCurrAchievment = eAchievement.Achievement20;
 				GameCenter.UnlockAchievement(m_eCurrAchievment);
 				UnlockLocalAchievement(m_eCurrAchievment,currAction);
 			}
 			
-			if(iTier == (int)eTier.SilverCollection)
+			if(iTier == (int)eTier.UW2)
 			{
 				m_eCurrAchievment = eAchievement.Achievement19;
 				GameCenter.UnlockAchievement(m_eCurrAchievment);
 				UnlockLocalAchievement(m_eCurrAchievment,currAction);
 			}
 			
-			if(iTier == (int)eTier.GoldCollection)
+			if(iTier == (int)eTier.WRB1)
 			{
 				m_eCurrAchievment = eAchievement.Achievement18;
 				GameCenter.UnlockAchievement(m_eCurrAchievment);
 				UnlockLocalAchievement(m_eCurrAchievment,currAction);
 			}
 			
-			if(iTier == (int)eTier.PlatinumCollection)
+			if(iTier == (int)eTier.WRB2)
 			{
 				m_eCurrAchievment = eAchievement.Achievement17;
 				GameCenter.UnlockAchievement(m_eCurrAchievment);
@@ -447,28 +447,28 @@ public class Achievement {
 				string TierBossName = RobotsNameInfoInAllTiers.Instance.GetBossName(CurrentRobotInfo.MyTier).ToLower() ;
 				switch(CurrentRobotInfo.MyTier)
 				{
-				case (int)eTier.BronzeCollection:
+				case (int)eTier.UW1:
 					isBronzeRobotBought = true;
 					if(CurrentRobotInfo.RobotName.ToLower().Equals(TierBossName))
 					{
 						isBronzeBossRobotBought = true;
 					}
 					break;
-				case (int)eTier.SilverCollection:
+				case (int)eTier.UW2:
 					isSilverRobotBought = true;
 					if(CurrentRobotInfo.RobotName.ToLower().Equals(TierBossName))
 					{
 						isSilverBossRobotBought = true;
 					}
 					break;
-				case (int)eTier.GoldCollection:
+				case (int)eTier.WRB1:
 					isGoldRobotBought = true;
 					if(CurrentRobotInfo.RobotName.ToLower().Equals(TierBossName))
 					{
 						isGoldBossRobotBought = true;
 					}
 					break;
-				case (int)eTier.PlatinumCollection:
+				case (int)eTier.WRB2:
 					isPlatinumRobotBought = true;
 					if(CurrentRobotInfo.RobotName.ToLower().Equals(TierBossName))
 					{

@@ -310,7 +310,7 @@ public class COwnedPartsInfo
     {
         if (Globals.BYORTutorialModeActive)
         {
-            if (Globals.CurrTutorialState <= eTutorialStates.PARTSEL_EQUIPBAITING || Globals.CurrTutorialState == eTutorialStates.PARTSEL_PERSONALIZE_ROBOT)
+            if (Globals.CurrTutorialState <= eTutorialStates.PARTSEL_CUSTOMIZATION_COMPLETE || Globals.CurrTutorialState == eTutorialStates.PARTSEL_PERSONALIZE_ROBOT)
             {
                 return true;
             }

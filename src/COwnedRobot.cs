@@ -43,7 +43,7 @@ public class COwnedRobot
     {
         // Each league adds 7 stages, scaled by the number of body parts. For example, stage 2 in
         // league 1 gives (2+7)*COUNT.
-        return (m_iUpgradeStage + ((int)m_eCurrLeague * 7)) * (int)eBodyPartType.COUNT;
+        return (m_iUpgradeStage + ((int)m_eCurrLeague * 7)) * (int)eBodyPartType.MAX;
     }
 
     public override string ToString()

@@ -607,7 +607,7 @@ public class Challenge_FightsScreen : PopupMessageScreen, IScreen
         // When a normal-button offer exists, a video is available and the attempt count matches,
         // the video popup is shown instead of starting the fight. The fight then starts from
         // FightFunctionality.
-        if ((AdMonetizationHandler.Instance.m_currAdmoneInfo != null) && (AdMonetizationHandler.Instance.m_currAdmoneInfo.eBtnMode == eButtonMode.NORMAL_BUTTON) && 
+        if ((AdMonetizationHandler.Instance.m_currAdmoneInfo != null) && (AdMonetizationHandler.Instance.m_currAdmoneInfo.eBtnMode == eButtonMode.FIGHT_BUTTON) && 
             (Globals.bIsPlayVideoAvaiable) && CheckAttempts())
         {
             m_objMainControllerHandle.ShowCustomPopUp(ePopupType.ADMONETIZATION_WATCH_VIDEO_POPUP);
@@ -1786,7 +1786,7 @@ public class Challenge_FightsScreen : PopupMessageScreen, IScreen
             if (AdMonetizationHandler.Instance.m_currAdmoneInfo.eBtnMode == eButtonMode.AD_BUTTON)
             {
             }
-            else if (AdMonetizationHandler.Instance.m_currAdmoneInfo.eBtnMode == eButtonMode.NORMAL_BUTTON)
+            else if (AdMonetizationHandler.Instance.m_currAdmoneInfo.eBtnMode == eButtonMode.FIGHT_BUTTON)
             {
                 StartFight();
             }

@@ -2693,7 +2693,7 @@ public class ChallengesScreen : PopupMessageScreen, IScreen
         ChChallenge.UnlockData ud = ch.GetUnlockCond();
         bool locked = false;
         // CC_UC_NONE means the challenge is always unlocked.
-        if (ud.m_UCond != Ch_UCond_Const.CC_UC_NONE)
+        if (ud.m_UCond != Ch_UCond_Const.NONE)
         {
             if (ud.m_UCond == Ch_UCond_Const.CC_UC_CROSS_TIER)
             {

@@ -462,7 +462,7 @@ public class CohortedInfoHandler
     /// </summary>
     public SilverBonusPackInfo IsSilverBonusPackAvailable(bool bCheckOnly = false)
     {
-        if (Globals.UserType == eUserType.C1 && m_objSBPackInfo.m_iReqSessions <= Globals.UserSessions && m_objSBPackInfo.m_eOfferStatus != eOfferStatus.OVER)
+        if (Globals.UserType == eUserType.NPU && m_objSBPackInfo.m_iReqSessions <= Globals.UserSessions && m_objSBPackInfo.m_eOfferStatus != eOfferStatus.OVER)
         {
             if (!bCheckOnly && m_objSBPackInfo.m_eOfferStatus == eOfferStatus.NOT_STARTED)
             {

@@ -340,7 +340,7 @@ public class ContextualOfferPoup : PopupMessageScreen
         UIStateToggleBtn leagueBg = Utility.FindTransform(transPart.transform, "league_bg").GetComponent<UIStateToggleBtn>();
         SpriteText leagueIcon = Utility.FindTransform(transPart.transform, "league_icon").GetComponent<SpriteText>();
 
-        if ((int)partInfo.m_eLeague < (int)eLeague.ARMA)
+        if ((int)partInfo.m_eLeague < (int)eLeague.ELEMENTAL)
         {
             leagueBg.SetToggleState((int)partInfo.m_eLeague, true);
             leagueIcon.Text = Globals.GetLeagueSymbol(partInfo.m_eLeague);
@@ -350,7 +350,7 @@ public class ContextualOfferPoup : PopupMessageScreen
             // The toggle states list the leagues below ARMA first, then one state per element
             // starting at ARMA's index. So an ARMA-or-higher part picks ARMA + element and shows
             // the element symbol instead of a league symbol.
-            int index = (int)eLeague.ARMA + (int)element;
+            int index = (int)eLeague.ELEMENTAL + (int)element;
             leagueBg.SetToggleState(index, true);
             leagueIcon.Text = Globals.GetElementSymbol(element);
         }
@@ -362,8 +362,8 @@ public class ContextualOfferPoup : PopupMessageScreen
 
         // The thumbnail path never uses a league index above KNEECAP, so higher leagues load
         // KNEECAP's image for the same robot and part.
-        if ((int)partInfo.m_eLeague > (int)eLeague.KNEECAP)
-			partLeague = (int)eLeague.KNEECAP;
+        if ((int)partInfo.m_eLeague > (int)eLeague.PLATINUM)
+			partLeague = (int)eLeague.PLATINUM;
 
 		// Path form is "<league index>_<robot>_<part type>", all lower case except the number.
 		string strPath = "byor/thumbnails/" + partLeague + "_" + partInfo.m_sRobotName.ToLower() + "_" + partInfo.m_ePartType.ToString().ToLower();
@@ -423,7 +423,7 @@ public class ContextualOfferPoup : PopupMessageScreen
                 {
                     m_OfferCost.Text = offerCost.ToString() + Globals.GOLD_SYMBOL;
                 }
-                else if (ContextualOffersHandler.Instance.m_objCurrCInfo.m_eCostType == eCostType.COINS)
+                else if (ContextualOffersHandler.Instance.m_objCurrCInfo.m_eCostType == eCostType.SILVER)
                 {
                     m_OfferCost.Text = offerCost.ToString() + Globals.SILVER_SYMBOL;
                 }
@@ -693,7 +693,7 @@ public class ContextualOfferPoup : PopupMessageScreen
             // Only gold and coin offers show a balance; IAP offers leave the line empty.
             if (ContextualOffersHandler.Instance.m_objCurrCInfo.m_eCostType == eCostType.GOLD)
                 m_txtBalCash.Text = GetValueText("youhave_text") + " $" + SecureData.UserData.Instance.Balance.Cash;
-            else if (ContextualOffersHandler.Instance.m_objCurrCInfo.m_eCostType == eCostType.COINS)
+            else if (ContextualOffersHandler.Instance.m_objCurrCInfo.m_eCostType == eCostType.SILVER)
                 m_txtBalCash.Text = GetValueText("youhave_text") + " " + Globals.SILVER_SYMBOL + SecureData.UserData.Instance.Balance.Coins;
             else
                 m_txtBalCash.Text = string.Empty;
@@ -872,7 +872,7 @@ public class ContextualOfferPoup : PopupMessageScreen
             // && binds tighter than ||, so this passes for gold with enough cash, for coins with
             // enough coins, or for IAP whatever the balance. An IAP pack never reaches the
             // shortfall branch below.
-            if ((ContextualOffersHandler.Instance.m_objCurrCInfo.m_eCostType == eCostType.GOLD && SecureData.UserData.Instance.Balance.Cash >= actualCost) || (ContextualOffersHandler.Instance.m_objCurrCInfo.m_eCostType == eCostType.COINS && SecureData.UserData.Instance.Balance.Coins >= actualCost || ContextualOffersHandler.Instance.m_objCurrCInfo.m_eCostType == eCostType.IAP))
+            if ((ContextualOffersHandler.Instance.m_objCurrCInfo.m_eCostType == eCostType.GOLD && SecureData.UserData.Instance.Balance.Cash >= actualCost) || (ContextualOffersHandler.Instance.m_objCurrCInfo.m_eCostType == eCostType.SILVER && SecureData.UserData.Instance.Balance.Coins >= actualCost || ContextualOffersHandler.Instance.m_objCurrCInfo.m_eCostType == eCostType.IAP))
             {
                 switch (ContextualOffersHandler.Instance.m_objCurrCInfo.m_ePackType)
                 {
@@ -1129,7 +1129,7 @@ public class ContextualOfferPoup : PopupMessageScreen
 	                        else
 	                            RalletecMobileAnalyticsManager.getInstance().SendEvent("Limited_Time_Offer", "Buy;" + offer, "3", actualCost.ToString(), SecureData.UserData.Instance.Balance.Cash.ToString());
 	                    }
-	                    else if (ContextualOffersHandler.Instance.m_objCurrCInfo.m_eCostType == eCostType.COINS)
+	                    else if (ContextualOffersHandler.Instance.m_objCurrCInfo.m_eCostType == eCostType.SILVER)
 	                    {
 	                        if (ContextualOffersHandler.Instance.m_objCurrCInfo.m_eDealType == eDealType.ONE_TIME)
 	                            RalletecMobileAnalyticsManager.getInstance().SendEvent("One_Time_Offer", "Buy;" + offer, "1", actualCost.ToString(), SecureData.UserData.Instance.Balance.Coins.ToString());
@@ -1146,7 +1146,7 @@ public class ContextualOfferPoup : PopupMessageScreen
 	                {
 	                    SecureData.UserData.Instance.Balance.SubtractCash(actualCost);
 	                }
-	                else if (ContextualOffersHandler.Instance.m_objCurrCInfo.m_eCostType == eCostType.COINS)
+	                else if (ContextualOffersHandler.Instance.m_objCurrCInfo.m_eCostType == eCostType.SILVER)
 	                {
 	                    SecureData.UserData.Instance.Balance.SubtractCoins(actualCost);
 	                    if (RGGameOfWhalesManager.IsGameOfWhalesEnable)
@@ -1241,7 +1241,7 @@ public class ContextualOfferPoup : PopupMessageScreen
                         ShowPopUpMessage(NotifyPopUp.NOTIFY_YES_NO, string.Empty, GetValueText("insufficientcash_text"), null, GetMoreCash);
                     }
                 }
-                else if (ContextualOffersHandler.Instance.m_objCurrCInfo.m_eCostType == eCostType.COINS)
+                else if (ContextualOffersHandler.Instance.m_objCurrCInfo.m_eCostType == eCostType.SILVER)
                 {
                     int _amout = actualCost - (int)SecureData.UserData.Instance.Balance.Coins;
                     if (CMinistoreInfo.Instance.CanShowMinistore(eStoreType.COIN, _amout))

@@ -140,7 +140,7 @@ public class ContextualOffersHandler
 
 		 		// Each offer's status is persisted under its own key. Offers with no stored value
 		 		// start as READY.
-		 		obj.m_eStatus = (eOfferStatus) ( ( CustomPlayerPref.HasKey( obj.m_sCOfferKey ) )? CustomPlayerPref.GetInt( obj.m_sCOfferKey ) : (int)eOfferStatus.READY );
+		 		obj.m_eStatus = (eOfferStatus) ( ( CustomPlayerPref.HasKey( obj.m_sCOfferKey ) )? CustomPlayerPref.GetInt( obj.m_sCOfferKey ) : (int)eOfferStatus.NOT_STARTED );
 
 		 		if( obj.m_eStatus == eOfferStatus.PENDING )
 		 		{
@@ -412,13 +412,13 @@ public class ContextualOffersHandler
 				// Offers are checked in file order, and the first one that passes is returned.
 				// IsOfferActive also sets the pack contents and cost, so it runs only after the
 				// cheaper checks pass.
-				if( token.m_bIsOfferAvailable && (eOfferStatus)token.m_eStatus == eOfferStatus.READY && IsOfferActive( token ) )
+				if( token.m_bIsOfferAvailable && (eOfferStatus)token.m_eStatus == eOfferStatus.NOT_STARTED && IsOfferActive( token ) )
 				{
 					// Set for every deal type, not only DYNAMIC. Only UpdateOfferDataInPrefs
 					// clears it.
 					m_bIsAnyOfferRunning = true;
 
-					if( token.m_eDealType == eDealType.DYNAMIC )
+					if( token.m_eDealType == eDealType.LIMITED_TIME )
 					{
 						// this contextual offer available ... start it now
 			   			token.m_eStatus = eOfferStatus.PENDING;
@@ -460,11 +460,11 @@ public class ContextualOffersHandler
 
 			foreach( ContextualOfferInfo token in lst )
 			{				
-				if( token.m_bIsOfferAvailable && (eOfferStatus)token.m_eStatus == eOfferStatus.READY && IsOfferActive( token ) )
+				if( token.m_bIsOfferAvailable && (eOfferStatus)token.m_eStatus == eOfferStatus.NOT_STARTED && IsOfferActive( token ) )
 				{
 					m_bIsAnyOfferRunning = true;
 
-					if( token.m_eDealType == eDealType.DYNAMIC )
+					if( token.m_eDealType == eDealType.LIMITED_TIME )
 					{
 						// this contextual offer available ... start it now
 			   			token.m_eStatus = eOfferStatus.PENDING;
@@ -1053,7 +1053,7 @@ public class ContextualOffersHandler
     	{
 	    	foreach( ContextualOfferInfo token in m_lstContextualOffers )
 			{
-				if( token.m_bIsPushNoteEnabled && token.m_bIsOfferAvailable && token.m_ePackType == ePackType.EXTRA_BONUS_IAP && token.m_ePrimaryCondition == eConditionType.USER_SESSION && ( eOfferStatus)token.m_eStatus == eOfferStatus.READY && token.m_eMarketTier == Globals.UserMarketTier )
+				if( token.m_bIsPushNoteEnabled && token.m_bIsOfferAvailable && token.m_ePackType == ePackType.EXTRA_BONUS_IAP && token.m_ePrimaryCondition == eConditionType.USER_SESSION && ( eOfferStatus)token.m_eStatus == eOfferStatus.NOT_STARTED && token.m_eMarketTier == Globals.UserMarketTier )
 				{
 					int iSession = System.Convert.ToInt32( token.m_sPrimaryParam );
 					// Returns the offer that would fire in the player's next session, so a push

@@ -943,7 +943,7 @@ public class EventPrefightScreen : PopupMessageScreen, IScreen
 		/// </summary>
 		void CallAddRobotBtnClicked(IUIObject obj)
 		{
-			if(LiveEventsController.Instance.selectedEvent.entryCond == eEventEntryCond.Custom)
+			if(LiveEventsController.Instance.selectedEvent.entryCond == eEventEntryCond.ByorElement)
 			{
 				GoToCustomRobot();
 			}

@@ -37,7 +37,7 @@ public partial class Globals
 			// Depends on the upgrade states having consecutive enum values from UPGRADE_ROBOT to
 			// UPGRADE_INTRODUCTION. Any state added inside that range counts as part of the
 			// upgrade tutorial.
-			if ((int)CurrTutorialState >= (int)eTutorialStates.UPGRADE_ROBOT && (int)CurrTutorialState <= (int)eTutorialStates.UPGRADE_INTRODUCTION)
+			if ((int)CurrTutorialState >= (int)eTutorialStates.UPGRADE_INTRO && (int)CurrTutorialState <= (int)eTutorialStates.UPGRADE_MAP_PROGRESSION)
 			{
 				return true;
 			}

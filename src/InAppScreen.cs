@@ -1038,14 +1038,14 @@ public class InAppScreen : PopupMessageScreen, IScreen
 						                diffResult.Minutes.ToString() ,string.Empty,string.Empty,string.Empty,string.Empty,string.Empty,string.Empty,string.Empty);
 					}
 
-					if(ContextualOffersHandler.Instance.m_bIsAnyOfferRunning && ContextualOffersHandler.Instance.m_objCurrCInfo != null && (ContextualOffersHandler.Instance.m_objCurrCInfo.m_eDealType == eDealType.EXTRA) && ContextualOffersHandler.Instance.m_objCurrCInfo.m_eStatus == eOfferStatus.PENDING && ContextualOffersHandler.Instance.m_objCurrCInfo.m_ePackType == ePackType.EXTRA_BONUS_IAP && ContextualOffersHandler.Instance.m_objCurrCInfo.m_sPackContents == m_InAppData.m_CashDataList[i].m_InappID )
+					if(ContextualOffersHandler.Instance.m_bIsAnyOfferRunning && ContextualOffersHandler.Instance.m_objCurrCInfo != null && (ContextualOffersHandler.Instance.m_objCurrCInfo.m_eDealType == eDealType.LIMITED_TIME) && ContextualOffersHandler.Instance.m_objCurrCInfo.m_eStatus == eOfferStatus.PENDING && ContextualOffersHandler.Instance.m_objCurrCInfo.m_ePackType == ePackType.EXTRA_BONUS_IAP && ContextualOffersHandler.Instance.m_objCurrCInfo.m_sPackContents == m_InAppData.m_CashDataList[i].m_InappID )
 					{
 						ContextualOffersHandler.Instance.UpdateOfferDataInPrefs();
 					}
 				}
 			}
 			else // if extra offer is not ready then verify contextual offer
-			if(ContextualOffersHandler.Instance.m_bIsAnyOfferRunning && ContextualOffersHandler.Instance.m_objCurrCInfo != null && (ContextualOffersHandler.Instance.m_objCurrCInfo.m_eDealType == eDealType.EXTRA) && ContextualOffersHandler.Instance.m_objCurrCInfo.m_eStatus == eOfferStatus.PENDING && ContextualOffersHandler.Instance.m_objCurrCInfo.m_sPackContents == m_InAppData.m_CashDataList[i].m_InappID )
+			if(ContextualOffersHandler.Instance.m_bIsAnyOfferRunning && ContextualOffersHandler.Instance.m_objCurrCInfo != null && (ContextualOffersHandler.Instance.m_objCurrCInfo.m_eDealType == eDealType.LIMITED_TIME) && ContextualOffersHandler.Instance.m_objCurrCInfo.m_eStatus == eOfferStatus.PENDING && ContextualOffersHandler.Instance.m_objCurrCInfo.m_sPackContents == m_InAppData.m_CashDataList[i].m_InappID )
 			{
 					txtTimer = Utility.FindTransform(objCoinContainer.transform,"timer_txt").GetComponent<SpriteText>();
 					txtTimer.Text = string.Empty;
@@ -2041,7 +2041,7 @@ public class InAppScreen : PopupMessageScreen, IScreen
 						// Facebook and Youtube rewards are granted once each, when the link is
 						// opened, with no check that the user liked anything; the flag is set
 						// first.
-						if(m_InAppData.m_FreeCoinsCashData[inAppIndex].m_eRewardType == RewardType.COINS_REWARD)
+						if(m_InAppData.m_FreeCoinsCashData[inAppIndex].m_eRewardType == RewardType.COIN_REWARD)
 						{
 							SecureData.UserData.Instance.Balance.AddCash ( m_InAppData.m_FreeCoinsCashData[inAppIndex].m_iQuantity );
 							if (Globals.gRGAEnable)
@@ -2076,7 +2076,7 @@ public class InAppScreen : PopupMessageScreen, IScreen
 				if(Globals.YoutubeLikeCoinGiven == 0)
 				{
 					Globals.YoutubeLikeCoinGiven = 1;
-					if(m_InAppData.m_FreeCoinsCashData[inAppIndex].m_eRewardType == RewardType.COINS_REWARD)
+					if(m_InAppData.m_FreeCoinsCashData[inAppIndex].m_eRewardType == RewardType.COIN_REWARD)
 					{
 						SecureData.UserData.Instance.Balance.AddCash ( m_InAppData.m_FreeCoinsCashData[inAppIndex].m_iQuantity );
 						if (Globals.gRGAEnable)
@@ -2652,7 +2652,7 @@ public class InAppScreen : PopupMessageScreen, IScreen
 		// rebuilt; rebuilding clears txtTimer, so this runs once.
 		if(!Globals.bIsCustomPopUpActive && ContextualOffersHandler.Instance.m_objCurrCInfo != null && txtTimer != null)
 		{
-			if((ContextualOffersHandler.Instance.m_objCurrCInfo.m_eDealType == eDealType.EXTRA) && ContextualOffersHandler.Instance.m_objCurrCInfo.m_eStatus == eOfferStatus.PENDING )
+			if((ContextualOffersHandler.Instance.m_objCurrCInfo.m_eDealType == eDealType.LIMITED_TIME) && ContextualOffersHandler.Instance.m_objCurrCInfo.m_eStatus == eOfferStatus.PENDING )
 			{
 				TimeSpan diffResult = new TimeSpan(0);
 				diffResult = DateTime.FromBinary(ContextualOffersHandler.Instance.m_objCurrCInfo.m_lTime) - Globals.GetDateTime();

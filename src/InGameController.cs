@@ -1417,7 +1417,7 @@ public class InGameController : MonoBehaviour
 
 		// Only tier-1 robots load a taunt sound. Otherwise any taunt from an earlier fight is
 		// released.
-		if (Globals.playerRobot.MyTier == (int)eTier.TIER1)
+		if (Globals.playerRobot.MyTier == (int)eTier.UW2)
 		{
 			l_stRobot = Globals.playerRobot.RobotName;
 			SoundMangerHandle.LoadSFX(SoundEffect.Player_Taunt_Sfx, "robots_ab/" + l_stRobot + "/sound/sfx/wrb_sfx_" + l_stRobot + "_ingame_taunt", l_stRobot);
@@ -1427,7 +1427,7 @@ public class InGameController : MonoBehaviour
 			SoundMangerHandle.Release(SoundEffect.Player_Taunt_Sfx);
 		}
 
-		if (Globals.opponentRobot.MyTier == (int)eTier.TIER1)
+		if (Globals.opponentRobot.MyTier == (int)eTier.UW2)
 		{
 			l_stRobot = Globals.opponentRobot.RobotName;
 			SoundMangerHandle.LoadSFX(SoundEffect.Opponent_Taunt_Sfx, "robots_ab/" + l_stRobot + "/sound/sfx/wrb_sfx_" + l_stRobot + "_ingame_taunt", l_stRobot);

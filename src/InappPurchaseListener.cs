@@ -461,7 +461,7 @@ public class InappPurchaseListener : PopupMessageScreen
                     int iExtraBonus = (int)(iQuantity * ContextualOffersHandler.Instance.m_objCurrCInfo.m_iPackDisc / 100f);
                     SecureData.UserData.Instance.Balance.AddCash(iExtraBonus);
                     long lTimeLeft = 0;
-                    if (ContextualOffersHandler.Instance.m_objCurrCInfo.m_eDealType == eDealType.LIMIT_TIME)
+                    if (ContextualOffersHandler.Instance.m_objCurrCInfo.m_eDealType == eDealType.LIMITED_TIME)
                     {
                         TimeSpan tDiff = TimeSpan.Zero;
                         tDiff = DateTime.FromBinary(ContextualOffersHandler.Instance.m_objCurrCInfo.m_lTime) - Globals.GetDateTime();

@@ -193,7 +193,7 @@ public class InitVictoryScene : MonoBehaviour
 			{
 				if(mat.name.Contains(OppRobotName.ToLower()) && (mat.name.Contains("_glow_mat") == false) && (mat.name.Contains("_head") == true) && (txtTobeLoad.name.Contains("_head") == true))
 				{		
-					if(eMat == eRobotMaterialType.DIFFUSE_TEXTURE)
+					if(eMat == eRobotMaterialType.SKIN)
 					{						
 						mat.SetTexture("_MainTex", txtTobeLoad );
 					}

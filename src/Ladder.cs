@@ -39,7 +39,7 @@ public class Ladder
 		if (Globals.StartsWith (ladderData.m_OpponentRobot, "CR")) {
 			robot = Globals.GenerateCustomRobot ((int)m_eTier, ladderData.m_OpponentRobot, eLeague.NONE);
 		} else {
-			if (m_eTier == (int)eTier.TIER_0) {
+			if (m_eTier == (int)eTier.UW1) {
 				robot = new RobotInfo (ladderData.RobotName, true);
 			} else {
 				robot = new RobotInfo (ladderData.RobotName);
@@ -64,7 +64,7 @@ public class Ladder
 	public RobotInfo GetOpponentRobot (int index)
 	{
 		LadderData ladderData = m_lstLadderData [index];
-		if (m_eTier == (int)eTier.TIER_0) {
+		if (m_eTier == (int)eTier.UW1) {
 			m_objRobotInfo = new RobotInfo (ladderData.RobotName, true);
 		} else {
 			m_objRobotInfo = new RobotInfo (ladderData.RobotName);

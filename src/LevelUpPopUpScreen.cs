@@ -164,7 +164,7 @@ public class LevelUpPopUpScreen : BaseScreen
                 int rank            = pInfo.GetPartStageAPS(eUpgradeStage.Base).Rank;	
                 rank_bg_button.Text = "*" + rank.ToString();
             }
-            else if(r_box.m_rewardItems[i].m_type == eRewardType.Robot)
+            else if(r_box.m_rewardItems[i].m_type == eRewardType.Legend)
             {
                 // Robot reward names hold a robot name and a league. The league is not
                 // upper-cased, so its case must already match the enum name.

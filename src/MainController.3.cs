@@ -121,7 +121,7 @@ public sealed partial class MainController : MonoBehaviour
 					Globals.CurrTutorialState = eTutorialStates.NEWOWN_INFO_INTRO;
 					ShowScreen ("new_owned_robot_screen");
 				} 
-				else if (Globals.CurrTutorialState >= eTutorialStates.PARTSEL_CREATE_MELEE_ROBOT && Globals.CurrTutorialState < eTutorialStates.MODESEL_FORCE_INTRO) {
+				else if (Globals.CurrTutorialState >= eTutorialStates.PARTSEL_INTRODUCTION && Globals.CurrTutorialState < eTutorialStates.MODESEL_FORCE_INTRO) {
 					m_eSelectedTier = eTier.UW1;
 					bIsEditRobot = false;
 					ShowScreen ("NewPartsSelectionScreen");
@@ -710,7 +710,7 @@ public sealed partial class MainController : MonoBehaviour
 			eController contoller = (eController)(Globals.LastScreenInfo.Contoller);
 			switch(contoller)
 			{
-				case eController.BackToMainScreen:
+				case eController.MENU_CONTROLLER:
 				{
 					switch(m_strCurrentScreenName)
 					{

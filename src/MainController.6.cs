@@ -55,7 +55,7 @@ public sealed partial class MainController : MonoBehaviour
 		{
 			// The common login screen is chosen only when the Facebook session is valid. Otherwise
 			// the player is sent to Facebook connect.
-			obj_PVPLoginScreen.currentScreen = MyFaceBook.Instance.IsSessionValid ? PVPLoginScreens.COMMON_LOGIN_SCREEN : PVPLoginScreens.FB_CONNECT_SCREEN;
+			obj_PVPLoginScreen.currentScreen = MyFaceBook.Instance.IsSessionValid ? PVPLoginScreens.POSTFBLOGIN : PVPLoginScreens.LOGINHOME;
 			Debug.Log(" >>>> FB issue 1 :  " + obj_PVPLoginScreen.currentScreen + " : " +  MyFaceBook.Instance.IsSessionValid);
 			ShowCustomPopUp(ePopupType.PVP_LOGIN_POPUP);
 		}
@@ -170,14 +170,14 @@ public sealed partial class MainController : MonoBehaviour
 					{
 						// Here a known FB_ID is also required before the common login screen is
 						// shown.
-						obj_PVPLoginScreen.currentScreen = MyFaceBook.Instance.IsSessionValid && !string.IsNullOrEmpty(FB_ID) ? PVPLoginScreens.COMMON_LOGIN_SCREEN : PVPLoginScreens.FB_CONNECT_SCREEN;
+						obj_PVPLoginScreen.currentScreen = MyFaceBook.Instance.IsSessionValid && !string.IsNullOrEmpty(FB_ID) ? PVPLoginScreens.POSTFBLOGIN : PVPLoginScreens.LOGINHOME;
 						Debug.Log(" >>>> FB issue 2 :  " + obj_PVPLoginScreen.currentScreen + " : " +  MyFaceBook.Instance.IsSessionValid);
 						ShowCustomPopUp(ePopupType.PVP_LOGIN_POPUP);
 					}
 				}
 				else if (bInitialLoginCheck == true)
 				{
-					obj_PVPLoginScreen.currentScreen = MyFaceBook.Instance.IsSessionValid && !string.IsNullOrEmpty(FB_ID) ? PVPLoginScreens.COMMON_LOGIN_SCREEN : PVPLoginScreens.FB_CONNECT_SCREEN;
+					obj_PVPLoginScreen.currentScreen = MyFaceBook.Instance.IsSessionValid && !string.IsNullOrEmpty(FB_ID) ? PVPLoginScreens.POSTFBLOGIN : PVPLoginScreens.LOGINHOME;
 					Debug.Log(" >>>> FB issue 3 :  " + obj_PVPLoginScreen.currentScreen + " : " +  MyFaceBook.Instance.IsSessionValid);
 					ShowCustomPopUp(ePopupType.PVP_LOGIN_POPUP);
 				}
@@ -241,7 +241,7 @@ public sealed partial class MainController : MonoBehaviour
 				Debug.Log(" >>>> bInitialLoginCheck :" + bInitialLoginCheck);
 				if (bInitialLoginCheck == true)
 				{
-					obj_PVPLoginScreen.currentScreen = MyFaceBook.Instance.IsSessionValid && !string.IsNullOrEmpty(FB_ID) ? PVPLoginScreens.COMMON_LOGIN_SCREEN : PVPLoginScreens.FB_CONNECT_SCREEN;
+					obj_PVPLoginScreen.currentScreen = MyFaceBook.Instance.IsSessionValid && !string.IsNullOrEmpty(FB_ID) ? PVPLoginScreens.POSTFBLOGIN : PVPLoginScreens.LOGINHOME;
 					Debug.Log(" >>>> FB issue 4 :  " + obj_PVPLoginScreen.currentScreen + " : " +  MyFaceBook.Instance.IsSessionValid);
 					ShowCustomPopUp(ePopupType.PVP_LOGIN_POPUP);
 				}

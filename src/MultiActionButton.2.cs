@@ -338,6 +338,7 @@ public enum eCheckPointType
 }
 public enum eController
 {
+	NONE = -1,
 	MENU_CONTROLLER = 0,
 	INAPP_CONTROLLER,
 	PROFILE_CONTROLLER,

@@ -122,7 +122,7 @@ public partial class NewUpgradeScreen: PopupMessageScreen, IScreen
         m_transByorParts = Utility.FindTransform(m_CB, "byor_parts");
         // There is one slot per eBodyPartType value below PART_MAX. m_seletion, m_leagueBg,
         // m_robot_img, m_part_rank and m_upgrade_stage must each hold at least PART_MAX entries.
-        for (int i = 0; i < (int)eBodyPartType.PART_MAX; i++)
+        for (int i = 0; i < (int)eBodyPartType.MAX; i++)
         {
             // Each child under byor_parts must be named as the lower-cased enum member name, so
             // renaming an enum member breaks the lookup for that slot.

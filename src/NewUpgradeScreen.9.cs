@@ -142,7 +142,7 @@ public partial class NewUpgradeScreen : PopupMessageScreen, IScreen
 				cost += upgrade.m_iCashForInstDelivery;
 
 			}
-			else if ((MyCurrPartUpgrade.m_eStatus == eDeliveryStatus.NONE) && (MyCurrPartUpgrade.m_iUpgradeStage < (int)eUpgradeStage.Stage7))
+			else if ((MyCurrPartUpgrade.m_eStatus == eDeliveryStatus.DELIVERED) && (MyCurrPartUpgrade.m_iUpgradeStage < (int)eUpgradeStage.Stage7))
 			{
 				// Nothing is in delivery here, so every stage from the next one up to Stage7
 				// inclusive is charged at its full cash price.
@@ -172,7 +172,7 @@ public partial class NewUpgradeScreen : PopupMessageScreen, IScreen
 				cost += upg.m_iCashForInstDelivery;
 
 			}
-			else if ((MyCurrRobot.m_eStatus == eDeliveryStatus.NONE) && (MyCurrRobot.m_iUpgradeStage < (int)eUpgradeStage.Stage7))
+			else if ((MyCurrRobot.m_eStatus == eDeliveryStatus.DELIVERED) && (MyCurrRobot.m_iUpgradeStage < (int)eUpgradeStage.Stage7))
 			{
 				for (int i = MyCurrRobot.m_iUpgradeStage + 1; i <= (int)eUpgradeStage.Stage7; i++)
 				{
@@ -185,7 +185,7 @@ public partial class NewUpgradeScreen : PopupMessageScreen, IScreen
 
 		// The discount applies only to a positive total and to leagues from BRONZE to ELECTRIC,
 		// since the league value indexes m_FullUpgradeDiscount.
-		if (cost > 0 && currLeague >= eLeague.BRONZE && currLeague <= eLeague.ELECTRIC)
+		if (cost > 0 && currLeague >= eLeague.BRONZE && currLeague <= eLeague.PLATINUM)
 		{
 			// Integer math truncates toward zero: a cost of 1999 at a 15% discount gives (85 *
 			// 1999) / 100 = 1699.
@@ -313,7 +313,7 @@ public partial class NewUpgradeScreen : PopupMessageScreen, IScreen
 		{
 			bool isCustomFullUpgrade = true;
 			eLeague league = eLeague.NONE;
-			for (int i = 0; i < (int)eBodyPartType.NUM; i += 1)
+			for (int i = 0; i < (int)eBodyPartType.MAX; i += 1)
 			{
 				int index = MainController.m_objCustomRobotData.CustomRobotPartIndex[i];
 				COwnedPart MyCurrPart = COwnedPartsInfo.Instance.GetPartInfo(MainController.m_objCustomRobotData.CustomRobotPartInfo[i], (eBodyPartType)i, index);

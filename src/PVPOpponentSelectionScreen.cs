@@ -371,7 +371,7 @@ public class PVPOpponentSelectionScreen : PopupMessageScreen, IScreen
 					// Custom robots use a snapshot: a large one in one-vs-one and a small
 					// thumbnail otherwise.
 					part_texture = Utility.GetRobotSnapshot(PvPController.Instance.currentFightData.selectedRobots[i].CustomRobotData.CustomRobotSlot,
-						(PvPController.Instance.currentFightData.m_eSelectedPVPMode == ePVPMode.ONE_VS_ONE ? eSnapshotType.E_SEVFACE_1B : eSnapshotType.E_THUMBNAIL_SMALL));
+						(PvPController.Instance.currentFightData.m_eSelectedPVPMode == ePVPMode.ONE_VS_ONE ? eSnapshotType.PORTRAIT : eSnapshotType.ICON));
 					
 					element_spt.Text = Globals.GetElementSymbol(PvPController.Instance.currentFightData.selectedRobots[i].CustomRobotData.IsAnyPartElement());
 				}

@@ -189,7 +189,7 @@ public class PVPResultScreen : PopupMessageScreen, IScreen {
             // other value counts as a loss.
             for(int i = 0; i < PvPController.Instance.currentFightData.m_listResult.Count; i++){
                 SecureData.UserData.Instance.Balance.AddSteel(PvPController.Instance.GetFightSteel(PvPController.Instance.difficultyArray[PvPController.Instance.selectedOppSlot], i , (PvPController.Instance.currentFightData.m_listResult[i] == 1)? true: false));
-                m_objPVPController.UpdateXp( (PvPController.Instance.currentFightData.m_listResult[i]== 1) ? UserLevel.eXPCategory.CompeteWin : UserLevel.eXPCategory.CompeteLose , 0 );
+                m_objPVPController.UpdateXp( (PvPController.Instance.currentFightData.m_listResult[i]== 1) ? UserLevel.eXPCategory.PVP_WIN : UserLevel.eXPCategory.PVP_LOSE , 0 );
             }
 
             // This must run after the league score has been raised, and before UpdateScreen, so
@@ -422,7 +422,7 @@ public class PVPResultScreen : PopupMessageScreen, IScreen {
                 {
                     // In 1v1 there is a single large card, so a large snapshot is used. Team modes
                     // use small thumbnails.
-                    eSnapshotType snapShotType = (PvPController.Instance.currentFightData.m_eSelectedPVPMode == ePVPMode.ONE_VS_ONE)?eSnapshotType.LARGE:eSnapshotType.SMALL;
+                    eSnapshotType snapShotType = (PvPController.Instance.currentFightData.m_eSelectedPVPMode == ePVPMode.ONE_VS_ONE)?eSnapshotType.PORTRAIT:eSnapshotType.ICON;
                     robotSnapshot = Utility.GetRobotSnapshot(PvPController.Instance.currentFightData.selectedRobots[i].CustomRobotData.CustomRobotSlot,snapShotType);
                     m_ElementSymbol.Text = Globals.GetElementSymbol(PvPController.Instance.currentFightData.selectedRobots[i].CustomRobotData.IsAnyPartElement());
                 }

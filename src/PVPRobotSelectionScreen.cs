@@ -948,7 +948,7 @@ public class PVPRobotSelectionScreen : PopupMessageScreen, IScreen
         BaseScreen.SoundMangerHandle.PlaySound(SoundEffect.Button_Tap);
         // The offer type comes from the parent object's name: containing "legend" means the legend
         // offer, and anything else means the custom-robot offer.
-        RobotOfferPopup.m_eSelOfferType = Globals.Contains(obj.transform.parent.name, "legend") ? OFFER_TYPE.LEGEND_OFFER : OFFER_TYPE.BYOR_OFFER;
+        RobotOfferPopup.m_eSelOfferType = Globals.Contains(obj.transform.parent.name, "legend") ? OFFER_TYPE.LEGEND : OFFER_TYPE.BYOR;
         m_objPVPController.ShowCustomPopUp(ePopupType.ROBOT_OFFER_POPUP);
     }
 

@@ -67,7 +67,7 @@ public class RPSsystem {
     {
         // Wraps at eElement.max back to 0, so the last element's next is the first.
         int iTemp = (int)element + 1;
-        if (iTemp >= (int)eElement.max)
+        if (iTemp >= (int)eElement.MAX)
         {
             iTemp = 0;
         }
@@ -80,7 +80,7 @@ public class RPSsystem {
         int iTemp = (int)element - 1;
         if (iTemp <= -1)
         {
-            iTemp = (int)eElement.max - 1;
+            iTemp = (int)eElement.MAX - 1;
         }
 
         return (eElement)iTemp;

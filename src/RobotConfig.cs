@@ -426,7 +426,7 @@ public abstract class RobotConfig
 				foreach (Material _setMat in _arrMaterials) {
 					if (_setMat.name.Contains (Robot_Name.ToLower ())) {
 						if (_setMat.name.Contains ("_torso") && txtTobeLoad.name.Contains ("_torso")) {
-							if (eMat == eRobotMaterialType.NORMAL) {
+							if (eMat == eRobotMaterialType.SKIN) {
 								_setMat.SetTexture ("_MainTex", txtTobeLoad);
 							} else if (eMat == eRobotMaterialType.DAMAGE) {
 								_setMat.SetTexture ("_DecalTex", txtTobeLoad);
@@ -456,7 +456,7 @@ public abstract class RobotConfig
 				foreach (Material _setMat in _arrMaterials) {
 					if (_setMat.name.Contains (Robot_Name.ToLower ())) {
 						if (_setMat.name.Contains ("_head") && txtTobeLoad.name.Contains ("_head")) {
-							if (eMat == eRobotMaterialType.NORMAL) {
+							if (eMat == eRobotMaterialType.SKIN) {
 								_setMat.SetTexture ("_MainTex", txtTobeLoad);
 							} else if (eMat == eRobotMaterialType.DAMAGE) {
 								_setMat.SetTexture ("_DecalTex", txtTobeLoad);
@@ -486,7 +486,7 @@ public abstract class RobotConfig
 				foreach (Material _setMat in _arrMaterials) {
 					if (_setMat.name.Contains (Robot_Name.ToLower ())) {
 						if (_setMat.name.Contains ("_hands") && txtTobeLoad.name.Contains ("_hands")) {
-							if (eMat == eRobotMaterialType.NORMAL) {
+							if (eMat == eRobotMaterialType.SKIN) {
 								_setMat.SetTexture ("_MainTex", txtTobeLoad);
 							} else if (eMat == eRobotMaterialType.DAMAGE) {
 								_setMat.SetTexture ("_DecalTex", txtTobeLoad);
@@ -516,7 +516,7 @@ public abstract class RobotConfig
 				foreach (Material _setMat in _arrMaterials) {
 					if (_setMat.name.Contains (Robot_Name.ToLower ())) {
 						if (_setMat.name.Contains ("_hands") && txtTobeLoad.name.Contains ("_hands")) {
-							if (eMat == eRobotMaterialType.NORMAL) {
+							if (eMat == eRobotMaterialType.SKIN) {
 								_setMat.SetTexture ("_MainTex", txtTobeLoad);
 							} else if (eMat == eRobotMaterialType.DAMAGE) {
 								_setMat.SetTexture ("_DecalTex", txtTobeLoad);
@@ -545,7 +545,7 @@ public abstract class RobotConfig
 				foreach (Material _setMat in _arrMaterials) {
 					if (_setMat.name.Contains (Robot_Name.ToLower ())) {
 						if (_setMat.name.Contains ("_legs") && txtTobeLoad.name.Contains ("_legs")) {
-							if (eMat == eRobotMaterialType.NORMAL) {
+							if (eMat == eRobotMaterialType.SKIN) {
 								_setMat.SetTexture ("_MainTex", txtTobeLoad);
 							} else if (eMat == eRobotMaterialType.DAMAGE) {
 								_setMat.SetTexture ("_DecalTex", txtTobeLoad);
@@ -575,7 +575,7 @@ public abstract class RobotConfig
 				foreach (Material _setMat in _arrMaterials) {
 					if (_setMat.name.Contains (Robot_Name.ToLower ())) {
 						if (_setMat.name.Contains ("_legs") && txtTobeLoad.name.Contains ("_legs")) {
-							if (eMat == eRobotMaterialType.NORMAL) {
+							if (eMat == eRobotMaterialType.SKIN) {
 								_setMat.SetTexture ("_MainTex", txtTobeLoad);
 							} else if (eMat == eRobotMaterialType.DAMAGE) {
 								_setMat.SetTexture ("_DecalTex", txtTobeLoad);

@@ -668,7 +668,7 @@ public class CriticalDamageData
                 // this component sits on the opponent robot.
                 if (m_objAnimController.PlayerType == ePlayerType.OPPONENT_ROBOT)
                 {
-                    if (PvPController.Instance.currentFightData.m_eActivePotionType == ePotion.POTION_ATTACK || PvPController.Instance.currentFightData.m_eActivePotionType == ePotion.POTION_SUPER)
+                    if (PvPController.Instance.currentFightData.m_eActivePotionType == ePotion.POTION_DAMAGE || PvPController.Instance.currentFightData.m_eActivePotionType == ePotion.POTION_SUPER)
                     {
                         fpotion_damage = m_fDamageInflicted * PotionsSystem.Instance.m_dictPotiosData[PvPController.Instance.currentFightData.m_eActivePotionType].m_iPotionParam / 100.0f;
                     }

@@ -126,7 +126,7 @@ public class RobotOffersHandler
 			int iInc = 2;
 			// Each body part takes two columns after the name, part name then tier. For example,
 			// with iInc 2, part 1 reads columns 3 and 4.
-			for(;iPartIndex < (int)eBodyPartType.Count; iPartIndex++)
+			for(;iPartIndex < (int)eBodyPartType.MAX; iPartIndex++)
 			{
 				objRobotOffer.m_arrParts[iPartIndex] = arrLineData[iPartIndex * iInc + 1];
 				// A tier such as "ELEMENTAL-X" is split on '-', and the second piece is parsed as
@@ -135,7 +135,7 @@ public class RobotOffersHandler
 				if(Globals.Contains(arrLineData[iPartIndex * iInc + 2], "ELEMENTAL"))
 				{
 					string[] arrTier = Globals.Split(arrLineData[iPartIndex * iInc + 2], '-', false);
-					objRobotOffer.m_arrPartLeague[iPartIndex] = (int)eTier.elemental;
+					objRobotOffer.m_arrPartLeague[iPartIndex] = (int)eLeague.ELEMENTAL;
 					objRobotOffer.m_arrPartElement[iPartIndex] =  (int)(eElement)System.Enum.Parse(typeof(eElement), arrTier[1]);
 				}
 				else
@@ -180,7 +180,7 @@ public class RobotOffersHandler
 			{
 				// Cost and rank are the sums over all body parts of cash price and base-stage
 				// rank. For example, part costs of 100, 200 and 300 give an m_iCost of 600.
-				for(int iPartIndex = 0; iPartIndex < (int)eBodyPartType.Count; iPartIndex++)
+				for(int iPartIndex = 0; iPartIndex < (int)eBodyPartType.MAX; iPartIndex++)
 				{
 					var objPartInfo = CRobotsInfo.Instance.GetPartInfo(objOfferInfo.m_objRobotInfo.m_arrParts[iPartIndex], (eBodyPartType)iPartIndex, (eLeague)objOfferInfo.m_objRobotInfo.m_arrPartLeague[iPartIndex]);
 					objOfferInfo.m_iCost += objPartInfo.m_objCost.Cash;

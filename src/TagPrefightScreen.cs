@@ -1097,7 +1097,7 @@ public class TagPrefightScreen : PopupMessageScreen,IScreen {
 		if(m_currFightInfo.m_eCheckPointType != eCheckPointType.NONE)
 		{
 			m_transCheckpointSection.gameObject.SetActive(true);
-			m_CheckpointTxt.Text = GetValueText((int)m_currFightInfo.m_eCheckPointType == (int)eCheckPointType.CP ? "checkpoint_text" : "milestone_text");
+			m_CheckpointTxt.Text = GetValueText((int)m_currFightInfo.m_eCheckPointType == (int)eCheckPointType.CHECKPOINT ? "checkpoint_text" : "milestone_text");
 		}
 		else
 		{

@@ -184,7 +184,7 @@ public class TagRosterScreen : PopupMessageScreen, IScreen
 		Initialise();
 		UpdateScreen();
 
-		if(TagProgressionController.Instance.SelectedLadderType == eTagLadderType.PROGRESSIVE)
+		if(TagProgressionController.Instance.SelectedLadderType == eTagLadderType.TAG_LADDER_0)
 		{
 			m_ladderName.Text = GetValueText("roster_laddername_pu_text");
 		}

@@ -114,7 +114,7 @@ public class UserDataScreen : PopupMessageScreen, IScreen
 		if(m_objActiveController == eController.MENU_CONTROLLER || m_objActiveController == eController.TAG_CONTROLLER) {
 			if(!(Globals.bIsCustomPopUpActive))
 			{
-				if (ContextualOffersHandler.Instance.m_objCurrCInfo != null && ContextualOffersHandler.Instance.m_objCurrCInfo.m_eDealType == eDealType.WEEKLY && 
+				if (ContextualOffersHandler.Instance.m_objCurrCInfo != null && ContextualOffersHandler.Instance.m_objCurrCInfo.m_eDealType == eDealType.LIMITED_TIME && 
 					ContextualOffersHandler.Instance.m_objCurrCInfo.m_eStatus == eOfferStatus.PENDING) {
 					TimeSpan ts =  TimeSpan.Zero;
 					// The time left is the offer's stored end time, held as a DateTime binary,
@@ -603,7 +603,7 @@ public class UserDataScreen : PopupMessageScreen, IScreen
 	
 	void ShowOfferPopUponClick(IUIObject obj)
 	{
-        if (ContextualOffersHandler.Instance.m_objCurrCInfo != null && ContextualOffersHandler.Instance.m_objCurrCInfo.m_eDealType == eDealType.WEEKLY
+        if (ContextualOffersHandler.Instance.m_objCurrCInfo != null && ContextualOffersHandler.Instance.m_objCurrCInfo.m_eDealType == eDealType.LIMITED_TIME
                     && ContextualOffersHandler.Instance.m_objCurrCInfo.m_eStatus == eOfferStatus.PENDING)
         {
         	// The offer button hides as soon as it is tapped. Under the in-app or profile
@@ -1216,7 +1216,7 @@ public class UserDataScreen : PopupMessageScreen, IScreen
 		// offer. Every other case hides it.
 		if(m_objActiveController == eController.MENU_CONTROLLER || m_objActiveController == eController.TAG_CONTROLLER) {
 			if(ContextualOffersHandler.Instance.m_bIsAnyOfferRunning && ContextualOffersHandler.Instance.m_objCurrCInfo != null 
-				&& ContextualOffersHandler.Instance.m_objCurrCInfo.m_eDealType == eDealType.WEEKLY
+				&& ContextualOffersHandler.Instance.m_objCurrCInfo.m_eDealType == eDealType.LIMITED_TIME
 				&& ContextualOffersHandler.Instance.m_objCurrCInfo.m_eStatus == eOfferStatus.PENDING)
 			{
 				m_objOfferBtn.gameObject.SetActive(ContextualOffersHandler.Instance.m_bIsAnyOfferRunning);
@@ -1353,7 +1353,7 @@ public class UserDataScreen : PopupMessageScreen, IScreen
         }
         
         // Any buff at or below NONE shows no card.
-        if (m_currentBuff <= eBuff.NONE)
+        if (m_currentBuff <= eBuff.INVALID)
         {
             
         }

@@ -244,6 +244,7 @@ public  enum eRobotPurchaseType
     NONE = -1,
     GOLD,
     IAP,
+    CANCEL,
 } 
 public  enum eRobotRegions
 {
@@ -542,6 +543,10 @@ public  enum eTutorialStates
     NEWOWN_INFO_INTRO,
     NEWOWN_INFO_END,
     NEWOWN_FIRST_CHAMP_FIGHT,
+    NEWOWN_MAP_COMPLETED,
+    NEWOWN_FIRST_LOSS_RESELECT_ROBOT,
+    NEWOWN_L1S1,
+    NEWOWN_L3S3,
 }
 
 public  enum eUpdatePopupState
