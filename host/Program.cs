@@ -12,7 +12,7 @@ namespace Host
 {
 	public static class GameHost
 	{
-		public static Action<string> Print = Console.WriteLine;
+		public static Action<string> Print = System.Console.WriteLine;
 
 		public static void Start()
 		{
@@ -63,7 +63,11 @@ namespace Host
 			case "show":
 				foreach (GameObject root in EngineHost.RootObjects())
 					if (root != null && root.activeInHierarchy)
-						Print((string)CallInput("Describe", root));
+					{
+						string text = (string)CallInput("Describe", root);
+						if (!string.IsNullOrEmpty(text))
+							Print(text.TrimEnd());
+					}
 				break;
 			default:
 				Print("unknown command: " + words[0]);
@@ -84,7 +88,7 @@ namespace Host
 	{
 		public static int Main(string[] args)
 		{
-			TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
+			TextReader input = args.Length > 0 ? new StreamReader(args[0]) : System.Console.In;
 			var lines = new BlockingCollection<string>();
 			var reader = new Thread(() =>
 			{

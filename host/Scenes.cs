@@ -35,7 +35,7 @@ namespace Host
 		static readonly string[] m_VictoryRoots = { "MusicController:MusicController", "SoundManager:SoundManager",
 			"InitVictoryScene:InitVictoryScene", "victory_menu:VictoryMenuController" };
 
-		public static Action<string> Print = Console.WriteLine;
+		public static Action<string> Print = System.Console.WriteLine;
 		static Assembly m_Game;
 
 		// Called by the engine when a scene loads: creates its root objects and returns its name.

@@ -119,7 +119,8 @@ public static class Utility
     {
         if (parent == null)
             return null;
-        Transform transform = FindTransformRec(parent, name);
+        // A placeholder (missing prefab content) gets the named child on first look-up.
+        Transform transform = FindTransformRec(parent, name) ?? parent.Find(name);
         return transform;
     }
 

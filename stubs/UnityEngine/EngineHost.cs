@@ -41,6 +41,7 @@ namespace UnityEngine
 		static readonly Dictionary<Type, FieldInfo[]> s_fields = new Dictionary<Type, FieldInfo[]>();
 		static readonly Assembly s_engine = typeof(Object).Assembly;
 		static bool s_inFrame, s_pending;
+		internal static bool s_movie;
 		static int s_loading, s_fillDepth;
 		internal static int s_depth;
 		static string s_pendingName;
@@ -503,6 +504,7 @@ namespace UnityEngine
 				}
 			}
 			finally { s_inFrame = false; }
+			if (s_movie) { s_movie = false; Broadcast("OnApplicationPause", true); Broadcast("OnApplicationPause", false); }
 			if (s_pending) ApplyLoad();
 		}
 

@@ -97,7 +97,8 @@ namespace UnityEngine
 
 	public sealed class Handheld
 	{
-		public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode, FullScreenMovieScalingMode scalingMode) { return true; }
+		// The movie takes over the device: the app pauses and resumes when it ends, at the end of this frame.
+		public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode, FullScreenMovieScalingMode scalingMode) { Engine.s_movie = true; return true; }
 		public static void Vibrate() { }
 	}
 
@@ -114,7 +115,12 @@ namespace UnityEngine
 
 		public AndroidJavaObject(string className, params object[] args) { m_class = className ?? ""; }
 
-		static T Result<T>(string member) { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(member) : default(T); }
+		// The package's version name is the app's own version; everything else is an inert object or the default.
+		static T Result<T>(string member)
+		{
+			if (typeof(T) == typeof(string) && member.EndsWith(".versionName")) return (T)(object)Application.version;
+			return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(member) : default(T);
+		}
 
 		public void Call(string methodName, params object[] args) { }
 		public T Call<T>(string methodName, params object[] args) { return Result<T>(m_class + "." + methodName); }
