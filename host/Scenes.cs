@@ -2,6 +2,7 @@
 // strings and created by reflection, so the host builds while classes are still coming into the build.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -22,7 +23,8 @@ namespace Host
 			{ "Intro", new[] { "IntroVideo:IntroVideo" } },
 			{ "Loading", new[] { "Loading:Loading" } },
 			{ "Video_Logo", new[] { "LogoVideo:LogoVideo" } },
-			{ "Menu3Dscene", new[] { "MusicController:MusicController", "SoundManager:SoundManager", "MainUIController:MainController" } },
+			{ "Menu3Dscene", new[] { "MusicController:MusicController", "SoundManager:SoundManager", "MainUIController:MainController",
+				"ArenaCamera:DealerCameraController,AnimateCamera" } },
 			{ "ProfileScene", new[] { "MusicController:MusicController", "SoundManager:SoundManager", "ProfileScreenController:ProfileScreenController" } },
 			{ "InappScene", new[] { "MusicController:MusicController", "SoundManager:SoundManager", "InAppUIController:InAppController" } },
 			{ "TagTeamScene", new[] { "MusicController:MusicController", "SoundManager:SoundManager", "TagUIController:TagUIController" } },
@@ -34,6 +36,9 @@ namespace Host
 			"InitGame:InitGame", "InitInGameMenu:InitInGameMenu" };
 		static readonly string[] m_VictoryRoots = { "MusicController:MusicController", "SoundManager:SoundManager",
 			"InitVictoryScene:InitVictoryScene", "victory_menu:VictoryMenuController" };
+
+		// Arrays of scene objects that a root's component holds, by length (one music source per eMusicType track).
+		static readonly Dictionary<string, int> m_Arrays = new Dictionary<string, int> { { "MusicController.AudioSourcePool", 2 } };
 
 		public static Action<string> Print = System.Console.WriteLine;
 		static Assembly m_Game;
@@ -48,7 +53,12 @@ namespace Host
 				roots = name.EndsWith("_victory") ? m_VictoryRoots : m_ArenaRoots;
 			Print("scene: " + name);
 			if (m_Game == null)
+			{
 				m_Game = Assembly.Load("Program");
+				foreach (var g in m_Table.Values.SelectMany(r => r).GroupBy(r => r.Split(':')[0]))
+					if (g.Count() == 1 && g.Key.EndsWith("Controller"))
+						EngineHost.SceneRoots.Add(g.Key);
+			}
 			foreach (string root in roots)
 			{
 				string[] parts = root.Split(':');
@@ -59,10 +69,28 @@ namespace Host
 					if (type == null)
 						Print("  (" + cls + " is not in the build yet)");
 					else
-						go.AddComponent(type);
+						Fill(go.AddComponent(type), cls);
 				}
 			}
 			return name;
+		}
+
+		static void Fill(Component c, string cls)
+		{
+			foreach (KeyValuePair<string, int> a in m_Arrays)
+			{
+				if (!a.Key.StartsWith(cls + "."))
+					continue;
+				FieldInfo f = c.GetType().GetField(a.Key.Substring(cls.Length + 1));
+				Array items = Array.CreateInstance(f.FieldType.GetElementType(), a.Value);
+				for (int i = 0; i < a.Value; i++)
+				{
+					GameObject child = EngineHost.CreateSceneObject(f.Name + i);
+					child.transform.parent = c.transform;
+					items.SetValue(child.AddComponent(f.FieldType.GetElementType()), i);
+				}
+				f.SetValue(c, items);
+			}
 		}
 	}
 }

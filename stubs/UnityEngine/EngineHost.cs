@@ -29,6 +29,8 @@ namespace UnityEngine
 		public static void Touch(Vector2 screenPos) { Input.Queue(screenPos); }
 		public static void Reset() { Engine.Reset(); }
 		public static GameObject CreateSceneObject(string name) { return Engine.NewPlaceholder(name, null); }
+		// Root objects that only one scene holds: GameObject.Find makes no placeholder for them while another scene is loaded.
+		public static readonly HashSet<string> SceneRoots = new HashSet<string>();
 	}
 
 	internal static class Engine
@@ -39,6 +41,7 @@ namespace UnityEngine
 		static readonly Dictionary<(Type, string, int), MethodInfo> s_methods = new Dictionary<(Type, string, int), MethodInfo>();
 		static readonly MethodInfo s_memberwise = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 		static readonly Dictionary<Type, FieldInfo[]> s_fields = new Dictionary<Type, FieldInfo[]>();
+		static readonly Dictionary<Component, List<KeyValuePair<FieldInfo, GameObject>>> s_filled = new Dictionary<Component, List<KeyValuePair<FieldInfo, GameObject>>>(ReferenceEqualityComparer.Instance);
 		static readonly Assembly s_engine = typeof(Object).Assembly;
 		static bool s_inFrame, s_pending;
 		internal static bool s_movie;
@@ -115,6 +118,7 @@ namespace UnityEngine
 			{
 				b.m_awake = true;
 				Send(b, "Awake");
+				Prune(b);
 				active = !b.m_destroyed && go.activeInHierarchy;
 			}
 			if (!active && b is MonoBehaviour mb) Scheduler.Stop(mb, c => true);
@@ -215,9 +219,12 @@ namespace UnityEngine
 					if (ft == typeof(string)) v = "";
 					else if (ft.IsArray) v = Array.CreateInstance(ft.GetElementType(), 0);
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(ft);
-					else if (target is Component c && s_fillDepth <= 3 && (ft == typeof(GameObject) || Creatable(ft)))
+					else if (target is Component && ft != typeof(GameObject) && Creatable(ft) && RootComponent(ft) is Component root) v = root;
+					else if (target is Component c2 && s_fillDepth <= 3 && (ft == typeof(GameObject) || Creatable(ft)))
 					{
-						GameObject go = NewPlaceholder(f.Name, c.m_gameObject.m_transform);
+						GameObject go = NewPlaceholder(f.Name, c2.m_gameObject.m_transform);
+						if (!s_filled.TryGetValue(c2, out var made)) s_filled[c2] = made = new List<KeyValuePair<FieldInfo, GameObject>>();
+						made.Add(new KeyValuePair<FieldInfo, GameObject>(f, go));
 						v = ft == typeof(GameObject) ? go : (object)go.GetComponent(ft);
 					}
 					else if (IsSerializableClass(ft)) { v = New(ft, null); Fill(v); }
@@ -226,6 +233,24 @@ namespace UnityEngine
 			}
 			catch (Exception e) { Debug.LogException(e); }
 			finally { s_fillDepth--; }
+		}
+
+		// A reference to a scene's root controller points at the one the scene holds.
+		static Component RootComponent(Type t)
+		{
+			return s_roots.Where(g => !g.m_destroyed && EngineHost.SceneRoots.Contains(g.name)).SelectMany(g => g.m_components).FirstOrDefault(x => t.IsInstanceOfType(x) && !x.m_destroyed);
+		}
+
+		// A field that Awake set itself held nothing in the scene: the placeholder made for it goes.
+		static void Prune(Behaviour b)
+		{
+			if (!s_filled.TryGetValue(b, out var made)) return;
+			s_filled.Remove(b);
+			foreach (var p in made)
+			{
+				object v = p.Key.GetValue(b);
+				if (Object.Alive(p.Value) && !ReferenceEquals(v is Component x ? x.m_gameObject : v, p.Value)) { p.Value.SetActive(false); Object.Destroy(p.Value); }
+			}
 		}
 
 		// ---- finding ----
@@ -280,6 +305,7 @@ namespace UnityEngine
 			if (found != null) return found;
 			GameObject first = named.FirstOrDefault(g => g.m_placeholder);
 			if (first == null && named.Length > 0) return null;
+			if (first == null && EngineHost.SceneRoots.Contains(parts[0])) return null;
 			if (first == null) { first = NewPlaceholder(parts[0], null); Debug.Log("[engine] placeholder created by GameObject.Find: " + parts[0]); }
 			return FindPath(first.m_transform, rest, true).m_gameObject;
 		}
@@ -519,6 +545,7 @@ namespace UnityEngine
 			s_roots.Clear();
 			s_behaviours.Clear();
 			s_deferred.Clear();
+			s_filled.Clear();
 			s_doomed.Clear();
 			Scheduler.Clear();
 			Resources.Clear();
