@@ -27,7 +27,7 @@ public class PurchasableItem
 {
 	public string Id;
 	public PurchaseType PurchaseType;
-	// No store is reached, so it reports no titles or local prices; the game then shows its own.
+	// No store is reached: the local prices are those of the inventory (Resources/unibillInventory.json).
 	public string localizedTitle = string.Empty;
 	public string localizedDescription = string.Empty;
 	public string description = string.Empty;
@@ -76,6 +76,11 @@ public static class Unibiller
 
 	public static void Initialise(List<ProductDefinition> products)
 	{
+		UnityEngine.TextAsset inventory = UnityEngine.Resources.Load<UnityEngine.TextAsset>("unibillInventory.json");
+		foreach (PurchasableItem stored in inventory != null ? JsonConvert.DeserializeObject<List<PurchasableItem>>(inventory.text) : new List<PurchasableItem>())
+		{
+			s_Items[stored.Id] = stored;
+		}
 		if (products != null)
 		{
 			foreach (ProductDefinition p in products)
