@@ -25,6 +25,9 @@ namespace Tests
 		// beside the menu's InappPurchase.
 		static Unibill_IAP_EventListener BillingPlugin()
 		{
+			// The billing library is process-wide: a previous test's listeners leave it, as a fresh process would.
+			foreach (EventInfo e in typeof(Unibiller).GetEvents())
+				typeof(Unibiller).GetField(e.Name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 			GameObject plugin = new GameObject("unibill_inapp");
 			Unibill_IAP_EventListener events = plugin.AddComponent<Unibill_IAP_EventListener>();
 			new GameObject("inapp_purchase_listener").transform.parent = plugin.transform;
@@ -84,6 +87,9 @@ namespace Tests
 		public void AWatchedRewardedVideoGrantsItsReward()
 		{
 			BootToMenu();
+			// The menu scene's music player holds one source per music type (scene content the host lacks).
+			GameObject music = GameObject.Find("MusicController");
+			music.GetComponent<MusicController>().AudioSourcePool = new[] { music.AddComponent<AudioSource>(), music.AddComponent<AudioSource>() };
 			int cash = UserData.Instance.Balance.Cash;
 			Assert.True(RGAdSupportManager.IsVideoAvailable(RGAdSupportManager.PLACEMENT_FREE_GOLD_VIDEO));
 
