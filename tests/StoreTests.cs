@@ -87,9 +87,6 @@ namespace Tests
 		public void AWatchedRewardedVideoGrantsItsReward()
 		{
 			BootToMenu();
-			// The menu scene's music player holds one source per music type (scene content the host lacks).
-			GameObject music = GameObject.Find("MusicController");
-			music.GetComponent<MusicController>().AudioSourcePool = new[] { music.AddComponent<AudioSource>(), music.AddComponent<AudioSource>() };
 			int cash = UserData.Instance.Balance.Cash;
 			Assert.True(RGAdSupportManager.IsVideoAvailable(RGAdSupportManager.PLACEMENT_FREE_GOLD_VIDEO));
 
