@@ -19,6 +19,7 @@ namespace Tests
 			Environment.SetEnvironmentVariable("GAME_SERVER_DIR", m_sServer);
 			TestGame.NewDataFolder();
 			Globals.RG_AsyncConfigureSettings();
+			CustomPlayerPref.LoadAllGameData();
 			RG_AsyncMultiplayer.Init();
 			TestGame.RunUntil(() => false, 3);
 		}
@@ -29,27 +30,34 @@ namespace Tests
 			Restart();
 		}
 
+		// The test: the game's login flow creates a user on the server, the game's save uploads the
+		// prefs, and after a restart with fresh prefs the same login finds and restores them.
 		[Fact]
 		public void ALoginCreatedOnTheServerFindsItsSavedDataAfterARestart()
 		{
 			NewServer();
-			string loggedIn = null, failed = null;
+			string loggedIn = null, saved = null;
 			Dictionary<string, object> loaded = null;
 			RG_AsyncMultiplayer.OnLoginSuccessEvent = (p, tag) => loggedIn = tag;
+			RG_AsyncMultiplayer.OnUpdatePlayerSavedDataSuccessEvent = (u, d, tag) => saved = tag;
 			RG_AsyncMultiplayer.OnGetUserSavedDataSuccessEvent = (u, d, tag) => loaded = d;
 			RG_AsyncMultiplayer.Instance.CreateLogin("ann", RG_AsyncMultiplayer.RG_Login_Type.UserName, new Hashtable { { "firstName", "Ann" } }, null, null, null, new List<string> { "Normal" }, "CREATE_LOGIN");
 			Assert.True(TestGame.RunUntil(() => loggedIn != null, 10), "no login");
 			Assert.Equal("CREATE_LOGIN", loggedIn);
-			RG_AsyncMultiplayer.Instance.UpdatePlayerSavedData(new Dictionary<string, string> { { "USER_COIN", "1234" } }, "SAVE");
-			TestGame.RunUntil(() => false, 6);
+			CustomPlayerPref.SetInt("USER_COIN", 1234);
+			InternetCheker.bInternetAvailable = true;
+			Globals.UploadProgressionData();
+			Assert.True(TestGame.RunUntil(() => saved != null, 10), "not saved");
 
 			Restart();
+			Assert.Equal(0, CustomPlayerPref.GetInt("USER_COIN"));
 			loggedIn = null;
 			RG_AsyncMultiplayer.Instance.Login("ann", RG_AsyncMultiplayer.RG_Login_Type.UserName, "LOGIN");
 			Assert.True(TestGame.RunUntil(() => loggedIn != null, 10), "no login after restart");
-			RG_AsyncMultiplayer.Instance.GetUserSavedData(null, "LOAD");
+			Globals.DownloadProgression();
 			Assert.True(TestGame.RunUntil(() => loaded != null, 10), "no saved data");
-			Assert.Equal("1234", loaded["USER_COIN"]);
+			Assert.True(CustomPlayerPref.LoadPlayerPrefFromDictList(loaded));
+			Assert.Equal(1234, CustomPlayerPref.GetInt("USER_COIN"));
 		}
 	}
 }
