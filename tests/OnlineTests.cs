@@ -55,9 +55,26 @@ namespace Tests
 			RG_AsyncMultiplayer.Instance.Login("ann", RG_AsyncMultiplayer.RG_Login_Type.UserName, "LOGIN");
 			Assert.True(TestGame.RunUntil(() => loggedIn != null, 10), "no login after restart");
 			Globals.DownloadProgression();
+			InternetCheker.bInternetAvailable = false;
 			Assert.True(TestGame.RunUntil(() => loaded != null, 10), "no saved data");
 			Assert.True(CustomPlayerPref.LoadPlayerPrefFromDictList(loaded));
 			Assert.Equal(1234, CustomPlayerPref.GetInt("USER_COIN"));
+		}
+
+		// Leaderboards: the game signs in to Play Games at its start and the prize money it adds up is
+		// reported to the prize-money board and kept there.
+		[Fact]
+		public void PrizeMoneyIsReportedToItsLeaderboardAndKept()
+		{
+			string dir = TestGame.NewDataFolder();
+			CustomPlayerPref.LoadAllGameData();
+			Leaderboard.Instance.Init();
+			Assert.True(TestGame.RunUntil(() => GameCenter.IsUserLoggedIn(), 5), "not signed in");
+			int before = Leaderboard.Instance.PrizeMoneyEarned;
+			Leaderboard.Instance.UpdateLeaderboard_PrizeMoneyEarned(500);
+			Leaderboard.Instance.UpdateLeaderboard_PrizeMoneyEarned(250);
+			string kept = File.ReadAllText(Path.Combine(dir, "playgames.json"));
+			Assert.Contains("\"LEADERBOARD_ID_PRIZE_MONEY_EARNED\": " + (before + 750), kept);
 		}
 	}
 }
