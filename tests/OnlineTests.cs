@@ -76,5 +76,54 @@ namespace Tests
 			string kept = File.ReadAllText(Path.Combine(dir, "playgames.json"));
 			Assert.Contains("\"LEADERBOARD_ID_PRIZE_MONEY_EARNED\": " + (before + 750), kept);
 		}
+
+		// Facebook connect signs in the local player; the game reads the "me" profile, creates its login
+		// with the Facebook id, and a later Facebook search (the returning user's check) finds that login.
+		[Fact]
+		public void AFacebookPlayerCreatesALoginThatTheFacebookSearchFinds()
+		{
+			Environment.SetEnvironmentVariable("GAME_PLAYER_NAME", "Bob");
+			NewServer();
+			bool? connected = null;
+			IDictionary<string, object> me = null;
+			string created = null;
+			List<RG_Login> found = null;
+			RG_AsyncMultiplayer.OnLoginSuccessEvent = (p, tag) => created = tag;
+			RG_AsyncMultiplayer.OnSearchProfilesSuccessEvent = (list, tag) => found = list;
+			MyFaceBook.Instance.Login(ok => connected = ok);
+			Assert.True(TestGame.RunUntil(() => connected != null, 5) && connected.Value && MyFaceBook.Instance.IsSessionValid);
+			Facebook.Unity.FB.API("me?fields=id,first_name,last_name,picture,email", Facebook.Unity.HttpMethod.GET, r => me = r.ResultDictionary);
+			Assert.True(TestGame.RunUntil(() => me != null, 5), "no profile");
+			Assert.Equal("Bob", me["first_name"]);
+			string fbId = me["id"].ToString();
+
+			RG_AsyncMultiplayer.Instance.CreateLogin("bob", RG_AsyncMultiplayer.RG_Login_Type.UserName, new Hashtable { { "firstName", "Bob" }, { "FB_ID", fbId } }, null, null, null, new List<string> { "Normal" }, "CREATE_LOGIN");
+			Assert.True(TestGame.RunUntil(() => created != null, 10), "no login");
+			RG_AsyncMultiplayer.Instance.SeachProfiles(new Dictionary<string, string> { { "fbid", fbId } }, "SEARCH_FB_PROFILE");
+			Assert.True(TestGame.RunUntil(() => found != null, 10), "no search answer");
+			Assert.Single(found);
+			Environment.SetEnvironmentVariable("GAME_PLAYER_NAME", null);
+		}
+
+		// Error paths the login screens rest on: an unknown user's login and a second login under a taken
+		// name both come back through the failure events.
+		[Fact]
+		public void UnknownUsersAndTakenNamesFailThroughTheFailureEvents()
+		{
+			NewServer();
+			string loginFailed = null, createFailed = null, created = null;
+			RG_AsyncMultiplayer.OnLoginSuccessEvent = (p, tag) => created = tag;
+			RG_AsyncMultiplayer.OnLoginFailureEvent = (code, msg, tag) => loginFailed = tag;
+			RG_AsyncMultiplayer.OnCreateLoginFailureEvent = (code, msg, tag) => createFailed = tag;
+			RG_AsyncMultiplayer.Instance.Login("nobody", RG_AsyncMultiplayer.RG_Login_Type.UserName, "LOGIN");
+			Assert.True(TestGame.RunUntil(() => loginFailed != null, 10), "unknown user not refused");
+			Assert.Null(created);
+
+			RG_AsyncMultiplayer.Instance.CreateLogin("cat", RG_AsyncMultiplayer.RG_Login_Type.UserName, new Hashtable { { "firstName", "Cat" } }, null, null, null, null, "CREATE_LOGIN");
+			Assert.True(TestGame.RunUntil(() => created != null, 10), "no login");
+			RG_AsyncMultiplayer.Instance.CreateLogin("cat", RG_AsyncMultiplayer.RG_Login_Type.UserName, new Hashtable { { "firstName", "Other" } }, null, null, null, null, "CREATE_AGAIN");
+			Assert.True(TestGame.RunUntil(() => createFailed != null, 10), "taken name not refused");
+			Assert.Equal("CREATE_AGAIN", createFailed);
+		}
 	}
 }
