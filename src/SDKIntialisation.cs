@@ -1159,11 +1159,12 @@ public class SDKIntialisation : MonoBehaviour
                 message = array[5] + " " + array[3].ToUpper() + " " + BaseScreen.GetValueText(array[4].ToLower() + "_text") + " " + BaseScreen.GetValueText(array[2]) + " " + BaseScreen.GetValueText("readytoclaim");
                 break;
         }
-        PushNotificationData pushNotificationData = new PushNotificationData(string.Empty, true);
+        PushNotificationData pushNotificationData = new PushNotificationData(developerData, true);
         pushNotificationData.title = string.Empty;
         pushNotificationData.message = message;
         pushNotificationData.pnid = pnId;
         RGPushNotification.CancelLocalNotification(pnId);
+        RGPushNotification.ScheduleLocalNotification(pushNotificationData, mins * 60000L);
     }
 
     /// <summary>

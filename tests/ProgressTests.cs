@@ -1,0 +1,156 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+using ZalreLia.PushNotification;
+
+namespace Tests
+{
+	// The player's progress: level and XP, achievements, the gacha card inventory, the inbox and the reward pushes.
+	public class ProgressTests
+	{
+		static int Coins()
+		{
+			return SecureData.UserData.Instance.Balance.Coins;
+		}
+
+		// A fresh save: the singletons that cache saved values read them again.
+		static void FreshSave()
+		{
+			TestGame.NewDataFolder();
+			UserLevel.Instance.Init();
+			Achievement.Instance.Init();
+			GachaInventoryData.Instance.InitGachaList();
+		}
+
+		// Four robots bought reach the first 1000 XP: level 2, whose reward box (level_rewards.txt) the level-up
+		// popup claims into the wallet.
+		[Fact]
+		public void XpPastTheThresholdLevelsUpAndTheLevelRewardIsGranted()
+		{
+			FreshSave();
+			for (int i = 0; i < 3; i++)
+				Assert.False(UserLevel.Instance.UpdateXP(UserLevel.eXPCategory.BUY_ROBOT));
+			Assert.True(UserLevel.Instance.UpdateXP(UserLevel.eXPCategory.BUY_ROBOT));
+			Assert.Equal(2, UserLevel.Instance.CurrentLevel);
+
+			int coins = Coins();
+			RewardSystem.Instance.Claim(UserLevel.Instance.GetRewardBoxForLevel(UserLevel.Instance.CurrentLevel));
+			Assert.Equal(coins + 1000, Coins());
+		}
+
+		// One level per call: the surplus carries over, the next target is 20% higher, and both survive a restart;
+		// spending scales by the amount, truncated after multiplying.
+		[Fact]
+		public void LevelUpCarriesTheSurplusAndRaisesTheTargetAcrossARestart()
+		{
+			FreshSave();
+			for (int i = 0; i < 3; i++)
+				UserLevel.Instance.UpdateXP(UserLevel.eXPCategory.TIER_UNLOCK);
+			Assert.True(UserLevel.Instance.UpdateXP(UserLevel.eXPCategory.STORYMODE_FIGHT_WON));
+			UserLevel.Instance.Init();
+			Assert.Equal(2, UserLevel.Instance.CurrentLevel);
+			Assert.Equal(50, UserLevel.Instance.CurrentXp);
+			Assert.Equal(1200, UserLevel.Instance.NextTargetedXP);
+			Assert.Equal(1050, UserLevel.Instance.OverallXP);
+
+			UserLevel.Instance.UpdateXP(UserLevel.eXPCategory.SILVER_SPENT, 25);
+			Assert.Equal(52, UserLevel.Instance.CurrentXp);
+			// Beyond the last listed level the last reward box is given.
+			Assert.Same(UserLevel.Instance.GetRewardBoxForLevel(5), UserLevel.Instance.GetRewardBoxForLevel(40));
+		}
+
+		// Level 5 unlocks the level achievement once; it is saved and its reward waits to be collected.
+		[Fact]
+		public void ReachingLevelFiveUnlocksTheLevelAchievementOnce()
+		{
+			FreshSave();
+			int calls = 0;
+			Achievement.Instance.SubmitPlayerLevelsAchievements(() => calls++);
+			Assert.Equal(0, calls);
+			while (UserLevel.Instance.CurrentLevel < 5)
+				UserLevel.Instance.UpdateXP(UserLevel.eXPCategory.TIER_UNLOCK);
+			Achievement.Instance.SubmitPlayerLevelsAchievements(() => calls++);
+			Achievement.Instance.SubmitPlayerLevelsAchievements(() => calls++);
+			Assert.Equal(1, calls);
+
+			Achievement.Instance.Init();
+			Assert.True(Achievement.Instance.isAchieved(eAchievement.Achievement33));
+			Assert.False(Achievement.Instance.isAchieved(eAchievement.Achievement34));
+			Assert.Equal(1, Achievement.Instance.NoOfUncollectedReward());
+		}
+
+		// Cards won add up under their "Type_Item_SubItem" key, survive a reload, and a deleted card leaves the
+		// others in order.
+		[Fact]
+		public void GachaCardsAddUpAndSurviveAReload()
+		{
+			FreshSave();
+			GachaInventoryData inventory = GachaInventoryData.Instance;
+			inventory.AddGachaCard(new GachaCard { CardType = eCardType.EnergyCore, Item = "energycore", Qty = 2 });
+			inventory.AddGachaCard(new GachaCard { CardType = eCardType.Booster, Item = "fullhealth", Qty = 1 });
+			inventory.AddGachaCard(new GachaCard { CardType = eCardType.EnergyCore, Item = "energycore", Qty = 3 });
+			inventory.AddGachaCard(new GachaCard { CardType = eCardType.Decal, Item = "stripe", Qty = 1 });
+
+			inventory.InitGachaList();
+			List<GachaCard> cards = inventory.GetGachaInventoryDataList();
+			Assert.Equal(2, cards.Count);
+			Assert.Equal(5, (int)cards[0].Qty);
+			Assert.Equal("fullhealth", cards[1].Item);
+
+			inventory.DeleteCardData(0);
+			inventory.InitGachaList();
+			Assert.Equal(new[] { "Booster_fullhealth" }, inventory.m_InventoryKeysStringList.ToArray());
+		}
+
+		// A reward pushed to the inbox is granted by the inbox screen's collect once; collected, it leaves the list.
+		[Fact]
+		public void TheInboxRewardIsGrantedOnce()
+		{
+			FreshSave();
+			Globals.PushRewardToInBox(eRewardType.Currency, "coin", 300, "gift", "a gift");
+			InBoxScreen screen = GameObject.Find("inboxscreen").AddComponent<InBoxScreen>();
+			EngineHost.Frame();
+			List<ZalreLia.InboxSystem.Reward> waiting = null;
+			ZalreLia.InboxSystem.InboxSystem.GetRewardList(list => waiting = list, false);
+			int index = waiting.FindIndex(reward => reward.rewardName == "gift");
+
+			int coins = Coins();
+			screen.InitScreen();
+			screen.CollectSingleReward(index);
+			Assert.Equal(coins + 300, Coins());
+			screen.CollectSingleReward(index);
+			Assert.Equal(coins + 300, Coins());
+			ZalreLia.InboxSystem.InboxSystem.GetRewardList(list => waiting = list, false);
+			Assert.DoesNotContain(waiting, reward => reward.rewardName == "gift");
+		}
+
+		// The reward push is scheduled when the app goes to the background; the player taps it, and the menu
+		// grants its coins and marks the first push received, so the next pause does not schedule it again.
+		[Fact]
+		public void ARewardPushScheduledOnPauseAndOpenedGrantsItsReward()
+		{
+			RGPushNotification.Scheduled.Clear();
+			RGPushNotification.Pending.Clear();
+			TestGame.Boot();
+			Globals.IsFirstPushRewardRecieved = false;
+			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("Video_Logo"), 300));
+			TestGame.RunUntil(() => false, 10);
+
+			EngineHost.Pause(true);
+			Assert.True(RGPushNotification.Scheduled.ContainsKey(901));
+			Assert.Equal("1|Currency|coins|||500", RGPushNotification.Scheduled[901].Data.DataForDeveloper);
+			Assert.True(RGPushNotification.OpenNotification(901));
+			EngineHost.Pause(false);
+
+			int coins = Coins();
+			Host.GameHost.Execute("tap legal_info_popup/main_section/accept_button");
+			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("Menu3Dscene"), 300));
+			Assert.True(TestGame.RunUntil(() => Globals.IsFirstPushRewardRecieved, 60));
+			Assert.Equal(coins + 500, Coins());
+
+			EngineHost.Pause(true);
+			Assert.False(RGPushNotification.Scheduled.ContainsKey(901));
+			Assert.True(RGPushNotification.Scheduled.ContainsKey(902));
+		}
+	}
+}
