@@ -152,5 +152,39 @@ namespace Tests
 			Assert.False(RGPushNotification.Scheduled.ContainsKey(901));
 			Assert.True(RGPushNotification.Scheduled.ContainsKey(902));
 		}
+			// A won legend fight adds the daily objective's and the legend's score; the second reaches the first
+		// milestone, whose claim is kept, and the day's reward set comes from the challenge asset.
+		[Fact]
+		public void DailyChallengeScoreReachesAMilestoneThatStaysClaimed()
+		{
+			FreshSave();
+			Globals.playerRobot = null;
+			DailyChallenge.Instance.CheckAndUpdateTheChallenge();
+			Assert.False(DailyChallenge.Instance.UpdateScore());
+			Assert.True(DailyChallenge.Instance.UpdateScore());
+			Assert.Equal(120, DailyChallenge.Instance.m_iObjectiveTotalScore);
+			DailyChallenge.Instance.UpdateMilestonesInPrefs();
+
+			DailyChallenge.Instance.CheckAndUpdateTheChallenge();
+			Assert.True(DailyChallenge.Instance.IsMilestonesAchieved(0));
+			Assert.False(DailyChallenge.Instance.IsMilestonesAchieved(1));
+			Assert.False(DailyChallenge.Instance.AllMilestonesAchieved());
+			RewardItem first = DailyChallenge.Instance.GetRewardSet().m_listRewadItem[0].m_listRewadItem[0];
+			Assert.Equal(eRewardType.Currency, first.m_type);
+			Assert.Equal(500, first.m_quantity);
+		}
+
+		// A live-event robot heals at the rate of the first rank threshold above its rank (event_variables.txt),
+		// the last rate past the last threshold; no event file listed means no event to enter.
+		[Fact]
+		public void LiveEventHealingTimeFollowsTheRankThresholds()
+		{
+			LiveEventsController.ClearInstance();
+			Assert.False(LiveEventsController.Instance.HasAnyValidEvent());
+			Assert.Equal(600, LiveEventsController.Instance.GetTimeRemaining(199, 40).TotalSeconds, 3);
+			Assert.Equal(480, LiveEventsController.Instance.GetTimeRemaining(200, 40).TotalSeconds, 3);
+			Assert.Equal(300, LiveEventsController.Instance.GetTimeRemaining(9000, 40).TotalSeconds, 3);
+			Assert.Equal(0, LiveEventsController.Instance.GetTimeRemaining(9000, 130).TotalSeconds, 3);
+		}
 	}
 }

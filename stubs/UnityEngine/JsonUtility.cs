@@ -22,6 +22,14 @@ namespace UnityEngine
 				p.Readable = p.Writable = true;
 				return p;
 			}
+			// The engine fills fields without running a constructor that takes arguments.
+			protected override JsonObjectContract CreateObjectContract(Type objectType)
+			{
+				JsonObjectContract c = base.CreateObjectContract(objectType);
+				if (c.DefaultCreator == null && !objectType.IsAbstract && !objectType.IsInterface)
+					c.DefaultCreator = () => System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(objectType);
+				return c;
+			}
 		}
 
 		static readonly JsonSerializerSettings s_settings = new JsonSerializerSettings
