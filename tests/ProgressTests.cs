@@ -102,24 +102,29 @@ namespace Tests
 			Assert.Equal(new[] { "Booster_fullhealth" }, inventory.m_InventoryKeysStringList.ToArray());
 		}
 
-		// A reward pushed to the inbox is granted by the inbox screen's collect once; collected, it leaves the list.
+		// A reward pushed to the inbox is collected from the menu (communication, inbox, collect all) once;
+		// collected, it leaves the list.
 		[Fact]
 		public void TheInboxRewardIsGrantedOnce()
 		{
-			FreshSave();
+			TestGame.Boot();
 			Globals.PushRewardToInBox(eRewardType.Currency, "coin", 300, "gift", "a gift");
-			InBoxScreen screen = GameObject.Find("inboxscreen").AddComponent<InBoxScreen>();
-			EngineHost.Frame();
-			List<ZalreLia.InboxSystem.Reward> waiting = null;
-			ZalreLia.InboxSystem.InboxSystem.GetRewardList(list => waiting = list, false);
-			int index = waiting.FindIndex(reward => reward.rewardName == "gift");
+			TestGame.RunUntil(() => TestGame.SceneLoaded("Video_Logo"), 300);
+			TestGame.RunUntil(() => false, 30);
+			Host.GameHost.Execute("tap legal_info_popup/main_section/accept_button");
+			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("Menu3Dscene"), 300));
+			TestGame.RunUntil(() => false, 100);
 
 			int coins = Coins();
-			screen.InitScreen();
-			screen.CollectSingleReward(index);
+			Host.GameHost.Execute("tap MainUIController/userdata/LT/communication_button");
+			TestGame.RunUntil(() => false, 30);
+			Host.GameHost.Execute("tap MainUIController/CommunicationDropDownPopup/LT/popup_bg/inbox_button");
+			TestGame.RunUntil(() => false, 30);
+			Assert.True(EZHostInput.Tap(EngineHost.FindExisting("MainUIController/inboxscreen/CM/CollectAll_btn")));
 			Assert.Equal(coins + 300, Coins());
-			screen.CollectSingleReward(index);
+			EZHostInput.Tap(EngineHost.FindExisting("MainUIController/inboxscreen/CM/CollectAll_btn"));
 			Assert.Equal(coins + 300, Coins());
+			List<ZalreLia.InboxSystem.Reward> waiting = null;
 			ZalreLia.InboxSystem.InboxSystem.GetRewardList(list => waiting = list, false);
 			Assert.DoesNotContain(waiting, reward => reward.rewardName == "gift");
 		}
