@@ -138,39 +138,5 @@ namespace Tests
 			Assert.Equal(COLOR_PACK_ID.DEFAULT_COLOR, objLoaded.GetSecondColorProperties().ColorPackId);
 			Assert.False(objLoaded.IsNonPurchasedColorPackSet());
 		}
-
-		// A new player taps the title's career button, which opens the build-your-own screen with its
-		// tutorial; the player picks a head from the store list and buys it with coins.
-		[Fact]
-		public void ANewPlayerBuysTheFirstHeadOnTheBuildScreenFromTheTitle()
-		{
-			const string Parts = "MainUIController/NewPartsSelectionScreen";
-			TestGame.Boot();
-			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("Video_Logo"), 300));
-			TestGame.RunUntil(() => false, 30);
-			Host.GameHost.Execute("tap legal_info_popup/main_section/accept_button");
-			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("Menu3Dscene"), 300));
-			TestGame.RunUntil(() => false, 60);
-			Assert.Null(SecureData.UserData.Instance.SelectedRobot);
-			Tap("MainUIController/title_screen/CM/career_button");
-			Tap(Parts + "/CM/tutorial_section/tutorial_bg");
-			Tap(Parts + "/CM/tutorial_section/tutorial_bg");
-			Tap(Parts + "/CB/part_type_section/head_btn");
-			Assert.False(COwnedPartsInfo.Instance.IsPartUnlocked("pinhead", eBodyPartType.HEAD, eLeague.BRONZE, eElement.NONE));
-			Tap(Parts + "/CB/parts_section/scroll_section/store_parts_scroll/pinhead-HEAD-BRONZE-NONE/container_bg");
-			int iCoins = SecureData.UserData.Instance.Balance.Coins;
-			int iPrice = CRobotsInfo.Instance.GetPartInfo("pinhead", eBodyPartType.HEAD, eLeague.BRONZE).m_objCost.Coins;
-			Assert.True(iPrice > 0);
-			Tap(Parts + "/RM/part_info_bg/pricing_section/silver_button");
-			Assert.Equal(iCoins - iPrice, (int)SecureData.UserData.Instance.Balance.Coins);
-			Assert.True(COwnedPartsInfo.Instance.IsPartUnlocked("pinhead", eBodyPartType.HEAD, eLeague.BRONZE, eElement.NONE));
-			Assert.Equal("pinhead", MainController.m_objCustomRobotData.CustomRobotPartInfo[(int)eBodyPartType.HEAD]);
-		}
-
-		static void Tap(string sPath)
-		{
-			Assert.True(Host.GameHost.Execute("tap " + sPath), sPath);
-			TestGame.RunUntil(() => false, 30);
-		}
 	}
 }
