@@ -18,6 +18,8 @@ namespace Host
 		{
 			Scenes.Print = s => Print(s);
 			EngineHost.SceneLoader = Scenes.Load;
+			EngineHost.PrefabLoader = Scenes.Prefab;
+			EngineHost.AssetType = Scenes.AssetType;
 			EngineHost.LoadScene(0);
 			EngineHost.Frame();
 			// The first focus after launch.
@@ -36,6 +38,9 @@ namespace Host
 			string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
 			if (words.Length == 0)
 				return true;
+			// A tapped path may hold spaces (the game names objects "button 0").
+			if (words[0] == "tap" && words.Length > 2)
+				words = new[] { "tap", words[1] + " " + words[2] };
 			switch (words[0])
 			{
 			case "quit":

@@ -37,6 +37,17 @@ namespace Host
 		static readonly string[] m_VictoryRoots = { "MusicController:MusicController", "SoundManager:SoundManager",
 			"InitVictoryScene:InitVictoryScene", "victory_menu:VictoryMenuController" };
 
+		// Prefab path -> what a prefab the game's scripts need holds: ":Class[,Class]" for its root, "child:Class[,Class]" for a child.
+		static readonly Dictionary<string, string[]> m_Prefabs = new Dictionary<string, string[]>
+		{
+			{ "menu_scene_prefab/popup_message_screen", new[] { ":PopupMessageScreen" } },
+			{ "sdk_prefabs/inapp_framework", new[] { ":InappFrameWork", "inapp_purchase:InappPurchase" } },
+			{ "menuprefabs/inapp/plugin/unibill_inapp", new[] { ":Unibill_IAP_EventListener", "inapp_purchase_listener:InappPurchaseListener" } },
+		};
+
+		// Folders of images that the game loads without naming the kind of asset.
+		static readonly string[] m_ImageFolders = { "store_images/", "byor/starterpacks/" };
+
 		// Arrays of scene objects that a root's component holds, by length (one music source per eMusicType track).
 		static readonly Dictionary<string, int> m_Arrays = new Dictionary<string, int> { { "MusicController.AudioSourcePool", 2 } };
 
@@ -52,27 +63,58 @@ namespace Host
 			if (!m_Table.TryGetValue(name, out roots))
 				roots = name.EndsWith("_victory") ? m_VictoryRoots : m_ArenaRoots;
 			Print("scene: " + name);
-			if (m_Game == null)
+			if (EngineHost.SceneRoots.Count == 0)
 			{
-				m_Game = Assembly.Load("Program");
 				foreach (var g in m_Table.Values.SelectMany(r => r).GroupBy(r => r.Split(':')[0]))
 					if (g.Count() == 1 && g.Key.EndsWith("Controller"))
 						EngineHost.SceneRoots.Add(g.Key);
+				foreach (string path in m_Prefabs.Keys)
+					EngineHost.SceneRoots.Add(path.Split('/').Last());
 			}
 			foreach (string root in roots)
 			{
 				string[] parts = root.Split(':');
-				GameObject go = EngineHost.CreateSceneObject(parts[0]);
-				foreach (string cls in parts[1].Split(','))
-				{
-					Type type = m_Game.GetType(cls);
-					if (type == null)
-						Print("  (" + cls + " is not in the build yet)");
-					else
-						Fill(go.AddComponent(type), cls);
-				}
+				Add(EngineHost.CreateSceneObject(parts[0]), parts[1]);
 			}
 			return name;
+		}
+
+		// Called by the engine when it makes a placeholder prefab: gives it the objects and classes it holds.
+		public static void Prefab(string path, GameObject prefab)
+		{
+			string[] objects;
+			if (!m_Prefabs.TryGetValue(path, out objects))
+				return;
+			foreach (string o in objects)
+			{
+				string[] parts = o.Split(':');
+				GameObject go = prefab;
+				if (parts[0] != "")
+				{
+					go = new GameObject(parts[0]);
+					go.transform.parent = prefab.transform;
+				}
+				Add(go, parts[1]);
+			}
+		}
+
+		// Called by the engine for an asset loaded without a kind: an image for the image folders.
+		public static Type AssetType(string path)
+		{
+			return m_ImageFolders.Any(path.StartsWith) ? typeof(Texture2D) : null;
+		}
+
+		static void Add(GameObject go, string classes)
+		{
+			m_Game = m_Game ?? Assembly.Load("Program");
+			foreach (string cls in classes.Split(','))
+			{
+				Type type = m_Game.GetType(cls);
+				if (type == null)
+					Print("  (" + cls + " is not in the build yet)");
+				else
+					Fill(go.AddComponent(type), cls);
+			}
 		}
 
 		static void Fill(Component c, string cls)

@@ -9,7 +9,8 @@ namespace Tests
 {
 	public class StoreTests
 	{
-		const string Coins1 = "com.seldetro.rschampions.grind1";
+		const string Coins1 = "com.seldetro.rschampions.grind1", Cash1 = "com.seldetro.rschampions.premium1";
+		const string CashBuy = "InAppUIController/inapp_screen/CM/InAppPosterScrollList/cashbase_posterbg(Clone) 0/iap_bg/CashBuyButton 0";
 
 		static void BootToMenu()
 		{
@@ -21,19 +22,17 @@ namespace Tests
 			TestGame.RunUntil(() => false, 10);
 		}
 
-		// The billing plugin as its prefab holds it: the event listener with its child purchase listener,
-		// beside the menu's InappPurchase.
-		static Unibill_IAP_EventListener BillingPlugin()
+		// The billing library is process-wide: a previous boot's listeners leave it, as a fresh process would.
+		static void FreshBilling()
 		{
-			// The billing library is process-wide: a previous test's listeners leave it, as a fresh process would.
 			foreach (EventInfo e in typeof(Unibiller).GetEvents())
 				typeof(Unibiller).GetField(e.Name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-			GameObject plugin = new GameObject("unibill_inapp");
-			Unibill_IAP_EventListener events = plugin.AddComponent<Unibill_IAP_EventListener>();
-			new GameObject("inapp_purchase_listener").transform.parent = plugin.transform;
-			plugin.transform.Find("inapp_purchase_listener").gameObject.AddComponent<InappPurchaseListener>();
+		}
+
+		static void Tap(string path)
+		{
+			Assert.True(EZHostInput.Tap(EngineHost.FindExisting(path)), path);
 			TestGame.RunUntil(() => false, 3);
-			return events;
 		}
 
 		static string Screen()
@@ -41,27 +40,26 @@ namespace Tests
 			return string.Join("\n", EngineHost.RootObjects().Select(EZHostInput.Describe));
 		}
 
-		// The purchase path as the game joins it: billing answers unpaid, so nothing is granted; when the
-		// test itself makes billing pay, the receipt passes verification and the product's coins arrive.
+		// The store as a player opens it from the menu's cash button: billing answers unpaid, so nothing is
+		// granted; when the test itself makes billing pay, the receipt passes verification and the pack's cash arrives.
 		[Fact]
-		public void APurchaseGrantsItsCoinsOnlyWhenBillingPays()
+		public void TheStoreOpenedFromTheMenuGrantsAPackOnlyWhenBillingPays()
 		{
+			FreshBilling();
 			BootToMenu();
-			BillingPlugin();
-			InappPurchase purchase = GameObject.Find("inapp_purchase").GetComponent<InappPurchase>();
+			Tap("MainUIController/userdata/RT/cashcoin_addbutton");
+			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("InappScene") && EngineHost.FindExisting(CashBuy) != null, 100), Screen());
 			Assert.True(Globals.IsBillingAvailable);
-			Assert.Equal("$0.99", InAppData.Instance.getPrice(Coins1));
-			int coins = UserData.Instance.Balance.Coins;
+			Assert.Equal("$1.99", EngineHost.FindExisting(CashBuy).GetComponent<SpriteText>().Text);
+			int cash = UserData.Instance.Balance.Cash;
 
-			purchase.BuyProduct(Coins1, 1);
-			TestGame.RunUntil(() => false, 3);
-			Assert.Equal(coins, (int)UserData.Instance.Balance.Coins);
+			Tap(CashBuy);
+			Assert.Equal(cash, (int)UserData.Instance.Balance.Cash);
+			Tap("InAppUIController/popup_message_screen/CM/popup_section/ok_button");
 
-			Unibiller.PayNextPurchaseForTest(Coins1);
-			purchase.BuyProduct(Coins1, 1);
-			TestGame.RunUntil(() => false, 3);
-			Assert.Equal(coins + 5000, (int)UserData.Instance.Balance.Coins);
-			Assert.Equal(5000, InAppData.Instance.getCoin(Coins1));
+			Unibiller.PayNextPurchaseForTest(Cash1);
+			Tap(CashBuy);
+			Assert.Equal(cash + 100, (int)UserData.Instance.Balance.Cash);
 		}
 
 		// A receipt the billing stand-in never issued fails verification: nothing is granted and the
@@ -69,8 +67,9 @@ namespace Tests
 		[Fact]
 		public void AForgedReceiptGrantsNothingAndRaisesThePiracyPopup()
 		{
+			FreshBilling();
 			BootToMenu();
-			Unibill_IAP_EventListener events = BillingPlugin();
+			Unibill_IAP_EventListener events = Object.FindObjectOfType<Unibill_IAP_EventListener>();
 			int coins = UserData.Instance.Balance.Coins;
 			string receipt = "{\"json\":\"{\\\"orderId\\\":\\\"1\\\",\\\"productId\\\":\\\"" + Coins1 + "\\\",\\\"purchaseToken\\\":\\\"forged\\\"}\"}";
 			PurchaseEvent forged = new PurchaseEvent(Unibiller.GetPurchasableItemById(Coins1), true, receipt, "1");

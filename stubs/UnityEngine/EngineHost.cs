@@ -13,6 +13,10 @@ namespace UnityEngine
 	{
 		public static float FrameStep = 1f / 30f;
 		public static Func<string, int, string> SceneLoader;
+		// Set by the host: gives the placeholder prefab made for a resource path the objects and classes it holds (their fields get no placeholders).
+		public static Action<string, GameObject> PrefabLoader;
+		// Set by the host: the kind of asset at a path that the game loads without naming one (null: a prefab).
+		public static Func<string, Type> AssetType;
 		public static bool QuitRequested;
 
 		public static int FrameCount { get { return Time.frameCount; } }
@@ -29,7 +33,7 @@ namespace UnityEngine
 		public static void Touch(Vector2 screenPos) { Input.Queue(screenPos); }
 		public static void Reset() { Engine.Reset(); }
 		public static GameObject CreateSceneObject(string name) { return Engine.NewPlaceholder(name, null); }
-		// Root objects that only one scene holds: GameObject.Find makes no placeholder for them while another scene is loaded.
+		// Root objects that only one scene (or prefab) holds: GameObject.Find makes no placeholder for them while another scene is loaded.
 		public static readonly HashSet<string> SceneRoots = new HashSet<string>();
 	}
 

@@ -69,6 +69,7 @@ namespace UnityEngine
 		{
 			if (path == null) return null;
 			Type type = systemTypeInstance ?? typeof(Object);
+			if (type == typeof(Object)) type = EngineHost.AssetType?.Invoke(path) ?? type;
 			string key = path + "|" + type.FullName;
 			if (s_cache.TryGetValue(key, out Object cached) && Object.Alive(cached)) return cached;
 			string file = FileFor(path), name = path.Split('/').Last();
@@ -80,19 +81,21 @@ namespace UnityEngine
 				JsonUtility.FromJsonOverwrite(new TextAsset("", File.ReadAllBytes(file)).text, asset);
 			}
 			else if (type == typeof(TextAsset)) { Debug.LogWarning("[engine] Resources.Load: no text asset " + path); return null; }
-			else asset = Placeholder(type, name);
+			else asset = Placeholder(type, name, path);
 			if (asset == null) return null;
 			asset.name = name;
 			return s_cache[key] = asset;
 		}
 
-		internal static Object Placeholder(Type type, string name)
+		internal static Object Placeholder(Type type, string name, string path)
 		{
 			if (type.IsAssignableFrom(typeof(GameObject)) || (typeof(Component).IsAssignableFrom(type) && Engine.Creatable(type)))
 			{
 				GameObject go = new GameObject(name);
-				go.m_asset = go.m_placeholder = true;
+				go.m_asset = true;
 				Engine.RemoveRoot(go);
+				EngineHost.PrefabLoader?.Invoke(path, go);
+				foreach (GameObject g in Engine.Tree(go)) g.m_placeholder = true;
 				return type.IsAssignableFrom(typeof(GameObject)) ? go : (Object)go.GetComponent(type);
 			}
 			if (type.IsAssignableFrom(typeof(Texture2D))) return new Texture2D(1, 1);
