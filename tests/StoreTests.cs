@@ -111,5 +111,38 @@ namespace Tests
 			Assert.Contains("com.seldetro.rschampions.starterpack1", data.m_ProductIds);
 			Assert.DoesNotContain("max_videoads", data.m_ProductIds);
 		}
+
+		// A level's reward box claimed as the level-up popup claims it: its coins and cash reach the wallet.
+		[Fact]
+		public void ClaimingALevelRewardBoxFillsTheWallet()
+		{
+			BootToMenu();
+			int coins = UserData.Instance.Balance.Coins, cash = UserData.Instance.Balance.Cash;
+
+			RewardSystem.Instance.Claim(UserLevel.Instance.GetRewardBoxForLevel(3));
+
+			Assert.Equal(coins + 1500, (int)UserData.Instance.Balance.Coins);
+			Assert.Equal(cash + 5, (int)UserData.Instance.Balance.Cash);
+		}
+
+		// Claim rules: a box from the reward table is the player's own copy; an item of no positive quantity or
+		// of an unknown currency grants nothing; an unknown box id gives no box.
+		[Fact]
+		public void RewardClaimRules()
+		{
+			BootToMenu();
+			RewardSystem rewards = RewardSystem.Instance;
+			int coins = UserData.Instance.Balance.Coins, cash = UserData.Instance.Balance.Cash;
+			RewardBox box = rewards.GetRewardBox("tag_box_1");
+			box.m_rewardItems[0].m_quantity = 0;
+			Assert.Equal(500, rewards.GetRewardBox("tag_box_1").m_rewardItems[0].m_quantity);
+			Assert.Null(rewards.GetRewardBox("no_such_box"));
+
+			box.m_rewardItems.Add(new RewardItem("Currency", "cash", -5));
+			box.m_rewardItems.Add(new RewardItem("Currency", "gems", 5));
+			rewards.Claim(box);
+			Assert.Equal(coins, (int)UserData.Instance.Balance.Coins);
+			Assert.Equal(cash, (int)UserData.Instance.Balance.Cash);
+		}
 	}
 }
