@@ -31,7 +31,8 @@ namespace Tests
 
 		static void Tap(string path)
 		{
-			Assert.True(EZHostInput.Tap(EngineHost.FindExisting(path)), path);
+			// The menu takes input once its screens have settled.
+			Assert.True(TestGame.RunUntil(() => EZHostInput.Tap(EngineHost.FindExisting(path)), 300), path);
 			TestGame.RunUntil(() => false, 3);
 		}
 
