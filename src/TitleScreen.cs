@@ -49,7 +49,23 @@ public class TitleScreen : PopupMessageScreen, IScreen
 	{
 		SoundMangerHandle.PlaySound(SoundEffect.Button_Tap);
 		string sName = obj.transform.name.Replace("_button", string.Empty).ToUpper();
-		m_objMainControllerHandle.TitleScreenButtonClicked((eTitleScreenButtons)System.Enum.Parse(typeof(eTitleScreenButtons), sName));
+		eTitleScreenButtons eBtn = (eTitleScreenButtons)System.Enum.Parse(typeof(eTitleScreenButtons), sName);
+		m_objMainControllerHandle.TitleScreenButtonClicked(eBtn);
+		if (eBtn != eTitleScreenButtons.CAREER)
+		{
+			return;
+		}
+		// The controller only hides the title; a player without a robot builds the first one.
+		if (SecureData.UserData.Instance.SelectedRobot != null)
+		{
+			m_objMainControllerHandle.ShowScreen("new_owned_robot_screen");
+			return;
+		}
+		Globals.BYORTutorialModeActive = true;
+		Globals.CurrTutorialState = eTutorialStates.PARTSEL_INTRODUCTION;
+		MainController.m_eSelectedTier = eTier.UW1;
+		MainController.bIsEditRobot = false;
+		m_objMainControllerHandle.ShowScreen("NewPartsSelectionScreen");
 	}
 
 	void StoreClicked(IUIObject obj)

@@ -1,6 +1,6 @@
 // Stand-in for the EZGUI library's UIListItemContainer and UIScrollList: a list of items (create, add,
 // insert, remove, get, clear), laid out along the list, with a scroll position, the item-snapped and
-// value-changed delegates, and the last control clicked inside it.
+// value-changed delegates, and the last control clicked inside it; the items sit under the mover, its first child.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -73,6 +73,24 @@ public class UIScrollList : MonoBehaviour, IUIObject
     private float m_scrollElapsed;
 
     public int Count { get { return m_items.Count; } }
+
+    // The items sit under the list's first child, the mover.
+    private Transform m_mover;
+
+    void Awake()
+    {
+        Mover();
+    }
+
+    private Transform Mover()
+    {
+        if (m_mover == null)
+        {
+            m_mover = new GameObject("mover").transform;
+            m_mover.parent = transform;
+        }
+        return m_mover;
+    }
 
     public bool controlIsEnabled
     {
@@ -163,7 +181,7 @@ public class UIScrollList : MonoBehaviour, IUIObject
     public void InsertItem(IUIListObject item, int position)
     {
         m_items.Remove(item);
-        item.transform.parent = transform;
+        item.transform.parent = Mover();
         m_items.Insert(Mathf.Clamp(position, 0, m_items.Count), item);
         RepositionItems();
     }
