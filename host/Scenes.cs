@@ -46,7 +46,7 @@ namespace Host
 		};
 
 		// Folders of images that the game loads without naming the kind of asset.
-		static readonly string[] m_ImageFolders = { "store_images/", "byor/starterpacks/" };
+		static readonly string[] m_ImageFolders = { "store_images/", "byor/starterpacks/", "LiveEventHorzImages/" };
 
 		// Arrays of scene objects that a root's component holds, by length (one music source per eMusicType track).
 		static readonly Dictionary<string, int> m_Arrays = new Dictionary<string, int> { { "MusicController.AudioSourcePool", 2 } };
