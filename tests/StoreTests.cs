@@ -10,7 +10,7 @@ namespace Tests
 	public class StoreTests
 	{
 		const string Coins1 = "com.seldetro.rschampions.grind1", Cash1 = "com.seldetro.rschampions.premium1";
-		const string CashBuy = "InAppUIController/inapp_screen/CM/InAppPosterScrollList/cashbase_posterbg(Clone) 0/iap_bg/CashBuyButton 0";
+		const string CashBuy = "InAppUIController/inapp_screen/CM/InAppPosterScrollList/mover/cashbase_posterbg(Clone) 0/iap_bg/CashBuyButton 0";
 
 		static void BootToMenu()
 		{
