@@ -3,6 +3,10 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using RG_Async;
 using UnityEngine;
 using Xunit;
@@ -12,6 +16,110 @@ namespace Tests
 	public class OnlineTests
 	{
 		static string m_sServer;
+		const string LoginScreen = "MainUIController/pvp_login_screen/CM/";
+
+		// This machine's stand-in for what the game asks of the network: the connectivity ping (any 200)
+		// and the running-league list; anything else is not found. Stopped when disposed.
+		sealed class LoopbackServer : IDisposable
+		{
+			readonly HttpListener m_listener = new HttpListener();
+			public readonly List<string> Asked = new List<string>();
+			public string Leagues = "{\"status\":\"ok\",\"count\":0}";
+
+			public LoopbackServer()
+			{
+				TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+				probe.Start();
+				int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+				probe.Stop();
+				m_listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+				m_listener.Start();
+				Environment.SetEnvironmentVariable("GAME_NET_HOST", "http://127.0.0.1:" + port);
+				new Thread(Serve) { IsBackground = true }.Start();
+			}
+
+			void Serve()
+			{
+				try
+				{
+					while (m_listener.IsListening)
+					{
+						HttpListenerContext c = m_listener.GetContext();
+						lock (Asked) Asked.Add(c.Request.HttpMethod + " " + c.Request.Url.AbsolutePath);
+						string body = c.Request.Url.AbsolutePath == "/" ? "ok" : c.Request.Url.AbsolutePath.EndsWith("/fetchRunningLeague") ? Leagues : null;
+						c.Response.StatusCode = body == null ? 404 : 200;
+						byte[] bytes = Encoding.UTF8.GetBytes(body ?? "not found");
+						c.Response.OutputStream.Write(bytes, 0, bytes.Length);
+						c.Response.Close();
+					}
+				}
+				catch (HttpListenerException) { }
+				catch (ObjectDisposedException) { }
+			}
+
+			public void Dispose()
+			{
+				Environment.SetEnvironmentVariable("GAME_NET_HOST", null);
+				m_listener.Close();
+			}
+		}
+
+		// Frames with a short pause, so that answers from the loopback server arrive between them.
+		static bool RunOnline(Func<bool> done, int maxFrames)
+		{
+			return TestGame.RunUntil(() => { Thread.Sleep(1); return done(); }, maxFrames);
+		}
+
+		// A fresh start of the game process: the login state the game keeps in statics starts unset.
+		static void BootToMenu()
+		{
+			Globals.bIsLoginPopupShown = false;
+			Globals.IsUserLoggedIn = false;
+			InternetCheker.bInternetAvailable = false;
+			TestGame.Boot();
+			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("Video_Logo"), 300));
+			TestGame.RunUntil(() => false, 30);
+			Host.GameHost.Execute("tap legal_info_popup/main_section/accept_button");
+			Assert.True(RunOnline(() => TestGame.SceneLoaded("Menu3Dscene"), 300));
+		}
+
+		static bool Shown(string path)
+		{
+			GameObject o = EngineHost.FindExisting(path);
+			return o != null && o.activeInHierarchy;
+		}
+
+		// J30: with the network on, the menu's start finds no login for this device and shows the login
+		// screen; the name typed there becomes a login on the server and the player is logged in.
+		[Fact]
+		public void TheMenuStartLogsInANewPlayerThroughTheLoginScreen()
+		{
+			using (LoopbackServer net = new LoopbackServer())
+			{
+				BootToMenu();
+				Assert.True(RunOnline(() => Shown(LoginScreen + "username_text_field"), 300), "no login screen");
+				Assert.True(InternetCheker.bInternetAvailable);
+				Host.GameHost.Execute("type " + LoginScreen + "username_text_field annie");
+				Host.GameHost.Execute("tap " + LoginScreen + "Login/login_input_part/async_create_button");
+				Assert.True(RunOnline(() => Globals.IsUserLoggedIn, 300), "not logged in");
+				Assert.Equal("annie", RG_AsyncMultiplayer.UserName);
+				Assert.Contains("username:annie", File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("GAME_DATA_DIR"), "game_server.json")));
+				Assert.Contains("GET /", net.Asked);
+			}
+		}
+
+		// Without GAME_NET_HOST the ping fails: the menu starts offline and no login is tried.
+		[Fact]
+		public void WithoutTheNetworkTheMenuStartsWithoutALogin()
+		{
+			Environment.SetEnvironmentVariable("GAME_NET_HOST", null);
+			BootToMenu();
+			TestGame.RunUntil(() => false, 200);
+			Assert.False(InternetCheker.bInternetAvailable);
+			Assert.False(Globals.bIsLoginPopupShown);
+			Assert.False(Shown(LoginScreen + "username_text_field"));
+			Assert.True(Shown("MainUIController/title_screen/CM/career_button"));
+		}
 
 		// A fresh data folder and engine; the server store stays in its own folder across restarts.
 		static void Restart()

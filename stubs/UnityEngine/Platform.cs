@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's device and platform layer: screen, this machine's system info, Android/Java interop and handheld calls as inert no-ops, caching, profiler, Social, and WWW/asset bundles without a network (file:// URLs read the file).
+// Stand-in for the Unity engine's device and platform layer: screen, this machine's system info, Android/Java interop and handheld calls as inert no-ops, caching, profiler, Social, and WWW/asset bundles (file:// URLs read the file; other URLs go to GAME_NET_HOST on this machine, else no network).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -199,13 +199,16 @@ namespace UnityEngine
 		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 	}
 
-	// No network: a file:// URL reads the file at once; any other URL ends after a frame with a "no network" error.
+	// A file:// URL reads the file at once. Any other URL keeps its path and query and goes over HTTP to GAME_NET_HOST
+	// (an address on this machine, never another) when that is set; else it ends after a frame with a "no network" error.
 	public class WWW : IDisposable
 	{
+		static readonly System.Net.Http.HttpClient s_http = new System.Net.Http.HttpClient();
 		readonly int m_frame;
 		readonly bool m_local;
-		readonly string m_error;
-		readonly byte[] m_bytes = new byte[0];
+		string m_error;
+		byte[] m_bytes = new byte[0];
+		volatile bool m_pending;
 		AssetBundle m_bundle;
 
 		public WWW(string url) : this(url, null, (Dictionary<string, string>)null) { }
@@ -225,6 +228,31 @@ namespace UnityEngine
 				if (File.Exists(path)) m_bytes = File.ReadAllBytes(path);
 				else m_error = "Couldn't open file " + path;
 			}
+			else if (Uri.TryCreate(Environment.GetEnvironmentVariable("GAME_NET_HOST"), UriKind.Absolute, out Uri host) && host.IsLoopback && Uri.TryCreate(this.url, UriKind.Absolute, out Uri to))
+			{
+				m_pending = true;
+				var request = new System.Net.Http.HttpRequestMessage(postData == null ? System.Net.Http.HttpMethod.Get : System.Net.Http.HttpMethod.Post, host.GetLeftPart(UriPartial.Authority) + to.PathAndQuery);
+				if (postData != null)
+				{
+					request.Content = new System.Net.Http.ByteArrayContent(postData);
+					request.Content.Headers.TryAddWithoutValidation("Content-Type", headers != null && headers.TryGetValue("Content-Type", out string type) ? type : "application/x-www-form-urlencoded");
+				}
+				if (headers != null)
+					foreach (var h in headers) if (h.Key != "Content-Type") request.Headers.TryAddWithoutValidation(h.Key, h.Value);
+				System.Threading.Tasks.Task.Run(async () =>
+				{
+					try
+					{
+						using (var answer = await s_http.SendAsync(request))
+						{
+							m_bytes = await answer.Content.ReadAsByteArrayAsync();
+							if (!answer.IsSuccessStatusCode) m_error = (int)answer.StatusCode + " " + answer.ReasonPhrase;
+						}
+					}
+					catch (Exception e) { m_error = "Cannot connect to destination host (" + e.Message + ")"; }
+					m_pending = false;
+				});
+			}
 			else
 			{
 				m_error = "Cannot connect to destination host (no network)";
@@ -232,7 +260,7 @@ namespace UnityEngine
 		}
 
 		public string url { get; private set; }
-		public bool isDone { get { return m_local || Time.frameCount > m_frame; } }
+		public bool isDone { get { return m_local || (!m_pending && Time.frameCount > m_frame); } }
 		public float progress { get { return isDone ? 1f : 0f; } }
 		public string error { get { return isDone ? m_error : null; } }
 		public byte[] bytes { get { return isDone ? m_bytes : new byte[0]; } }
