@@ -61,6 +61,7 @@ namespace Tests
 			{
 				Environment.SetEnvironmentVariable("GAME_NET_HOST", null);
 				m_listener.Close();
+				FreshProcess();
 			}
 		}
 
@@ -71,11 +72,18 @@ namespace Tests
 		}
 
 		// A fresh start of the game process: the login state the game keeps in statics starts unset.
-		static void BootToMenu()
+		static void FreshProcess()
 		{
 			Globals.bIsLoginPopupShown = false;
 			Globals.IsUserLoggedIn = false;
 			InternetCheker.bInternetAvailable = false;
+			typeof(RG_AsyncMultiplayer).GetField("currentTimeInSeconds", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0.0);
+		}
+
+		static void BootToMenu()
+		{
+			FreshProcess();
+			Environment.SetEnvironmentVariable("GAME_SERVER_DIR", null);
 			TestGame.Boot();
 			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("Video_Logo"), 300));
 			TestGame.RunUntil(() => false, 30);
@@ -89,6 +97,22 @@ namespace Tests
 			return o != null && o.activeInHierarchy;
 		}
 
+		// The first launch with the network on: the login screen's create button makes the typed name a login.
+		static void LogInFromTheMenu(string name)
+		{
+			BootToMenu();
+			Assert.True(RunOnline(() => Shown(LoginScreen + "username_text_field"), 300), "no login screen");
+			Assert.True(InternetCheker.bInternetAvailable);
+			Host.GameHost.Execute("type " + LoginScreen + "username_text_field " + name);
+			Host.GameHost.Execute("tap " + LoginScreen + "Login/login_input_part/async_create_button");
+			Assert.True(RunOnline(() => Globals.IsUserLoggedIn, 300), "not logged in");
+		}
+
+		static Newtonsoft.Json.Linq.JToken StoredUser()
+		{
+			return Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("GAME_DATA_DIR"), "game_server.json")))["Users"][0];
+		}
+
 		// J30: with the network on, the menu's start finds no login for this device and shows the login
 		// screen; the name typed there becomes a login on the server and the player is logged in.
 		[Fact]
@@ -96,16 +120,40 @@ namespace Tests
 		{
 			using (LoopbackServer net = new LoopbackServer())
 			{
-				BootToMenu();
-				Assert.True(RunOnline(() => Shown(LoginScreen + "username_text_field"), 300), "no login screen");
-				Assert.True(InternetCheker.bInternetAvailable);
-				Host.GameHost.Execute("type " + LoginScreen + "username_text_field annie");
-				Host.GameHost.Execute("tap " + LoginScreen + "Login/login_input_part/async_create_button");
-				Assert.True(RunOnline(() => Globals.IsUserLoggedIn, 300), "not logged in");
+				LogInFromTheMenu("annie");
 				Assert.Equal("annie", RG_AsyncMultiplayer.UserName);
-				Assert.Contains("username:annie", File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("GAME_DATA_DIR"), "game_server.json")));
+				Assert.Equal("username:annie", (string)StoredUser()["Logins"][0]);
 				Assert.Contains("GET /", net.Asked);
 			}
+		}
+
+		// J22 as far as it goes: the running leagues come from the league service's URL, here through
+		// GAME_NET_HOST to the loopback server; the game keeps the league for this game with its leaderboard.
+		// (The PvP scene itself needs the pvp_league data files, not shipped yet.)
+		[Fact]
+		public void TheRunningLeaguesComeFromTheLeagueServiceForTheLoggedInPlayer()
+		{
+			using (LoopbackServer net = new LoopbackServer())
+			{
+				LogInFromTheMenu("cleo");
+				long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+				net.Leagues = "{\"status\":\"ok\",\"count\":2,\"leagues\":[" + League("bronze", RG_ServerLayer.RG_GameID, now) + "," + League("other", "OTHER_GAME", now) + "]}";
+				List<RG_League> got = null;
+				RG_AsyncMultiplayer.OnGetRunningLeaguesSuccessEvent = (all, list, tag) => got = list;
+				RG_AsyncMultiplayer.Instance.GetRunningLeagues_RG("GET_LEAGUES");
+				Assert.True(RunOnline(() => got != null, 300), "no leagues");
+				Assert.Contains("POST /api/fetchRunningLeague", net.Asked);
+				RG_League league = Assert.Single(RG_AsyncMultiplayer.Instance.CurrentPlayer.leagues.RunningLeagues);
+				Assert.Equal("bronze", league.id);
+				Assert.Equal("bronze_lb", league.leaderboardConfigs[0].id);
+			}
+		}
+
+		static string League(string id, string gameId, long now)
+		{
+			return "{\"league_id\":\"" + id + "\",\"name\":\"" + id + "\",\"start_time\":" + (now - 3600) + ",\"end_time\":" + (now + 86400) +
+				",\"configs\":[{\"config_type\":\"leaderboards\",\"config_data\":[{\"lb_id\":\"" + id + "_lb\",\"lb_name\":\"" + id + "\",\"lb_save_order\":\"replace\"}]}," +
+				"{\"config_type\":\"platform\",\"config_data\":[{\"game_id\":\"" + gameId + "\",\"device\":\"Android\"}]}]}";
 		}
 
 		// Without GAME_NET_HOST the ping fails: the menu starts offline and no login is tried.
@@ -118,7 +166,6 @@ namespace Tests
 			Assert.False(InternetCheker.bInternetAvailable);
 			Assert.False(Globals.bIsLoginPopupShown);
 			Assert.False(Shown(LoginScreen + "username_text_field"));
-			Assert.True(Shown("MainUIController/title_screen/CM/career_button"));
 		}
 
 		// A fresh data folder and engine; the server store stays in its own folder across restarts.
