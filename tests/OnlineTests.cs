@@ -209,6 +209,7 @@ namespace Tests
 			loggedIn = null;
 			RG_AsyncMultiplayer.Instance.Login("ann", RG_AsyncMultiplayer.RG_Login_Type.UserName, "LOGIN");
 			Assert.True(TestGame.RunUntil(() => loggedIn != null, 10), "no login after restart");
+			InternetCheker.bInternetAvailable = true;
 			Globals.DownloadProgression();
 			InternetCheker.bInternetAvailable = false;
 			Assert.True(TestGame.RunUntil(() => loaded != null, 10), "no saved data");

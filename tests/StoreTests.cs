@@ -32,7 +32,9 @@ namespace Tests
 		static void Tap(string path)
 		{
 			// The menu takes input once its screens have settled.
-			Assert.True(TestGame.RunUntil(() => EZHostInput.Tap(EngineHost.FindExisting(path)), 300), path);
+			bool tapped = false;
+			TestGame.RunUntil(() => tapped || (tapped = EngineHost.FindExisting(path) != null && EZHostInput.Tap(EngineHost.FindExisting(path))), 300);
+			Assert.True(tapped, path);
 			TestGame.RunUntil(() => false, 3);
 		}
 

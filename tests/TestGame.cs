@@ -2,6 +2,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -21,7 +23,23 @@ namespace Tests
 			Directory.CreateDirectory(dir);
 			Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
 			EngineHost.Reset();
+			FreshSingletons();
 			return dir;
+		}
+
+		// As in a new process, the game's singletons are made anew (from the fresh data folder) on first use,
+		// the game starts offline, logged out, on no screen.
+		static void FreshSingletons()
+		{
+			const BindingFlags statics = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+			foreach (Type type in typeof(Globals).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+				foreach (FieldInfo field in type.GetFields(statics))
+					if (!field.IsInitOnly && !field.IsLiteral && field.FieldType == type)
+						field.SetValue(null, null);
+			InternetCheker.bInternetAvailable = false;
+			Globals.IsUserLoggedIn = false;
+			Globals.bIsLoginPopupShown = false;
+			Globals.LastScreenInfo.CurrentScreen = null;
 		}
 
 		public static void Boot()
