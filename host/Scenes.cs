@@ -43,6 +43,11 @@ namespace Host
 			{ "menu_scene_prefab/popup_message_screen", new[] { ":PopupMessageScreen" } },
 			{ "sdk_prefabs/inapp_framework", new[] { ":InappFrameWork", "inapp_purchase:InappPurchase" } },
 			{ "menuprefabs/inapp/plugin/unibill_inapp", new[] { ":Unibill_IAP_EventListener", "inapp_purchase_listener:InappPurchaseListener" } },
+			{ "controller_prefabs/ingame_menu", new[] { ":InGameController", "HUD:HUDScreen", "WinScreen:WinScreen", "PauseMenuScreen:PauseMenuScreen",
+				"tappableBuffPopUpScreen:TappableBuffPopUpScreen", "gameControllerHelpScreen:GameControllerHelpScreen" } },
+			{ "ingame_menuprefabs/controls/controls", new[] { "joystick:DpadJoystick", "LeftPunchButton:ActionButton", "RightPunchButton:ActionButton",
+				"BlockButton:ActionButton", "SpecialButton:ActionButton" } },
+			{ "countdown/countdown", new[] { ":Countdown" } },
 		};
 
 		// Folders of images that the game loads without naming the kind of asset.
