@@ -32,7 +32,7 @@ namespace Host
 			{ "PVPScene", new[] { "MusicController:MusicController", "SoundManager:SoundManager", "PVPUIController:PVPUIController", "AsyncController:AsyncController" } },
 			{ "AssetDataScene", new[] { "AssetDataScreen:AssetDataScreen" } },
 		};
-		static readonly string[] m_ArenaRoots = { "MusicController:MusicController", "SoundManager:SoundManager", "CrowdSFXManager:CrowdSFXManager",
+		static readonly string[] m_ArenaRoots = { "MusicController:IngameMusicController", "SoundManager:SoundManager", "CrowdSFXManager:CrowdSFXManager",
 			"InitGame:InitGame", "InitInGameMenu:InitInGameMenu" };
 		static readonly string[] m_VictoryRoots = { "MusicController:MusicController", "SoundManager:SoundManager",
 			"InitVictoryScene:InitVictoryScene", "victory_menu:VictoryMenuController" };
@@ -48,13 +48,18 @@ namespace Host
 			{ "ingame_menuprefabs/controls/controls", new[] { "joystick:DpadJoystick", "LeftPunchButton:ActionButton", "RightPunchButton:ActionButton",
 				"BlockButton:ActionButton", "SpecialButton:ActionButton" } },
 			{ "countdown/countdown", new[] { ":Countdown" } },
+			{ "prefabs3D/specialcamera", new[] { "SpecialCamera:SpecialCamera" } },
 		};
+
+		// Classes the game adds itself where it wants them (and looks up elsewhere only to see if they are there).
+		static readonly string[] m_NotHeld = { "AnimateParts" };
 
 		// Folders of images that the game loads without naming the kind of asset.
 		static readonly string[] m_ImageFolders = { "store_images/", "byor/starterpacks/" };
 
-		// Arrays of scene objects that a root's component holds, by length (one music source per eMusicType track).
-		static readonly Dictionary<string, int> m_Arrays = new Dictionary<string, int> { { "MusicController.AudioSourcePool", 2 } };
+		// Arrays of scene objects that a root's component holds, by length (one music source per eMusicType / eIngameMusicType track).
+		static readonly Dictionary<string, int> m_Arrays = new Dictionary<string, int> { { "MusicController.AudioSourcePool", 2 },
+			{ "IngameMusicController.AudioSourcePool", 7 } };
 
 		public static Action<string> Print = System.Console.WriteLine;
 		static Assembly m_Game;
@@ -75,6 +80,7 @@ namespace Host
 						EngineHost.SceneRoots.Add(g.Key);
 				foreach (string path in m_Prefabs.Keys)
 					EngineHost.SceneRoots.Add(path.Split('/').Last());
+				EngineHost.NotHeld.UnionWith(m_NotHeld);
 			}
 			foreach (string root in roots)
 			{

@@ -16,7 +16,7 @@ namespace Tests
 			TestGame.RunUntil(() => false, 100);
 		}
 
-		// The player's built robot as the parts screen leaves it: six owned bronze parts in slot 0, selected.
+		// The player's built robot as the parts screen leaves it: six owned bronze parts in slot 0 with the default moves, selected.
 		static void SelectBuiltRobot()
 		{
 			CustomRobotData objRobot = new CustomRobotData();
@@ -28,10 +28,9 @@ namespace Tests
 				objRobot.CustomRobotPartLeague[i] = 0;
 				objRobot.CustomRobotPartIndex[i] = COwnedPartsInfo.Instance.AddPartInOwnedList("axelrod", (eBodyPartType)i, eLeague.BRONZE);
 			}
-			string[] arrMoves = { "leftpunch", "rightpunch", "leftuppercut", "righthook", "lowerlefthook", "rightlowercut",
-				"doubleuppercut", "aggressiverightpunch", "powerfulrighthook", "powerfulturbo", "leftpunch" };
+			// The default move set of every slot.
 			for (int i = 0; i < 11; i++)
-				objRobot.CustomRobotAnimInfo[i] = arrMoves[i];
+				objRobot.CustomRobotAnimInfo[i] = "bluebot";
 			CustomRobotHandler.Instance.SaveCustomRobot(objRobot);
 			SecureData.UserData.Instance.PlayerRobotName = objRobot.CustomRobotName;
 		}

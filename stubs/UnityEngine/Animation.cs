@@ -211,7 +211,7 @@ namespace UnityEngine
 		public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame) { AddClip(clip, newName); }
 		public void RemoveClip(string clipName) { m_states.RemoveAll(s => s.name == clipName); }
 		public void RemoveClip(AnimationClip clip) { m_states.RemoveAll(s => s.clip == clip); }
-		public AnimationClip GetClip(string name) { AnimationState s = Find(name); return s != null ? s.clip : null; }
+		public AnimationClip GetClip(string name) { AnimationState s = gameObject.m_placeholder ? Need(name) : Find(name); return s != null ? s.clip : null; }
 		public int GetClipCount() { return m_states.Count; }
 		public bool IsPlaying(string name) { AnimationState s = Find(name); return s != null && s.enabled; }
 

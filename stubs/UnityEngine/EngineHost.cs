@@ -35,6 +35,8 @@ namespace UnityEngine
 		public static GameObject CreateSceneObject(string name) { return Engine.NewPlaceholder(name, null); }
 		// Root objects that only one scene (or prefab) holds: GameObject.Find makes no placeholder for them while another scene is loaded.
 		public static readonly HashSet<string> SceneRoots = new HashSet<string>();
+		// Classes that the game adds itself where it wants them: a placeholder gets none on look-up.
+		public static readonly HashSet<string> NotHeld = new HashSet<string>();
 	}
 
 	internal static class Engine

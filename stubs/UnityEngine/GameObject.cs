@@ -58,7 +58,7 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			foreach (Component c in m_components) if (type.IsInstanceOfType(c) && !c.m_destroyed) return c;
-			return m_placeholder && Engine.Creatable(type) ? Engine.AddComponent(this, type) : null;
+			return m_placeholder && Engine.Creatable(type) && !EngineHost.NotHeld.Contains(type.Name) ? Engine.AddComponent(this, type) : null;
 		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 		public Component GetComponent(string type) { return m_components.FirstOrDefault(c => c.GetType().Name == type && !c.m_destroyed); }
