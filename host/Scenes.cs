@@ -37,14 +37,15 @@ namespace Host
 		static readonly string[] m_VictoryRoots = { "MusicController:MusicController", "SoundManager:SoundManager",
 			"InitVictoryScene:InitVictoryScene", "victory_menu:VictoryMenuController" };
 
-		// Prefab path -> what a prefab the game's scripts need holds: ":Class[,Class]" for its root, "child:Class[,Class]" for a child.
+		// Prefab path -> what a prefab the game's scripts need holds: ":Class[,Class]" for its root, "child/child:Class[,Class]" for a child.
 		static readonly Dictionary<string, string[]> m_Prefabs = new Dictionary<string, string[]>
 		{
 			{ "menu_scene_prefab/popup_message_screen", new[] { ":PopupMessageScreen" } },
 			{ "sdk_prefabs/inapp_framework", new[] { ":InappFrameWork", "inapp_purchase:InappPurchase" } },
 			{ "menuprefabs/inapp/plugin/unibill_inapp", new[] { ":Unibill_IAP_EventListener", "inapp_purchase_listener:InappPurchaseListener" } },
 			{ "controller_prefabs/ingame_menu", new[] { ":InGameController", "HUD:HUDScreen", "WinScreen:WinScreen", "PauseMenuScreen:PauseMenuScreen",
-				"tappableBuffPopUpScreen:TappableBuffPopUpScreen", "gameControllerHelpScreen:GameControllerHelpScreen" } },
+				"tappableBuffPopUpScreen:TappableBuffPopUpScreen", "gameControllerHelpScreen:GameControllerHelpScreen",
+				"qte_attack/qte_tap_anim_attack:UIButton", "qte_defence/qte_tap_anim_defence:UIButton" } },
 			{ "ingame_menuprefabs/controls/controls", new[] { "joystick:DpadJoystick", "LeftPunchButton:ActionButton", "RightPunchButton:ActionButton",
 				"BlockButton:ActionButton", "SpecialButton:ActionButton" } },
 			{ "countdown/countdown", new[] { ":Countdown" } },
@@ -100,10 +101,15 @@ namespace Host
 			{
 				string[] parts = o.Split(':');
 				GameObject go = prefab;
-				if (parts[0] != "")
+				foreach (string name in parts[0].Split('/', StringSplitOptions.RemoveEmptyEntries))
 				{
-					go = new GameObject(parts[0]);
-					go.transform.parent = prefab.transform;
+					Transform t = go.transform.Find(name);
+					if (t == null)
+					{
+						t = new GameObject(name).transform;
+						t.parent = go.transform;
+					}
+					go = t.gameObject;
 				}
 				Add(go, parts[1]);
 			}
