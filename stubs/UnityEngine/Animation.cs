@@ -70,7 +70,7 @@ namespace UnityEngine
 	public sealed class AnimationClip : Motion
 	{
 		internal readonly List<AnimationEvent> m_events = new List<AnimationEvent>();
-		float m_length;
+		internal float m_length;
 
 		public float length { get { return m_length; } }
 		public float frameRate { get; set; } = 60f;
@@ -186,13 +186,13 @@ namespace UnityEngine
 
 		AnimationState Find(string name) { return m_states.FirstOrDefault(s => s.name == name); }
 
-		// A state the code asks for by name and the missing prefab would have held: a blank clip of that name.
+		// A state the code asks for by name and the missing prefab would have held: a blank clip of that name, a second long.
 		AnimationState Need(string name)
 		{
 			AnimationState s = Find(name);
 			if (s == null)
 			{
-				AddClip(new AnimationClip { name = name }, name);
+				AddClip(new AnimationClip { name = name, m_length = 1f }, name);
 				s = Find(name);
 			}
 			return s;
