@@ -136,6 +136,21 @@ namespace Host
 
 		static void Fill(Component c, string cls)
 		{
+			// The scene's sound manager holds a sound for each name of its list.
+			if (cls == "SoundManager")
+			{
+				Type spec = m_Game.GetType("Sound_Specs");
+				string[] names = (string[])c.GetType().GetField("strSounds", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(c);
+				Array specs = Array.CreateInstance(spec, names.Length);
+				for (int i = 0; i < names.Length; i++)
+				{
+					object s = Activator.CreateInstance(spec);
+					spec.GetField("soundclip").SetValue(s, AudioClip.Create(names[i], 1, 1, 44100, false));
+					specs.SetValue(s, i);
+				}
+				c.GetType().GetField("sounds_specs").SetValue(c, specs);
+				c.GetType().GetMethod("Awake", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, null);
+			}
 			foreach (KeyValuePair<string, int> a in m_Arrays)
 			{
 				if (!a.Key.StartsWith(cls + "."))

@@ -87,6 +87,12 @@ namespace UnityEngine
 		static object Invoke(Object target, MethodInfo m, object[] args)
 		{
 			s_depth++;
+			// An animation event gives the method the parameter of the kind it takes.
+			if (args != null && args.Length == 1 && args[0] is AnimationEvent ev && m.GetParameters().Length == 1)
+			{
+				Type p = m.GetParameters()[0].ParameterType;
+				args = new[] { p == typeof(float) ? ev.floatParameter : p == typeof(string) ? ev.stringParameter : (object)ev };
+			}
 			try { return m.Invoke(target, m.GetParameters().Length == 0 ? null : args); }
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
 			catch (Exception e) { Debug.LogException(e); }
