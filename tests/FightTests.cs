@@ -62,6 +62,29 @@ namespace Tests
 			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("abandon_factory"), 600), string.Join("\n", TestGame.Output));
 		}
 
+		// Career: the fight runs to its end in the arena: the intros and the countdown hand over to the AI,
+		// which knocks out the idle player; the states go Init -> Fight_With_AI -> Win_Animation -> GameOver,
+		// the win screen's lost-fight popup offers retry and continue, and continue goes back to the menu.
+		[Fact]
+		public void ACareerFightRunsToItsEndAndTheWinScreenGoesBackToTheMenu()
+		{
+			ACareerFightStartsFromTheCareerScreenTakesBatteryAndLoadsItsArena();
+			Assert.Equal(GameState.Init, GameStateMachine.GetState());
+			InGameController objIG = GameObject.Find("ingame_menu").GetComponent<InGameController>();
+			Assert.True(TestGame.RunUntil(() => GameStateMachine.GetState() == GameState.Fight_With_AI, 600));
+			Assert.True(TestGame.RunUntil(() => GameStateMachine.GetState() == GameState.Win_Animation, 3000));
+			Assert.Equal(0f, objIG.m_acPlayer.HealthSystemReference.CurrentHealth);
+			Assert.Equal(CharacterState.Win, objIG.m_acOpponent.GetState());
+			Assert.True(TestGame.RunUntil(() => GameStateMachine.GetState() == GameState.GameOver, 300));
+
+			TestGame.RunUntil(() => false, 60);
+			GameObject objContinue = EngineHost.FindExisting("ingame_menu/WinScreen/CB/window_in/continue_button");
+			Assert.True(objContinue.activeInHierarchy);
+			Assert.True(EngineHost.FindExisting("ingame_menu/WinScreen/CB/window_in/retry_button").activeInHierarchy);
+			Assert.True(EZHostInput.Tap(objContinue));
+			Assert.True(TestGame.RunUntil(() => TestGame.Output.LastIndexOf("scene: Menu3Dscene") > TestGame.Output.IndexOf("scene: abandon_factory"), 600));
+		}
+
 		// Battery: a save whose last refill tick lies 2000 s back regains two 900 s units and keeps the 200 s
 		// spare toward the next one, so the full battery is 700 s away.
 		[Fact]
