@@ -10,7 +10,7 @@ namespace Tests
 	public class StoreTests
 	{
 		const string Coins1 = "com.seldetro.rschampions.grind1", Cash1 = "com.seldetro.rschampions.premium1";
-		const string CashBuy = "InAppUIController/inapp_screen/CM/InAppPosterScrollList/cashbase_posterbg(Clone) 0/iap_bg/CashBuyButton 0";
+		const string CashBuy = "InAppUIController/inapp_screen/CM/InAppPosterScrollList/mover/cashbase_posterbg(Clone) 0/iap_bg/CashBuyButton 0";
 
 		static void BootToMenu()
 		{
@@ -31,7 +31,8 @@ namespace Tests
 
 		static void Tap(string path)
 		{
-			Assert.True(EZHostInput.Tap(EngineHost.FindExisting(path)), path);
+			// The menu takes input once its screens have settled.
+			Assert.True(TestGame.RunUntil(() => EZHostInput.Tap(EngineHost.FindExisting(path)), 300), path);
 			TestGame.RunUntil(() => false, 3);
 		}
 
