@@ -117,7 +117,11 @@ namespace SecureData {
 
 		bool AddItem(Item item, string sId)
 		{
-			if (sId.Contains("premium"))
+			if (sId.Contains("cntxt"))
+			{
+				return true;
+			}
+			else if (sId.Contains("premium"))
 			{
 				CashData objCash = new CashData { m_InappID = item.Id, m_index = m_CashDataList.Count, m_eCashItem = item.Name, m_iQuantity = item.Quantity, m_bIsOnDiscount = item.IsOnDiscount, m_strDiscountText = item.Discount };
 				m_CashDataList.Add(objCash);
