@@ -80,10 +80,10 @@ namespace Tests
 			typeof(RG_AsyncMultiplayer).GetField("currentTimeInSeconds", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0.0);
 		}
 
-		static void BootToMenu()
+		static void BootToMenu(string serverDir = null)
 		{
 			FreshProcess();
-			Environment.SetEnvironmentVariable("GAME_SERVER_DIR", null);
+			Environment.SetEnvironmentVariable("GAME_SERVER_DIR", serverDir);
 			TestGame.Boot();
 			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("Video_Logo"), 300));
 			TestGame.RunUntil(() => false, 30);
@@ -98,14 +98,53 @@ namespace Tests
 		}
 
 		// The first launch with the network on: the login screen's create button makes the typed name a login.
-		static void LogInFromTheMenu(string name)
+		static void LogInFromTheMenu(string name, string serverDir = null)
 		{
-			BootToMenu();
+			BootToMenu(serverDir);
 			Assert.True(RunOnline(() => Shown(LoginScreen + "username_text_field"), 300), "no login screen");
 			Assert.True(InternetCheker.bInternetAvailable);
 			Host.GameHost.Execute("type " + LoginScreen + "username_text_field " + name);
 			Host.GameHost.Execute("tap " + LoginScreen + "Login/login_input_part/async_create_button");
 			Assert.True(RunOnline(() => Globals.IsUserLoggedIn, 300), "not logged in");
+		}
+
+		static void Tap(string path)
+		{
+			bool tapped = false;
+			RunOnline(() => tapped || (tapped = EngineHost.FindExisting(path) != null && EZHostInput.Tap(EngineHost.FindExisting(path))), 300);
+			Assert.True(tapped, path + "\n" + Screen());
+			RunOnline(() => false, 3);
+		}
+
+		static string Screen()
+		{
+			return string.Join("\n", System.Linq.Enumerable.Select(EngineHost.RootObjects(), EZHostInput.Describe));
+		}
+
+		// J31: the progress uploaded when the player leaves the profile for the menu reaches the server; a
+		// returning player on the same device with fresh prefs is offered that profile and gets its progress.
+		[Fact]
+		public void ProgressUploadedOnLeavingTheProfileComesBackToTheReturningPlayer()
+		{
+			string server = Path.Combine(Path.GetTempPath(), "game-server-" + Guid.NewGuid().ToString("N"));
+			using (LoopbackServer net = new LoopbackServer())
+			{
+				LogInFromTheMenu("dana", server);
+				Tap("MainUIController/userdata/LT/achievement_button");
+				Assert.True(RunOnline(() => Application.loadedLevelName == "ProfileScene", 100));
+				CustomPlayerPref.SetInt("USER_COIN", 4321);
+				Tap("ProfileScreenController/userdata/LT/backbutton");
+				Assert.True(RunOnline(() => Application.loadedLevelName == "Menu3Dscene", 300));
+				Assert.Contains("4321", File.ReadAllText(Path.Combine(server, "game_server.json")));
+			}
+			using (LoopbackServer net = new LoopbackServer())
+			{
+				BootToMenu(server);
+				Assert.Equal(0, CustomPlayerPref.GetInt("USER_COIN"));
+				Tap("MainUIController/pvp_returning_user_popup/CM/loadprofile_button");
+				Assert.True(RunOnline(() => CustomPlayerPref.GetInt("USER_COIN") == 4321, 300), Screen());
+				Assert.Equal("dana", RG_AsyncMultiplayer.UserName);
+			}
 		}
 
 		static Newtonsoft.Json.Linq.JToken StoredUser()
