@@ -46,7 +46,7 @@ namespace Tests
 					{
 						HttpListenerContext c = m_listener.GetContext();
 						lock (Asked) Asked.Add(c.Request.HttpMethod + " " + c.Request.Url.AbsolutePath);
-						string body = c.Request.Url.AbsolutePath == "/" ? "ok" : c.Request.Url.AbsolutePath.EndsWith("/fetchRunningLeague") ? Leagues : null;
+						string body = c.Request.Url.AbsolutePath == "/" ? "ok" : c.Request.Url.AbsolutePath.EndsWith("/fetchRunningLeague") ? Leagues : c.Request.Url.AbsolutePath.EndsWith("/fetchUpcomingLeague") ? "{\"status\":\"ok\",\"count\":0}" : null;
 						c.Response.StatusCode = body == null ? 404 : 200;
 						byte[] bytes = Encoding.UTF8.GetBytes(body ?? "not found");
 						c.Response.OutputStream.Write(bytes, 0, bytes.Length);
@@ -147,6 +147,49 @@ namespace Tests
 			}
 		}
 
+		// Career progress as the win screen makes it: every fight of the first tier won in turn.
+		static void ClearTheFirstTier()
+		{
+			for (int i = 0; i < 30 && Tournament.Instance.CurrentProgressedTier == 0; i++)
+			{
+				Tournament.Instance.SelectedTier = 0;
+				Tournament.Instance.SelectedTournamentFight = Tournament.Instance.PlayerProgressionFightIndex;
+				Tournament.Instance.WinTournamentFight();
+			}
+			Assert.True(1 == Tournament.Instance.CurrentProgressedTier, Tournament.Instance.PlayerProgressionFightIndex + " " + Tournament.Instance.IsAllTournamentFightComplete + " " + Tournament.Instance.SelectedTier + " " + RobotsNameInfoInAllTiers.Instance.IsItLastTier(0));
+		}
+
+		// J22 as far as it goes: past the first tier, the mode selection's PvP entry opens the PvP scene, whose
+		// login asks the league service for the running leagues (the league list itself stays empty yet).
+		[Fact]
+		public void PvPOpensWithTheRunningLeagueOnceTheFirstTierIsCleared()
+		{
+			using (LoopbackServer net = new LoopbackServer())
+			{
+				long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+				net.Leagues = "{\"status\":\"ok\",\"count\":1,\"leagues\":[" + League("bronze", RG_ServerLayer.RG_GameID, now) + "]}";
+				LogInFromTheMenu("eve");
+				ClearTheFirstTier();
+				NewModeSelectionScreen modes = UnityEngine.Object.FindObjectOfType<MainController>().obj_ModeSelectionscreenNew;
+				modes.GotoPVPScene();
+				Assert.True(RunOnline(() => Application.loadedLevelName == "PVPScene", 300));
+				Assert.True(RunOnline(() => EngineHost.FindExisting("PVPUIController/m_objPVPLeagueSelectionScreen/CM/leagues_scroll") != null, 300), Screen());
+				Assert.True(RunOnline(() => net.Asked.Contains("POST /api/fetchRunningLeague"), 300), string.Join(",", net.Asked));
+			}
+		}
+
+		// The opponents' difficulties follow the win streak's row of PvP_Global: the first row for a new
+		// player, and the last row for a streak above every threshold.
+		[Fact]
+		public void OpponentDifficultiesFollowTheWinStreakRows()
+		{
+			TestGame.NewDataFolder();
+			PvPController.ClearInstance();
+			Assert.Equal(ePvPDifficulty.EASY, PvPController.Instance.GenrateDifficulties(0)[0]);
+			Assert.Equal(ePvPDifficulty.INSANE, PvPController.Instance.GenrateDifficulties(5000)[2]);
+			Assert.Contains(PvPController.Instance.GenrateDifficulties(1)[1], new[] { ePvPDifficulty.EASY, ePvPDifficulty.MEDIUM });
+		}
+
 		static Newtonsoft.Json.Linq.JToken StoredUser()
 		{
 			return Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("GAME_DATA_DIR"), "game_server.json")))["Users"][0];
@@ -166,9 +209,8 @@ namespace Tests
 			}
 		}
 
-		// J22 as far as it goes: the running leagues come from the league service's URL, here through
+		// The running leagues come from the league service's URL, here through
 		// GAME_NET_HOST to the loopback server; the game keeps the league for this game with its leaderboard.
-		// (The PvP scene itself needs the pvp_league data files, not shipped yet.)
 		[Fact]
 		public void TheRunningLeaguesComeFromTheLeagueServiceForTheLoggedInPlayer()
 		{
