@@ -46,8 +46,8 @@ namespace Host
 			{ "controller_prefabs/ingame_menu", new[] { ":InGameController", "HUD:HUDScreen", "WinScreen:WinScreen", "PauseMenuScreen:PauseMenuScreen",
 				"tappableBuffPopUpScreen:TappableBuffPopUpScreen", "gameControllerHelpScreen:GameControllerHelpScreen",
 				"qte_attack/qte_tap_anim_attack:UIButton", "qte_defence/qte_tap_anim_defence:UIButton" } },
-			{ "ingame_menuprefabs/controls/controls", new[] { "joystick:DpadJoystick", "LeftPunchButton:ActionButton", "RightPunchButton:ActionButton",
-				"BlockButton:ActionButton", "SpecialButton:ActionButton" } },
+			{ "ingame_menuprefabs/controls/controls", new[] { "joystick:DpadJoystick", "LeftPunchButton:PackedSprite,ActionButton", "RightPunchButton:PackedSprite,ActionButton",
+				"BlockButton:PackedSprite,ActionButton", "SpecialButton:PackedSprite,ActionButton" } },
 			{ "countdown/countdown", new[] { ":Countdown" } },
 			{ "prefabs3D/specialcamera", new[] { "SpecialCamera:SpecialCamera" } },
 		};
@@ -61,6 +61,10 @@ namespace Host
 		// Arrays of scene objects that a root's component holds, by length (one music source per eMusicType / eIngameMusicType track).
 		static readonly Dictionary<string, int> m_Arrays = new Dictionary<string, int> { { "MusicController.AudioSourcePool", 2 },
 			{ "IngameMusicController.AudioSourcePool", 7 } };
+
+		// Values of a prefab's fields, by class: the controls' sprites are a unit wide and touch within their own size.
+		static readonly Dictionary<string, float> m_Values = new Dictionary<string, float> { { "PackedSprite.width", 1f }, { "PackedSprite.height", 1f },
+			{ "ActionButton.TouchRadiusScale", 1f } };
 
 		public static Action<string> Print = System.Console.WriteLine;
 		static Assembly m_Game;
@@ -151,6 +155,9 @@ namespace Host
 				c.GetType().GetField("sounds_specs").SetValue(c, specs);
 				c.GetType().GetMethod("Awake", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, null);
 			}
+			foreach (KeyValuePair<string, float> v in m_Values)
+				if (v.Key.StartsWith(cls + "."))
+					c.GetType().GetField(v.Key.Substring(cls.Length + 1)).SetValue(c, v.Value);
 			foreach (KeyValuePair<string, int> a in m_Arrays)
 			{
 				if (!a.Key.StartsWith(cls + "."))

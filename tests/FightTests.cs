@@ -85,6 +85,86 @@ namespace Tests
 			Assert.True(TestGame.RunUntil(() => TestGame.Output.LastIndexOf("scene: Menu3Dscene") > TestGame.Output.IndexOf("scene: abandon_factory"), 600));
 		}
 
+		// Opens the career screen on a mode, taps a fight button there, then the prefight screen's fight button; waits for the arena.
+		static MainController StartFight(eGameModes eMode, string strFightButton)
+		{
+			BootToMenu();
+			SelectBuiltRobot();
+			MainController objMain = GameObject.Find("MainUIController").GetComponent<MainController>();
+			objMain.ShowScreen("CareerScreen");
+			CareerScreen objCareer = UnityEngine.Object.FindObjectOfType<CareerScreen>();
+			objCareer.SelectedMode = eMode;
+			objCareer.SelectedTier = 0;
+			objMain.ShowScreen("CareerScreen");
+			TestGame.RunUntil(() => false, 30);
+			Assert.True(EZHostInput.Tap(Utility.FindTransform(objCareer.transform, strFightButton).gameObject));
+			Assert.Equal("ByorPrefightScreen", objMain.CurrentScreenName);
+			TestGame.RunUntil(() => false, 150);
+			Assert.True(EZHostInput.Tap(Utility.FindTransform(objMain.obj_ByorPrefightScreen.transform, "cta_btn").gameObject));
+			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("abandon_factory"), 600), string.Join("\n", TestGame.Output));
+			Assert.True(TestGame.RunUntil(() => GameStateMachine.GetState() == GameState.Fight_With_AI, 600));
+			return objMain;
+		}
+
+		// Back in the menu after the fight: the reward screen is up and has paid RewardStats' total into the wallet.
+		static void AssertRewardScreenPays(int iCoinsBefore)
+		{
+			Assert.True(TestGame.RunUntil(() => TestGame.Output.LastIndexOf("scene: Menu3Dscene") > TestGame.Output.IndexOf("scene: abandon_factory"), 600));
+			MainController objMain = null;
+			Assert.True(TestGame.RunUntil(() => (objMain = GameObject.Find("MainUIController")?.GetComponent<MainController>()) != null && objMain.CurrentScreenName == "rewardscreen_update", 300));
+			TestGame.RunUntil(() => false, 10);
+			Assert.Equal(iCoinsBefore + RewardStats.Instance.Total, (int)SecureData.UserData.Instance.Balance.Coins);
+		}
+
+		// Career: the player punches through the left punch button until the opponent falls; the win goes
+		// straight to the reward screen, which pays the story's prize with the bonuses RewardData works out.
+		[Fact]
+		public void AWonCareerFightAddsThePrizeThatRewardDataReportsToTheBalance()
+		{
+			StartFight(eGameModes.TOURNAMENT, "tourna_fight_symbol");
+			InGameController objIG = GameObject.Find("ingame_menu").GetComponent<InGameController>();
+			ActionButton objPunch = EngineHost.FindExisting("ingame_menu").GetComponentsInChildren<ActionButton>(true)[0];
+			Assert.Equal("LeftPunchButton", objPunch.name);
+			Camera camGUI = GameObject.Find("GUICamera").GetComponent<Camera>();
+			int iFrame = 0;
+			Assert.True(TestGame.RunUntil(() =>
+			{
+				if (iFrame++ % 10 == 0)
+					EngineHost.Touch(camGUI.WorldToScreenPoint(objPunch.transform.position));
+				return GameStateMachine.GetState() == GameState.Win_Animation;
+			}, 3000));
+			Assert.Equal(0f, objIG.m_acOpponent.HealthSystemReference.CurrentHealth);
+			int iCoins = SecureData.UserData.Instance.Balance.Coins;
+
+			Assert.True(TestGame.RunUntil(() => RewardStats.Instance.RewardEnbled, 600));
+			Assert.True(RewardStats.Instance.WinFight);
+			Assert.Equal(500, RewardStats.Instance.FightPrize);
+			Assert.Equal(RewardData.Instance.GetPerfectBonus(), RewardStats.Instance.PerfectBouns);
+			Assert.True(RewardStats.Instance.PerfectBouns > 0);
+			Assert.Equal(RewardData.Instance.GetTimeBonus(), RewardStats.Instance.TimeBonus);
+			AssertRewardScreenPays(iCoins);
+		}
+
+		// Free sparring: the idle player loses to the rookie opponent; the loss pays the smaller of a quarter
+		// of the prize and the easy prize, with no time or perfect bonus, once continue is tapped.
+		[Fact]
+		public void ALostFightPaysThePrizeOnLoseWithoutTimeOrPerfectBonus()
+		{
+			StartFight(eGameModes.FREESPARRING, "rookie_btn");
+			Assert.Equal(50, (int)FightAnalysisData.Instance.FightPrize);
+			Assert.Equal(12, (int)FightAnalysisData.Instance.FightPrizeOnLose);
+			Assert.True(TestGame.RunUntil(() => GameStateMachine.GetState() == GameState.GameOver, 3000));
+			int iCoins = SecureData.UserData.Instance.Balance.Coins;
+			TestGame.RunUntil(() => false, 60);
+			Assert.False(RewardStats.Instance.WinFight);
+			Assert.Equal(12, RewardStats.Instance.FightPrize);
+			Assert.Equal(0, RewardStats.Instance.TimeBonus);
+			Assert.Equal(0, RewardStats.Instance.PerfectBouns);
+
+			Assert.True(EZHostInput.Tap(EngineHost.FindExisting("ingame_menu/WinScreen/CB/window_in/continue_button")));
+			AssertRewardScreenPays(iCoins);
+		}
+
 		// Battery: a save whose last refill tick lies 2000 s back regains two 900 s units and keeps the 200 s
 		// spare toward the next one, so the full battery is 700 s away.
 		[Fact]
