@@ -46,7 +46,7 @@ namespace Tests
 					{
 						HttpListenerContext c = m_listener.GetContext();
 						lock (Asked) Asked.Add(c.Request.HttpMethod + " " + c.Request.Url.AbsolutePath);
-						string body = c.Request.Url.AbsolutePath == "/" ? "ok" : c.Request.Url.AbsolutePath.EndsWith("/fetchRunningLeague") ? Leagues : c.Request.Url.AbsolutePath.EndsWith("/fetchUpcomingLeague") ? "{\"status\":\"ok\",\"count\":0}" : null;
+						string body = c.Request.Url.AbsolutePath == "/" ? "ok" : c.Request.Url.AbsolutePath.EndsWith("/fetchRunningLeague") ? Leagues : null;
 						c.Response.StatusCode = body == null ? 404 : 200;
 						byte[] bytes = Encoding.UTF8.GetBytes(body ?? "not found");
 						c.Response.OutputStream.Write(bytes, 0, bytes.Length);
@@ -162,7 +162,7 @@ namespace Tests
 		// J22 as far as it goes: past the first tier, the mode selection's PvP entry opens the PvP scene, whose
 		// login asks the league service for the running leagues (the league list itself stays empty yet).
 		[Fact]
-		public void PvPOpensWithTheRunningLeagueOnceTheFirstTierIsCleared()
+		public void PvPOpensAndAsksForTheRunningLeaguesOnceTheFirstTierIsCleared()
 		{
 			using (LoopbackServer net = new LoopbackServer())
 			{
