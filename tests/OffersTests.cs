@@ -100,5 +100,68 @@ namespace Tests
 			Assert.Null(ContextualOffersHandler.Instance.m_objCurrCInfo);
 			Assert.Null(ContextualOffersHandler.Instance.IsOfferAvailable(ePlacement.IAP_SECTION, eConditionType.WALLET_BALANCE));
 		}
+	
+		const string Ministore = "MainUIController/ContextualMinistorePopupScreen/CM";
+
+		// A first launch whose build tutorial gives the player a robot, through the tutorial's own taps.
+		static void BootWithARobot()
+		{
+			const string Parts = "MainUIController/NewPartsSelectionScreen", Store = Parts + "/CB/parts_section/scroll_section/store_parts_scroll/mover/";
+			const string Buy = Parts + "/RM/part_info_bg/pricing_section/silver_button", Ok = "MainUIController/popup_message_screen/CM/popup_section/ok_button";
+			Globals.LastScreenInfo.CurrentScreen = null;
+			MainController.m_objCustomRobotData = null;
+			typeof(CustomRobotHandler).GetField("m_objInstance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+			BootToMenu();
+			UserData.Instance.Init();
+			TestGame.RunUntil(() => false, 50);
+			foreach (string path in new[] { "MainUIController/title_screen/CM/career_button", Parts + "/CM/tutorial_section/tutorial_bg",
+				Parts + "/CM/tutorial_section/tutorial_bg", Parts + "/CB/part_type_section/head_btn", Store + "axelrod-HEAD-BRONZE-NONE/container_bg", Buy, Ok,
+				Parts + "/CB/part_type_section/torso_btn", Store + "pinhead-TORSO-BRONZE-NONE/container_bg", Buy, Ok, "MainUIController/userdata/LT/backbutton" })
+			{
+				Assert.True(Host.GameHost.Execute("tap " + path), path);
+				TestGame.RunUntil(() => false, 10);
+			}
+			Assert.NotNull(UserData.Instance.SelectedRobot);
+		}
+
+		// The menu's free button lists the free rewards; the video row plays a rewarded video, and one watched to the
+		// end grants its cash.
+		[Fact]
+		public void TheFreeButtonsVideoGrantsItsReward()
+		{
+			BootToMenu();
+			int cash = UserData.Instance.Balance.Cash;
+			Tap("MainUIController/userdata/CT/ud_panel_bg/free_btn");
+			GameObject video = Object.FindObjectsOfType<UIButton>().Select(b => b.gameObject).Single(g => g.name == "2" && g.activeInHierarchy);
+			Assert.Equal("+1", video.transform.Find("like_button_text1").GetComponent<SpriteText>().Text);
+
+			Assert.True(EZHostInput.Tap(video));
+			TestGame.RunUntil(() => false, 3);
+			Assert.Equal(cash + 1, (int)UserData.Instance.Balance.Cash);
+			Assert.False(Shown("MainUIController/free_coins_popup/CM"));
+		}
+
+		// The upgrade screen short of cash (NewUpgradeScreen.ShowInsufficientPopup) opens the ministore with the cash pack
+		// that covers the gap; its purchase through billing answers unpaid and grants nothing. A shortfall outside every
+		// configured range gets no ministore.
+		[Fact]
+		public void AShortfallOpensTheMinistoreWhosePackBillingLeavesUnpaid()
+		{
+			BootWithARobot();
+			UserData.Instance.Balance.SubtractCash(UserData.Instance.Balance.Cash);
+			Assert.False(CMinistoreInfo.Instance.CanShowMinistore(eStoreType.CASH, 0));
+			Assert.False(CMinistoreInfo.Instance.CanShowMinistore(eStoreType.CASH, 100001));
+			Assert.True(CMinistoreInfo.Instance.CanShowMinistore(eStoreType.CASH, 50));
+			MainController menu = Object.FindObjectOfType<MainController>();
+			menu.SetMinistoreData(eStoreType.CASH, 50, "UpgradeScreen", "upgrade");
+			menu.ShowCustomPopUp(ePopupType.CMINI_STORE_POPUP);
+			TestGame.RunUntil(() => false, 3);
+			Assert.True(Shown(Ministore + "/pack1/input1"), Screen());
+			Assert.Equal("60", EngineHost.FindExisting(Ministore + "/pack1/txt_quantity").GetComponent<SpriteText>().Text);
+
+			Tap(Ministore + "/pack1/input1");
+			Assert.Equal(0, (int)UserData.Instance.Balance.Cash);
+			Assert.False(Shown(Ministore));
+		}
 	}
 }
