@@ -163,5 +163,43 @@ namespace Tests
 			Assert.Equal(0, (int)UserData.Instance.Balance.Cash);
 			Assert.False(Shown(Ministore));
 		}
-	}
+	
+		// XP earned on the menu that completes a level raises the level-up popup, which claims the new level's reward box
+		// into the wallet once (level 2: 1000 coins).
+		[Fact]
+		public void ALevelUpOnTheMenuPaysItsRewardBoxIntoTheWallet()
+		{
+			BootToMenu();
+			Assert.Equal(1, UserLevel.Instance.CurrentLevel);
+			int coins = UserData.Instance.Balance.Coins, cash = UserData.Instance.Balance.Cash;
+			MainController menu = Object.FindObjectOfType<MainController>();
+			while (UserLevel.Instance.CurrentLevel == 1)
+				menu.UpdateXp(UserLevel.eXPCategory.BUY_ROBOT);
+			Assert.True(TestGame.RunUntil(() => Shown("MainUIController/level_up_popup_screen/CM"), 100), Screen());
+			Assert.Equal(2, UserLevel.Instance.CurrentLevel);
+			Assert.Equal(coins + 1000, (int)UserData.Instance.Balance.Coins);
+			Assert.Equal(cash, (int)UserData.Instance.Balance.Cash);
+
+			TestGame.RunUntil(() => false, 30);
+			Assert.Equal(coins + 1000, (int)UserData.Instance.Balance.Coins);
+		}
+
+		// A tier's starter pack is offered until it expires (Tournament expires it once the tier is passed); an expired one
+		// stays expired on the next launch and moves to the store's list.
+		[Fact]
+		public void AStarterPackIsOfferedUntilItExpires()
+		{
+			FieldInfo instance = typeof(StarterPackData).GetField("m_objInstance", BindingFlags.Static | BindingFlags.NonPublic);
+			instance.SetValue(null, null);
+			BootToMenu();
+			Assert.False(StarterPackData.Instance.IsStarterPackExpired(eTier.UW1));
+			Assert.NotEmpty(StarterPackData.Instance.GetStarterPacksForTier(eTier.UW1));
+			Assert.Empty(StarterPackData.Instance.GetStarterPacksForStore(eTier.UW1));
+
+			StarterPackData.Instance.SetStarterPackExpired(eTier.UW1);
+			instance.SetValue(null, null);
+			Assert.True(StarterPackData.Instance.IsStarterPackExpired(eTier.UW1));
+			Assert.Equal(StarterPackData.Instance.GetStarterPacksForTier(eTier.UW1), StarterPackData.Instance.GetStarterPacksForStore(eTier.UW1));
+		}
+}
 }
