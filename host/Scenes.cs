@@ -49,6 +49,14 @@ namespace Host
 			{ "ingame_menuprefabs/controls/controls", new[] { "joystick:DpadJoystick", "LeftPunchButton:PackedSprite,ActionButton", "RightPunchButton:PackedSprite,ActionButton",
 				"BlockButton:PackedSprite,ActionButton", "SpecialButton:PackedSprite,ActionButton" } },
 			{ "countdown/countdown", new[] { ":Countdown" } },
+			{ "ingame_menuprefabs/tappablebuffs_prefabs/buff_indicator_FULL_HEALTH", new[] { "child_buff_indicator_FULL_HEALTH:InstantaneousTappableBuff" } },
+			{ "ingame_menuprefabs/tappablebuffs_prefabs/buff_indicator_FULL_BATTLEGUAGE", new[] { "child_buff_indicator_FULL_BATTLEGUAGE:InstantaneousTappableBuff" } },
+			{ "ingame_menuprefabs/tappablebuffs_prefabs/buff_indicator_DOUBLE_DAMAGE", new[] { "child_buff_indicator_DOUBLE_DAMAGE:TimerBasedTappableBuff" } },
+			{ "ingame_menuprefabs/tappablebuffs_prefabs/buff_indicator_FULL_DEFENSE", new[] { "child_buff_indicator_FULL_DEFENSE:TimerBasedTappableBuff" } },
+			{ "ingame_menuprefabs/tappablebuffs_prefabs/buff_btn_FULL_HEALTH", new[] { ":UIButton,TappableBuffButton" } },
+			{ "ingame_menuprefabs/tappablebuffs_prefabs/buff_btn_FULL_BATTLEGUAGE", new[] { ":UIButton,TappableBuffButton" } },
+			{ "ingame_menuprefabs/tappablebuffs_prefabs/buff_btn_DOUBLE_DAMAGE", new[] { ":UIButton,TappableBuffButton" } },
+			{ "ingame_menuprefabs/tappablebuffs_prefabs/buff_btn_FULL_DEFENSE", new[] { ":UIButton,TappableBuffButton" } },
 			{ "prefabs3D/specialcamera", new[] { "SpecialCamera:SpecialCamera" } },
 		};
 
@@ -134,7 +142,7 @@ namespace Host
 				if (type == null)
 					Print("  (" + cls + " is not in the build yet)");
 				else
-					Fill(go.AddComponent(type), cls);
+					Fill(go.GetComponent(type) ?? go.AddComponent(type), cls);
 			}
 		}
 

@@ -172,7 +172,7 @@ namespace UnityEngine
 			return c;
 		}
 
-		internal static Component AddComponent(GameObject go, Type type)
+		internal static Component AddComponent(GameObject go, Type type, bool fill = true)
 		{
 			if (!Object.Alive(go) || type == null) return null;
 			if (type == typeof(Transform)) return go.m_transform;
@@ -181,7 +181,7 @@ namespace UnityEngine
 				foreach (Type t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
 					if (t != null && !go.m_components.Any(x => t.IsInstanceOfType(x) && !x.m_destroyed)) AddComponent(go, t);
 			Component c = NewComponent(go, type);
-			if (go.m_placeholder) Fill(c);
+			if (go.m_placeholder && fill) Fill(c);
 			if (c is Behaviour b) Refresh(b, false);
 			return c;
 		}

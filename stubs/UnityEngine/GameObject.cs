@@ -52,8 +52,9 @@ namespace UnityEngine
 		}
 		public bool CompareTag(string tag) { return this.tag == tag; }
 
-		public T AddComponent<T>() where T : Component { return (T)Engine.AddComponent(this, typeof(T)); }
-		public Component AddComponent(Type componentType) { return Engine.AddComponent(this, componentType); }
+		// A component the game adds itself starts with its fields empty; only one that a placeholder holds is filled.
+		public T AddComponent<T>() where T : Component { return (T)Engine.AddComponent(this, typeof(T), false); }
+		public Component AddComponent(Type componentType) { return Engine.AddComponent(this, componentType, false); }
 
 		public Component GetComponent(Type type)
 		{

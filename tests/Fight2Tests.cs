@@ -1,0 +1,85 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	public class Fight2Tests
+	{
+		static void BootToMenu()
+		{
+			TestGame.Boot();
+			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("Video_Logo"), 300));
+			TestGame.RunUntil(() => false, 30);
+			Host.GameHost.Execute("tap legal_info_popup/main_section/accept_button");
+			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("Menu3Dscene"), 300));
+			TestGame.RunUntil(() => false, 100);
+		}
+
+		static void SelectBuiltRobot()
+		{
+			CustomRobotData objRobot = new CustomRobotData();
+			objRobot.CustomRobotSlot = 0;
+			objRobot.CustomRobotDisplayName = "Mine";
+			for (int i = 0; i < 6; i++)
+			{
+				objRobot.CustomRobotPartInfo[i] = "axelrod";
+				objRobot.CustomRobotPartLeague[i] = 0;
+				objRobot.CustomRobotPartIndex[i] = COwnedPartsInfo.Instance.AddPartInOwnedList("axelrod", (eBodyPartType)i, eLeague.BRONZE);
+			}
+			for (int i = 0; i < 11; i++)
+				objRobot.CustomRobotAnimInfo[i] = "bluebot";
+			CustomRobotHandler.Instance.SaveCustomRobot(objRobot);
+			SecureData.UserData.Instance.PlayerRobotName = objRobot.CustomRobotName;
+		}
+
+		static GameObject Find(Transform root, string name)
+		{
+			return Utility.FindTransform(root, name).gameObject;
+		}
+
+		// The yes button of the message popup that is up.
+		static GameObject YesButton()
+		{
+			return UnityEngine.Object.FindObjectsOfType<UIButton>().First(b => b.name == "yes_button" && b.gameObject.activeInHierarchy).gameObject;
+		}
+
+		// Boost: the prefight screen's buff button opens the boost shop; buying DOUBLE_DAMAGE for cash puts it in
+		// slot 0 of the saved boosts; in the fight the boost's indicator gets its tap button beside it.
+		[Fact]
+		public void ABoostBoughtBeforeTheFightGetsItsTapButtonInTheFight()
+		{
+			BootToMenu();
+			SelectBuiltRobot();
+			MainController objMain = GameObject.Find("MainUIController").GetComponent<MainController>();
+			objMain.ShowScreen("CareerScreen");
+			CareerScreen objCareer = UnityEngine.Object.FindObjectOfType<CareerScreen>();
+			objCareer.SelectedMode = eGameModes.TOURNAMENT;
+			objCareer.SelectedTier = 0;
+			objMain.ShowScreen("CareerScreen");
+			TestGame.RunUntil(() => false, 30);
+			Assert.True(EZHostInput.Tap(Find(objCareer.transform, "tourna_fight_symbol")));
+			TestGame.RunUntil(() => false, 150);
+			Assert.True(EZHostInput.Tap(Find(objMain.obj_ByorPrefightScreen.transform, "buff_buy_button")));
+			TestGame.RunUntil(() => false, 10);
+			TappableBuffPopUpScreen objPopup = UnityEngine.Object.FindObjectOfType<TappableBuffPopUpScreen>();
+			int iPrice = TappableBuffsData.Instance.GetTappableBuffData(eTappableBuff.DOUBLE_DAMAGE).BuffPrice.Cash;
+			SecureData.UserData.Instance.Balance.AddCash(iPrice);
+			int iCash = SecureData.UserData.Instance.Balance.Cash;
+			Assert.True(EZHostInput.Tap(Find(objPopup.transform, "cash_btn_DOUBLE_DAMAGE")));
+			TestGame.RunUntil(() => false, 10);
+			Assert.True(EZHostInput.Tap(YesButton()));
+			Assert.Equal(iCash - iPrice, (int)SecureData.UserData.Instance.Balance.Cash);
+			Assert.Equal(eTappableBuff.DOUBLE_DAMAGE, SecureData.UserData.Instance.m_BoostSystem.GetPlayerBoost(0));
+
+			TestGame.RunUntil(() => false, 10);
+			Assert.True(EZHostInput.Tap(Find(objMain.obj_ByorPrefightScreen.transform, "cta_btn")));
+			Assert.True(TestGame.RunUntil(() => GameStateMachine.GetState() == GameState.Fight_With_AI, 1200));
+			TappableBuffButton objBtn = EngineHost.FindExisting("ingame_menu").GetComponentsInChildren<TappableBuffButton>(true).Single();
+			Assert.Equal("buff_btn_DOUBLE_DAMAGE", objBtn.name);
+			Assert.Equal("buff_indicator_DOUBLE_DAMAGE", objBtn.transform.parent.name);
+			Assert.DoesNotContain("TappableBuff", System.IO.File.ReadAllText(System.Environment.GetEnvironmentVariable("GAME_DATA_DIR") + "/log.txt"));
+		}
+	}
+}
