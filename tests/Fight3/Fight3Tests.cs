@@ -80,8 +80,15 @@ namespace Tests
 			Assert.Equal(COLOR_PACK_ID.COMMON_COLOR_PACK_2, Globals.opponentRobot.GetRobotColorPackInfo().GetSecondColorProperties().ColorPackId);
 			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("roof_top"), 600), string.Join("\n", TestGame.Output));
 			PunchUntilTheOpponentFalls();
-			TestGame.RunUntil(() => false, 600);
-			System.Console.WriteLine(string.Join("\n", TestGame.Output));
+			int iCoins = SecureData.UserData.Instance.Balance.Coins;
+
+			// Back in the menu the reward screen pays the fight's reward and the three slots the fight met
+			// (win, no special used, win), and records all three, which completes the one-fight challenge.
+			MainController objMain = null;
+			Assert.True(TestGame.RunUntil(() => (objMain = GameObject.Find("MainUIController")?.GetComponent<MainController>()) != null && objMain.CurrentScreenName == "challenge_reward_screen", 900));
+			Assert.True(TestGame.RunUntil(() => SecureData.UserData.Instance.Balance.Coins == iCoins + 100 + 50 + 20 + 30, 300), SecureData.UserData.Instance.Balance.Coins - iCoins + "");
+			Assert.True(ChPrefs.HaveWonAllRewardsFor("RC1_CH1", 0));
+			Assert.True(ChPrefs.IsChComplete("RC1_CH1"));
 		}
 	}
 }
