@@ -83,12 +83,15 @@ namespace Tests
 			int iCoins = SecureData.UserData.Instance.Balance.Coins;
 
 			// Back in the menu the reward screen pays the fight's reward and the three slots the fight met
-			// (win, no special used, win), and records all three, which completes the one-fight challenge.
+			// (win, no special used, win) and records all three; the challenge's second fight is now the one to
+			// win, with its opponent's stats saved for it.
 			MainController objMain = null;
 			Assert.True(TestGame.RunUntil(() => (objMain = GameObject.Find("MainUIController")?.GetComponent<MainController>()) != null && objMain.CurrentScreenName == "challenge_reward_screen", 900));
 			Assert.True(TestGame.RunUntil(() => SecureData.UserData.Instance.Balance.Coins == iCoins + 100 + 50 + 20 + 30, 300), SecureData.UserData.Instance.Balance.Coins - iCoins + "");
 			Assert.True(ChPrefs.HaveWonAllRewardsFor("RC1_CH1", 0));
-			Assert.True(ChPrefs.IsChComplete("RC1_CH1"));
+			Assert.Equal(1, ChPrefs.FightIndexNeedToWin("RC1_CH1"));
+			Assert.False(ChPrefs.IsChComplete("RC1_CH1"));
+			Assert.NotNull(ChDynamicAPSPref.Instance.GetChallengeOppAps("RC1_CH1", 1));
 		}
 	}
 }
