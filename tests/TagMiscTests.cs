@@ -69,5 +69,49 @@ namespace Tests
 			Assert.Equal(2, dist.Length);
 			Assert.True(dist[1] < dist[0] / 2, "same " + dist[1] + ", other " + dist[0]);
 		}
+
+		// A build without asset bundles: the download manager reports the bundle step complete at once.
+		[Fact]
+		public void WithoutAssetBundlesTheDownloadStepCompletesAtOnce()
+		{
+			TestGame.NewDataFolder();
+			GameObject go = new GameObject("ABDownloadManager");
+			LoadAssetBundles loader = go.AddComponent<LoadAssetBundles>();
+			ABDownloadManager manager = go.AddComponent<ABDownloadManager>();
+			int completed = 0;
+			Action done = () => completed++;
+			LoadAssetBundles.OnDownloadCompleted += done;
+			try
+			{
+				manager.Initialize();
+			}
+			finally
+			{
+				LoadAssetBundles.OnDownloadCompleted -= done;
+			}
+			Assert.Equal(1, completed);
+			Assert.Equal(LOADABSTATE.COMPLETED, loader.GetCurrentState());
+		}
+
+		// The saved bundle list: type names in any case, an unknown type falls back to the first value, only
+		// "YES" marks a bundle essential, and a missing node reads as NULL.
+		[Fact]
+		public void TheSavedBundleListIsReadFromItsXml()
+		{
+			TestGame.NewDataFolder();
+			string dir = Path.Combine(Application.persistentDataPath, "AssetsVersions");
+			Directory.CreateDirectory(dir);
+			File.WriteAllText(Path.Combine(dir, "AssetsVersions.xml"), "<Root><Asset_Bundles>"
+				+ "<B1><Name>menu</Name><Type>ab_menuprefabs</Type><Essential>YES</Essential><Version>3</Version><SceneList>Menu3Dscene</SceneList></B1>"
+				+ "<B2><Name>odd</Name><Type>AB_UNKNOWN</Type><Essential>yes</Essential><Version>1</Version></B2>"
+				+ "</Asset_Bundles></Root>");
+			System.Collections.Generic.List<AssetsBundleInfo> list = new System.Collections.Generic.List<AssetsBundleInfo>();
+			new AssetBundleXmlReader("AssetsVersions/AssetsVersions", ABXMLReaderBase.eParserType.LOCAL_DATA, false).FillAllABData(ref list);
+			Assert.Equal(2, list.Count);
+			Assert.Equal(new object[] { "menu", eAssetBundleType.AB_MENUPREFABS, true, 3, "Menu3Dscene" },
+				new object[] { list[0].BundleName, list[0].BundleType, list[0].IsEssential, list[0].BundleVersion, list[0].SceneList });
+			Assert.Equal(new object[] { "odd", eAssetBundleType.NONE, false, 1, ABXMLReaderBase.NULL },
+				new object[] { list[1].BundleName, list[1].BundleType, list[1].IsEssential, list[1].BundleVersion, list[1].SceneList });
+		}
 	}
 }
