@@ -352,6 +352,7 @@ namespace UnityEngine
 		{
 			GameObject d = parent == null ? new GameObject(s.name) : NewPlaceholder(s.name, parent);
 			d.m_placeholder = s.m_placeholder;
+			if (s.m_placeholder && s.m_transform.root.m_gameObject.m_asset) d.m_prefab = s;
 			d.m_activeSelf = s.m_activeSelf;
 			d.layer = s.layer;
 			d.tag = s.tag;

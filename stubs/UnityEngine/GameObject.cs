@@ -10,6 +10,8 @@ namespace UnityEngine
 		internal readonly List<Component> m_components = new List<Component>();
 		internal Transform m_transform;
 		internal bool m_activeSelf = true, m_placeholder, m_asset, m_keep;
+		// The placeholder prefab part this object was cloned from: a component found missing here was on the prefab.
+		internal GameObject m_prefab;
 
 		public int layer { get; set; }
 		public string tag { get; set; } = "Untagged";
@@ -58,7 +60,9 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			foreach (Component c in m_components) if (type.IsInstanceOfType(c) && !c.m_destroyed) return c;
-			return m_placeholder && Engine.Creatable(type) ? Engine.AddComponent(this, type) : null;
+			if (!m_placeholder || !Engine.Creatable(type)) return null;
+			if (Object.Alive(m_prefab)) m_prefab.GetComponent(type);
+			return Engine.AddComponent(this, type);
 		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 		public Component GetComponent(string type) { return m_components.FirstOrDefault(c => c.GetType().Name == type && !c.m_destroyed); }
