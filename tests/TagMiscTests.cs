@@ -113,5 +113,122 @@ namespace Tests
 			Assert.Equal(new object[] { "odd", eAssetBundleType.NONE, false, 1, ABXMLReaderBase.NULL },
 				new object[] { list[1].BundleName, list[1].BundleType, list[1].IsEssential, list[1].BundleVersion, list[1].SceneList });
 		}
+
+		// A robot the player has built from six bronze parts and the moves of one robot (the outcome of the BYOR job).
+		static void BuildRobot(int slot, string parts)
+		{
+			CustomRobotData robot = new CustomRobotData();
+			robot.CustomRobotSlot = slot;
+			robot.CustomRobotDisplayName = parts.ToUpper();
+			for (int p = 0; p < 6; p++)
+			{
+				robot.CustomRobotPartIndex[p] = COwnedPartsInfo.Instance.AddPartInOwnedList(parts, (eBodyPartType)p, eLeague.BRONZE);
+				robot.CustomRobotPartInfo[p] = parts;
+				robot.CustomRobotPartLeague[p] = (int)eLeague.BRONZE;
+			}
+			for (int m = 0; m < robot.CustomRobotAnimInfo.Length; m++)
+				robot.CustomRobotAnimInfo[m] = parts;
+			CustomRobotHandler.Instance.SaveCustomRobot(robot);
+			SecureData.UserData.Instance.PlayerRobotName = robot.CustomRobotName;
+		}
+
+		// Boots to the menu, lets the player build the given robots, and enters tag mode as the mode
+		// selection's tag button does.
+		static void EnterTagMode(params string[] robots)
+		{
+			TestGame.Boot();
+			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("Video_Logo"), 300));
+			TestGame.RunUntil(() => false, 30);
+			Host.GameHost.Execute("tap legal_info_popup/main_section/accept_button");
+			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("Menu3Dscene"), 300));
+			TestGame.RunUntil(() => false, 10);
+			for (int i = 0; i < robots.Length; i++)
+				BuildRobot(i, robots[i]);
+			FightAnalysisData.Instance.FightModePlayed = eGameModes.TAG_MODE;
+			Globals.isTagMode = true;
+			Globals.LastScreenInfo.CurrentScreen = "TagLadderSelectionScreen";
+			Globals.LastScreenInfo.Contoller = 5;
+			Globals.eCurrLoadingType = eLoadingType.LOADING6;
+			Globals.NextLeveltoLoad = "TagTeamScene";
+			Application.LoadLevel("Loading");
+			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("TagTeamScene"), 300));
+			TestGame.RunUntil(() => false, 10);
+		}
+
+		static void Tap(string path)
+		{
+			Assert.True(EZHostInput.Tap(EngineHost.FindExisting(path)), path);
+			TestGame.RunUntil(() => false, 10);
+		}
+
+		static string Text(string path)
+		{
+			return EngineHost.FindExisting(path).GetComponent<SpriteText>().Text;
+		}
+
+		const string Ladder0 = "TagUIController/TagLadderSelectionScreen/m_scrollList/TagLadderContainer0(Clone)/TAG_LADDER_0";
+
+		// Tag mode as a player with two built robots takes it: the ladder list shows four ladders at 0%, the
+		// first ladder's roster takes the best robots, its map shows the fights up to the checkpoint with its
+		// reward box, and the first fight's prefight screen sets two opponents against the two robots.
+		[Fact]
+		public void TagModeLeadsFromTheLadderListThroughRosterAndMapToTheFirstFight()
+		{
+			EnterTagMode("axelrod", "pinhead");
+			Assert.Equal("0%", Text("TagUIController/TagLadderSelectionScreen/m_scrollList/TagLadderContainer3(Clone)/progress_text"));
+			Tap(Ladder0);
+			Assert.True(EngineHost.FindExisting("TagUIController/TagRosterScreen").activeSelf);
+			Tap("auto_assign_btn");
+			Tap("next_btn");
+			Assert.True(EngineHost.FindExisting("TagUIController/TagMapScreen").activeSelf);
+			foreach (string node in new[] { "0", "1", "2", "3", "3_reward" })
+				Assert.NotNull(EngineHost.FindExisting("TagUIController/TagMapScreen/MapNodes/MapScroller/" + node));
+			Tap("TagUIController/TagMapScreen/MapNodes/MapScroller/0");
+			const string cards = "TagUIController/TagPrefightScreen/CM/";
+			Assert.Equal("AXELROD", Text(cards + "player_section/card_section/robotcard_0/AXELROD_0/robot_name"));
+			Assert.Equal("PINHEAD", Text(cards + "player_section/card_section/robotcard_1/PINHEAD_1/robot_name"));
+			for (int i = 0; i < 2; i++)
+			{
+				Assert.Equal("RIVAL", Text(cards + "opponent_section/card_section/robotcard_" + i + "/robot_name"));
+				// Difficulty 0: each opponent is rated as the player's robot it faces.
+				Assert.Equal(Text(cards + "player_section/card_section/robotcard_" + i + "/" + (i == 0 ? "AXELROD_0" : "PINHEAD_1") + "/robot_rank"),
+					Text(cards + "opponent_section/card_section/robotcard_" + i + "/robot_rank"));
+			}
+			Assert.EndsWith(" 100", Text(cards + "reward_quantity"));
+		}
+
+		// A player without robots: the ladder needing an owned robot stays locked, and an empty roster can't
+		// go on to the map.
+		[Fact]
+		public void WithoutRobotsTheRosterCannotGoOnToTheMap()
+		{
+			EnterTagMode();
+			Tap("TagUIController/TagLadderSelectionScreen/m_scrollList/TagLadderContainer2(Clone)/TAG_LADDER_2");
+			Assert.True(EngineHost.FindExisting("TagUIController/TagLadderSelectionScreen").activeSelf);
+			Assert.False(EngineHost.FindExisting("TagUIController/TagRosterScreen").activeSelf);
+			Tap(Ladder0);
+			Tap("auto_assign_btn");
+			Tap("next_btn");
+			Assert.True(EngineHost.FindExisting("TagUIController/popup_message_screen").activeSelf);
+			Assert.False(EngineHost.FindExisting("TagUIController/TagMapScreen").activeSelf);
+		}
+
+		// The ladder's map rules on its data: a fight's stretch runs from the previous checkpoint (or the
+		// start) to the next one, and the checkpoint fight carries its reward box.
+		[Fact]
+		public void TheLadderMapRunsToTheCheckpointThatCarriesTheRewardBox()
+		{
+			TestGame.NewDataFolder();
+			TagLadderInfo.Instance.LoadLadder(eTagLadderType.TAG_LADDER_0);
+			Assert.Equal(new[] { 0, 1, 2, 3 }, TagLadderInfo.Instance.GetLadderInfo(1).Select(f => f.m_iFightNo).ToArray());
+			Assert.Equal(3, TagLadderInfo.Instance.GetNextCheckpoint(1));
+			Assert.Equal(0, TagLadderInfo.Instance.GetPreviousCheckpoint(2));
+			Assert.Equal(1, TagLadderInfo.Instance.GetCompletedCheckpoints(3));
+			Assert.Equal(new[] { 2, 2, 3, 3 }, Enumerable.Range(0, 4).Select(i => TagLadderInfo.Instance.GetLadderFightInfo(i).m_lstOppRobots.Count).ToArray());
+			Assert.Null(TagLadderInfo.Instance.isThisRewadFight(2));
+			RewardBox box = TagLadderInfo.Instance.isThisRewadFight(3);
+			Assert.Equal("tag_box_1", box.m_boxID);
+			Assert.Equal(new object[] { eRewardType.Currency, "coin", 500 }, new object[] { box.m_rewardItems[0].m_type, box.m_rewardItems[0].m_name, box.m_rewardItems[0].m_quantity });
+		}
 	}
 }
