@@ -32,24 +32,39 @@ namespace Host
 			{ "PVPScene", new[] { "MusicController:MusicController", "SoundManager:SoundManager", "PVPUIController:PVPUIController", "AsyncController:AsyncController" } },
 			{ "AssetDataScene", new[] { "AssetDataScreen:AssetDataScreen" } },
 		};
-		static readonly string[] m_ArenaRoots = { "MusicController:MusicController", "SoundManager:SoundManager", "CrowdSFXManager:CrowdSFXManager",
+		static readonly string[] m_ArenaRoots = { "MusicController:IngameMusicController", "SoundManager:SoundManager", "CrowdSFXManager:CrowdSFXManager",
 			"InitGame:InitGame", "InitInGameMenu:InitInGameMenu" };
 		static readonly string[] m_VictoryRoots = { "MusicController:MusicController", "SoundManager:SoundManager",
 			"InitVictoryScene:InitVictoryScene", "victory_menu:VictoryMenuController" };
 
-		// Prefab path -> what a prefab the game's scripts need holds: ":Class[,Class]" for its root, "child:Class[,Class]" for a child.
+		// Prefab path -> what a prefab the game's scripts need holds: ":Class[,Class]" for its root, "child/child:Class[,Class]" for a child.
 		static readonly Dictionary<string, string[]> m_Prefabs = new Dictionary<string, string[]>
 		{
 			{ "menu_scene_prefab/popup_message_screen", new[] { ":PopupMessageScreen" } },
 			{ "sdk_prefabs/inapp_framework", new[] { ":InappFrameWork", "inapp_purchase:InappPurchase" } },
 			{ "menuprefabs/inapp/plugin/unibill_inapp", new[] { ":Unibill_IAP_EventListener", "inapp_purchase_listener:InappPurchaseListener" } },
+			{ "controller_prefabs/ingame_menu", new[] { ":InGameController", "HUD:HUDScreen", "WinScreen:WinScreen", "PauseMenuScreen:PauseMenuScreen",
+				"tappableBuffPopUpScreen:TappableBuffPopUpScreen", "gameControllerHelpScreen:GameControllerHelpScreen",
+				"qte_attack/qte_tap_anim_attack:UIButton", "qte_defence/qte_tap_anim_defence:UIButton" } },
+			{ "ingame_menuprefabs/controls/controls", new[] { "joystick:DpadJoystick", "LeftPunchButton:PackedSprite,ActionButton", "RightPunchButton:PackedSprite,ActionButton",
+				"BlockButton:PackedSprite,ActionButton", "SpecialButton:PackedSprite,ActionButton" } },
+			{ "countdown/countdown", new[] { ":Countdown" } },
+			{ "prefabs3D/specialcamera", new[] { "SpecialCamera:SpecialCamera" } },
 		};
+
+		// Classes the game adds itself where it wants them (and looks up elsewhere only to see if they are there).
+		static readonly string[] m_NotHeld = { "AnimateParts" };
 
 		// Folders of images that the game loads without naming the kind of asset.
 		static readonly string[] m_ImageFolders = { "store_images/", "byor/starterpacks/", "LiveEventHorzImages/" };
 
-		// Arrays of scene objects that a root's component holds, by length (one music source per eMusicType track).
-		static readonly Dictionary<string, int> m_Arrays = new Dictionary<string, int> { { "MusicController.AudioSourcePool", 2 } };
+		// Arrays of scene objects that a root's component holds, by length (one music source per eMusicType / eIngameMusicType track).
+		static readonly Dictionary<string, int> m_Arrays = new Dictionary<string, int> { { "MusicController.AudioSourcePool", 2 },
+			{ "IngameMusicController.AudioSourcePool", 7 } };
+
+		// Values of a prefab's fields, by class: the controls' sprites are a unit wide and touch within their own size.
+		static readonly Dictionary<string, float> m_Values = new Dictionary<string, float> { { "PackedSprite.width", 1f }, { "PackedSprite.height", 1f },
+			{ "ActionButton.TouchRadiusScale", 1f } };
 
 		public static Action<string> Print = System.Console.WriteLine;
 		static Assembly m_Game;
@@ -70,6 +85,7 @@ namespace Host
 						EngineHost.SceneRoots.Add(g.Key);
 				foreach (string path in m_Prefabs.Keys)
 					EngineHost.SceneRoots.Add(path.Split('/').Last());
+				EngineHost.NotHeld.UnionWith(m_NotHeld);
 			}
 			foreach (string root in roots)
 			{
@@ -89,10 +105,15 @@ namespace Host
 			{
 				string[] parts = o.Split(':');
 				GameObject go = prefab;
-				if (parts[0] != "")
+				foreach (string name in parts[0].Split('/', StringSplitOptions.RemoveEmptyEntries))
 				{
-					go = new GameObject(parts[0]);
-					go.transform.parent = prefab.transform;
+					Transform t = go.transform.Find(name);
+					if (t == null)
+					{
+						t = new GameObject(name).transform;
+						t.parent = go.transform;
+					}
+					go = t.gameObject;
 				}
 				Add(go, parts[1]);
 			}
@@ -119,6 +140,24 @@ namespace Host
 
 		static void Fill(Component c, string cls)
 		{
+			// The scene's sound manager holds a sound for each name of its list.
+			if (cls == "SoundManager")
+			{
+				Type spec = m_Game.GetType("Sound_Specs");
+				string[] names = (string[])c.GetType().GetField("strSounds", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(c);
+				Array specs = Array.CreateInstance(spec, names.Length);
+				for (int i = 0; i < names.Length; i++)
+				{
+					object s = Activator.CreateInstance(spec);
+					spec.GetField("soundclip").SetValue(s, AudioClip.Create(names[i], 1, 1, 44100, false));
+					specs.SetValue(s, i);
+				}
+				c.GetType().GetField("sounds_specs").SetValue(c, specs);
+				c.GetType().GetMethod("Awake", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, null);
+			}
+			foreach (KeyValuePair<string, float> v in m_Values)
+				if (v.Key.StartsWith(cls + "."))
+					c.GetType().GetField(v.Key.Substring(cls.Length + 1)).SetValue(c, v.Value);
 			foreach (KeyValuePair<string, int> a in m_Arrays)
 			{
 				if (!a.Key.StartsWith(cls + "."))

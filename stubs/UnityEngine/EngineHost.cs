@@ -35,6 +35,8 @@ namespace UnityEngine
 		public static GameObject CreateSceneObject(string name) { return Engine.NewPlaceholder(name, null); }
 		// Root objects that only one scene (or prefab) holds: GameObject.Find makes no placeholder for them while another scene is loaded.
 		public static readonly HashSet<string> SceneRoots = new HashSet<string>();
+		// Classes that the game adds itself where it wants them: a placeholder gets none on look-up.
+		public static readonly HashSet<string> NotHeld = new HashSet<string>();
 	}
 
 	internal static class Engine
@@ -85,6 +87,12 @@ namespace UnityEngine
 		static object Invoke(Object target, MethodInfo m, object[] args)
 		{
 			s_depth++;
+			// An animation event gives the method the parameter of the kind it takes.
+			if (args != null && args.Length == 1 && args[0] is AnimationEvent ev && m.GetParameters().Length == 1)
+			{
+				Type p = m.GetParameters()[0].ParameterType;
+				args = new[] { p == typeof(float) ? ev.floatParameter : p == typeof(string) ? ev.stringParameter : (object)ev };
+			}
 			try { return m.Invoke(target, m.GetParameters().Length == 0 ? null : args); }
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
 			catch (Exception e) { Debug.LogException(e); }

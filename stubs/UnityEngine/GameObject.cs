@@ -60,7 +60,7 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			foreach (Component c in m_components) if (type.IsInstanceOfType(c) && !c.m_destroyed) return c;
-			if (!m_placeholder || !Engine.Creatable(type)) return null;
+			if (!m_placeholder || !Engine.Creatable(type) || EngineHost.NotHeld.Contains(type.Name)) return null;
 			if (Object.Alive(m_prefab)) m_prefab.GetComponent(type);
 			return Engine.AddComponent(this, type);
 		}
