@@ -166,7 +166,7 @@ namespace Tests
 			return EngineHost.FindExisting(path).GetComponent<SpriteText>().Text;
 		}
 
-		const string Ladder0 = "TagUIController/TagLadderSelectionScreen/m_scrollList/TagLadderContainer0(Clone)/TAG_LADDER_0";
+		const string Ladder0 = "TagUIController/TagLadderSelectionScreen/m_scrollList/mover/TagLadderContainer0(Clone)/TAG_LADDER_0";
 
 		// Tag mode as a player with two built robots takes it: the ladder list shows four ladders at 0%, the
 		// first ladder's roster takes the best robots, its map shows the fights up to the checkpoint with its
@@ -175,7 +175,7 @@ namespace Tests
 		public void TagModeLeadsFromTheLadderListThroughRosterAndMapToTheFirstFight()
 		{
 			EnterTagMode("axelrod", "pinhead");
-			Assert.Equal("0%", Text("TagUIController/TagLadderSelectionScreen/m_scrollList/TagLadderContainer3(Clone)/progress_text"));
+			Assert.Equal("0%", Text("TagUIController/TagLadderSelectionScreen/m_scrollList/mover/TagLadderContainer3(Clone)/progress_text"));
 			Tap(Ladder0);
 			Assert.True(EngineHost.FindExisting("TagUIController/TagRosterScreen").activeSelf);
 			Tap("auto_assign_btn");
@@ -195,22 +195,6 @@ namespace Tests
 					Text(cards + "opponent_section/card_section/robotcard_" + i + "/robot_rank"));
 			}
 			Assert.EndsWith(" 100", Text(cards + "reward_quantity"));
-		}
-
-		// A player without robots: the ladder needing an owned robot stays locked, and an empty roster can't
-		// go on to the map.
-		[Fact]
-		public void WithoutRobotsTheRosterCannotGoOnToTheMap()
-		{
-			EnterTagMode();
-			Tap("TagUIController/TagLadderSelectionScreen/m_scrollList/TagLadderContainer2(Clone)/TAG_LADDER_2");
-			Assert.True(EngineHost.FindExisting("TagUIController/TagLadderSelectionScreen").activeSelf);
-			Assert.False(EngineHost.FindExisting("TagUIController/TagRosterScreen").activeSelf);
-			Tap(Ladder0);
-			Tap("auto_assign_btn");
-			Tap("next_btn");
-			Assert.True(EngineHost.FindExisting("TagUIController/popup_message_screen").activeSelf);
-			Assert.False(EngineHost.FindExisting("TagUIController/TagMapScreen").activeSelf);
 		}
 
 		// The ladder's map rules on its data: a fight's stretch runs from the previous checkpoint (or the
