@@ -174,27 +174,36 @@ namespace Tests
 		[Fact]
 		public void TagModeLeadsFromTheLadderListThroughRosterAndMapToTheFirstFight()
 		{
-			EnterTagMode("axelrod", "pinhead");
-			Assert.Equal("0%", Text("TagUIController/TagLadderSelectionScreen/m_scrollList/mover/TagLadderContainer3(Clone)/progress_text"));
-			Tap(Ladder0);
-			Assert.True(EngineHost.FindExisting("TagUIController/TagRosterScreen").activeSelf);
-			Tap("auto_assign_btn");
-			Tap("next_btn");
-			Assert.True(EngineHost.FindExisting("TagUIController/TagMapScreen").activeSelf);
-			foreach (string node in new[] { "0", "1", "2", "3", "3_reward" })
-				Assert.NotNull(EngineHost.FindExisting("TagUIController/TagMapScreen/MapNodes/MapScroller/" + node));
-			Tap("TagUIController/TagMapScreen/MapNodes/MapScroller/0");
-			const string cards = "TagUIController/TagPrefightScreen/CM/";
-			Assert.Equal("AXELROD", Text(cards + "player_section/card_section/robotcard_0/AXELROD_0/robot_name"));
-			Assert.Equal("PINHEAD", Text(cards + "player_section/card_section/robotcard_1/PINHEAD_1/robot_name"));
-			for (int i = 0; i < 2; i++)
+			try
 			{
-				Assert.Equal("RIVAL", Text(cards + "opponent_section/card_section/robotcard_" + i + "/robot_name"));
-				// Difficulty 0: each opponent is rated as the player's robot it faces.
-				Assert.Equal(Text(cards + "player_section/card_section/robotcard_" + i + "/" + (i == 0 ? "AXELROD_0" : "PINHEAD_1") + "/robot_rank"),
-					Text(cards + "opponent_section/card_section/robotcard_" + i + "/robot_rank"));
+				EnterTagMode("axelrod", "pinhead");
+				Assert.Equal("0%", Text("TagUIController/TagLadderSelectionScreen/m_scrollList/mover/TagLadderContainer3(Clone)/progress_text"));
+				Tap(Ladder0);
+				Assert.True(EngineHost.FindExisting("TagUIController/TagRosterScreen").activeSelf);
+				Tap("auto_assign_btn");
+				Tap("next_btn");
+				Assert.True(EngineHost.FindExisting("TagUIController/TagMapScreen").activeSelf);
+				foreach (string node in new[] { "0", "1", "2", "3", "3_reward" })
+					Assert.NotNull(EngineHost.FindExisting("TagUIController/TagMapScreen/MapNodes/MapScroller/" + node));
+				Tap("TagUIController/TagMapScreen/MapNodes/MapScroller/0");
+				const string cards = "TagUIController/TagPrefightScreen/CM/";
+				Assert.Equal("AXELROD", Text(cards + "player_section/card_section/robotcard_0/AXELROD_0/robot_name"));
+				Assert.Equal("PINHEAD", Text(cards + "player_section/card_section/robotcard_1/PINHEAD_1/robot_name"));
+				for (int i = 0; i < 2; i++)
+				{
+					Assert.Equal("RIVAL", Text(cards + "opponent_section/card_section/robotcard_" + i + "/robot_name"));
+					// Difficulty 0: each opponent is rated as the player's robot it faces.
+					Assert.Equal(Text(cards + "player_section/card_section/robotcard_" + i + "/" + (i == 0 ? "AXELROD_0" : "PINHEAD_1") + "/robot_rank"),
+						Text(cards + "opponent_section/card_section/robotcard_" + i + "/robot_rank"));
+				}
+				Assert.EndsWith(" 100", Text(cards + "reward_quantity"));
 			}
-			Assert.EndsWith(" 100", Text(cards + "reward_quantity"));
+			finally
+			{
+				// Leaving tag mode as the game does when it goes back to the menu.
+				Globals.isTagMode = false;
+				Globals.LastScreenInfo.Contoller = 0;
+			}
 		}
 
 		// The ladder's map rules on its data: a fight's stretch runs from the previous checkpoint (or the
