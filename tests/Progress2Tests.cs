@@ -1,0 +1,172 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using SecureData;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	// The reward calendar with the server's date, the gacha card it gives, live events and the daily challenge.
+	public class Progress2Tests
+	{
+		const string Calendar = "MainUIController/CalendarScreen/CM/";
+
+		// This machine's stand-in for the time server: its date page answers Date (yyyy-M-d); anything else, the
+		// connectivity ping included, is not found, so the game stays logged out. Stopped when disposed.
+		sealed class TimeServer : IDisposable
+		{
+			readonly HttpListener m_listener = new HttpListener();
+			public volatile string Date;
+
+			public TimeServer(string date)
+			{
+				Date = date;
+				TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+				probe.Start();
+				int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+				probe.Stop();
+				m_listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+				m_listener.Start();
+				Environment.SetEnvironmentVariable("GAME_NET_HOST", "http://127.0.0.1:" + port);
+				new Thread(Serve) { IsBackground = true }.Start();
+			}
+
+			void Serve()
+			{
+				try
+				{
+					while (m_listener.IsListening)
+					{
+						HttpListenerContext c = m_listener.GetContext();
+						string body = c.Request.Url.AbsolutePath == "/ServerTime/time.php" ? Date : null;
+						c.Response.StatusCode = body == null ? 404 : 200;
+						byte[] bytes = Encoding.UTF8.GetBytes(body ?? "not found");
+						c.Response.OutputStream.Write(bytes, 0, bytes.Length);
+						c.Response.Close();
+					}
+				}
+				catch (HttpListenerException) { }
+				catch (ObjectDisposedException) { }
+			}
+
+			public void Dispose()
+			{
+				Environment.SetEnvironmentVariable("GAME_NET_HOST", null);
+				m_listener.Close();
+			}
+		}
+
+		static bool RunOnline(Func<bool> done, int maxFrames)
+		{
+			return TestGame.RunUntil(() => { Thread.Sleep(1); return done(); }, maxFrames);
+		}
+
+		static bool Shown(string path)
+		{
+			GameObject go = EngineHost.FindExisting(path);
+			return go != null && go.activeInHierarchy;
+		}
+
+		static string Screen()
+		{
+			return string.Join("\n", EngineHost.RootObjects().Select(EZHostInput.Describe));
+		}
+
+		static void Tap(string path)
+		{
+			Assert.True(EZHostInput.Tap(EngineHost.FindExisting(path)), path + "\n" + Screen());
+			TestGame.RunUntil(() => false, 3);
+		}
+
+		static MainController Menu()
+		{
+			return GameObject.Find("MainUIController").GetComponent<MainController>();
+		}
+
+		static void BootToMenu()
+		{
+			TestGame.Boot();
+			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("Video_Logo"), 300));
+			TestGame.RunUntil(() => false, 30);
+			Host.GameHost.Execute("tap legal_info_popup/main_section/accept_button");
+			Assert.True(RunOnline(() => TestGame.SceneLoaded("Menu3Dscene"), 300));
+		}
+
+		static int Cards(eCardType type)
+		{
+			GachaInventoryData.Instance.InitGachaList();
+			GachaCard card = GachaInventoryData.Instance.GetGachaCardInfo(type);
+			return card == null ? 0 : (int)card.Qty;
+		}
+
+		// J16: the menu's first screen is the reward calendar; with the time server's date it gives the running
+		// calendar's first day (an energy core card, then the title screen on "continue").
+		[Fact]
+		public void TheCalendarGivesTheFirstDaysRewardOnTheServersDate()
+		{
+			using (new TimeServer("2026-12-13"))
+			{
+				BootToMenu();
+				Assert.True(RunOnline(() => Shown(Calendar + "reward_section"), 300), Screen());
+				Assert.Equal(2, Cards(eCardType.EnergyCore));
+				Assert.Equal("2026-12-13", CustomPlayerPref.GetString("PrimaryCalCollectDate"));
+				Tap(Calendar + "reward_section/continue_btn");
+				Assert.True(TestGame.RunUntil(() => !Shown(Calendar + "reward_section"), 100));
+				Tap(Calendar + "calendar_bg/close_btn");
+				Assert.Equal("title_screen", Menu().CurrentScreenName);
+			}
+		}
+
+		// One reward a server day: the same day again gives nothing, the next day the second day's reward; a date
+		// set back or no answer from the time server gives nothing, whatever this machine's clock says.
+		[Fact]
+		public void TheCalendarGivesOneRewardAServerDay()
+		{
+			using (TimeServer server = new TimeServer("2026-12-13"))
+			{
+				BootToMenu();
+				Assert.True(RunOnline(() => Shown(Calendar + "reward_section"), 300), Screen());
+				int coins = (int)UserData.Instance.Balance.Coins;
+				foreach (string date in new[] { "2026-12-13", "2026-12-12", null })
+				{
+					server.Date = date;
+					Assert.False(ShowCalendar(), date);
+					Assert.Equal(2, Cards(eCardType.EnergyCore));
+					Assert.Equal(coins, (int)UserData.Instance.Balance.Coins);
+				}
+				server.Date = "2026-12-14";
+				Assert.True(ShowCalendar());
+				Assert.Equal(coins + 500, (int)UserData.Instance.Balance.Coins);
+				Assert.Equal(1, CustomPlayerPref.GetInt("PrimaryCalCurrDay"));
+			}
+		}
+
+		// A server date outside every calendar (before the running one starts) gives no reward.
+		[Fact]
+		public void NoCalendarRunsBeforeItsStartDate()
+		{
+			using (new TimeServer("2026-11-30"))
+			{
+				BootToMenu();
+				Assert.True(RunOnline(() => Menu().CurrentScreenName == "title_screen", 300), Menu().CurrentScreenName);
+				Assert.Equal(0, Cards(eCardType.EnergyCore));
+				Assert.Equal("", CustomPlayerPref.GetString("PrimaryCalCollectDate"));
+			}
+		}
+
+		// The calendar shown again (as the menu shows it); true if it gave a reward, false if it went on to the title.
+		static bool ShowCalendar()
+		{
+			Menu().ShowScreen("CalendarScreen");
+			Assert.True(RunOnline(() => Shown(Calendar + "reward_section") || Menu().CurrentScreenName == "title_screen", 300));
+			bool given = Shown(Calendar + "reward_section");
+			if (given)
+				Tap(Calendar + "reward_section/continue_btn");
+			return given;
+		}
+	}
+}
