@@ -1078,7 +1078,7 @@ public class GachaInventoryScreen : PopupMessageScreen, IScreen
                         string strImagesPath = "menuprefabs/gacha_system/images/upgrade_" + GachaInventoryData.Instance.GetGachaInventoryDataList()[index].Item.ToLower();
                         tCardPicture.GetComponent<MeshRenderer>().material.mainTexture = AssetBundles.LoadResource(strImagesPath) as Texture2D;
 
-                        Transform tCardInfo = Instantiate(AssetBundles.LoadResource("menuprefabs/gacha_system/gachainventory_card_info")as Transform) as Transform;
+                        Transform tCardInfo = Instantiate(AssetBundles.LoadResource("menuprefabs/gacha_system/gachainventory_card_info", typeof(Transform)) as Transform);
                         tCardInfo.name = "card_info";
                         tCardInfo.transform.parent = tCardPicture.transform;                        
                         tCardInfo.transform.localPosition = Card_info_pos;
@@ -1092,7 +1092,7 @@ public class GachaInventoryScreen : PopupMessageScreen, IScreen
                         // The badge only appears when there is more than one copy.
                         if (GachaInventoryData.Instance.GetGachaInventoryDataList()[index].Qty > 1)
                         {
-                            Transform tCardBadge = Instantiate(AssetBundles.LoadResource("menuprefabs/gacha_system/gachainventory_badge")as Transform) as Transform;
+                            Transform tCardBadge = Instantiate(AssetBundles.LoadResource("menuprefabs/gacha_system/gachainventory_badge", typeof(Transform)) as Transform);
                             tCardBadge.name = "badge";
                             tCardBadge.parent = InventoryCard.transform;
                             tCardBadge.localPosition = Card_Badge_pos;
@@ -1111,7 +1111,7 @@ public class GachaInventoryScreen : PopupMessageScreen, IScreen
 
                         if (GachaInventoryData.Instance.GetGachaInventoryDataList()[index].Qty > 1)
                         {
-                            Transform tCardBadge = Instantiate(AssetBundles.LoadResource("menuprefabs/gacha_system/gachainventory_badge")as Transform) as Transform;
+                            Transform tCardBadge = Instantiate(AssetBundles.LoadResource("menuprefabs/gacha_system/gachainventory_badge", typeof(Transform)) as Transform);
                             tCardBadge.name = "badge";
                             tCardBadge.parent = InventoryCard.transform;
                             tCardBadge.localPosition = Card_Badge_pos;
@@ -1129,7 +1129,7 @@ public class GachaInventoryScreen : PopupMessageScreen, IScreen
 
                         if (GachaInventoryData.Instance.GetGachaInventoryDataList()[index].Qty > 1)
                         {
-                            Transform tCardBadge = Instantiate(AssetBundles.LoadResource("menuprefabs/gacha_system/gachainventory_badge")as Transform) as Transform;
+                            Transform tCardBadge = Instantiate(AssetBundles.LoadResource("menuprefabs/gacha_system/gachainventory_badge", typeof(Transform)) as Transform);
                             tCardBadge.name = "badge";
                             tCardBadge.parent = InventoryCard.transform;
                             tCardBadge.localPosition = Card_Badge_pos;
@@ -1147,7 +1147,7 @@ public class GachaInventoryScreen : PopupMessageScreen, IScreen
 
                         if (GachaInventoryData.Instance.GetGachaInventoryDataList()[index].Qty > 1)
                         {
-                            Transform tCardBadge = Instantiate(AssetBundles.LoadResource("menuprefabs/gacha_system/gachainventory_badge")as Transform) as Transform;
+                            Transform tCardBadge = Instantiate(AssetBundles.LoadResource("menuprefabs/gacha_system/gachainventory_badge", typeof(Transform)) as Transform);
                             tCardBadge.name = "badge";
                             tCardBadge.parent = InventoryCard.transform;
                             tCardBadge.localPosition = Card_Badge_pos;
@@ -1165,7 +1165,7 @@ public class GachaInventoryScreen : PopupMessageScreen, IScreen
 
                         if (GachaInventoryData.Instance.GetGachaInventoryDataList()[index].Qty > 1)
                         {
-                            Transform tCardBadge = Instantiate(AssetBundles.LoadResource("menuprefabs/gacha_system/gachainventory_badge")as Transform) as Transform;
+                            Transform tCardBadge = Instantiate(AssetBundles.LoadResource("menuprefabs/gacha_system/gachainventory_badge", typeof(Transform)) as Transform);
                             tCardBadge.name = "badge";
                             tCardBadge.parent = InventoryCard.transform;
                             tCardBadge.localPosition = Card_Badge_pos;
@@ -1189,7 +1189,7 @@ public class GachaInventoryScreen : PopupMessageScreen, IScreen
 
                         if (GachaInventoryData.Instance.GetGachaInventoryDataList()[index].Qty > 1)
                         {
-                            Transform tCardBadge = Instantiate(AssetBundles.LoadResource("menuprefabs/gacha_system/gachainventory_badge")as Transform) as Transform;
+                            Transform tCardBadge = Instantiate(AssetBundles.LoadResource("menuprefabs/gacha_system/gachainventory_badge", typeof(Transform)) as Transform);
                             tCardBadge.name = "badge";
                             tCardBadge.parent = InventoryCard.transform;
                             tCardBadge.localPosition = Card_Badge_pos;
@@ -1208,7 +1208,7 @@ public class GachaInventoryScreen : PopupMessageScreen, IScreen
 
                         if (GachaInventoryData.Instance.GetGachaInventoryDataList()[index].Qty > 1)
                         {
-                            Transform tCardBadge = Instantiate(AssetBundles.LoadResource("menuprefabs/gacha_system/gachainventory_badge")as Transform) as Transform;
+                            Transform tCardBadge = Instantiate(AssetBundles.LoadResource("menuprefabs/gacha_system/gachainventory_badge", typeof(Transform)) as Transform);
                             tCardBadge.name = "badge";
                             tCardBadge.parent = InventoryCard.transform;
                             tCardBadge.localPosition = Card_Badge_pos;
@@ -1224,7 +1224,7 @@ public class GachaInventoryScreen : PopupMessageScreen, IScreen
                         string strImagesPath = "menuprefabs/gacha_system/images/energycore_expansion";
                         tCardPicture.GetComponent<MeshRenderer>().material.mainTexture = AssetBundles.LoadResource(strImagesPath) as Texture2D;
 
-                        Transform tCardInfo = Instantiate(AssetBundles.LoadResource("menuprefabs/gacha_system/gachainventory_card_info")as Transform) as Transform;
+                        Transform tCardInfo = Instantiate(AssetBundles.LoadResource("menuprefabs/gacha_system/gachainventory_card_info", typeof(Transform)) as Transform);
                         tCardInfo.name = "card_info";
                         tCardInfo.transform.parent = tCardPicture.transform;
                         tCardInfo.transform.localPosition = Card_info_pos;
@@ -1237,7 +1237,7 @@ public class GachaInventoryScreen : PopupMessageScreen, IScreen
 
                         if (GachaInventoryData.Instance.GetGachaInventoryDataList()[index].Qty > 1)
                         {
-                            Transform tCardBadge = Instantiate(AssetBundles.LoadResource("menuprefabs/gacha_system/gachainventory_badge")as Transform) as Transform;
+                            Transform tCardBadge = Instantiate(AssetBundles.LoadResource("menuprefabs/gacha_system/gachainventory_badge", typeof(Transform)) as Transform);
                             tCardBadge.name = "badge";
                             tCardBadge.parent = InventoryCard.transform;
                             tCardBadge.localPosition = Card_Badge_pos;
@@ -1253,7 +1253,7 @@ public class GachaInventoryScreen : PopupMessageScreen, IScreen
                         string strImagesPath = "menuprefabs/gacha_system/images/time_expansion";
                         tCardPicture.GetComponent<MeshRenderer>().material.mainTexture = AssetBundles.LoadResource(strImagesPath) as Texture2D;
 
-                        Transform tCardInfo = Instantiate(AssetBundles.LoadResource("menuprefabs/gacha_system/gachainventory_card_info")as Transform) as Transform;
+                        Transform tCardInfo = Instantiate(AssetBundles.LoadResource("menuprefabs/gacha_system/gachainventory_card_info", typeof(Transform)) as Transform);
                         tCardInfo.name = "card_info";
                         tCardInfo.transform.parent = tCardPicture.transform;
                         tCardInfo.transform.localPosition = Card_info_pos;
@@ -1268,7 +1268,7 @@ public class GachaInventoryScreen : PopupMessageScreen, IScreen
 
                         if (GachaInventoryData.Instance.GetGachaInventoryDataList()[index].Qty > 1)
                         {
-                            Transform tCardBadge = Instantiate(AssetBundles.LoadResource("menuprefabs/gacha_system/gachainventory_badge")as Transform) as Transform;
+                            Transform tCardBadge = Instantiate(AssetBundles.LoadResource("menuprefabs/gacha_system/gachainventory_badge", typeof(Transform)) as Transform);
                             tCardBadge.name = "badge";
                             tCardBadge.parent = InventoryCard.transform;
                             tCardBadge.localPosition = Card_Badge_pos;
@@ -1286,7 +1286,7 @@ public class GachaInventoryScreen : PopupMessageScreen, IScreen
 
                         if (GachaInventoryData.Instance.GetGachaInventoryDataList()[index].Qty > 1)
                         {
-                            Transform tCardBadge = Instantiate(AssetBundles.LoadResource("menuprefabs/gacha_system/gachainventory_badge")as Transform) as Transform;
+                            Transform tCardBadge = Instantiate(AssetBundles.LoadResource("menuprefabs/gacha_system/gachainventory_badge", typeof(Transform)) as Transform);
                             tCardBadge.name = "badge";
                             tCardBadge.parent = InventoryCard.transform;
                             tCardBadge.localPosition = Card_Badge_pos;
@@ -1304,7 +1304,7 @@ public class GachaInventoryScreen : PopupMessageScreen, IScreen
 
                         if (GachaInventoryData.Instance.GetGachaInventoryDataList()[index].Qty > 1)
                         {
-                            Transform tCardBadge = Instantiate(AssetBundles.LoadResource("menuprefabs/gacha_system/gachainventory_badge")as Transform) as Transform;
+                            Transform tCardBadge = Instantiate(AssetBundles.LoadResource("menuprefabs/gacha_system/gachainventory_badge", typeof(Transform)) as Transform);
                             tCardBadge.name = "badge";
                             tCardBadge.parent = InventoryCard.transform;
                             tCardBadge.localPosition = Card_Badge_pos;

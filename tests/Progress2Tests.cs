@@ -14,6 +14,7 @@ namespace Tests
 	public class Progress2Tests
 	{
 		const string Calendar = "MainUIController/CalendarScreen/CM/";
+		const string Inventory = "MainUIController/gacha_inventory_screen/";
 
 		// This machine's stand-in for the time server: its date page answers Date (yyyy-M-d); anything else, the
 		// connectivity ping included, is not found, so the game stays logged out. Stopped when disposed.
@@ -156,6 +157,47 @@ namespace Tests
 				Assert.Equal(0, Cards(eCardType.EnergyCore));
 				Assert.Equal("", CustomPlayerPref.GetString("PrimaryCalCollectDate"));
 			}
+		}
+
+		// J27: the energy core card the calendar gave is used from the inventory (the top bar's button): it refills the
+		// battery by its two units and leaves the inventory.
+		[Fact]
+		public void TheCalendarsEnergyCoreCardRefillsTheBattery()
+		{
+			using (new TimeServer("2026-12-13"))
+			{
+				BootToMenu();
+				Assert.True(RunOnline(() => Shown(Calendar + "reward_section"), 300), Screen());
+			}
+			Tap(Calendar + "reward_section/continue_btn");
+			Tap(Calendar + "calendar_bg/close_btn");
+			RobotBattery battery = UserData.Instance.RobotBattery;
+			battery.ConsumeBatteryLevelByValue(3);
+			int level = battery.BatteryLevel;
+			Tap("MainUIController/userdata/LT/gacha_inventory_button");
+			Tap(Inventory + "CM/inventory_scrolllist/mover/container_0/0/card_bg");
+			Tap(Inventory + "CB/use_button");
+			Assert.Equal(level + 2, battery.BatteryLevel);
+			Assert.Equal(0, Cards(eCardType.EnergyCore));
+			Assert.Empty(GachaInventoryData.Instance.GetGachaInventoryDataList());
+		}
+
+		// With the battery full the card is kept: nothing is used.
+		[Fact]
+		public void AFullBatteryUsesNoEnergyCore()
+		{
+			using (new TimeServer("2026-12-13"))
+			{
+				BootToMenu();
+				Assert.True(RunOnline(() => Shown(Calendar + "reward_section"), 300), Screen());
+			}
+			Tap(Calendar + "reward_section/continue_btn");
+			Tap(Calendar + "calendar_bg/close_btn");
+			Tap("MainUIController/userdata/LT/gacha_inventory_button");
+			Tap(Inventory + "CM/inventory_scrolllist/mover/container_0/0/card_bg");
+			Tap(Inventory + "CB/use_button");
+			Assert.Equal(UserData.Instance.RobotBattery.MaxBatteryLevel, UserData.Instance.RobotBattery.BatteryLevel);
+			Assert.Equal(2, Cards(eCardType.EnergyCore));
 		}
 
 		// The calendar shown again (as the menu shows it); true if it gave a reward, false if it went on to the title.
