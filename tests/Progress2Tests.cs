@@ -200,6 +200,50 @@ namespace Tests
 			Assert.Equal(2, Cards(eCardType.EnergyCore));
 		}
 
+		// The menu's modes (career, then the map) with a built robot selected.
+		static void OpenModes()
+		{
+			BootToMenu();
+			TestGame.RunUntil(() => false, 100);
+			SelectBuiltRobot();
+			Tap("MainUIController/title_screen/CM/career_button");
+			Tap("MainUIController/new_owned_robot_screen/RM/Map_btn");
+			Assert.Equal("mode_selection_screen", Menu().CurrentScreenName);
+		}
+
+		// J25 as far as it goes: the challenge modes' daily challenge strip opens its popup with today's objectives
+		// and the milestones still to reach; the popup's close button ends it.
+		[Fact]
+		public void TheDailyChallengePopupShowsTodaysObjectivesAndMilestones()
+		{
+			const string Popup = "MainUIController/DailyChallengeMilestonePopup/CM/";
+			OpenModes();
+			Tap("MainUIController/mode_selection_screen/CM/challenges_mode/challenges_selection");
+			Assert.Equal("challenge_mode_selection", Menu().CurrentScreenName);
+			Tap("MainUIController/challenge_mode_selection/CM/daily_challenge_mode/selectionStrip");
+			Assert.True(Shown(Popup + "milestones_scrollist"), Screen());
+			Assert.Equal(3, EngineHost.FindExisting(Popup + "objective_scrollist").GetComponent<UIScrollList>().Count);
+			Assert.Equal(DailyChallenge.Instance.m_objDailyChallengeSO.m_listMilestone.Count, EngineHost.FindExisting(Popup + "milestones_scrollist").GetComponent<UIScrollList>().Count);
+			Tap(Popup + "popup_close_btn");
+			Assert.False(Shown(Popup + "milestones_scrollist"));
+		}
+
+		// The player's built robot (six owned bronze parts, default moves), selected.
+		static void SelectBuiltRobot()
+		{
+			CustomRobotData robot = new CustomRobotData();
+			robot.CustomRobotDisplayName = "Mine";
+			for (int i = 0; i < 6; i++)
+			{
+				robot.CustomRobotPartInfo[i] = "axelrod";
+				robot.CustomRobotPartIndex[i] = COwnedPartsInfo.Instance.AddPartInOwnedList("axelrod", (eBodyPartType)i, eLeague.BRONZE);
+			}
+			for (int i = 0; i < 11; i++)
+				robot.CustomRobotAnimInfo[i] = "bluebot";
+			CustomRobotHandler.Instance.SaveCustomRobot(robot);
+			UserData.Instance.PlayerRobotName = robot.CustomRobotName;
+		}
+
 		// The calendar shown again (as the menu shows it); true if it gave a reward, false if it went on to the title.
 		static bool ShowCalendar()
 		{
