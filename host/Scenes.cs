@@ -50,6 +50,8 @@ namespace Host
 				"BlockButton:ActionButton", "SpecialButton:ActionButton" } },
 			{ "countdown/countdown", new[] { ":Countdown" } },
 			{ "prefabs3D/specialcamera", new[] { "SpecialCamera:SpecialCamera" } },
+			// The enter button sits two levels under its difficulty slot (the game reads the slot's name from the button).
+			{ "menuprefabs/LiveEvents/difficulty_container", new[] { "container_0/difficulty_info/buttons/enter_btn:UIButton", "container_1/difficulty_info/buttons/enter_btn:UIButton" } },
 		};
 
 		// Classes the game adds itself where it wants them (and looks up elsewhere only to see if they are there).

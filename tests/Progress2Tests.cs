@@ -16,12 +16,14 @@ namespace Tests
 		const string Calendar = "MainUIController/CalendarScreen/CM/";
 		const string Inventory = "MainUIController/gacha_inventory_screen/";
 
-		// This machine's stand-in for the time server: its date page answers Date (yyyy-M-d); anything else, the
-		// connectivity ping included, is not found, so the game stays logged out. Stopped when disposed.
+		// This machine's stand-in for the time servers: the date page answers Date (yyyy-M-d), the timer service Now
+		// (Unix ms), the connectivity ping only when Online; anything else is not found (no login). Stopped when disposed.
 		sealed class TimeServer : IDisposable
 		{
 			readonly HttpListener m_listener = new HttpListener();
 			public volatile string Date;
+			public volatile bool Online;
+			public long Now;
 
 			public TimeServer(string date)
 			{
@@ -43,7 +45,10 @@ namespace Tests
 					while (m_listener.IsListening)
 					{
 						HttpListenerContext c = m_listener.GetContext();
-						string body = c.Request.Url.AbsolutePath == "/ServerTime/time.php" ? Date : null;
+						string path = c.Request.Url.AbsolutePath;
+						string body = path == "/ServerTime/time.php" ? Date : path == "/" && Online ? "ok" : null;
+						if (path == "/timerapi/getTimerData" && Now > 0)
+							body = "{\"status\":\"ok\",\"timerData\":{\"timeId\":1,\"timeRemaining\":3600000,\"currentDateTime\":" + Now + "}}";
 						c.Response.StatusCode = body == null ? 404 : 200;
 						byte[] bytes = Encoding.UTF8.GetBytes(body ?? "not found");
 						c.Response.OutputStream.Write(bytes, 0, bytes.Length);
@@ -228,10 +233,63 @@ namespace Tests
 			Assert.False(Shown(Popup + "milestones_scrollist"));
 		}
 
+		static long Noon()
+		{
+			return new DateTimeOffset(2026, 12, 13, 12, 0, 0, TimeSpan.Zero).ToUnixTimeMilliseconds();
+		}
+
+		// J26 as far as it goes: with the network up and the timer service's date inside the listed event, the live
+		// events button loads the event scene; the event's newbie difficulty opens its prefight screen with the player's
+		// robot at full health and the difficulty's 30 points. (Finding an opponent needs the custom robot tables.)
+		[Fact]
+		public void ALiveEventIsEnteredToItsPrefightScreen()
+		{
+			const string Events = "LiveEventsUIController/EventSelectionScreen/CM/events_scroll/mover/";
+			const string Prefight = "LiveEventsUIController/EventPrefightScreen/";
+			using (TimeServer server = new TimeServer(null) { Now = Noon() })
+			{
+				OpenModes();
+				server.Online = true;
+				Assert.True(RunOnline(() => InternetCheker.bInternetAvailable, 600));
+				Tournament.Instance.PlayerProgressionFightIndex = 4;
+				Tap("MainUIController/mode_selection_screen/CM/live_events/selection");
+				Assert.True(RunOnline(() => TestGame.SceneLoaded("LiveEventsScene"), 300));
+				TestGame.RunUntil(() => false, 30);
+				Tap(Events + "roborumble_0/event_btn");
+				Tap(Events + "difficulty_section(Clone)/difficulties_scroll/mover/difficulty_container(Clone)/DIFF_0/difficulty_info/buttons/enter_btn");
+				Assert.Equal("roborumble", LiveEventsController.Instance.selectedEvent.eventName);
+				Assert.Equal("MINE", EngineHost.FindExisting(Prefight + "CM/player/name_bg/robot_name").GetComponent<SpriteText>().Text);
+				Assert.Equal("100", EngineHost.FindExisting(Prefight + "CM/player/health_bg/health_txt").GetComponent<SpriteText>().Text);
+				Assert.Equal("30", EngineHost.FindExisting(Prefight + "CM/vs_section/rewad_bg/fight_points_text/fight_points").GetComponent<SpriteText>().Text);
+			}
+		}
+
+		// Live events need the network, then the fourth career fight of the first tier: until then the button only
+		// shows a message and the menu stays.
+		[Fact]
+		public void LiveEventsNeedTheNetworkAndTheFourthCareerFight()
+		{
+			using (TimeServer server = new TimeServer(null) { Now = Noon() })
+			{
+				OpenModes();
+				Tap("MainUIController/mode_selection_screen/CM/live_events/selection");
+				Assert.True(Shown("MainUIController/popup_message_screen/CM/popup_section/ok_button"));
+				Tap("MainUIController/popup_message_screen/CM/popup_section/ok_button");
+				server.Online = true;
+				Assert.True(RunOnline(() => InternetCheker.bInternetAvailable, 600));
+				Tap("MainUIController/mode_selection_screen/CM/live_events/selection");
+				Assert.True(Shown("MainUIController/popup_message_screen/CM/popup_section/ok_button"));
+				TestGame.RunUntil(() => false, 30);
+				Assert.False(TestGame.SceneLoaded("LiveEventsScene"));
+				Assert.Equal("mode_selection_screen", Menu().CurrentScreenName);
+			}
+		}
+
 		// The player's built robot (six owned bronze parts, default moves), selected.
 		static void SelectBuiltRobot()
 		{
 			CustomRobotData robot = new CustomRobotData();
+			robot.CustomRobotSlot = 0;
 			robot.CustomRobotDisplayName = "Mine";
 			for (int i = 0; i < 6; i++)
 			{

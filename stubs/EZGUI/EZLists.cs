@@ -294,19 +294,14 @@ public class UIScrollList : MonoBehaviour, IUIObject
             m_snapDelegate(item);
     }
 
-    // A control inside the list was clicked: it becomes the last clicked, its item the selected one.
+    // A control inside the list was clicked: it becomes the last clicked; a list item itself clicked becomes the
+    // selected one (a control inside an item's container leaves the selection to the game).
     public void DidClick(IUIObject control)
     {
         m_lastClicked = control;
-        for (Transform t = control.transform; t != null && t != transform; t = t.parent)
-        {
-            IUIListObject item = EZHostInput.FindOn<IUIListObject>(t.gameObject);
-            if (item != null && m_items.Contains(item))
-            {
-                m_selected = item;
-                break;
-            }
-        }
+        IUIListObject item = EZHostInput.FindOn<IUIListObject>(control.gameObject);
+        if (item != null && m_items.Contains(item))
+            m_selected = item;
     }
 
     public void ValueChanged()
