@@ -262,6 +262,8 @@ namespace Tests
 				Assert.Equal("100", EngineHost.FindExisting(Prefight + "CM/player/health_bg/health_txt").GetComponent<SpriteText>().Text);
 				Assert.Equal("30", EngineHost.FindExisting(Prefight + "CM/vs_section/rewad_bg/fight_points_text/fight_points").GetComponent<SpriteText>().Text);
 			}
+			// A new process starts from the menu's own controller.
+			Globals.LastScreenInfo.Contoller = 0;
 		}
 
 		// Live events need the network, then the fourth career fight of the first tier: until then the button only

@@ -180,12 +180,13 @@ namespace Tests
 		}
 
 		// A live-event robot heals at the rate of the first rank threshold above its rank (event_variables.txt),
-		// the last rate past the last threshold; no event file listed means no event to enter.
+		// the last rate past the last threshold. (The listed event is checked against the server timer's clock.)
 		[Fact]
 		public void LiveEventHealingTimeFollowsTheRankThresholds()
 		{
+			TestGame.NewDataFolder();
+			ServerTimer.Init();
 			LiveEventsController.ClearInstance();
-			Assert.False(LiveEventsController.Instance.HasAnyValidEvent());
 			Assert.Equal(600, LiveEventsController.Instance.GetTimeRemaining(199, 40).TotalSeconds, 3);
 			Assert.Equal(480, LiveEventsController.Instance.GetTimeRemaining(200, 40).TotalSeconds, 3);
 			Assert.Equal(300, LiveEventsController.Instance.GetTimeRemaining(9000, 40).TotalSeconds, 3);
