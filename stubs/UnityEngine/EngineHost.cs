@@ -172,7 +172,7 @@ namespace UnityEngine
 			return c;
 		}
 
-		internal static Component AddComponent(GameObject go, Type type)
+		internal static Component AddComponent(GameObject go, Type type, bool fill = true)
 		{
 			if (!Object.Alive(go) || type == null) return null;
 			if (type == typeof(Transform)) return go.m_transform;
@@ -181,7 +181,7 @@ namespace UnityEngine
 				foreach (Type t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
 					if (t != null && !go.m_components.Any(x => t.IsInstanceOfType(x) && !x.m_destroyed)) AddComponent(go, t);
 			Component c = NewComponent(go, type);
-			if (go.m_placeholder) Fill(c);
+			if (go.m_placeholder && fill) Fill(c);
 			if (c is Behaviour b) Refresh(b, false);
 			return c;
 		}
@@ -364,6 +364,7 @@ namespace UnityEngine
 		{
 			GameObject d = parent == null ? new GameObject(s.name) : NewPlaceholder(s.name, parent);
 			d.m_placeholder = s.m_placeholder;
+			if (s.m_placeholder && s.m_transform.root.m_gameObject.m_asset) d.m_prefab = s;
 			d.m_activeSelf = s.m_activeSelf;
 			d.layer = s.layer;
 			d.tag = s.tag;
