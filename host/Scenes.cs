@@ -58,6 +58,8 @@ namespace Host
 			{ "ingame_menuprefabs/tappablebuffs_prefabs/buff_btn_DOUBLE_DAMAGE", new[] { ":UIButton,TappableBuffButton" } },
 			{ "ingame_menuprefabs/tappablebuffs_prefabs/buff_btn_FULL_DEFENSE", new[] { ":UIButton,TappableBuffButton" } },
 			{ "prefabs3D/specialcamera", new[] { "SpecialCamera:SpecialCamera" } },
+			// The enter button sits two levels under its difficulty slot (the game reads the slot's name from the button).
+			{ "menuprefabs/LiveEvents/difficulty_container", new[] { "container_0/difficulty_info/buttons/enter_btn:UIButton", "container_1/difficulty_info/buttons/enter_btn:UIButton" } },
 		};
 
 		// Classes the game adds itself where it wants them (and looks up elsewhere only to see if they are there).

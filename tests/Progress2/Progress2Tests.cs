@@ -1,0 +1,318 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using SecureData;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	// The reward calendar with the server's date, the gacha card it gives, live events and the daily challenge.
+	public class Progress2Tests
+	{
+		const string Calendar = "MainUIController/CalendarScreen/CM/";
+		const string Inventory = "MainUIController/gacha_inventory_screen/";
+
+		// This machine's stand-in for the time servers: the date page answers Date (yyyy-M-d), the timer service Now
+		// (Unix ms), the connectivity ping only when Online; anything else is not found (no login). Stopped when disposed.
+		sealed class TimeServer : IDisposable
+		{
+			readonly HttpListener m_listener = new HttpListener();
+			public volatile string Date;
+			public volatile bool Online;
+			public long Now;
+
+			public TimeServer(string date)
+			{
+				Date = date;
+				TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+				probe.Start();
+				int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+				probe.Stop();
+				m_listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+				m_listener.Start();
+				Environment.SetEnvironmentVariable("GAME_NET_HOST", "http://127.0.0.1:" + port);
+				new Thread(Serve) { IsBackground = true }.Start();
+			}
+
+			void Serve()
+			{
+				try
+				{
+					while (m_listener.IsListening)
+					{
+						HttpListenerContext c = m_listener.GetContext();
+						string path = c.Request.Url.AbsolutePath;
+						string body = path == "/ServerTime/time.php" ? Date : path == "/" && Online ? "ok" : null;
+						if (path == "/timerapi/getTimerData" && Now > 0)
+							body = "{\"status\":\"ok\",\"timerData\":{\"timeId\":1,\"timeRemaining\":3600000,\"currentDateTime\":" + Now + "}}";
+						c.Response.StatusCode = body == null ? 404 : 200;
+						byte[] bytes = Encoding.UTF8.GetBytes(body ?? "not found");
+						c.Response.OutputStream.Write(bytes, 0, bytes.Length);
+						c.Response.Close();
+					}
+				}
+				catch (HttpListenerException) { }
+				catch (ObjectDisposedException) { }
+			}
+
+			public void Dispose()
+			{
+				Environment.SetEnvironmentVariable("GAME_NET_HOST", null);
+				m_listener.Close();
+			}
+		}
+
+		static bool RunOnline(Func<bool> done, int maxFrames)
+		{
+			return TestGame.RunUntil(() => { Thread.Sleep(1); return done(); }, maxFrames);
+		}
+
+		static bool Shown(string path)
+		{
+			GameObject go = EngineHost.FindExisting(path);
+			return go != null && go.activeInHierarchy;
+		}
+
+		static string Screen()
+		{
+			return string.Join("\n", EngineHost.RootObjects().Select(EZHostInput.Describe));
+		}
+
+		static void Tap(string path)
+		{
+			Assert.True(EZHostInput.Tap(EngineHost.FindExisting(path)), path + "\n" + Screen());
+			TestGame.RunUntil(() => false, 3);
+		}
+
+		static MainController Menu()
+		{
+			return GameObject.Find("MainUIController").GetComponent<MainController>();
+		}
+
+		static void BootToMenu()
+		{
+			TestGame.Boot();
+			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("Video_Logo"), 300));
+			TestGame.RunUntil(() => false, 30);
+			Host.GameHost.Execute("tap legal_info_popup/main_section/accept_button");
+			Assert.True(RunOnline(() => TestGame.SceneLoaded("Menu3Dscene"), 300));
+		}
+
+		static int Cards(eCardType type)
+		{
+			GachaInventoryData.Instance.InitGachaList();
+			GachaCard card = GachaInventoryData.Instance.GetGachaCardInfo(type);
+			return card == null ? 0 : (int)card.Qty;
+		}
+
+		// J16: the menu's first screen is the reward calendar; with the time server's date it gives the running
+		// calendar's first day (an energy core card, then the title screen on "continue").
+		[Fact]
+		public void TheCalendarGivesTheFirstDaysRewardOnTheServersDate()
+		{
+			using (new TimeServer("2026-12-13"))
+			{
+				BootToMenu();
+				Assert.True(RunOnline(() => Shown(Calendar + "reward_section"), 300), Screen());
+				Assert.Equal(2, Cards(eCardType.EnergyCore));
+				Assert.Equal("2026-12-13", CustomPlayerPref.GetString("PrimaryCalCollectDate"));
+				Tap(Calendar + "reward_section/continue_btn");
+				Assert.True(TestGame.RunUntil(() => !Shown(Calendar + "reward_section"), 100));
+				Tap(Calendar + "calendar_bg/close_btn");
+				Assert.Equal("title_screen", Menu().CurrentScreenName);
+			}
+		}
+
+		// One reward a server day: the same day again gives nothing, the next day the second day's reward; a date
+		// set back or no answer from the time server gives nothing, whatever this machine's clock says.
+		[Fact]
+		public void TheCalendarGivesOneRewardAServerDay()
+		{
+			using (TimeServer server = new TimeServer("2026-12-13"))
+			{
+				BootToMenu();
+				Assert.True(RunOnline(() => Shown(Calendar + "reward_section"), 300), Screen());
+				int coins = (int)UserData.Instance.Balance.Coins;
+				foreach (string date in new[] { "2026-12-13", "2026-12-12", null })
+				{
+					server.Date = date;
+					Assert.False(ShowCalendar(), date);
+					Assert.Equal(2, Cards(eCardType.EnergyCore));
+					Assert.Equal(coins, (int)UserData.Instance.Balance.Coins);
+				}
+				server.Date = "2026-12-14";
+				Assert.True(ShowCalendar());
+				Assert.Equal(coins + 500, (int)UserData.Instance.Balance.Coins);
+				Assert.Equal(1, CustomPlayerPref.GetInt("PrimaryCalCurrDay"));
+			}
+		}
+
+		// A server date outside every calendar (before the running one starts) gives no reward.
+		[Fact]
+		public void NoCalendarRunsBeforeItsStartDate()
+		{
+			using (new TimeServer("2026-11-30"))
+			{
+				BootToMenu();
+				Assert.True(RunOnline(() => Menu().CurrentScreenName == "title_screen", 300), Menu().CurrentScreenName);
+				Assert.Equal(0, Cards(eCardType.EnergyCore));
+				Assert.Equal("", CustomPlayerPref.GetString("PrimaryCalCollectDate"));
+			}
+		}
+
+		// J27: the energy core card the calendar gave is used from the inventory (the top bar's button): it refills the
+		// battery by its two units and leaves the inventory.
+		[Fact]
+		public void TheCalendarsEnergyCoreCardRefillsTheBattery()
+		{
+			using (new TimeServer("2026-12-13"))
+			{
+				BootToMenu();
+				Assert.True(RunOnline(() => Shown(Calendar + "reward_section"), 300), Screen());
+			}
+			Tap(Calendar + "reward_section/continue_btn");
+			Tap(Calendar + "calendar_bg/close_btn");
+			RobotBattery battery = UserData.Instance.RobotBattery;
+			battery.ConsumeBatteryLevelByValue(3);
+			int level = battery.BatteryLevel;
+			Tap("MainUIController/userdata/LT/gacha_inventory_button");
+			Tap(Inventory + "CM/inventory_scrolllist/mover/container_0/0/card_bg");
+			Tap(Inventory + "CB/use_button");
+			Assert.Equal(level + 2, battery.BatteryLevel);
+			Assert.Equal(0, Cards(eCardType.EnergyCore));
+			Assert.Empty(GachaInventoryData.Instance.GetGachaInventoryDataList());
+		}
+
+		// With the battery full the card is kept: nothing is used.
+		[Fact]
+		public void AFullBatteryUsesNoEnergyCore()
+		{
+			using (new TimeServer("2026-12-13"))
+			{
+				BootToMenu();
+				Assert.True(RunOnline(() => Shown(Calendar + "reward_section"), 300), Screen());
+			}
+			Tap(Calendar + "reward_section/continue_btn");
+			Tap(Calendar + "calendar_bg/close_btn");
+			Tap("MainUIController/userdata/LT/gacha_inventory_button");
+			Tap(Inventory + "CM/inventory_scrolllist/mover/container_0/0/card_bg");
+			Tap(Inventory + "CB/use_button");
+			Assert.Equal(UserData.Instance.RobotBattery.MaxBatteryLevel, UserData.Instance.RobotBattery.BatteryLevel);
+			Assert.Equal(2, Cards(eCardType.EnergyCore));
+		}
+
+		// The menu's modes (career, then the map) with a built robot selected.
+		static void OpenModes()
+		{
+			BootToMenu();
+			TestGame.RunUntil(() => false, 100);
+			SelectBuiltRobot();
+			Tap("MainUIController/title_screen/CM/career_button");
+			Tap("MainUIController/new_owned_robot_screen/RM/Map_btn");
+			Assert.Equal("mode_selection_screen", Menu().CurrentScreenName);
+		}
+
+		// J25 as far as it goes: the challenge modes' daily challenge strip opens its popup with today's objectives
+		// and the milestones still to reach; the popup's close button ends it.
+		[Fact]
+		public void TheDailyChallengePopupShowsTodaysObjectivesAndMilestones()
+		{
+			const string Popup = "MainUIController/DailyChallengeMilestonePopup/CM/";
+			OpenModes();
+			Tap("MainUIController/mode_selection_screen/CM/challenges_mode/challenges_selection");
+			Assert.Equal("challenge_mode_selection", Menu().CurrentScreenName);
+			Tap("MainUIController/challenge_mode_selection/CM/daily_challenge_mode/selectionStrip");
+			Assert.True(Shown(Popup + "milestones_scrollist"), Screen());
+			Assert.Equal(3, EngineHost.FindExisting(Popup + "objective_scrollist").GetComponent<UIScrollList>().Count);
+			Assert.Equal(DailyChallenge.Instance.m_objDailyChallengeSO.m_listMilestone.Count, EngineHost.FindExisting(Popup + "milestones_scrollist").GetComponent<UIScrollList>().Count);
+			Tap(Popup + "popup_close_btn");
+			Assert.False(Shown(Popup + "milestones_scrollist"));
+		}
+
+		static long Noon()
+		{
+			return new DateTimeOffset(2026, 12, 13, 12, 0, 0, TimeSpan.Zero).ToUnixTimeMilliseconds();
+		}
+
+		// J26 as far as it goes: with the network up and the timer service's date inside the listed event, the live
+		// events button loads the event scene; the event's newbie difficulty opens its prefight screen with the player's
+		// robot at full health and the difficulty's 30 points. (Finding an opponent needs the custom robot tables.)
+		[Fact]
+		public void ALiveEventIsEnteredToItsPrefightScreen()
+		{
+			const string Events = "LiveEventsUIController/EventSelectionScreen/CM/events_scroll/mover/";
+			const string Prefight = "LiveEventsUIController/EventPrefightScreen/";
+			using (TimeServer server = new TimeServer(null) { Now = Noon() })
+			{
+				OpenModes();
+				server.Online = true;
+				Assert.True(RunOnline(() => InternetCheker.bInternetAvailable, 600));
+				Tournament.Instance.PlayerProgressionFightIndex = 4;
+				Tap("MainUIController/mode_selection_screen/CM/live_events/selection");
+				Assert.True(RunOnline(() => TestGame.SceneLoaded("LiveEventsScene"), 300));
+				TestGame.RunUntil(() => false, 30);
+				Tap(Events + "roborumble_0/event_btn");
+				Tap(Events + "difficulty_section(Clone)/difficulties_scroll/mover/difficulty_container(Clone)/DIFF_0/difficulty_info/buttons/enter_btn");
+				Assert.Equal("roborumble", LiveEventsController.Instance.selectedEvent.eventName);
+				Assert.Equal("MINE", EngineHost.FindExisting(Prefight + "CM/player/name_bg/robot_name").GetComponent<SpriteText>().Text);
+				Assert.Equal("100", EngineHost.FindExisting(Prefight + "CM/player/health_bg/health_txt").GetComponent<SpriteText>().Text);
+				Assert.Equal("30", EngineHost.FindExisting(Prefight + "CM/vs_section/rewad_bg/fight_points_text/fight_points").GetComponent<SpriteText>().Text);
+			}
+			// A new process starts from the menu's own controller.
+			Globals.LastScreenInfo.Contoller = 0;
+		}
+
+		// Live events need the network, then the fourth career fight of the first tier: until then the button only
+		// shows a message and the menu stays.
+		[Fact]
+		public void LiveEventsNeedTheNetworkAndTheFourthCareerFight()
+		{
+			using (TimeServer server = new TimeServer(null) { Now = Noon() })
+			{
+				OpenModes();
+				Tap("MainUIController/mode_selection_screen/CM/live_events/selection");
+				Assert.True(Shown("MainUIController/popup_message_screen/CM/popup_section/ok_button"));
+				Tap("MainUIController/popup_message_screen/CM/popup_section/ok_button");
+				server.Online = true;
+				Assert.True(RunOnline(() => InternetCheker.bInternetAvailable, 600));
+				Tap("MainUIController/mode_selection_screen/CM/live_events/selection");
+				Assert.True(Shown("MainUIController/popup_message_screen/CM/popup_section/ok_button"));
+				TestGame.RunUntil(() => false, 30);
+				Assert.False(TestGame.SceneLoaded("LiveEventsScene"));
+				Assert.Equal("mode_selection_screen", Menu().CurrentScreenName);
+			}
+		}
+
+		// The player's built robot (six owned bronze parts, default moves), selected.
+		static void SelectBuiltRobot()
+		{
+			CustomRobotData robot = new CustomRobotData();
+			robot.CustomRobotSlot = 0;
+			robot.CustomRobotDisplayName = "Mine";
+			for (int i = 0; i < 6; i++)
+			{
+				robot.CustomRobotPartInfo[i] = "axelrod";
+				robot.CustomRobotPartIndex[i] = COwnedPartsInfo.Instance.AddPartInOwnedList("axelrod", (eBodyPartType)i, eLeague.BRONZE);
+			}
+			for (int i = 0; i < 11; i++)
+				robot.CustomRobotAnimInfo[i] = "bluebot";
+			CustomRobotHandler.Instance.SaveCustomRobot(robot);
+			UserData.Instance.PlayerRobotName = robot.CustomRobotName;
+		}
+
+		// The calendar shown again (as the menu shows it); true if it gave a reward, false if it went on to the title.
+		static bool ShowCalendar()
+		{
+			Menu().ShowScreen("CalendarScreen");
+			Assert.True(RunOnline(() => Shown(Calendar + "reward_section") || Menu().CurrentScreenName == "title_screen", 300));
+			bool given = Shown(Calendar + "reward_section");
+			if (given)
+				Tap(Calendar + "reward_section/continue_btn");
+			return given;
+		}
+	}
+}
