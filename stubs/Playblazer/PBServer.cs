@@ -364,7 +364,7 @@ namespace Playblazer
             Run(u, e => Leaderboards.EntryFailed(e, tag), (s, r) =>
             {
                 List<LBEntry> all = Board(s, lbId);
-                Leaderboards.Entry(all.FirstOrDefault(e => e.user.id == r.Id), all.Count, lbId, tag);
+                Leaderboards.Entry(all.FirstOrDefault(e => e.user.id == r.Id) ?? new LBEntry { user = Fill(null, r) }, all.Count, lbId, tag);
             });
         }
 
