@@ -76,6 +76,7 @@ namespace Tests
 		{
 			Globals.bIsLoginPopupShown = false;
 			Globals.IsUserLoggedIn = false;
+			Globals.IsPvPBtnClicked = false;
 			InternetCheker.bInternetAvailable = false;
 			typeof(RG_AsyncMultiplayer).GetField("currentTimeInSeconds", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0.0);
 		}
@@ -160,21 +161,23 @@ namespace Tests
 		}
 
 		// J22 as far as it goes: past the first tier, the mode selection's PvP entry opens the PvP scene, whose
-		// login asks the league service for the running leagues (the league list itself stays empty yet).
+		// login asks the league service for the running leagues and, with the player's scores in them, shows them.
 		[Fact]
-		public void PvPOpensAndAsksForTheRunningLeaguesOnceTheFirstTierIsCleared()
+		public void PvPShowsTheRunningLeaguesOnceTheFirstTierIsCleared()
 		{
 			using (LoopbackServer net = new LoopbackServer())
 			{
+				LogInFromTheMenu("eve");
 				long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 				net.Leagues = "{\"status\":\"ok\",\"count\":1,\"leagues\":[" + League("bronze", RG_ServerLayer.RG_GameID, now) + "]}";
-				LogInFromTheMenu("eve");
 				ClearTheFirstTier();
 				NewModeSelectionScreen modes = UnityEngine.Object.FindObjectOfType<MainController>().obj_ModeSelectionscreenNew;
 				modes.GotoPVPScene();
 				Assert.True(RunOnline(() => Application.loadedLevelName == "PVPScene", 300));
-				Assert.True(RunOnline(() => EngineHost.FindExisting("PVPUIController/m_objPVPLeagueSelectionScreen/CM/leagues_scroll") != null, 300), Screen());
-				Assert.True(RunOnline(() => net.Asked.Contains("POST /api/fetchRunningLeague"), 300), string.Join(",", net.Asked));
+				const string Card = "PVPUIController/PVPLeagueSelectionScreen/CM/leagues_scroll/mover/bronze_0/";
+				Assert.True(RunOnline(() => Shown(Card + "league_btn"), 300), string.Join(",", net.Asked) + "\n" + Screen());
+				Assert.Equal("bronze", EngineHost.FindExisting(Card + "name_text").GetComponent<SpriteText>().Text);
+				Assert.Contains("POST /api/fetchRunningLeague", net.Asked);
 			}
 		}
 
