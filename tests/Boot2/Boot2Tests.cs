@@ -67,6 +67,42 @@ namespace Tests
 			Assert.True(Shows("MainUIController/title_screen/CM/challenge_menu_button"));
 		}
 
+		// The first fight after the build: the robot screen's map, the career's rookie sparring, the prefight's
+		// fight button; the player wins by touching the punch button and comes back to the menu's reward screen,
+		// which pays the fight's reward.
+		[Fact]
+		public void TheFirstFightIsWonWithPunchesAndPaysItsReward()
+		{
+			BuildTheFirstRobot();
+			Tap("MainUIController/new_owned_robot_screen/RM/Map_btn");
+			Assert.Equal(eTutorialStates.MODESEL_FORCE_INTRO, Globals.CurrTutorialState);
+			Tap("MainUIController/mode_selection_screen/CM/career_mode/career_selection");
+			Tap("MainUIController/CareerScreen/CM/freesparring_section/rookie_btn");
+			TestGame.RunUntil(() => false, 150);
+			Tap("MainUIController/ByorPrefightScreen/RB/cta_btn");
+			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("abandon_factory"), 600));
+			Assert.True(TestGame.RunUntil(() => GameStateMachine.GetState() == GameState.Fight_With_AI, 600));
+			ActionButton objPunch = EngineHost.FindExisting("ingame_menu").GetComponentsInChildren<ActionButton>(true)[0];
+			Camera camGUI = GameObject.Find("GUICamera").GetComponent<Camera>();
+			int iFrame = 0;
+			Assert.True(TestGame.RunUntil(() =>
+			{
+				if (iFrame++ % 10 == 0)
+					EngineHost.Touch(camGUI.WorldToScreenPoint(objPunch.transform.position));
+				return GameStateMachine.GetState() == GameState.Win_Animation;
+			}, 3000));
+			InGameController objIG = GameObject.Find("ingame_menu").GetComponent<InGameController>();
+			Assert.Equal(0f, objIG.m_acOpponent.HealthSystemReference.CurrentHealth);
+			Assert.True(objIG.m_acPlayer.HealthSystemReference.CurrentHealth > 0f);
+			int iCoins = SecureData.UserData.Instance.Balance.Coins;
+
+			Assert.True(TestGame.RunUntil(() => TestGame.Output.LastIndexOf("scene: Menu3Dscene") > TestGame.Output.IndexOf("scene: abandon_factory"), 600));
+			TestGame.RunUntil(() => false, 100);
+			Assert.True(RewardStats.Instance.WinFight);
+			Assert.True(Shows("MainUIController/rewardscreen_update/CM/next_button"));
+			Assert.Equal(iCoins + RewardStats.Instance.Total, (int)SecureData.UserData.Instance.Balance.Coins);
+		}
+
 		// A fresh save has no robot; the tutorial gives the build coins once, the two parts bought are paid
 		// and equipped on the tutorial's slot-0 robot, which becomes the selected robot, and the tutorial
 		// moves on to the first fight on the robot screen.
