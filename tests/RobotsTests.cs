@@ -1,12 +1,152 @@
 using System.Reflection;
+using Host;
+using UnityEngine;
 using Xunit;
 
 namespace Tests
 {
 	// Robot jobs through the game's own classes as its screens call them: build-your-own slots,
-	// part upgrades, colour packs.
+	// part upgrades, colour packs; and through the robot screen's own buttons: upgrade, crafting, legends.
 	public class RobotsTests
 	{
+		const string PartsScreen = "MainUIController/NewPartsSelectionScreen";
+		const string Popup = "MainUIController/popup_message_screen/CM/popup_section/ok_button";
+		const string Ministore = "MainUIController/ContextualMinistorePopupScreen/CM/popup_close_btn";
+
+		static void Tap(string path)
+		{
+			Assert.True(GameHost.Execute("tap " + path), path);
+			TestGame.RunUntil(() => false, 10);
+		}
+
+		static bool Shows(string path)
+		{
+			GameObject go = EngineHost.FindExisting(path);
+			return go != null && go.activeInHierarchy;
+		}
+
+		// A first launch whose build tutorial makes the first robot (axelrod head, pinhead torso), the
+		// tutorials ended, then the title's career button opens the robot screen.
+		static void ToTheRobotScreen(int iCoins)
+		{
+			Globals.LastScreenInfo.CurrentScreen = null;
+			MainController.m_objCustomRobotData = null;
+			TestGame.Boot();
+			NewLaunch(false);
+			SecureData.UserData.Instance.Init();
+			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("Video_Logo"), 300));
+			TestGame.RunUntil(() => false, 30);
+			GameHost.Execute("tap legal_info_popup/main_section/accept_button");
+			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("Menu3Dscene"), 300));
+			TestGame.RunUntil(() => false, 60);
+			string sStore = PartsScreen + "/CB/parts_section/scroll_section/store_parts_scroll/mover/";
+			string sBuy = PartsScreen + "/RM/part_info_bg/pricing_section/silver_button";
+			Tap("MainUIController/title_screen/CM/career_button");
+			Tap(PartsScreen + "/CM/tutorial_section/tutorial_bg");
+			Tap(PartsScreen + "/CM/tutorial_section/tutorial_bg");
+			Tap(PartsScreen + "/CB/part_type_section/head_btn");
+			Tap(sStore + "axelrod-HEAD-BRONZE-NONE/container_bg");
+			Tap(sBuy);
+			Tap(Popup);
+			Tap(PartsScreen + "/CB/part_type_section/torso_btn");
+			Tap(sStore + "pinhead-TORSO-BRONZE-NONE/container_bg");
+			Tap(sBuy);
+			Tap(Popup);
+			Tap("MainUIController/userdata/LT/backbutton");
+			Tap("MainUIController/new_owned_robot_screen/RM/Map_btn");
+			Tap("MainUIController/userdata/LT/backbutton");
+			Tap("MainUIController/userdata/LT/backbutton");
+			Globals.DISABLEDFTUE();
+			SecureData.UserData.Instance.Balance.SetCoins(iCoins);
+			Tap("MainUIController/title_screen/CM/career_button");
+		}
+
+		static int Coins
+		{
+			get { return SecureData.UserData.Instance.Balance.Coins; }
+		}
+
+		// The upgrade screen opens on the robot's head; too few coins for the next stage refuse it through
+		// the mini store and change nothing; with enough, the stage's price is paid and its delivery starts.
+		[Fact]
+		public void TheUpgradeScreenRefusesTooFewCoinsAndBuysTheNextStage()
+		{
+			ToTheRobotScreen(50);
+			Tap("MainUIController/new_owned_robot_screen/LM/Upgrade_btn");
+			const string Pricing = "MainUIController/upgrade_internal_parts_new/RM/part_panel/upgrade_pricing/silver_button";
+			Assert.Equal("AXELROD", EngineHost.FindExisting("MainUIController/upgrade_internal_parts_new/RM/part_panel/robot_name").GetComponent<SpriteText>().Text);
+			int iIndex = SecureData.UserData.Instance.SelectedRobot.CustomRobotData.CustomRobotPartIndex[(int)eBodyPartType.HEAD];
+			COwnedPartUpgrade objOwned = COwnedPartsInfo.Instance.GetPartInfo("axelrod", eBodyPartType.HEAD, iIndex).m_lOwnedPartUpgradesInfo[iIndex];
+
+			Tap(Pricing);
+			Assert.True(Shows(Ministore));
+			Assert.Equal(50, Coins);
+			Assert.Equal(eDeliveryStatus.DELIVERED, objOwned.m_eStatus);
+
+			Tap(Ministore);
+			Assert.False(Shows(Ministore));
+			SecureData.UserData.Instance.Balance.SetCoins(500);
+			Tap(Pricing);
+			Assert.Equal(400, Coins);
+			Assert.Equal(eDeliveryStatus.PENDING, objOwned.m_eStatus);
+			Assert.True(Shows("MainUIController/upgrade_internal_parts_new/RM/part_panel/skip_pricing/gold_button"));
+		}
+
+		// Crafting lists the robots' cores, the one held most first; its buy button pays the part's cores and
+		// steel for a new owned part, and refuses with a message when the cores run short.
+		[Fact]
+		public void CraftingPaysCoresAndSteelForAPartAndRefusesWhenTheyRunShort()
+		{
+			ToTheRobotScreen(0);
+			SecureData.UserData.Instance.Balance.SetRobotCores("pinhead", 15);
+			SecureData.UserData.Instance.Balance.SetSteel(100);
+			Tap("MainUIController/new_owned_robot_screen/LM/crafting_section/crafting_btn");
+			const string Cores = "MainUIController/CraftingScreen/CB/RobotCore/container/robot_core_scrollist/mover/";
+			Assert.Equal("15", EngineHost.FindExisting(Cores + "pinhead/selection/cores_bg").GetComponent<UIButton>().Text);
+			Assert.True(EngineHost.FindExisting(Cores + "pinhead/selection").GetComponent<UIRadioBtn>().Value);
+
+			Tap("MainUIController/CraftingScreen/CM/buy_btn");
+			Assert.Equal(5, SecureData.UserData.Instance.Balance.GetRobotCores("pinhead"));
+			Assert.Equal(80, (int)SecureData.UserData.Instance.Balance.Steel);
+			Assert.Single(COwnedPartsInfo.Instance.GetPartInfo("pinhead", eBodyPartType.HEAD, 0).m_lOwnedPartUpgradesInfo);
+			Assert.False(Shows(Popup));
+
+			Tap("MainUIController/CraftingScreen/CM/buy_btn");
+			Assert.True(Shows(Popup));
+			Assert.Equal(5, SecureData.UserData.Instance.Balance.GetRobotCores("pinhead"));
+			Assert.Equal(80, (int)SecureData.UserData.Instance.Balance.Steel);
+			Assert.Single(COwnedPartsInfo.Instance.GetPartInfo("pinhead", eBodyPartType.HEAD, 0).m_lOwnedPartUpgradesInfo);
+		}
+
+		// The legend screen shows the store's legend robot; too few coins refuse it through the mini store,
+		// enough buy it at its bronze price and make it the player's robot, which the robot screen then shows.
+		[Fact]
+		public void ALegendRobotIsRefusedForTooFewCoinsThenBoughtAndSelected()
+		{
+			ToTheRobotScreen(500);
+			Tap("MainUIController/new_owned_robot_screen/CB/Legend_Robot_btn");
+			const string Buy = "MainUIController/LegendRobotSelectionScreen/RM/robot_info_bg/pricing_section/silver_button";
+			Assert.True(Shows("MainUIController/LegendRobotSelectionScreen/CB/legend_robots_scroll/mover/noisyboy/container_bg"));
+			int iPrice = CRobotsInfo.Instance.GetRobotInfo("noisyboy", eLeague.BRONZE).m_objCost.Coins;
+			Assert.Equal(Globals.SILVER_SYMBOL + iPrice, EngineHost.FindExisting(Buy).GetComponent<UIButton>().Text);
+
+			Tap(Buy);
+			Assert.True(Shows(Ministore));
+			Assert.Equal(500, Coins);
+			Assert.False(COwnedRobotsInfo.Instance.IsRobotOwned("noisyboy"));
+
+			Tap(Ministore);
+			SecureData.UserData.Instance.Balance.SetCoins(1500);
+			Tap(Buy);
+			Assert.Equal(1500 - iPrice, Coins);
+			Assert.True(COwnedRobotsInfo.Instance.IsRobotOwned("noisyboy"));
+			Assert.Equal("noisyboy", SecureData.UserData.Instance.PlayerRobotName);
+			Tap(Popup);
+			Tap("MainUIController/userdata/LT/backbutton");
+			Assert.False(SecureData.UserData.Instance.SelectedRobot.IsCustomRobot);
+			Assert.Equal("NOISYBOY", EngineHost.FindExisting("MainUIController/new_owned_robot_screen/LM/RobotInfo/robot_name_txt").GetComponent<SpriteText>().Text);
+		}
+
 		static readonly eBodyPartType[] Parts = { eBodyPartType.HEAD, eBodyPartType.TORSO, eBodyPartType.R_HANDS,
 			eBodyPartType.L_HANDS, eBodyPartType.L_LEGS, eBodyPartType.R_LEGS };
 
