@@ -50,6 +50,7 @@ namespace Host
 				"BlockButton:ActionButton", "SpecialButton:ActionButton" } },
 			{ "countdown/countdown", new[] { ":Countdown" } },
 			{ "prefabs3D/specialcamera", new[] { "SpecialCamera:SpecialCamera" } },
+			{ "menuprefabs/byor/byor_anim_container", new[] { "anim_data/pricing_area/buy_btn:UIButton", "anim_data/pricing_area/equip_btn:UIButton" } },
 		};
 
 		// Classes the game adds itself where it wants them (and looks up elsewhere only to see if they are there).
