@@ -145,6 +145,99 @@ namespace Tests
 			Tap("MainUIController/userdata/LT/backbutton");
 			Assert.False(SecureData.UserData.Instance.SelectedRobot.IsCustomRobot);
 			Assert.Equal("NOISYBOY", EngineHost.FindExisting("MainUIController/new_owned_robot_screen/LM/RobotInfo/robot_name_txt").GetComponent<SpriteText>().Text);
+			// A legend robot's edit button opens the paint shop; back returns to the robot screen.
+			Tap("MainUIController/new_owned_robot_screen/LM/Edit_Robot_btn");
+			Assert.True(Shows("MainUIController/paint_shop_screen"));
+			Tap("MainUIController/userdata/LT/backbutton");
+			Assert.False(Shows("MainUIController/paint_shop_screen"));
+			Assert.True(Shows("MainUIController/new_owned_robot_screen/LM/Edit_Robot_btn"));
+		}
+
+		// The game started again on the same save, as the player's next launch.
+		static void Relaunch()
+		{
+			EngineHost.Reset();
+			typeof(TestGame).GetMethod("FreshSingletons", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+			TestGame.Output.Clear();
+			GameHost.Start();
+			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("Menu3Dscene"), 400));
+			TestGame.RunUntil(() => false, 60);
+			if (Shows(Popup))
+				Tap(Popup);
+		}
+
+		// The moves store of the player's robot (next launch, parts screen's moves button): a store move
+		// costing more coins than held is refused and changes nothing; with enough it is paid, owned,
+		// equipped in the robot's intro slot and saved with the robot.
+		[Fact]
+		public void AStoreMoveIsRefusedForTooFewCoinsThenBoughtAndEquipped()
+		{
+			ToTheRobotScreen(0);
+			Relaunch();
+			SecureData.UserData.Instance.Balance.SetCoins(400);
+			Tap("MainUIController/title_screen/CM/career_button");
+			Tap("MainUIController/new_owned_robot_screen/LM/Edit_Robot_btn");
+			Tap(PartsScreen + "/LM/nav_sections/moves_btn");
+			const string Store = "MainUIController/AnimationsSelectionScreen/RM/";
+			const string Move = Store + "store_anims_scroll/mover/Container_1/0_noisyboy";
+			Assert.Equal("£ 500", EngineHost.FindExisting(Move + "/coins_txt").GetComponent<SpriteText>().Text);
+			Tap(Move);
+			Tap(Move + "/pricing_area/buy_btn");
+			Tap(Store + "pricing_section/coins_btn");
+			Assert.True(Shows("MainUIController/popup_message_screen/CM/popup_section/no_button"));
+			Assert.Equal(400, Coins);
+			Assert.Null(OwnedAnims.Instance.GetOwnedAnim("noisyboy", eCustomRobotAnimTypes.INTRO));
+			Assert.Equal("bluebot", MainController.m_objCustomRobotData.CustomRobotAnimInfo[(int)eCustomRobotAnimTypes.INTRO]);
+
+			Tap("MainUIController/popup_message_screen/CM/popup_section/no_button");
+			SecureData.UserData.Instance.Balance.SetCoins(600);
+			Tap(Store + "pricing_section/coins_btn");
+			Assert.Equal(100, Coins);
+			Assert.NotNull(OwnedAnims.Instance.GetOwnedAnim("noisyboy", eCustomRobotAnimTypes.INTRO));
+			NewLaunch(false);
+			Assert.Equal("noisyboy", CustomRobotHandler.Instance.GetCustomRobotInfo(0).CustomRobotAnimInfo[(int)eCustomRobotAnimTypes.INTRO]);
+		}
+
+		// The robot's voice-over and name popup: an OK with no recording and an all-symbol name keeps no
+		// sound and names the robot PLAYER BOT; a recording from the microphone, saved with OK, is written
+		// as the slot's WAV (the microphone's sound, 3 s at 44.1 kHz), and the typed name loses its symbols.
+		[Fact]
+		public void TheRobotsVoiceOverIsRecordedToItsSlotsWavAndItsNameIsCleaned()
+		{
+			string sMic = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "robots-mic-" + System.Guid.NewGuid().ToString("N") + ".wav");
+			using (System.IO.BinaryWriter w = new System.IO.BinaryWriter(System.IO.File.Create(sMic)))
+			{
+				const int n = 8000;
+				w.Write("RIFF".ToCharArray()); w.Write(36 + n * 2); w.Write("WAVEfmt ".ToCharArray()); w.Write(16);
+				w.Write((short)1); w.Write((short)1); w.Write(8000); w.Write(16000); w.Write((short)2); w.Write((short)16);
+				w.Write("data".ToCharArray()); w.Write(n * 2);
+				for (int i = 0; i < n; i++)
+					w.Write((short)10000);
+			}
+			System.Environment.SetEnvironmentVariable("GAME_MIC_WAV", sMic);
+			ToTheRobotScreen(0);
+			const string Vo = "MainUIController/RecordRobotVOScreen/CM/popup_bg/";
+			string sWav = System.IO.Path.Combine(Application.persistentDataPath, "Robot_IntroVO_0.wav");
+
+			Tap("MainUIController/new_owned_robot_screen/LM/Record_Name_btn");
+			Assert.True(GameHost.Execute("type " + Vo + "name_input_section/name_input_btn $*£"));
+			Tap(Vo + "ok_button");
+			Assert.False(System.IO.File.Exists(sWav));
+			Assert.Equal("PLAYER BOT", SecureData.UserData.Instance.SelectedRobot.CustomRobotData.CustomRobotDisplayName);
+
+			Tap("MainUIController/new_owned_robot_screen/LM/Record_Name_btn");
+			Tap(Vo + "record_vo_section/record_button");
+			TestGame.RunUntil(() => false, 110);
+			Assert.True(GameHost.Execute("type " + Vo + "name_input_section/name_input_btn Iron*Fist"));
+			Tap(Vo + "ok_button");
+			System.Environment.SetEnvironmentVariable("GAME_MIC_WAV", null);
+			Assert.False(Shows(Vo + "ok_button"));
+			Assert.Equal("IronFist", SecureData.UserData.Instance.SelectedRobot.CustomRobotData.CustomRobotDisplayName);
+			byte[] wav = System.IO.File.ReadAllBytes(sWav);
+			Assert.Equal(44 + 3 * 44100 * 2, wav.Length);
+			Assert.Equal(44100, System.BitConverter.ToInt32(wav, 24));
+			Assert.InRange(System.BitConverter.ToInt16(wav, 44 + 2 * 100), (short)9990, (short)10000);
+			Assert.Equal(0, System.BitConverter.ToInt16(wav, 44 + 2 * 88200));
 		}
 
 		static readonly eBodyPartType[] Parts = { eBodyPartType.HEAD, eBodyPartType.TORSO, eBodyPartType.R_HANDS,
