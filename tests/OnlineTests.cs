@@ -80,10 +80,10 @@ namespace Tests
 			typeof(RG_AsyncMultiplayer).GetField("currentTimeInSeconds", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0.0);
 		}
 
-		static void BootToMenu()
+		static void BootToMenu(string serverDir = null)
 		{
 			FreshProcess();
-			Environment.SetEnvironmentVariable("GAME_SERVER_DIR", null);
+			Environment.SetEnvironmentVariable("GAME_SERVER_DIR", serverDir);
 			TestGame.Boot();
 			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("Video_Logo"), 300));
 			TestGame.RunUntil(() => false, 30);
@@ -98,14 +98,96 @@ namespace Tests
 		}
 
 		// The first launch with the network on: the login screen's create button makes the typed name a login.
-		static void LogInFromTheMenu(string name)
+		static void LogInFromTheMenu(string name, string serverDir = null)
 		{
-			BootToMenu();
+			BootToMenu(serverDir);
 			Assert.True(RunOnline(() => Shown(LoginScreen + "username_text_field"), 300), "no login screen");
 			Assert.True(InternetCheker.bInternetAvailable);
 			Host.GameHost.Execute("type " + LoginScreen + "username_text_field " + name);
 			Host.GameHost.Execute("tap " + LoginScreen + "Login/login_input_part/async_create_button");
 			Assert.True(RunOnline(() => Globals.IsUserLoggedIn, 300), "not logged in");
+		}
+
+		static void Tap(string path)
+		{
+			bool tapped = false;
+			RunOnline(() => tapped || (tapped = EngineHost.FindExisting(path) != null && EZHostInput.Tap(EngineHost.FindExisting(path))), 300);
+			Assert.True(tapped, path + "\n" + Screen());
+			RunOnline(() => false, 3);
+		}
+
+		static string Screen()
+		{
+			return string.Join("\n", System.Linq.Enumerable.Select(EngineHost.RootObjects(), EZHostInput.Describe));
+		}
+
+		// J31: the progress uploaded when the player leaves the profile for the menu reaches the server; a
+		// returning player on the same device with fresh prefs is offered that profile and gets its progress.
+		[Fact]
+		public void ProgressUploadedOnLeavingTheProfileComesBackToTheReturningPlayer()
+		{
+			string server = Path.Combine(Path.GetTempPath(), "game-server-" + Guid.NewGuid().ToString("N"));
+			using (LoopbackServer net = new LoopbackServer())
+			{
+				LogInFromTheMenu("dana", server);
+				Tap("MainUIController/userdata/LT/achievement_button");
+				Assert.True(RunOnline(() => Application.loadedLevelName == "ProfileScene", 100));
+				CustomPlayerPref.SetInt("USER_COIN", 4321);
+				Tap("ProfileScreenController/userdata/LT/backbutton");
+				Assert.True(RunOnline(() => Application.loadedLevelName == "Menu3Dscene", 300));
+				Assert.Contains("4321", File.ReadAllText(Path.Combine(server, "game_server.json")));
+			}
+			using (LoopbackServer net = new LoopbackServer())
+			{
+				BootToMenu(server);
+				Assert.Equal(0, CustomPlayerPref.GetInt("USER_COIN"));
+				Tap("MainUIController/pvp_returning_user_popup/CM/loadprofile_button");
+				Assert.True(RunOnline(() => CustomPlayerPref.GetInt("USER_COIN") == 4321, 300), Screen());
+				Assert.Equal("dana", RG_AsyncMultiplayer.UserName);
+			}
+		}
+
+		// Career progress as the win screen makes it: every fight of the first tier won in turn.
+		static void ClearTheFirstTier()
+		{
+			for (int i = 0; i < 30 && Tournament.Instance.CurrentProgressedTier == 0; i++)
+			{
+				Tournament.Instance.SelectedTier = 0;
+				Tournament.Instance.SelectedTournamentFight = Tournament.Instance.PlayerProgressionFightIndex;
+				Tournament.Instance.WinTournamentFight();
+			}
+			Assert.True(1 == Tournament.Instance.CurrentProgressedTier, Tournament.Instance.PlayerProgressionFightIndex + " " + Tournament.Instance.IsAllTournamentFightComplete + " " + Tournament.Instance.SelectedTier + " " + RobotsNameInfoInAllTiers.Instance.IsItLastTier(0));
+		}
+
+		// J22 as far as it goes: past the first tier, the mode selection's PvP entry opens the PvP scene, whose
+		// login asks the league service for the running leagues (the league list itself stays empty yet).
+		[Fact]
+		public void PvPOpensAndAsksForTheRunningLeaguesOnceTheFirstTierIsCleared()
+		{
+			using (LoopbackServer net = new LoopbackServer())
+			{
+				long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+				net.Leagues = "{\"status\":\"ok\",\"count\":1,\"leagues\":[" + League("bronze", RG_ServerLayer.RG_GameID, now) + "]}";
+				LogInFromTheMenu("eve");
+				ClearTheFirstTier();
+				NewModeSelectionScreen modes = UnityEngine.Object.FindObjectOfType<MainController>().obj_ModeSelectionscreenNew;
+				modes.GotoPVPScene();
+				Assert.True(RunOnline(() => Application.loadedLevelName == "PVPScene", 300));
+				Assert.True(RunOnline(() => EngineHost.FindExisting("PVPUIController/m_objPVPLeagueSelectionScreen/CM/leagues_scroll") != null, 300), Screen());
+				Assert.True(RunOnline(() => net.Asked.Contains("POST /api/fetchRunningLeague"), 300), string.Join(",", net.Asked));
+			}
+		}
+
+		// The opponents' difficulties follow the win streak's row of PvP_Global: the first row for a new
+		// player, and the last row for a streak above every threshold.
+		[Fact]
+		public void OpponentDifficultiesFollowTheWinStreakRows()
+		{
+			TestGame.NewDataFolder();
+			PvPController.ClearInstance();
+			Assert.Equal(ePvPDifficulty.EASY, PvPController.Instance.GenrateDifficulties(0)[0]);
+			Assert.Equal(ePvPDifficulty.INSANE, PvPController.Instance.GenrateDifficulties(5000)[2]);
+			Assert.Contains(PvPController.Instance.GenrateDifficulties(1)[1], new[] { ePvPDifficulty.EASY, ePvPDifficulty.MEDIUM });
 		}
 
 		static Newtonsoft.Json.Linq.JToken StoredUser()
@@ -127,9 +209,8 @@ namespace Tests
 			}
 		}
 
-		// J22 as far as it goes: the running leagues come from the league service's URL, here through
+		// The running leagues come from the league service's URL, here through
 		// GAME_NET_HOST to the loopback server; the game keeps the league for this game with its leaderboard.
-		// (The PvP scene itself needs the pvp_league data files, not shipped yet.)
 		[Fact]
 		public void TheRunningLeaguesComeFromTheLeagueServiceForTheLoggedInPlayer()
 		{
