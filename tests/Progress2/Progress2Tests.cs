@@ -238,11 +238,12 @@ namespace Tests
 			return new DateTimeOffset(2026, 12, 13, 12, 0, 0, TimeSpan.Zero).ToUnixTimeMilliseconds();
 		}
 
-		// J26 as far as it goes: with the network up and the timer service's date inside the listed event, the live
-		// events button loads the event scene; the event's newbie difficulty opens its prefight screen with the player's
-		// robot at full health and the difficulty's 30 points. (Finding an opponent needs the custom robot tables.)
+		// J26: with the network up and the timer service's date inside the listed event, the live events button loads
+		// the event scene; the event's newbie difficulty opens its prefight screen with the player's robot at full health
+		// and the difficulty's 30 points; find opponent brings the custom rival, fight loads an arena, the player punches
+		// it down and the event's result screen records the 30 points and a win streak of one.
 		[Fact]
-		public void ALiveEventIsEnteredToItsPrefightScreen()
+		public void ALiveEventFightIsWonFromItsPrefightScreenAndScoresItsPoints()
 		{
 			const string Events = "LiveEventsUIController/EventSelectionScreen/CM/events_scroll/mover/";
 			const string Prefight = "LiveEventsUIController/EventPrefightScreen/";
@@ -261,6 +262,25 @@ namespace Tests
 				Assert.Equal("MINE", EngineHost.FindExisting(Prefight + "CM/player/name_bg/robot_name").GetComponent<SpriteText>().Text);
 				Assert.Equal("100", EngineHost.FindExisting(Prefight + "CM/player/health_bg/health_txt").GetComponent<SpriteText>().Text);
 				Assert.Equal("30", EngineHost.FindExisting(Prefight + "CM/vs_section/rewad_bg/fight_points_text/fight_points").GetComponent<SpriteText>().Text);
+				Tap(Prefight + "CM/opponent/find_opp_btn");
+				Assert.Equal("RIVAL", EngineHost.FindExisting(Prefight + "CM/opponent/robot_info/name_bg/robot_name").GetComponent<SpriteText>().Text);
+				Tap(Prefight + "RB/fight/fight_btn");
+				Assert.True(RunOnline(() => GameStateMachine.GetState() == GameState.Fight_With_AI, 1500), string.Join("\n", TestGame.Output));
+				ActionButton punch = EngineHost.FindExisting("ingame_menu").GetComponentsInChildren<ActionButton>(true)[0];
+				Camera gui = GameObject.Find("GUICamera").GetComponent<Camera>();
+				int frame = 0;
+				Assert.True(RunOnline(() =>
+				{
+					if (frame++ % 10 == 0)
+						EngineHost.Touch(gui.WorldToScreenPoint(punch.transform.position));
+					return GameStateMachine.GetState() == GameState.Win_Animation;
+				}, 3000));
+				Assert.Equal(0f, GameObject.Find("ingame_menu").GetComponent<InGameController>().m_acOpponent.HealthSystemReference.CurrentHealth);
+				Assert.True(RunOnline(() => TestGame.Output.Count(line => line == "scene: LiveEventsScene") == 2, 1500), Screen());
+				TestGame.RunUntil(() => false, 30);
+				Assert.Equal(30, LiveEventsController.Instance.selectedEvent.GetScorePoints());
+				Assert.Equal(1, LiveEventsController.Instance.selectedEvent.GetWinSteak());
+				Assert.Equal("30", EngineHost.FindExisting("LiveEventsUIController/EventResultScreen/CM/event_info/score_value").GetComponent<SpriteText>().Text);
 			}
 			// A new process starts from the menu's own controller.
 			Globals.LastScreenInfo.Contoller = 0;
