@@ -82,10 +82,19 @@ namespace Host
 		}
 
 		// The UI library's input lives in the game's assembly.
+		// A handler that throws is logged, and the game goes on, as on the device.
 		static object CallInput(string method, params object[] args)
 		{
 			Type input = Assembly.Load("Program").GetType("EZHostInput");
-			return input == null ? null : input.GetMethod(method).Invoke(null, args);
+			try
+			{
+				return input == null ? null : input.GetMethod(method).Invoke(null, args);
+			}
+			catch (TargetInvocationException e)
+			{
+				UnityEngine.Debug.LogException(e.InnerException);
+				return true;
+			}
 		}
 	}
 
