@@ -148,6 +148,23 @@ namespace Tests
 			}
 		}
 
+		// An owned robot built of first-tier parts, as the robot builder saves it.
+		static void SelectBuiltRobot()
+		{
+			CustomRobotData objRobot = new CustomRobotData();
+			objRobot.CustomRobotSlot = 0;
+			objRobot.CustomRobotDisplayName = "Mine";
+			for (int i = 0; i < 6; i++)
+			{
+				objRobot.CustomRobotPartInfo[i] = "axelrod";
+				objRobot.CustomRobotPartIndex[i] = COwnedPartsInfo.Instance.AddPartInOwnedList("axelrod", (eBodyPartType)i, eLeague.BRONZE);
+			}
+			for (int i = 0; i < 11; i++)
+				objRobot.CustomRobotAnimInfo[i] = "bluebot";
+			CustomRobotHandler.Instance.SaveCustomRobot(objRobot);
+			SecureData.UserData.Instance.PlayerRobotName = objRobot.CustomRobotName;
+		}
+
 		// Career progress as the win screen makes it: every fight of the first tier won in turn.
 		static void ClearTheFirstTier()
 		{
@@ -161,16 +178,35 @@ namespace Tests
 		}
 
 		// J22 as far as it goes: past the first tier, the mode selection's PvP entry opens the PvP scene, whose
-		// login asks the league service for the running leagues and, with the player's scores in them, shows them.
+		// login asks the league service for the running leagues and shows them; the player with a robot joins
+		// the league and, for its coin cost, finds the other player saved on the server as an opponent.
 		[Fact]
 		public void PvPShowsTheRunningLeaguesOnceTheFirstTierIsCleared()
 		{
+			// Three other players, each with a robot saved on the server, play on another device.
+			NewServer();
+			foreach (string other in new[] { "bob", "cy", "dee" })
+			{
+				Restart();
+				string saved = null, loggedIn = null;
+				RG_AsyncMultiplayer.OnLoginSuccessEvent = (p, tag) => loggedIn = tag;
+				RG_AsyncMultiplayer.OnUpdatePlayerSavedDataSuccessEvent = (u, d, tag) => saved = tag;
+				RG_AsyncMultiplayer.Instance.CreateLogin(other, RG_AsyncMultiplayer.RG_Login_Type.UserName, new Hashtable(), null, null, null, new List<string> { "Normal" }, "CREATE_LOGIN");
+				Assert.True(TestGame.RunUntil(() => loggedIn != null, 10), "no login");
+				SelectBuiltRobot();
+				InternetCheker.bInternetAvailable = true;
+				Globals.UploadProgressionData();
+				Assert.True(TestGame.RunUntil(() => saved != null, 10), "not saved");
+			}
+			string store = Path.Combine(m_sServer, "game_server.json");
+			File.WriteAllText(store, File.ReadAllText(store).Replace(RG_AsyncMultiplayer.DeviceID, "bobs-phone"));
 			using (LoopbackServer net = new LoopbackServer())
 			{
-				LogInFromTheMenu("eve");
+				LogInFromTheMenu("eve", m_sServer);
 				long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 				net.Leagues = "{\"status\":\"ok\",\"count\":1,\"leagues\":[" + League("bronze", RG_ServerLayer.RG_GameID, now) + "]}";
 				ClearTheFirstTier();
+				SelectBuiltRobot();
 				NewModeSelectionScreen modes = UnityEngine.Object.FindObjectOfType<MainController>().obj_ModeSelectionscreenNew;
 				modes.GotoPVPScene();
 				Assert.True(RunOnline(() => Application.loadedLevelName == "PVPScene", 300));
@@ -178,6 +214,12 @@ namespace Tests
 				Assert.True(RunOnline(() => Shown(Card + "league_btn"), 300), string.Join(",", net.Asked) + "\n" + Screen());
 				Assert.Equal("bronze", EngineHost.FindExisting(Card + "name_text").GetComponent<SpriteText>().Text);
 				Assert.Contains("POST /api/fetchRunningLeague", net.Asked);
+				Tap(Card + "league_btn");
+				SecureData.UserData.Instance.Balance.AddCoins(100);
+				Tap("PVPUIController/m_objPVPRobotSelectionScreen/RB/find_opp_btn");
+				Assert.True(RunOnline(() => UnityEngine.Object.FindObjectOfType<PVPUIController>().sCurrentScreen == "pvp_opponent_selection_screen", 100), Screen());
+				Assert.Equal(new[] { "bob", "cy", "dee" }, System.Linq.Enumerable.OrderBy(System.Linq.Enumerable.Select(PvPController.Instance.Userlist, u => u.userName), n => n));
+				Assert.Equal(90, (int)SecureData.UserData.Instance.Balance.Coins);
 			}
 		}
 
@@ -237,7 +279,10 @@ namespace Tests
 		{
 			return "{\"league_id\":\"" + id + "\",\"name\":\"" + id + "\",\"start_time\":" + (now - 3600) + ",\"end_time\":" + (now + 86400) +
 				",\"configs\":[{\"config_type\":\"leaderboards\",\"config_data\":[{\"lb_id\":\"" + id + "_lb\",\"lb_name\":\"" + id + "\",\"lb_save_order\":\"replace\"}]}," +
-				"{\"config_type\":\"platform\",\"config_data\":[{\"game_id\":\"" + gameId + "\",\"device\":\"Android\"}]}]}";
+				"{\"config_type\":\"platform\",\"config_data\":[{\"game_id\":\"" + gameId + "\",\"device\":\"Android\"}]}," +
+				"{\"config_type\":\"custom\",\"config_data\":[{\"EntryCondition\":\"0\",\"LeagueImage\":\"\",\"PvPMode\":\"1\",\"ScoreMultiplier\":\"1\",\"MultiplierCap\":\"2\"," +
+				"\"BaseScore\":\"100\",\"PerfectionPoints\":\"10\",\"EnergyCore\":\"1\",\"FindOppCost\":\"coin|10\",\"FindNewOppCost\":\"coin|20\",\"FightWinSteel\":\"5;6;7;8\"," +
+				"\"FightLoseSteel\":\"1;1;1;1\",\"MilestonePoints\":\"500\",\"Milestone1Rewards\":\"Steel;Steel;100\"}]}]}";
 		}
 
 		// Without GAME_NET_HOST the ping fails: the menu starts offline and no login is tried.
