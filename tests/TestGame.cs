@@ -3,6 +3,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using System.Reflection;
 using Host;
 using UnityEngine;
@@ -61,6 +65,51 @@ namespace Tests
 		public static bool SceneLoaded(string name)
 		{
 			return Output.Contains("scene: " + name);
+		}
+	}
+
+	// This machine's stand-in for what a test's game asks of the network (GAME_NET_HOST points the game's
+	// requests here): Answer gives the body of a request, or null for not found. Stopped when disposed.
+	public abstract class LoopbackServer : IDisposable
+	{
+		readonly HttpListener m_listener = new HttpListener();
+
+		protected LoopbackServer()
+		{
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			m_listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+			m_listener.Start();
+			Environment.SetEnvironmentVariable("GAME_NET_HOST", "http://127.0.0.1:" + port);
+			new Thread(Serve) { IsBackground = true }.Start();
+		}
+
+		protected abstract string Answer(HttpListenerRequest request);
+
+		void Serve()
+		{
+			try
+			{
+				while (m_listener.IsListening)
+				{
+					HttpListenerContext c = m_listener.GetContext();
+					string body = Answer(c.Request);
+					c.Response.StatusCode = body == null ? 404 : 200;
+					byte[] bytes = Encoding.UTF8.GetBytes(body ?? "not found");
+					c.Response.OutputStream.Write(bytes, 0, bytes.Length);
+					c.Response.Close();
+				}
+			}
+			catch (HttpListenerException) { }
+			catch (ObjectDisposedException) { }
+		}
+
+		public virtual void Dispose()
+		{
+			Environment.SetEnvironmentVariable("GAME_NET_HOST", null);
+			m_listener.Close();
 		}
 	}
 }

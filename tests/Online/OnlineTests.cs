@@ -20,47 +20,20 @@ namespace Tests
 
 		// This machine's stand-in for what the game asks of the network: the connectivity ping (any 200)
 		// and the running-league list; anything else is not found. Stopped when disposed.
-		sealed class LoopbackServer : IDisposable
+		sealed class LoopbackServer : global::Tests.LoopbackServer
 		{
-			readonly HttpListener m_listener = new HttpListener();
 			public readonly List<string> Asked = new List<string>();
 			public string Leagues = "{\"status\":\"ok\",\"count\":0}";
 
-			public LoopbackServer()
+			protected override string Answer(HttpListenerRequest request)
 			{
-				TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-				probe.Start();
-				int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-				probe.Stop();
-				m_listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-				m_listener.Start();
-				Environment.SetEnvironmentVariable("GAME_NET_HOST", "http://127.0.0.1:" + port);
-				new Thread(Serve) { IsBackground = true }.Start();
+				lock (Asked) Asked.Add(request.HttpMethod + " " + request.Url.AbsolutePath);
+				return request.Url.AbsolutePath == "/" ? "ok" : request.Url.AbsolutePath.EndsWith("/fetchRunningLeague") ? Leagues : null;
 			}
 
-			void Serve()
+			public override void Dispose()
 			{
-				try
-				{
-					while (m_listener.IsListening)
-					{
-						HttpListenerContext c = m_listener.GetContext();
-						lock (Asked) Asked.Add(c.Request.HttpMethod + " " + c.Request.Url.AbsolutePath);
-						string body = c.Request.Url.AbsolutePath == "/" ? "ok" : c.Request.Url.AbsolutePath.EndsWith("/fetchRunningLeague") ? Leagues : null;
-						c.Response.StatusCode = body == null ? 404 : 200;
-						byte[] bytes = Encoding.UTF8.GetBytes(body ?? "not found");
-						c.Response.OutputStream.Write(bytes, 0, bytes.Length);
-						c.Response.Close();
-					}
-				}
-				catch (HttpListenerException) { }
-				catch (ObjectDisposedException) { }
-			}
-
-			public void Dispose()
-			{
-				Environment.SetEnvironmentVariable("GAME_NET_HOST", null);
-				m_listener.Close();
+				base.Dispose();
 				FreshProcess();
 			}
 		}

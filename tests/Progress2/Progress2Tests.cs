@@ -18,9 +18,8 @@ namespace Tests
 
 		// This machine's stand-in for the time servers: the date page answers Date (yyyy-M-d), the timer service Now
 		// (Unix ms), the connectivity ping only when Online; anything else is not found (no login). Stopped when disposed.
-		sealed class TimeServer : IDisposable
+		sealed class TimeServer : global::Tests.LoopbackServer
 		{
-			readonly HttpListener m_listener = new HttpListener();
 			public volatile string Date;
 			public volatile bool Online;
 			public long Now;
@@ -28,41 +27,15 @@ namespace Tests
 			public TimeServer(string date)
 			{
 				Date = date;
-				TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-				probe.Start();
-				int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-				probe.Stop();
-				m_listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-				m_listener.Start();
-				Environment.SetEnvironmentVariable("GAME_NET_HOST", "http://127.0.0.1:" + port);
-				new Thread(Serve) { IsBackground = true }.Start();
 			}
 
-			void Serve()
+			protected override string Answer(HttpListenerRequest request)
 			{
-				try
-				{
-					while (m_listener.IsListening)
-					{
-						HttpListenerContext c = m_listener.GetContext();
-						string path = c.Request.Url.AbsolutePath;
-						string body = path == "/ServerTime/time.php" ? Date : path == "/" && Online ? "ok" : null;
-						if (path == "/timerapi/getTimerData" && Now > 0)
-							body = "{\"status\":\"ok\",\"timerData\":{\"timeId\":1,\"timeRemaining\":3600000,\"currentDateTime\":" + Now + "}}";
-						c.Response.StatusCode = body == null ? 404 : 200;
-						byte[] bytes = Encoding.UTF8.GetBytes(body ?? "not found");
-						c.Response.OutputStream.Write(bytes, 0, bytes.Length);
-						c.Response.Close();
-					}
-				}
-				catch (HttpListenerException) { }
-				catch (ObjectDisposedException) { }
-			}
-
-			public void Dispose()
-			{
-				Environment.SetEnvironmentVariable("GAME_NET_HOST", null);
-				m_listener.Close();
+				string path = request.Url.AbsolutePath;
+				string body = path == "/ServerTime/time.php" ? Date : path == "/" && Online ? "ok" : null;
+				if (path == "/timerapi/getTimerData" && Now > 0)
+					body = "{\"status\":\"ok\",\"timerData\":{\"timeId\":1,\"timeRemaining\":3600000,\"currentDateTime\":" + Now + "}}";
+				return body;
 			}
 		}
 
