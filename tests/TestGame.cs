@@ -62,6 +62,19 @@ namespace Tests
 			return done();
 		}
 
+		// A player's tap through the host, and the frames it takes to land.
+		public static void Tap(string path)
+		{
+			GameHost.Execute("tap " + path);
+			RunUntil(() => false, 10);
+		}
+
+		public static bool Shows(string path)
+		{
+			GameObject go = EngineHost.FindExisting(path);
+			return go != null && go.activeInHierarchy;
+		}
+
 		public static bool SceneLoaded(string name)
 		{
 			return Output.Contains("scene: " + name);

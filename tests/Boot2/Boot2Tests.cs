@@ -1,6 +1,7 @@
 using Host;
 using UnityEngine;
 using Xunit;
+using static Tests.TestGame;
 
 namespace Tests
 {
@@ -11,18 +12,6 @@ namespace Tests
 		const string Store = Parts + "/CB/parts_section/scroll_section/store_parts_scroll/mover/";
 		const string Buy = Parts + "/RM/part_info_bg/pricing_section/silver_button";
 		const string Back = "MainUIController/userdata/LT/backbutton";
-
-		static void Tap(string path)
-		{
-			Assert.True(GameHost.Execute("tap " + path), path);
-			TestGame.RunUntil(() => false, 10);
-		}
-
-		static bool Shows(string path)
-		{
-			GameObject go = EngineHost.FindExisting(path);
-			return go != null && go.activeInHierarchy;
-		}
 
 		static void FirstLaunchToTitle()
 		{

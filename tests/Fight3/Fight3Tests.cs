@@ -1,6 +1,7 @@
 using Host;
 using UnityEngine;
 using Xunit;
+using static Tests.TestGame;
 
 namespace Tests
 {
@@ -12,12 +13,6 @@ namespace Tests
 		const string Buy = Parts + "/RM/part_info_bg/pricing_section/silver_button";
 		const string Back = "MainUIController/userdata/LT/backbutton";
 		const string Ok = "MainUIController/popup_message_screen/CM/popup_section/ok_button";
-
-		static void Tap(string path)
-		{
-			Assert.True(GameHost.Execute("tap " + path), path);
-			TestGame.RunUntil(() => false, 10);
-		}
 
 		// A first launch through the build tutorial (as in Boot2Tests), back to the title with the built robot.
 		static void ToTheTitleWithARobot()

@@ -2,6 +2,7 @@ using System.Reflection;
 using Host;
 using UnityEngine;
 using Xunit;
+using static Tests.TestGame;
 
 namespace Tests
 {
@@ -12,18 +13,6 @@ namespace Tests
 		const string PartsScreen = "MainUIController/NewPartsSelectionScreen";
 		const string Popup = "MainUIController/popup_message_screen/CM/popup_section/ok_button";
 		const string Ministore = "MainUIController/ContextualMinistorePopupScreen/CM/popup_close_btn";
-
-		static void Tap(string path)
-		{
-			Assert.True(GameHost.Execute("tap " + path), path);
-			TestGame.RunUntil(() => false, 10);
-		}
-
-		static bool Shows(string path)
-		{
-			GameObject go = EngineHost.FindExisting(path);
-			return go != null && go.activeInHierarchy;
-		}
 
 		// A first launch whose build tutorial makes the first robot (axelrod head, pinhead torso), the
 		// tutorials ended, then the title's career button opens the robot screen.
