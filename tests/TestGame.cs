@@ -62,6 +62,36 @@ namespace Tests
 			return done();
 		}
 
+		// A first launch to the menu: the legal popup accepted, then the frames the menu takes to settle.
+		public static void BootToMenu(int settleFrames)
+		{
+			Boot();
+			Assert.True(RunUntil(() => SceneLoaded("Video_Logo"), 300));
+			RunUntil(() => false, 30);
+			GameHost.Execute("tap legal_info_popup/main_section/accept_button");
+			Assert.True(RunUntil(() => SceneLoaded("Menu3Dscene"), 300), string.Join("\n", Output));
+			RunUntil(() => false, settleFrames);
+		}
+
+		// The player's built robot as the parts screen leaves it: six owned bronze parts in slot 0 with the default moves, selected.
+		public static void SelectBuiltRobot()
+		{
+			CustomRobotData objRobot = new CustomRobotData();
+			objRobot.CustomRobotSlot = 0;
+			objRobot.CustomRobotDisplayName = "Mine";
+			for (int i = 0; i < 6; i++)
+			{
+				objRobot.CustomRobotPartInfo[i] = "axelrod";
+				objRobot.CustomRobotPartLeague[i] = 0;
+				objRobot.CustomRobotPartIndex[i] = COwnedPartsInfo.Instance.AddPartInOwnedList("axelrod", (eBodyPartType)i, eLeague.BRONZE);
+			}
+			// The default move set of every slot.
+			for (int i = 0; i < 11; i++)
+				objRobot.CustomRobotAnimInfo[i] = "bluebot";
+			CustomRobotHandler.Instance.SaveCustomRobot(objRobot);
+			SecureData.UserData.Instance.PlayerRobotName = objRobot.CustomRobotName;
+		}
+
 		// A player's tap through the host, and the frames it takes to land.
 		public static void Tap(string path)
 		{

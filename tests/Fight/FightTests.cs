@@ -6,42 +6,13 @@ namespace Tests
 {
 	public class FightTests
 	{
-		static void BootToMenu()
-		{
-			TestGame.Boot();
-			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("Video_Logo"), 300));
-			TestGame.RunUntil(() => false, 30);
-			Host.GameHost.Execute("tap legal_info_popup/main_section/accept_button");
-			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("Menu3Dscene"), 300));
-			TestGame.RunUntil(() => false, 100);
-		}
-
-		// The player's built robot as the parts screen leaves it: six owned bronze parts in slot 0 with the default moves, selected.
-		static void SelectBuiltRobot()
-		{
-			CustomRobotData objRobot = new CustomRobotData();
-			objRobot.CustomRobotSlot = 0;
-			objRobot.CustomRobotDisplayName = "Mine";
-			for (int i = 0; i < 6; i++)
-			{
-				objRobot.CustomRobotPartInfo[i] = "axelrod";
-				objRobot.CustomRobotPartLeague[i] = 0;
-				objRobot.CustomRobotPartIndex[i] = COwnedPartsInfo.Instance.AddPartInOwnedList("axelrod", (eBodyPartType)i, eLeague.BRONZE);
-			}
-			// The default move set of every slot.
-			for (int i = 0; i < 11; i++)
-				objRobot.CustomRobotAnimInfo[i] = "bluebot";
-			CustomRobotHandler.Instance.SaveCustomRobot(objRobot);
-			SecureData.UserData.Instance.PlayerRobotName = objRobot.CustomRobotName;
-		}
-
 		// Career: the tier's current fight on the career screen opens the prefight screen with the story's
 		// prize, and its fight button takes one battery unit and goes through Loading to the story's arena.
 		[Fact]
 		public void ACareerFightStartsFromTheCareerScreenTakesBatteryAndLoadsItsArena()
 		{
-			BootToMenu();
-			SelectBuiltRobot();
+			TestGame.BootToMenu(100);
+			TestGame.SelectBuiltRobot();
 			MainController objMain = GameObject.Find("MainUIController").GetComponent<MainController>();
 			int iBattery = SecureData.UserData.Instance.RobotBattery.BatteryLevel;
 
@@ -88,8 +59,8 @@ namespace Tests
 		// Opens the career screen on a mode, taps a fight button there, then the prefight screen's fight button; waits for the arena.
 		static MainController StartFight(eGameModes eMode, string strFightButton)
 		{
-			BootToMenu();
-			SelectBuiltRobot();
+			TestGame.BootToMenu(100);
+			TestGame.SelectBuiltRobot();
 			MainController objMain = GameObject.Find("MainUIController").GetComponent<MainController>();
 			objMain.ShowScreen("CareerScreen");
 			CareerScreen objCareer = UnityEngine.Object.FindObjectOfType<CareerScreen>();

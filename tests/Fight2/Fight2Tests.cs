@@ -7,33 +7,6 @@ namespace Tests
 {
 	public class Fight2Tests
 	{
-		static void BootToMenu()
-		{
-			TestGame.Boot();
-			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("Video_Logo"), 300));
-			TestGame.RunUntil(() => false, 30);
-			Host.GameHost.Execute("tap legal_info_popup/main_section/accept_button");
-			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("Menu3Dscene"), 300));
-			TestGame.RunUntil(() => false, 100);
-		}
-
-		static void SelectBuiltRobot()
-		{
-			CustomRobotData objRobot = new CustomRobotData();
-			objRobot.CustomRobotSlot = 0;
-			objRobot.CustomRobotDisplayName = "Mine";
-			for (int i = 0; i < 6; i++)
-			{
-				objRobot.CustomRobotPartInfo[i] = "axelrod";
-				objRobot.CustomRobotPartLeague[i] = 0;
-				objRobot.CustomRobotPartIndex[i] = COwnedPartsInfo.Instance.AddPartInOwnedList("axelrod", (eBodyPartType)i, eLeague.BRONZE);
-			}
-			for (int i = 0; i < 11; i++)
-				objRobot.CustomRobotAnimInfo[i] = "bluebot";
-			CustomRobotHandler.Instance.SaveCustomRobot(objRobot);
-			SecureData.UserData.Instance.PlayerRobotName = objRobot.CustomRobotName;
-		}
-
 		static GameObject Find(Transform root, string name)
 		{
 			return Utility.FindTransform(root, name).gameObject;
@@ -50,8 +23,8 @@ namespace Tests
 		[Fact]
 		public void ABoostBoughtBeforeTheFightGetsItsTapButtonInTheFight()
 		{
-			BootToMenu();
-			SelectBuiltRobot();
+			TestGame.BootToMenu(100);
+			TestGame.SelectBuiltRobot();
 			MainController objMain = GameObject.Find("MainUIController").GetComponent<MainController>();
 			objMain.ShowScreen("CareerScreen");
 			CareerScreen objCareer = UnityEngine.Object.FindObjectOfType<CareerScreen>();

@@ -10,16 +10,6 @@ namespace Tests
 	{
 		const string Offer = "InAppUIController/ContextualOfferPoup";
 
-		static void BootToMenu()
-		{
-			TestGame.Boot();
-			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("Video_Logo"), 300));
-			TestGame.RunUntil(() => false, 30);
-			Host.GameHost.Execute("tap legal_info_popup/main_section/accept_button");
-			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("Menu3Dscene"), 300), string.Join("\n", TestGame.Output));
-			TestGame.RunUntil(() => false, 10);
-		}
-
 		static void Tap(string path)
 		{
 			Assert.True(EZHostInput.Tap(EngineHost.FindExisting(path)), path);
@@ -43,7 +33,7 @@ namespace Tests
 		{
 			foreach (System.Type type in new[] { typeof(ContextualOffersHandler), typeof(COwnedPartsInfo), typeof(UserData) })
 				type.GetField("m_objInstance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-			BootToMenu();
+			TestGame.BootToMenu(10);
 			UserData.Instance.Balance.SubtractCash(UserData.Instance.Balance.Cash);
 			UserData.Instance.Balance.AddCash(cash);
 			Tap("MainUIController/userdata/RT/cashcoin_addbutton");
@@ -111,7 +101,7 @@ namespace Tests
 			Globals.LastScreenInfo.CurrentScreen = null;
 			MainController.m_objCustomRobotData = null;
 			typeof(CustomRobotHandler).GetField("m_objInstance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-			BootToMenu();
+			TestGame.BootToMenu(10);
 			UserData.Instance.Init();
 			TestGame.RunUntil(() => false, 50);
 			foreach (string path in new[] { "MainUIController/title_screen/CM/career_button", Parts + "/CM/tutorial_section/tutorial_bg",
@@ -129,7 +119,7 @@ namespace Tests
 		[Fact]
 		public void TheFreeButtonsVideoGrantsItsReward()
 		{
-			BootToMenu();
+			TestGame.BootToMenu(10);
 			int cash = UserData.Instance.Balance.Cash;
 			Tap("MainUIController/userdata/CT/ud_panel_bg/free_btn");
 			GameObject video = Object.FindObjectsOfType<UIButton>().Select(b => b.gameObject).Single(g => g.name == "2" && g.activeInHierarchy);
@@ -169,7 +159,7 @@ namespace Tests
 		[Fact]
 		public void ALevelUpOnTheMenuPaysItsRewardBoxIntoTheWallet()
 		{
-			BootToMenu();
+			TestGame.BootToMenu(10);
 			Assert.Equal(1, UserLevel.Instance.CurrentLevel);
 			int coins = UserData.Instance.Balance.Coins, cash = UserData.Instance.Balance.Cash;
 			MainController menu = Object.FindObjectOfType<MainController>();
@@ -191,7 +181,7 @@ namespace Tests
 		{
 			FieldInfo instance = typeof(StarterPackData).GetField("m_objInstance", BindingFlags.Static | BindingFlags.NonPublic);
 			instance.SetValue(null, null);
-			BootToMenu();
+			TestGame.BootToMenu(10);
 			Assert.False(StarterPackData.Instance.IsStarterPackExpired(eTier.UW1));
 			Assert.NotEmpty(StarterPackData.Instance.GetStarterPacksForTier(eTier.UW1));
 			Assert.Empty(StarterPackData.Instance.GetStarterPacksForStore(eTier.UW1));

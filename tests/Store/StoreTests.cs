@@ -12,16 +12,6 @@ namespace Tests
 		const string Coins1 = "com.seldetro.rschampions.grind1", Cash1 = "com.seldetro.rschampions.premium1";
 		const string CashBuy = "InAppUIController/inapp_screen/CM/InAppPosterScrollList/mover/cashbase_posterbg(Clone) 0/iap_bg/CashBuyButton 0";
 
-		static void BootToMenu()
-		{
-			TestGame.Boot();
-			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("Video_Logo"), 300));
-			TestGame.RunUntil(() => false, 30);
-			Host.GameHost.Execute("tap legal_info_popup/main_section/accept_button");
-			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("Menu3Dscene"), 300), string.Join("\n", TestGame.Output));
-			TestGame.RunUntil(() => false, 10);
-		}
-
 		// The billing library is process-wide: a previous boot's listeners leave it, as a fresh process would.
 		static void FreshBilling()
 		{
@@ -49,7 +39,7 @@ namespace Tests
 		public void TheStoreOpenedFromTheMenuGrantsAPackOnlyWhenBillingPays()
 		{
 			FreshBilling();
-			BootToMenu();
+			TestGame.BootToMenu(10);
 			Tap("MainUIController/userdata/RT/cashcoin_addbutton");
 			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("InappScene") && EngineHost.FindExisting(CashBuy) != null, 100), Screen());
 			Assert.True(Globals.IsBillingAvailable);
@@ -71,7 +61,7 @@ namespace Tests
 		public void AForgedReceiptGrantsNothingAndRaisesThePiracyPopup()
 		{
 			FreshBilling();
-			BootToMenu();
+			TestGame.BootToMenu(10);
 			Unibill_IAP_EventListener events = Object.FindObjectOfType<Unibill_IAP_EventListener>();
 			int coins = UserData.Instance.Balance.Coins;
 			string receipt = "{\"json\":\"{\\\"orderId\\\":\\\"1\\\",\\\"productId\\\":\\\"" + Coins1 + "\\\",\\\"purchaseToken\\\":\\\"forged\\\"}\"}";
@@ -88,7 +78,7 @@ namespace Tests
 		[Fact]
 		public void AWatchedRewardedVideoGrantsItsReward()
 		{
-			BootToMenu();
+			TestGame.BootToMenu(10);
 			int cash = UserData.Instance.Balance.Cash;
 			Assert.True(RGAdSupportManager.IsVideoAvailable(RGAdSupportManager.PLACEMENT_FREE_GOLD_VIDEO));
 
@@ -102,7 +92,7 @@ namespace Tests
 		[Fact]
 		public void InAppDataLooksUpProductsFromThePricingItems()
 		{
-			BootToMenu();
+			TestGame.BootToMenu(10);
 			InAppData data = InAppData.Instance;
 			Assert.Equal(100, data.getCash("com.seldetro.rschampions.premium1"));
 			Assert.Equal(0, data.getCash(Coins1));
@@ -119,7 +109,7 @@ namespace Tests
 		[Fact]
 		public void ClaimingALevelRewardBoxFillsTheWallet()
 		{
-			BootToMenu();
+			TestGame.BootToMenu(10);
 			int coins = UserData.Instance.Balance.Coins, cash = UserData.Instance.Balance.Cash;
 
 			RewardSystem.Instance.Claim(UserLevel.Instance.GetRewardBoxForLevel(3));
@@ -133,7 +123,7 @@ namespace Tests
 		[Fact]
 		public void RewardClaimRules()
 		{
-			BootToMenu();
+			TestGame.BootToMenu(10);
 			RewardSystem rewards = RewardSystem.Instance;
 			int coins = UserData.Instance.Balance.Coins, cash = UserData.Instance.Balance.Cash;
 			RewardBox box = rewards.GetRewardBox("tag_box_1");
