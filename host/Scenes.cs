@@ -34,8 +34,9 @@ namespace Host
 		};
 		static readonly string[] m_ArenaRoots = { "MusicController:IngameMusicController", "SoundManager:SoundManager", "CrowdSFXManager:CrowdSFXManager",
 			"InitGame:InitGame", "InitInGameMenu:InitInGameMenu" };
+		// A "parent/child" name places the object under a root named before it.
 		static readonly string[] m_VictoryRoots = { "MusicController:MusicController", "SoundManager:SoundManager",
-			"InitVictoryScene:InitVictoryScene", "victory_menu:VictoryMenuController" };
+			"victory_menu:VictoryMenuController", "victory_menu/victory_gui_screen:VictoryGUIScreen", "InitVictoryScene:InitVictoryScene" };
 
 		// Prefab path -> what a prefab the game's scripts need holds: ":Class[,Class]" for its root, "child/child:Class[,Class]" for a child.
 		static readonly Dictionary<string, string[]> m_Prefabs = new Dictionary<string, string[]>
@@ -101,7 +102,11 @@ namespace Host
 			foreach (string root in roots)
 			{
 				string[] parts = root.Split(':');
-				Add(EngineHost.CreateSceneObject(parts[0]), parts[1]);
+				int slash = parts[0].LastIndexOf('/');
+				GameObject go = EngineHost.CreateSceneObject(parts[0].Substring(slash + 1));
+				if (slash > 0)
+					go.transform.parent = EngineHost.FindExisting(parts[0].Substring(0, slash)).transform;
+				Add(go, parts[1]);
 			}
 			return name;
 		}
