@@ -57,9 +57,23 @@ public class NewRewardscreen : PopupMessageScreen, IScreen
 			m_bFreeRewardGiven = false;
 			SecureData.UserData.Instance.Balance.AddCoins(RewardStats.Instance.Total);
 			m_objMainControllerHandle.UpdateUserDataOnScreen();
+			StoryProgress();
 		}
 		bIsFirstTime = false;
 		m_txtTotal.Text = Globals.SILVER_SYMBOL + " " + RewardStats.Instance.Total;
+	}
+
+	// A won story fight moves the career on; a cleared tier's reward waits in its popup.
+	void StoryProgress()
+	{
+		if (FightAnalysisData.Instance.FightModePlayed == eGameModes.TOURNAMENT && RewardStats.Instance.WinFight)
+		{
+			Tournament.Instance.WinTournamentFight();
+		}
+		if (Tournament.Instance.IsTierClearRewardPopupDisplay)
+		{
+			m_objMainControllerHandle.ShowCustomPopUp(ePopupType.TIER_REWARD);
+		}
 	}
 
 	public void HideScreen()

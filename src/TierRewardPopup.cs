@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Popup telling the player that a new tier brought its reward; Ok closes it.
+/// Popup telling the player that a cleared tier brought its reward (tiercomplitionrewardvalues.txt); Ok pays it
+/// once and closes.
 /// </summary>
 public class TierRewardPopup : PopupMessageScreen, IScreen
 {
@@ -9,6 +10,8 @@ public class TierRewardPopup : PopupMessageScreen, IScreen
 	static int m_iSubIndex;
 
 	MainController m_objMainControllerHandle;
+	SpriteText m_txtCoins;
+	SpriteText m_txtCash;
 
 	void Start ()
 	{
@@ -23,6 +26,8 @@ public class TierRewardPopup : PopupMessageScreen, IScreen
 		{
 			m_objMainControllerHandle = GameObject.Find("MainUIController").GetComponent<MainController>();
 			Transform transRoot = m_CM != null ? m_CM : transform;
+			m_txtCoins = transRoot.Find("coins_text").GetComponent<SpriteText>();
+			m_txtCash = transRoot.Find("cash_text").GetComponent<SpriteText>();
 			transRoot.Find("ok_button").GetComponent<UIButton>().SetValueChangedDelegate(OnOk);
 		}
 	}
@@ -54,6 +59,14 @@ public class TierRewardPopup : PopupMessageScreen, IScreen
 	{
 		ShowScreen(0, 0);
 		Globals.bIsCustomPopUpActive = true;
+		m_txtCoins.Text = Globals.SILVER_SYMBOL + " " + TierCompleteRewardData.Instance.GetTierRewardCoins(ClearedTier());
+		m_txtCash.Text = TierCompleteRewardData.Instance.GetTierRewardCash(ClearedTier()).ToString();
+	}
+
+	// The tier just cleared: the one before the progress, or the last tier once every fight is won.
+	int ClearedTier()
+	{
+		return Tournament.Instance.IsAllTournamentFightComplete ? Tournament.Instance.CurrentProgressedTier : Tournament.Instance.CurrentProgressedTier - 1;
 	}
 
 	void OnOk(IUIObject obj)
@@ -64,6 +77,13 @@ public class TierRewardPopup : PopupMessageScreen, IScreen
 
 	public void CallBackOk(object[] arrParams)
 	{
+		if (Tournament.Instance.IsTierClearRewardPopupDisplay)
+		{
+			Tournament.Instance.IsTierClearRewardPopupDisplay = false;
+			SecureData.UserData.Instance.Balance.AddCoins(TierCompleteRewardData.Instance.GetTierRewardCoins(ClearedTier()));
+			SecureData.UserData.Instance.Balance.AddCash(TierCompleteRewardData.Instance.GetTierRewardCash(ClearedTier()));
+			m_objMainControllerHandle.UpdateUserDataOnScreen();
+		}
 		m_objMainControllerHandle.HideCustomPopUp(ePopupType.TIER_REWARD);
 	}
 
