@@ -108,9 +108,10 @@ namespace Tests
 		}
 
 		// The legend screen shows the store's legend robot; too few coins refuse it through the mini store,
-		// enough buy it at its bronze price and make it the player's robot, which the robot screen then shows.
+		// enough buy it at its bronze price and make it the player's robot, which the robot screen then shows;
+		// its stage upgrade is paid, and it fights a sparring fight to a result with no exception logged.
 		[Fact]
-		public void ALegendRobotIsRefusedForTooFewCoinsThenBoughtAndSelected()
+		public void ALegendRobotIsRefusedForTooFewCoinsThenBoughtSelectedUpgradedAndFights()
 		{
 			ToTheRobotScreen(500);
 			Tap("MainUIController/new_owned_robot_screen/CB/Legend_Robot_btn");
@@ -140,6 +141,20 @@ namespace Tests
 			Tap("MainUIController/userdata/LT/backbutton");
 			Assert.False(Shows("MainUIController/paint_shop_screen"));
 			Assert.True(Shows("MainUIController/new_owned_robot_screen/LM/Edit_Robot_btn"));
+
+			Tap("MainUIController/new_owned_robot_screen/LM/Upgrade_btn");
+			Tap("MainUIController/upgrade_internal_parts_new/RM/legend_panel/upgrade_pricing/silver_button");
+			Assert.Equal(1500 - iPrice - 100, Coins);
+			Assert.Equal(eDeliveryStatus.PENDING, COwnedRobotsInfo.Instance.GetOwnedRobotInfo("noisyboy").m_eStatus);
+			Tap("MainUIController/userdata/LT/backbutton");
+			Tap("MainUIController/new_owned_robot_screen/RM/Map_btn");
+			Tap("MainUIController/mode_selection_screen/CM/career_mode/career_selection");
+			Tap("MainUIController/CareerScreen/CM/freesparring_section/rookie_btn");
+			TestGame.RunUntil(() => false, 150);
+			Tap("MainUIController/ByorPrefightScreen/RB/cta_btn");
+			Assert.True(TestGame.RunUntil(() => GameStateMachine.GetState() == GameState.GameOver, 3000));
+			Assert.Equal(CharacterState.Win, GameObject.Find("ingame_menu").GetComponent<InGameController>().m_acOpponent.GetState());
+			Assert.DoesNotContain("Exception:", System.IO.File.ReadAllText(System.Environment.GetEnvironmentVariable("GAME_DATA_DIR") + "/log.txt"));
 		}
 
 		// The game started again on the same save, as the player's next launch.
