@@ -1,6 +1,6 @@
 // The start: does the engine's part and no more. It loads the splash scene (build index 0), runs frames at a
 // fixed step as fast as it can, and takes input as a device would give it, from typed lines on standard input
-// (or a file given as the first argument): tap PATH, type PATH TEXT, key NAME, wait N, show, quit.
+// (or a file given as the first argument): tap PATH, type PATH TEXT, key NAME, open ID, wait N, show, quit.
 using System;
 using System.Collections.Concurrent;
 using System.IO;
@@ -65,6 +65,14 @@ namespace Host
 					Print("no enabled control at " + words[1]);
 				Frames(1);
 				break;
+			case "open":
+				// The player opens a notification that has shown on the phone, by its id.
+				MethodInfo open = Assembly.Load("Program").GetType("ZalreLia.PushNotification.RGPushNotification")?.GetMethod("OpenDelivered");
+				int id;
+				if (words.Length < 2 || !int.TryParse(words[1], out id) || open == null || !(bool)open.Invoke(null, new object[] { id }))
+					Print("no delivered notification " + (words.Length > 1 ? words[1] : ""));
+				Frames(1);
+				break;
 			case "show":
 				foreach (GameObject root in EngineHost.RootObjects())
 					if (root != null && root.activeInHierarchy)
@@ -86,9 +94,11 @@ namespace Host
 		static object CallInput(string method, params object[] args)
 		{
 			Type input = Assembly.Load("Program").GetType("EZHostInput");
+			object result = null;
 			try
 			{
-				return input == null ? null : input.GetMethod(method).Invoke(null, args);
+				EngineHost.Deliver(() => result = input == null ? null : input.GetMethod(method).Invoke(null, args));
+				return result;
 			}
 			catch (TargetInvocationException e)
 			{

@@ -132,7 +132,7 @@ public static class EZHostInput
     {
         AutoSpriteControlBase c = Control(target);
         if (c == null)
-            return TapItem(target);
+            return TapItem(target) || Touch(target);
         POINTER_INFO ptr = new POINTER_INFO();
         ptr.targetObject = target;
         ptr.evt = POINTER_INFO.INPUT_EVENT.PRESS;
@@ -152,6 +152,18 @@ public static class EZHostInput
         list.DidClick(item);
         list.ValueChanged();
         return true;
+    }
+
+    // A fight control reads the device's touches: a finger down at its screen point, up the next frame.
+    private static bool Touch(GameObject target)
+    {
+        ActionButton button = FindOn<ActionButton>(target);
+        AnalogControl stick = FindOn<AnalogControl>(target);
+        SpriteRoot sprite = FindOn<SpriteRoot>(target);
+        if ((button == null && stick == null) || sprite == null || sprite.renderCamera == null || !target.activeInHierarchy)
+            return false;
+        EngineHost.Touch(sprite.renderCamera.WorldToScreenPoint(target.transform.position));
+        return button != null ? button.ControlIsEnabled : stick.ControlIsEnabled;
     }
 
     // Text typed into a UITextField, or a value (0..1) set on a UISlider.
@@ -193,6 +205,8 @@ public static class EZHostInput
             }
             else if (mb is SpriteText)
                 state = "\"" + ((SpriteText)mb).Text + "\"";
+            else if (mb is ActionButton || mb is AnalogControl)
+                state = (mb is ActionButton ? ((ActionButton)mb).ControlIsEnabled : ((AnalogControl)mb).ControlIsEnabled) ? "enabled" : "disabled";
             else if (mb is UIScrollList)
                 state = ((UIScrollList)mb).Count + " items at " + ((UIScrollList)mb).ScrollPosition;
             if (state != null)
@@ -202,11 +216,23 @@ public static class EZHostInput
             Describe(t.GetChild(i), sb);
     }
 
+    // A name that siblings share is told by its place among them, from 1: NAME[2] (EngineHost.FindExisting reads it).
     public static string PathOf(Transform t)
     {
-        string path = t.name;
-        for (Transform p = t.parent; p != null; p = p.parent)
-            path = p.name + "/" + path;
+        string path = null;
+        for (; t != null; t = t.parent)
+        {
+            List<Transform> named = new List<Transform>();
+            if (t.parent == null)
+                foreach (GameObject root in EngineHost.RootObjects())
+                    named.Add(root.transform);
+            else
+                for (int i = 0; i < t.parent.childCount; i++)
+                    named.Add(t.parent.GetChild(i));
+            named.RemoveAll(x => x.name != t.name);
+            string name = named.Count > 1 ? t.name + "[" + (named.FindIndex(x => ReferenceEquals(x, t)) + 1) + "]" : t.name;
+            path = path == null ? name : name + "/" + path;
+        }
         return path;
     }
 }

@@ -123,6 +123,12 @@ public class IronSourceEvents : MonoBehaviour
 	public static Action<IronSourceError> onOfferwallShowFailedEvent;
 	public static Action<IronSourceError> onGetOfferwallCreditsFailedEvent;
 	public static Action<Dictionary<string, object>> onOfferwallAdCreditedEvent;
+
+	// The native side sends its callbacks to this object for the whole run: it stays across scene loads.
+	void Awake()
+	{
+		DontDestroyOnLoad(gameObject);
+	}
 }
 
 public class IronSourcePlacement

@@ -31,6 +31,8 @@ namespace UnityEngine
 		public static bool IsPlaceholder(GameObject go) { return Object.Alive(go) && go.m_placeholder; }
 		public static void PressKey(KeyCode key) { Input.Queue(key); }
 		public static void Touch(Vector2 screenPos) { Input.Queue(screenPos); }
+		// Runs the host's input (a tap's handlers) at the end of the frame just run: a scene load asked for there waits until they have all run.
+		public static void Deliver(Action input) { Engine.Deliver(input); }
 		public static void Reset() { Engine.Reset(); }
 		public static GameObject CreateSceneObject(string name) { return Engine.NewPlaceholder(name, null); }
 		// Root objects that only one scene (or prefab) holds: GameObject.Find makes no placeholder for them while another scene is loaded.
@@ -51,7 +53,7 @@ namespace UnityEngine
 		static readonly Assembly s_engine = typeof(Object).Assembly;
 		static bool s_inFrame, s_pending;
 		internal static bool s_movie;
-		static int s_loading, s_fillDepth;
+		static int s_loading, s_fillDepth, s_held;
 		internal static int s_depth;
 		static string s_pendingName;
 		static int s_pendingIndex;
@@ -296,11 +298,18 @@ namespace UnityEngine
 
 		internal static GameObject FindExisting(string path)
 		{
-			if (string.IsNullOrEmpty(path)) return null;
-			string[] parts = path.Trim('/').Split(new[] { '/' }, 2);
-			string rest = parts.Length > 1 ? parts[1] : "";
-			foreach (GameObject root in s_roots.ToArray())
-				if (root.name == parts[0] && !root.m_destroyed && FindPath(root.m_transform, rest, false) is Transform t) return t.m_gameObject;
+			return string.IsNullOrEmpty(path) ? null : FindExisting(s_roots.Select(g => g.m_transform), path.Trim('/').Split('/'), 0)?.m_gameObject;
+		}
+
+		// A part NAME[n] is the n-th (from 1) of the siblings so named; NAME alone, the first of them that holds the rest of the path.
+		static Transform FindExisting(IEnumerable<Transform> siblings, string[] parts, int i)
+		{
+			string name = parts[i];
+			int open = name.LastIndexOf('['), n = 0;
+			if (open > 0 && name.EndsWith("]") && int.TryParse(name.Substring(open + 1, name.Length - open - 2), out n)) name = name.Substring(0, open);
+			Transform[] named = siblings.Where(t => t.m_gameObject.name == name && !t.m_destroyed).ToArray();
+			foreach (Transform t in n > 0 ? named.Skip(n - 1).Take(1) : named)
+				if ((i + 1 == parts.Length ? t : FindExisting(t.m_children.ToArray(), parts, i + 1)) is Transform found) return found;
 			return null;
 		}
 
@@ -487,7 +496,15 @@ namespace UnityEngine
 			s_pending = true;
 			s_pendingName = name;
 			s_pendingIndex = index;
-			if (!s_inFrame && s_loading == 0) ApplyLoad();
+			if (!s_inFrame && s_loading == 0 && s_held == 0) ApplyLoad();
+		}
+
+		internal static void Deliver(Action input)
+		{
+			s_held++;
+			try { input(); }
+			finally { s_held--; }
+			if (s_pending && !s_inFrame && s_loading == 0 && s_held == 0) ApplyLoad();
 		}
 
 		static void ApplyLoad()

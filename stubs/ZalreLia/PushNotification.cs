@@ -1,9 +1,11 @@
 // Stand-in for the company SDK's push notifications (ZalreLia.PushNotification) and the Game of Whales
-// wrapper: local notifications are recorded (scheduled, cancelled, opened) instead of shown, and
-// analytics go to the log.
+// wrapper: local notifications are recorded (scheduled, cancelled, opened) instead of shown, kept in the
+// data folder as the phone keeps them between launches, and analytics go to the log.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Text;
+using Newtonsoft.Json;
 using UnityEngine;
 using ZalreLia.Utilities;
 
@@ -43,6 +45,35 @@ namespace ZalreLia.PushNotification
 		public static readonly List<int> Cancelled = new List<int>();
 		public static readonly List<PushNotificationData> Pending = new List<PushNotificationData>();
 		public static bool IsEnabled = true;
+		static string s_file;
+		// Those scheduled before this launch: the app was closed while they waited, so they have shown.
+		static readonly HashSet<int> s_earlier = new HashSet<int>();
+
+		// The data folder's notifications, read again when the folder changes (a new launch).
+		static void Load()
+		{
+			string file = Path.Combine(Application.persistentDataPath, "notifications.json");
+			if (file == s_file)
+			{
+				return;
+			}
+			s_file = file;
+			Scheduled.Clear();
+			s_earlier.Clear();
+			if (File.Exists(file))
+			{
+				foreach (KeyValuePair<int, ScheduledNotification> pair in JsonConvert.DeserializeObject<Dictionary<int, ScheduledNotification>>(File.ReadAllText(file)))
+				{
+					Scheduled[pair.Key] = pair.Value;
+					s_earlier.Add(pair.Key);
+				}
+			}
+		}
+
+		static void Save()
+		{
+			File.WriteAllText(s_file, JsonConvert.SerializeObject(Scheduled, Formatting.Indented));
+		}
 
 		public static void SetPushNotificationState(bool state)
 		{
@@ -55,30 +86,46 @@ namespace ZalreLia.PushNotification
 			{
 				return;
 			}
+			Load();
 			ScheduledNotification notification = new ScheduledNotification();
 			notification.Data = data;
 			notification.FireTime = DateTime.Now.AddMilliseconds(delayInMillis);
 			Scheduled[data.pnid] = notification;
+			s_earlier.Remove(data.pnid);
+			Save();
 			ZalreLiaLogs.Log("RGPushNotification.ScheduleLocalNotification()->>" + data.pnid + " at " + notification.FireTime + ": " + data.message);
 		}
 
 		public static void CancelLocalNotification(int pnid)
 		{
+			Load();
 			Scheduled.Remove(pnid);
 			Cancelled.Add(pnid);
+			Save();
 		}
 
 		// The player taps a shown notification: its payload waits for the game's next GetPendingPushData.
 		public static bool OpenNotification(int pnid)
 		{
 			ScheduledNotification notification;
+			Load();
 			if (!Scheduled.TryGetValue(pnid, out notification))
 			{
 				return false;
 			}
 			Scheduled.Remove(pnid);
 			Pending.Add(notification.Data);
+			Save();
 			return true;
+		}
+
+		// The player opens a notification that has shown (the host's `open ID`): its time has come, or it waited
+		// while the app was closed. The game gets it through onNotificationOpened at its GetPendingPushData.
+		public static bool OpenDelivered(int pnid)
+		{
+			Load();
+			ScheduledNotification notification;
+			return Scheduled.TryGetValue(pnid, out notification) && (s_earlier.Contains(pnid) || notification.FireTime <= DateTime.Now) && OpenNotification(pnid);
 		}
 
 		public static void GetPendingPushData()
