@@ -120,12 +120,21 @@ namespace ZalreLia.PushNotification
 		}
 
 		// The player opens a notification that has shown (the host's `open ID`): its time has come, or it waited
-		// while the app was closed. The game gets it through onNotificationOpened at its GetPendingPushData.
+		// while the app was closed. A game that listens gets it through onNotificationOpened at once; one that
+		// the tap starts, at its GetPendingPushData.
 		public static bool OpenDelivered(int pnid)
 		{
 			Load();
 			ScheduledNotification notification;
-			return Scheduled.TryGetValue(pnid, out notification) && (s_earlier.Contains(pnid) || notification.FireTime <= DateTime.Now) && OpenNotification(pnid);
+			if (!Scheduled.TryGetValue(pnid, out notification) || (!s_earlier.Contains(pnid) && notification.FireTime > DateTime.Now) || !OpenNotification(pnid))
+			{
+				return false;
+			}
+			if (onNotificationOpened != null)
+			{
+				GetPendingPushData();
+			}
+			return true;
 		}
 
 		public static void GetPendingPushData()
