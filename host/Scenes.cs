@@ -63,6 +63,9 @@ namespace Host
 			{ "menuprefabs/byor/byor_anim_container", new[] { "anim_data/pricing_area/buy_btn:UIButton", "anim_data/pricing_area/equip_btn:UIButton" } },
 		};
 
+		// Prefab path -> the event its animation's clip sends the prefab's scripts when the clip ends (three seconds in).
+		static readonly Dictionary<string, string> m_ClipEvents = new Dictionary<string, string> { { "menu_scene_prefab/level_up_popup_screen", "AnimationOver" } };
+
 		// Classes the game adds itself where it wants them (and looks up elsewhere only to see if they are there).
 		static readonly string[] m_NotHeld = { "AnimateParts" };
 
@@ -109,6 +112,14 @@ namespace Host
 		// Called by the engine when it makes a placeholder prefab: gives it the objects and classes it holds.
 		public static void Prefab(string path, GameObject prefab)
 		{
+			string strEvent;
+			if (m_ClipEvents.TryGetValue(path, out strEvent))
+			{
+				AnimationClip clip = new AnimationClip { name = strEvent };
+				clip.SetCurve("", typeof(Transform), "localPosition.x", AnimationCurve.Linear(0f, 0f, 3f, 0f));
+				clip.AddEvent(new AnimationEvent { functionName = strEvent, time = 3f });
+				prefab.AddComponent<Animation>().clip = clip;
+			}
 			string[] objects;
 			if (!m_Prefabs.TryGetValue(path, out objects))
 				return;

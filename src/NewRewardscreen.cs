@@ -1,8 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// The reward screen after a fight: the prize and bonuses of RewardStats go into the balance once per
-/// fight, a watched video adds the coin doubler, and Next returns to the title screen.
+/// The reward screen after a fight: once per fight the prize and bonuses of RewardStats go into the
+/// balance, the mode's XP is given, a won ladder fight moves the ladder and a won first sparring fight
+/// moves the tutorial on; a watched video adds the coin doubler, and Next goes where the tutorial
+/// leads (as MainController.InitScreen resumes it), else to the title.
 /// </summary>
 public class NewRewardscreen : PopupMessageScreen, IScreen
 {
@@ -56,6 +58,22 @@ public class NewRewardscreen : PopupMessageScreen, IScreen
 			m_isAlreadyUserDataUpdated = true;
 			m_bFreeRewardGiven = false;
 			SecureData.UserData.Instance.Balance.AddCoins(RewardStats.Instance.Total);
+			eGameModes eMode = FightAnalysisData.Instance.FightModePlayed;
+			bool bWon = RewardStats.Instance.WinFight;
+			if (bWon && eMode == eGameModes.LADDER)
+			{
+				Ladder.IncrementLadderFight(FightAnalysisData.Instance.FightTier);
+			}
+			// The first won sparring fight leads on to the robot screen's info.
+			if (bWon && Globals.BYORTutorialModeActive && Globals.CurrTutorialState == eTutorialStates.MODESEL_FORCE_INTRO)
+			{
+				Globals.CurrTutorialState = eTutorialStates.PARTSEL_PERSONALIZE_ROBOT;
+			}
+			string strMode = eMode == eGameModes.TOURNAMENT ? "STORYMODE" : eMode.ToString();
+			if (System.Enum.IsDefined(typeof(UserLevel.eXPCategory), strMode + "_FIGHT_WON"))
+			{
+				m_objMainControllerHandle.UpdateXp((UserLevel.eXPCategory)System.Enum.Parse(typeof(UserLevel.eXPCategory), strMode + (bWon ? "_FIGHT_WON" : "_FIGHT_LOSE")));
+			}
 			m_objMainControllerHandle.UpdateUserDataOnScreen();
 		}
 		bIsFirstTime = false;
@@ -76,7 +94,25 @@ public class NewRewardscreen : PopupMessageScreen, IScreen
 	public void NextButtonClick(object[] arrParams)
 	{
 		RewardStats.Instance.RewardEnbled = false;
-		m_objMainControllerHandle.ShowScreen("title_screen");
+		bool bTutorial = Globals.BYORTutorialModeActive;
+		if (bTutorial && Globals.CurrTutorialState == eTutorialStates.PARTSEL_PERSONALIZE_ROBOT)
+		{
+			Globals.CurrTutorialState = eTutorialStates.NEWOWN_INFO_INTRO;
+			m_objMainControllerHandle.ShowScreen("new_owned_robot_screen");
+		}
+		else if (bTutorial && Globals.CurrTutorialState == eTutorialStates.MODESEL_FORCE_INTRO)
+		{
+			m_objMainControllerHandle.ShowScreen("CareerScreen");
+		}
+		else if (bTutorial && Globals.CurrTutorialState == eTutorialStates.MODESEL_TOURNAMENTINTRO_COMPLETE && Tournament.Instance.PlayerProgressionFightIndex > 2)
+		{
+			Globals.CurrTutorialState = eTutorialStates.UPGRADE_INTRO;
+			m_objMainControllerHandle.ShowScreen("upgrade_internal_parts_new");
+		}
+		else
+		{
+			m_objMainControllerHandle.ShowScreen("title_screen");
+		}
 	}
 
 	/// <summary>

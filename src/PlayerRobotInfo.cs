@@ -28,7 +28,7 @@ public class PlayerRobotInfo : RobotInfo
 
 	/// <summary>
 	/// Recomputes the stats from the owned upgrades: the legend's current stage, or the sum of the
-	/// custom robot's equipped parts, which is also stored as the slot's HPS.
+	/// custom robot's equipped parts, which is also stored as the slot's HPS and is its base.
 	/// </summary>
 	public void UpdateAps()
 	{
@@ -50,6 +50,7 @@ public class PlayerRobotInfo : RobotInfo
 				}
 			}
 			CustomRobotData.CustomRobotHPS = objTotal;
+			SetBaseAps(objTotal);
 			SetOverriddenAPS(objTotal, eLowest == eLeague.MAX ? 0 : (int)eLowest);
 			m_UpgradeBonusLeague = CheckIfRobotFullyUpgraded() ? eLowest : eLeague.NONE;
 		}

@@ -1,0 +1,165 @@
+using Host;
+using UnityEngine;
+using Xunit;
+using static Tests.TestGame;
+
+namespace Tests
+{
+	// The career after a fight: the reward screen's XP, ladder and tutorial steps; the pause menu's quit; the level-up popup.
+	public class CareerTests
+	{
+		const string Main = "MainUIController/";
+		const string Parts = Main + "NewPartsSelectionScreen";
+		const string Store = Parts + "/CB/parts_section/scroll_section/store_parts_scroll/mover/";
+		const string Buy = Parts + "/RM/part_info_bg/pricing_section/silver_button";
+		const string Ok = Main + "popup_message_screen/CM/popup_section/ok_button";
+		const string Back = Main + "userdata/LT/backbutton";
+		const string Next = Main + "rewardscreen_update/CM/next_button";
+
+		static MainController Menu { get { return GameObject.Find("MainUIController")?.GetComponent<MainController>(); } }
+
+		// A player's tap that must reach an enabled control.
+		static void Press(string path)
+		{
+			int n = Output.Count;
+			Tap(path);
+			Assert.DoesNotContain(Output.GetRange(n, Output.Count - n), l => l.StartsWith("no "));
+		}
+
+		// The prefight screen's fight button, and the frames to the fight.
+		static void StartTheFight()
+		{
+			RunUntil(() => false, 150);
+			Press(Main + "ByorPrefightScreen/RB/cta_btn");
+			Assert.True(RunUntil(() => GameStateMachine.GetState() == GameState.Fight_With_AI, 1200));
+		}
+
+		// Back from the arena to the menu's reward screen.
+		static void BackToTheRewardScreen(int iMenus)
+		{
+			Assert.True(RunUntil(() => Output.FindAll(l => l == "scene: Menu3Dscene").Count > iMenus && Menu != null && Menu.CurrentScreenName == "rewardscreen_update", 1500));
+			RunUntil(() => false, 30);
+		}
+
+		// The fight from the prefight screen: the left punch button touched until the opponent falls, back to the reward screen.
+		static void FightAndWin()
+		{
+			int iMenus = Output.FindAll(l => l == "scene: Menu3Dscene").Count;
+			StartTheFight();
+			ActionButton objPunch = EngineHost.FindExisting("ingame_menu").GetComponentsInChildren<ActionButton>(true)[0];
+			Camera camGUI = GameObject.Find("GUICamera").GetComponent<Camera>();
+			int iFrame = 0;
+			Assert.True(RunUntil(() =>
+			{
+				if (iFrame++ % 10 == 0)
+					EngineHost.Touch(camGUI.WorldToScreenPoint(objPunch.transform.position));
+				return GameStateMachine.GetState() == GameState.Win_Animation;
+			}, 3000));
+			BackToTheRewardScreen(iMenus);
+		}
+
+		// A new player builds the robot and wins the sparring fight; the reward screen gives its XP and leads to the robot screen's
+		// info, the info to the map, where the story opens and its first fight gives its XP.
+		[Fact]
+		public void ANewPlayerIsLedFromTheSparringFightThroughTheTutorial()
+		{
+			Globals.LastScreenInfo.CurrentScreen = null;
+			MainController.m_objCustomRobotData = null;
+			Boot();
+			typeof(CustomRobotHandler).GetField("m_objInstance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+			SecureData.UserData.Instance.Init();
+			Assert.True(RunUntil(() => SceneLoaded("Video_Logo"), 300));
+			RunUntil(() => false, 30);
+			GameHost.Execute("tap legal_info_popup/main_section/accept_button");
+			Assert.True(RunUntil(() => SceneLoaded("Menu3Dscene"), 300));
+			RunUntil(() => false, 60);
+			foreach (string path in new[] { Main + "title_screen/CM/career_button", Parts + "/CM/tutorial_section/tutorial_bg", Parts + "/CM/tutorial_section/tutorial_bg",
+				Parts + "/CB/part_type_section/head_btn", Store + "axelrod-HEAD-BRONZE-NONE/container_bg", Buy, Ok,
+				Parts + "/CB/part_type_section/torso_btn", Store + "pinhead-TORSO-BRONZE-NONE/container_bg", Buy, Ok, Back,
+				Main + "new_owned_robot_screen/RM/Map_btn", Main + "mode_selection_screen/CM/career_mode/career_selection",
+				Main + "CareerScreen/CM/freesparring_section/rookie_btn" })
+				Press(path);
+			int iXp = UserLevel.Instance.OverallXP;
+			FightAndWin();
+			Assert.Equal(iXp + 100, UserLevel.Instance.OverallXP);
+			Assert.Equal(eTutorialStates.PARTSEL_PERSONALIZE_ROBOT, Globals.CurrTutorialState);
+
+			Press(Next);
+			Assert.Equal("new_owned_robot_screen", Menu.CurrentScreenName);
+			Assert.Equal(eTutorialStates.NEWOWN_INFO_INTRO, Globals.CurrTutorialState);
+			Press(Main + "new_owned_robot_screen/RB/Info_button_off");
+			Press(Main + "new_owned_robot_screen/RB/Info_button_on");
+			Assert.Equal(eTutorialStates.NEWOWN_FIRST_CHAMP_FIGHT, Globals.CurrTutorialState);
+			Press(Main + "new_owned_robot_screen/RM/Map_btn");
+			Assert.Equal(eTutorialStates.MODESEL_TOURNAMENTINTRO_COMPLETE, Globals.CurrTutorialState);
+			Press(Main + "mode_selection_screen/CM/career_mode/career_selection");
+			Press(Main + "CareerScreen/CM/tournament_section/fight_0/tourna_fight_symbol");
+			iXp = UserLevel.Instance.OverallXP;
+			FightAndWin();
+			Assert.Equal(iXp + 150, UserLevel.Instance.OverallXP);
+			Press(Next);
+			Assert.Equal("title_screen", Menu.CurrentScreenName);
+		}
+
+		// A player past the tutorial: the title's career button, the map, the career's ladder of tier 1, its fight button.
+		static void ToTheLadderFight()
+		{
+			foreach (string path in new[] { Main + "title_screen/CM/career_button", Main + "new_owned_robot_screen/RM/Map_btn",
+				Main + "mode_selection_screen/CM/career_mode/career_selection", Main + "CareerScreen/CT/earn_sel",
+				Main + "CareerScreen/CM/earn_section/fights_scroll/mover/fight_0/earn_fight_symbol" })
+				Press(path);
+		}
+
+		// A lost ladder fight gives the ladder's lose XP and leaves the ladder where it is; a won one gives its win XP and moves it.
+		[Fact]
+		public void OnlyAWonLadderFightMovesTheLadder()
+		{
+			BootToMenu(100);
+			SelectBuiltRobot();
+			ToTheLadderFight();
+			int iXp = UserLevel.Instance.OverallXP;
+			StartTheFight();
+			Assert.True(RunUntil(() => GameStateMachine.GetState() == GameState.GameOver, 3000));
+			RunUntil(() => false, 60);
+			Press("ingame_menu/WinScreen/CB/window_in/continue_button");
+			BackToTheRewardScreen(1);
+			Assert.Equal(iXp + 40, UserLevel.Instance.OverallXP);
+			Assert.False(Ladder.IsLadderCompleted(0));
+
+			Press(Next);
+			ToTheLadderFight();
+			FightAndWin();
+			Assert.Equal(iXp + 40 + 150, UserLevel.Instance.OverallXP);
+			Assert.True(Ladder.IsLadderCompleted(0));
+		}
+
+		// Quitting a fight from the pause menu leaves the built robot its stats in the menu.
+		[Fact]
+		public void QuittingAFightFromThePauseMenuKeepsTheBuiltRobotsStats()
+		{
+			BootToMenu(100);
+			SelectBuiltRobot();
+			ToTheLadderFight();
+			int iRank = SecureData.UserData.Instance.SelectedRobot.MyAPS.Rank;
+			StartTheFight();
+			Assert.True(RunUntil(() => Shows("ingame_menu/HUD/CT/PauseButton"), 600));
+			Press("ingame_menu/HUD/CT/PauseButton");
+			Press("ingame_menu/PauseMenuScreen/CM/pausemenuoptions/quit_button");
+			Assert.True(RunUntil(() => Output.FindAll(l => l == "scene: Menu3Dscene").Count == 2 && Menu != null, 900));
+			RunUntil(() => false, 60);
+			Assert.Equal(iRank, SecureData.UserData.Instance.SelectedRobot.MyAPS.Rank);
+			Assert.Equal("CareerScreen", Menu.CurrentScreenName);
+		}
+
+		// The level-up popup closes by itself when its animation ends.
+		[Fact]
+		public void TheLevelUpPopupClosesWhenItsAnimationEnds()
+		{
+			BootToMenu(100);
+			SelectBuiltRobot();
+			Menu.ShowLevelUpPopup();
+			Assert.True(Menu.IsLevelUpPopupActive());
+			Assert.True(RunUntil(() => !Menu.IsLevelUpPopupActive(), 600));
+		}
+	}
+}
