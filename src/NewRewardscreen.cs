@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The reward screen after a fight: once per fight the prize and bonuses of RewardStats go into the
-/// balance, the mode's XP is given, a won ladder fight moves the ladder and a won first sparring fight
-/// moves the tutorial on; a watched video adds the coin doubler, and Next goes where the tutorial
+/// balance, the mode's XP is given, a won ladder fight moves the ladder and the tutorial's sparring
+/// fight moves the tutorial on; a watched video adds the coin doubler, and Next goes where the tutorial
 /// leads (as MainController.InitScreen resumes it), else to the title.
 /// </summary>
 public class NewRewardscreen : PopupMessageScreen, IScreen
@@ -64,8 +64,8 @@ public class NewRewardscreen : PopupMessageScreen, IScreen
 			{
 				Ladder.IncrementLadderFight(FightAnalysisData.Instance.FightTier);
 			}
-			// The first won sparring fight leads on to the robot screen's info.
-			if (bWon && Globals.BYORTutorialModeActive && Globals.CurrTutorialState == eTutorialStates.MODESEL_FORCE_INTRO)
+			// The tutorial's sparring fight (which can't be lost) leads on to the robot screen's info.
+			if (Globals.BYORTutorialModeActive && Globals.CurrTutorialState == eTutorialStates.MODESEL_FORCE_INTRO)
 			{
 				Globals.CurrTutorialState = eTutorialStates.PARTSEL_PERSONALIZE_ROBOT;
 			}
@@ -99,10 +99,6 @@ public class NewRewardscreen : PopupMessageScreen, IScreen
 		{
 			Globals.CurrTutorialState = eTutorialStates.NEWOWN_INFO_INTRO;
 			m_objMainControllerHandle.ShowScreen("new_owned_robot_screen");
-		}
-		else if (bTutorial && Globals.CurrTutorialState == eTutorialStates.MODESEL_FORCE_INTRO)
-		{
-			m_objMainControllerHandle.ShowScreen("CareerScreen");
 		}
 		else if (bTutorial && Globals.CurrTutorialState == eTutorialStates.MODESEL_TOURNAMENTINTRO_COMPLETE && Tournament.Instance.PlayerProgressionFightIndex > 2)
 		{

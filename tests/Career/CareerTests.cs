@@ -58,10 +58,8 @@ namespace Tests
 			BackToTheRewardScreen(iMenus);
 		}
 
-		// A new player builds the robot and wins the sparring fight; the reward screen gives its XP and leads to the robot screen's
-		// info, the info to the map, where the story opens and its first fight gives its XP.
-		[Fact]
-		public void ANewPlayerIsLedFromTheSparringFightThroughTheTutorial()
+		// A first launch through the build tutorial to the sparring fight the career screen points at.
+		static void ToTheFirstSparringFight()
 		{
 			Globals.LastScreenInfo.CurrentScreen = null;
 			MainController.m_objCustomRobotData = null;
@@ -79,6 +77,14 @@ namespace Tests
 				Main + "new_owned_robot_screen/RM/Map_btn", Main + "mode_selection_screen/CM/career_mode/career_selection",
 				Main + "CareerScreen/CM/freesparring_section/rookie_btn" })
 				Press(path);
+		}
+
+		// A new player builds the robot and wins the sparring fight; the reward screen gives its XP and leads to the robot screen's
+		// info, the info to the map, where the story opens and its first fight gives its XP.
+		[Fact]
+		public void ANewPlayerIsLedFromTheSparringFightThroughTheTutorial()
+		{
+			ToTheFirstSparringFight();
 			int iXp = UserLevel.Instance.OverallXP;
 			FightAndWin();
 			Assert.Equal(iXp + 100, UserLevel.Instance.OverallXP);
