@@ -80,7 +80,7 @@ namespace Tests
 		}
 
 		// A new player builds the robot and wins the sparring fight; the reward screen gives its XP and leads to the robot screen's
-		// info, the info to the map, where the story opens and its first fight gives its XP.
+		// info, the info to the map's story, three story wins to the upgrade tutorial, that to every mode open.
 		[Fact]
 		public void ANewPlayerIsLedFromTheSparringFightThroughTheTutorial()
 		{
@@ -98,13 +98,48 @@ namespace Tests
 			Assert.Equal(eTutorialStates.NEWOWN_FIRST_CHAMP_FIGHT, Globals.CurrTutorialState);
 			Press(Main + "new_owned_robot_screen/RM/Map_btn");
 			Assert.Equal(eTutorialStates.MODESEL_TOURNAMENTINTRO_COMPLETE, Globals.CurrTutorialState);
+			// Three story fights won, the reward screen leads on to the upgrade tutorial.
+			for (int i = 0; i < 3; i++)
+			{
+				Press(Main + "mode_selection_screen/CM/career_mode/career_selection");
+				Press(Main + "CareerScreen/CM/tournament_section/fight_" + i + "/tourna_fight_symbol");
+				iXp = UserLevel.Instance.OverallXP;
+				FightAndWin();
+				Assert.Equal(iXp + 150, UserLevel.Instance.OverallXP);
+				Press(Next);
+				if (i < 2)
+				{
+					Assert.Equal("title_screen", Menu.CurrentScreenName);
+					Press(Main + "title_screen/CM/career_button");
+					Press(Main + "new_owned_robot_screen/RM/Map_btn");
+				}
+			}
+			const string Upgrade = Main + "upgrade_internal_parts_new/";
+			Assert.Equal("upgrade_internal_parts_new", Menu.CurrentScreenName);
+			foreach (string path in new[] { Upgrade + "CM/overlay_bg", Upgrade + "CM/overlay_bg", Upgrade + "RM/part_panel/upgrade_pricing/silver_button",
+				Upgrade + "RM/part_panel/skip_pricing/gold_button", Upgrade + "CM/overlay_bg", Back })
+				Press(path);
+			Assert.Equal(eTutorialStates.UPGRADE_FTUE_END, Globals.CurrTutorialState);
+
+			// The map opens every mode: challenges unlocked, the career's ladder ends the tutorial; a won ladder fight moves the ladder.
+			Press(Main + "new_owned_robot_screen/RM/Map_btn");
+			Assert.Equal(eTutorialStates.MODESEL_ALLMODES_UNLOCK, Globals.CurrTutorialState);
+			Assert.True(Shows(Main + "mode_selection_screen/CM/challenges_mode"));
+			Assert.False(Shows(Main + "mode_selection_screen/CM/challenges_lock_mode"));
+			Press(Ok);
 			Press(Main + "mode_selection_screen/CM/career_mode/career_selection");
-			Press(Main + "CareerScreen/CM/tournament_section/fight_0/tourna_fight_symbol");
+			Press(Main + "CareerScreen/CT/earn_sel");
+			Assert.False(Globals.BYORTutorialModeActive);
+			Press(Main + "CareerScreen/CM/earn_section/fights_scroll/mover/fight_0/earn_fight_symbol");
 			iXp = UserLevel.Instance.OverallXP;
 			FightAndWin();
 			Assert.Equal(iXp + 150, UserLevel.Instance.OverallXP);
-			Press(Next);
-			Assert.Equal("title_screen", Menu.CurrentScreenName);
+			Assert.True(Ladder.IsLadderCompleted(0));
+
+			// The edit screen now takes every part.
+			foreach (string path in new[] { Next, Main + "title_screen/CM/career_button", Main + "new_owned_robot_screen/LM/Edit_Robot_btn",
+				Parts + "/CB/part_type_section/right_hand_btn", Parts + "/CB/part_type_section/left_leg_btn" })
+				Press(path);
 		}
 
 		// A player past the tutorial: the title's career button, the map, the career's ladder of tier 1, its fight button.
