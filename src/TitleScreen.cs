@@ -51,6 +51,27 @@ public class TitleScreen : PopupMessageScreen, IScreen
 		string sName = obj.transform.name.Replace("_button", string.Empty).ToUpper();
 		eTitleScreenButtons eBtn = (eTitleScreenButtons)System.Enum.Parse(typeof(eTitleScreenButtons), sName);
 		m_objMainControllerHandle.TitleScreenButtonClicked(eBtn);
+		if (eBtn == eTitleScreenButtons.FACEBOOK)
+		{
+			m_objMainControllerHandle.OnFBLogin();
+		}
+		else if (eBtn == eTitleScreenButtons.STATS)
+		{
+			m_objMainControllerHandle.ShowProfileScreen();
+		}
+		else if (eBtn == eTitleScreenButtons.MULTIPLAYER)
+		{
+			// As the mode selection's PvP strip: open from tier 1, else its lock popup.
+			if (Tournament.Instance.CurrentProgressedTier > 0)
+			{
+				m_objMainControllerHandle.obj_ModeSelectionscreenNew.GotoPVPScene();
+			}
+			else
+			{
+				TagModeUnlockPopUp.m_ePopupType = eModeUnlockType.PVP_LOCK;
+				m_objMainControllerHandle.ShowCustomPopUp(ePopupType.TAG_MODE_UNLOCK_POPUP);
+			}
+		}
 		if (eBtn != eTitleScreenButtons.CAREER)
 		{
 			return;
@@ -62,7 +83,11 @@ public class TitleScreen : PopupMessageScreen, IScreen
 			return;
 		}
 		Globals.BYORTutorialModeActive = true;
-		Globals.CurrTutorialState = eTutorialStates.PARTSEL_INTRODUCTION;
+		// A player who has begun building resumes at the step reached.
+		if (Globals.CurrTutorialState < eTutorialStates.PARTSEL_INTRODUCTION)
+		{
+			Globals.CurrTutorialState = eTutorialStates.PARTSEL_INTRODUCTION;
+		}
 		MainController.m_eSelectedTier = eTier.UW1;
 		MainController.bIsEditRobot = false;
 		m_objMainControllerHandle.ShowScreen("NewPartsSelectionScreen");
