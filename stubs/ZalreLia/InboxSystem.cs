@@ -76,9 +76,10 @@ namespace ZalreLia.InboxSystem
 			}
 		}
 
+		// The SDK initialises against the company's server: with no network it reports not ready.
 		internal static void Initialize(Action<bool> callback)
 		{
-			bool ready = Rewards != null;
+			bool ready = Application.internetReachability != NetworkReachability.NotReachable && Rewards != null;
 			if (callback != null)
 			{
 				callback(ready);
