@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The news feed popup; showing it marks the news as read.
+/// The news feed popup: the pricing tool's NEWSFEED item holds the news (Extra_1); showing it marks the news as read.
 /// </summary>
 public class NewsFeedScreen : PopupMessageScreen, IScreen
 {
@@ -11,6 +11,8 @@ public class NewsFeedScreen : PopupMessageScreen, IScreen
 	static int m_iSubIndex;
 
 	MainController m_objMainControllerHandle;
+	SpriteText m_txtNews;
+	string m_sNews = string.Empty;
 
 	void Start ()
 	{
@@ -26,11 +28,15 @@ public class NewsFeedScreen : PopupMessageScreen, IScreen
 			m_objMainControllerHandle = GameObject.Find("MainUIController").GetComponent<MainController>();
 			Transform transRoot = m_CM != null ? m_CM : transform;
 			transRoot.Find("close_button").GetComponent<UIButton>().SetValueChangedDelegate(OnClose);
+			m_txtNews = transRoot.Find("news_text").GetComponent<SpriteText>();
 		}
 	}
 
 	public void InitScreen()
 	{
+		ZalreLia.PricingTool.Item item = Globals.virtualItems != null ? Globals.virtualItems.GetItem("NEWSFEED") : null;
+		m_sNews = item != null && item.Extra_1 != null ? item.Extra_1 : string.Empty;
+		m_NewNFCount = m_sNews != string.Empty && PlayerPrefs.GetString("NewsFeedRead") != m_sNews ? 1 : 0;
 	}
 
 	public void ShowScreen(int index = 0, int subIndex = 0)
@@ -45,6 +51,8 @@ public class NewsFeedScreen : PopupMessageScreen, IScreen
 		}
 		transform.gameObject.SetActive(true);
 		GetAllHandler();
+		m_txtNews.Text = m_sNews;
+		PlayerPrefs.SetString("NewsFeedRead", m_sNews);
 		m_NewNFCount = 0;
 		m_objMainControllerHandle.SetNFBanner(false);
 	}
