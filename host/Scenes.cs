@@ -61,6 +61,10 @@ namespace Host
 			// The enter button sits two levels under its difficulty slot (the game reads the slot's name from the button).
 			{ "menuprefabs/LiveEvents/difficulty_container", new[] { "container_0/difficulty_info/buttons/enter_btn:UIButton", "container_1/difficulty_info/buttons/enter_btn:UIButton" } },
 			{ "menuprefabs/byor/byor_anim_container", new[] { "anim_data/pricing_area/buy_btn:UIButton", "anim_data/pricing_area/equip_btn:UIButton" } },
+			// The profile screen's selector items, in eProfileScreens order: the icon names the screen (ProfileScreen.SnapFunctionality).
+			{ "menu_scene_prefab/profilescreen", new[] { "CB/profscrselectorlist/achievements:UIListItemContainer", "CB/profscrselectorlist/achievements/radio:UIRadioBtn",
+				"CB/profscrselectorlist/achievements/radio/achievementicon:UIButton", "CB/profscrselectorlist/statistics:UIListItemContainer",
+				"CB/profscrselectorlist/statistics/radio:UIRadioBtn", "CB/profscrselectorlist/statistics/radio/statisticsicon:UIButton" } },
 		};
 
 		// Classes the game adds itself where it wants them (and looks up elsewhere only to see if they are there).
