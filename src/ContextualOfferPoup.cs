@@ -1079,6 +1079,7 @@ public class ContextualOfferPoup : PopupMessageScreen
                                     eElem = (eElement)System.Enum.Parse(typeof(eElement), strPartInfo[3].ToUpper());
                                 COwnedPartsInfo.Instance.AddPartInOwnedList(strPartInfo[0], ePart, eLeag, eElem);
                             }
+                            COwnedPartsInfo.Instance.SaveDataToPrefs();
                         }
                         break;
                 }
