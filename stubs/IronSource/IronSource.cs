@@ -123,6 +123,12 @@ public class IronSourceEvents : MonoBehaviour
 	public static Action<IronSourceError> onOfferwallShowFailedEvent;
 	public static Action<IronSourceError> onGetOfferwallCreditsFailedEvent;
 	public static Action<Dictionary<string, object>> onOfferwallAdCreditedEvent;
+
+	// The plugin's event object keeps itself across scene loads.
+	void Awake()
+	{
+		DontDestroyOnLoad(gameObject);
+	}
 }
 
 public class IronSourcePlacement
