@@ -972,6 +972,7 @@ public class SDKIntialisation : MonoBehaviour
                 pushNotificationData.title = string.Empty;
                 pushNotificationData.message = valueText;
                 pushNotificationData.pnid = num + i;
+                RGPushNotification.ScheduleLocalNotification(pushNotificationData, (long)(dateTime - Globals.GetDateTime()).TotalMilliseconds);
             }
             dateTime = dateTime.AddDays(1.0);
         }
@@ -997,6 +998,7 @@ public class SDKIntialisation : MonoBehaviour
             pushNotificationData.title = string.Empty;
             pushNotificationData.message = message;
             pushNotificationData.pnid = iOfferPushNoteId;
+            RGPushNotification.ScheduleLocalNotification(pushNotificationData, iOfferPushNoteTimeInMins * 60000L);
         }
     }
 
