@@ -55,6 +55,9 @@ namespace Tests
 			Assert.Equal(2, (int)UserData.Instance.Balance.Cash);
 			Assert.True(COwnedPartsInfo.Instance.IsPartOwned("axelrod", eBodyPartType.HEAD, eLeague.BRONZE, eElement.NONE));
 			Assert.True(COwnedPartsInfo.Instance.IsPartOwned("axelrod", eBodyPartType.TORSO, eLeague.BRONZE, eElement.NONE));
+			// Saved: the owned parts read afresh, as after a relaunch, still hold them.
+			typeof(COwnedPartsInfo).GetField("m_objInstance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+			Assert.True(COwnedPartsInfo.Instance.IsPartOwned("axelrod", eBodyPartType.TORSO, eLeague.BRONZE, eElement.NONE));
 			Assert.False(Shown(Offer + "/CM"));
 			Assert.Null(ContextualOffersHandler.Instance.m_objCurrCInfo);
 			Assert.Null(ContextualOffersHandler.Instance.IsOfferAvailable(ePlacement.IAP_SECTION));
