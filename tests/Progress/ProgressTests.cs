@@ -107,6 +107,8 @@ namespace Tests
 		[Fact]
 		public void TheInboxRewardIsGrantedOnce()
 		{
+			// The inbox works with a network (a closed port on this machine: no server answers).
+			System.Environment.SetEnvironmentVariable("GAME_NET_HOST", "http://127.0.0.1:9");
 			TestGame.Boot();
 			Globals.PushRewardToInBox(eRewardType.Currency, "coin", 300, "gift", "a gift");
 			TestGame.RunUntil(() => TestGame.SceneLoaded("Video_Logo"), 300);
@@ -127,6 +129,7 @@ namespace Tests
 			List<ZalreLia.InboxSystem.Reward> waiting = null;
 			ZalreLia.InboxSystem.InboxSystem.GetRewardList(list => waiting = list, false);
 			Assert.DoesNotContain(waiting, reward => reward.rewardName == "gift");
+			System.Environment.SetEnvironmentVariable("GAME_NET_HOST", null);
 		}
 
 		// The reward push is scheduled when the app goes to the background; the player taps it, and the menu
