@@ -76,7 +76,7 @@ namespace ZalreLia.InboxSystem
 			}
 		}
 
-		// The SDK initialises against the company's server: with no network it reports not ready.
+		// The SDK needs a network to initialise: without one it reports not ready.
 		internal static void Initialize(Action<bool> callback)
 		{
 			bool ready = Application.internetReachability != NetworkReachability.NotReachable && Rewards != null;
