@@ -76,9 +76,10 @@ namespace ZalreLia.InboxSystem
 			}
 		}
 
+		// The SDK needs a network to initialise: without one it reports not ready.
 		internal static void Initialize(Action<bool> callback)
 		{
-			bool ready = Rewards != null;
+			bool ready = Application.internetReachability != NetworkReachability.NotReachable && Rewards != null;
 			if (callback != null)
 			{
 				callback(ready);
