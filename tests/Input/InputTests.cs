@@ -37,9 +37,9 @@ namespace Tests
 			TestGame.Output.Clear();
 			GameHost.Start();
 
-			GameHost.Execute("open 905");
+			GameHost.Execute("open 999");
 			GameHost.Execute("open 901");
-			Assert.Equal(new[] { "no delivered notification 905" }, TestGame.Output.FindAll(s => s.StartsWith("no ")));
+			Assert.Equal(new[] { "no delivered notification 999" }, TestGame.Output.FindAll(s => s.StartsWith("no ")));
 			Assert.True(TestGame.RunUntil(() => TestGame.Shows("MainUIController/LocalPushRewardPopUp/CM/ok_button"), 1000), string.Join("\n", TestGame.Output));
 			Assert.Equal(iCoins + 500, (int)SecureData.UserData.Instance.Balance.Coins);
 			Assert.True(Globals.IsFirstPushRewardRecieved);
