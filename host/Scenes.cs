@@ -60,11 +60,14 @@ namespace Host
 			{ "prefabs3D/specialcamera", new[] { "SpecialCamera:SpecialCamera" } },
 			// The enter button sits two levels under its difficulty slot (the game reads the slot's name from the button).
 			{ "menuprefabs/LiveEvents/difficulty_container", new[] { "container_0/difficulty_info/buttons/enter_btn:UIButton", "container_1/difficulty_info/buttons/enter_btn:UIButton" } },
+			// The challenge categories' cards are the items placed in their scroll list.
+			{ "menu_scene_prefab/challenge_mode_selection", Enumerable.Range(0, 6).Select(i => "CM/mode_scroll/mode_group/mode_container_" + i + ":UIListItemContainer").ToArray() },
 			{ "menuprefabs/byor/byor_anim_container", new[] { "anim_data/pricing_area/buy_btn:UIButton", "anim_data/pricing_area/equip_btn:UIButton" } },
 		};
 
-		// Classes the game adds itself where it wants them (and looks up elsewhere only to see if they are there).
-		static readonly string[] m_NotHeld = { "AnimateParts" };
+		// Classes (and the objects named after them) the game adds itself where it wants them (and looks up
+		// elsewhere only to see if they are there).
+		static readonly string[] m_NotHeld = { "AnimateParts", "AITaggingController" };
 
 		// Folders of images that the game loads without naming the kind of asset.
 		static readonly string[] m_ImageFolders = { "store_images/", "byor/starterpacks/", "LiveEventHorzImages/" };
@@ -97,6 +100,7 @@ namespace Host
 				foreach (string path in m_Prefabs.Keys)
 					EngineHost.SceneRoots.Add(path.Split('/').Last());
 				EngineHost.NotHeld.UnionWith(m_NotHeld);
+				EngineHost.SceneRoots.UnionWith(m_NotHeld);
 			}
 			foreach (string root in roots)
 			{

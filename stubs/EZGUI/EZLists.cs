@@ -1,6 +1,7 @@
 // Stand-in for the EZGUI library's UIListItemContainer and UIScrollList: a list of items (create, add,
 // insert, remove, get, clear), laid out along the list, with a scroll position, the item-snapped and
-// value-changed delegates, and the last control clicked inside it; the items sit under the mover, its first child.
+// value-changed delegates, and the last control clicked inside it; the items sit under the mover, its first child,
+// but for the items placed in the prefab under the list, which enter it where they are.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -80,6 +81,19 @@ public class UIScrollList : MonoBehaviour, IUIObject
     void Awake()
     {
         Mover();
+    }
+
+    // The items placed in the prefab under the list enter it, in place, and show when it does.
+    void OnEnable()
+    {
+        foreach (UIListItemContainer item in GetComponentsInChildren<UIListItemContainer>(true))
+            if (!item.transform.IsChildOf(Mover()))
+            {
+                if (!m_items.Contains(item))
+                    m_items.Add(item);
+                item.gameObject.SetActive(true);
+            }
+        RepositionItems();
     }
 
     private Transform Mover()
