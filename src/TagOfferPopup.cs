@@ -9,7 +9,7 @@ using System.Collections.Generic;
 public class TagOfferPopup :PopupMessageScreen {
 	
 	TagUIController m_objTagControllerHandle;
-	public TagRosterScreen m_objTagRosterScreen; 	
+	[NonSerialized] public TagRosterScreen m_objTagRosterScreen; 	
 	
 	// Use this for initialization
 	void Start ()

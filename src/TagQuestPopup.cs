@@ -7,7 +7,7 @@ using System;
 public class TagQuestPopup : PopupMessageScreen
 {
     TagUIController			m_objTagControllerHandle;
-	public TagRosterScreen  m_objTagRosterScreen;
+	[System.NonSerialized] public TagRosterScreen  m_objTagRosterScreen;
     // Use this for initialization
     void Start()
     {

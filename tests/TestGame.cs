@@ -73,23 +73,51 @@ namespace Tests
 			RunUntil(() => false, settleFrames);
 		}
 
-		// The player's built robot as the parts screen leaves it: six owned bronze parts in slot 0 with the default moves, selected.
-		public static void SelectBuiltRobot()
+		// The player's built robot as the parts screen leaves it: six owned bronze parts (axelrod's, unless named) in
+		// slot 0 (or the one given) with the default moves, selected.
+		public static void SelectBuiltRobot(int slot = 0, string parts = "axelrod")
 		{
 			CustomRobotData objRobot = new CustomRobotData();
-			objRobot.CustomRobotSlot = 0;
+			objRobot.CustomRobotSlot = slot;
 			objRobot.CustomRobotDisplayName = "Mine";
 			for (int i = 0; i < 6; i++)
 			{
-				objRobot.CustomRobotPartInfo[i] = "axelrod";
+				objRobot.CustomRobotPartInfo[i] = parts;
 				objRobot.CustomRobotPartLeague[i] = 0;
-				objRobot.CustomRobotPartIndex[i] = COwnedPartsInfo.Instance.AddPartInOwnedList("axelrod", (eBodyPartType)i, eLeague.BRONZE);
+				objRobot.CustomRobotPartIndex[i] = COwnedPartsInfo.Instance.AddPartInOwnedList(parts, (eBodyPartType)i, eLeague.BRONZE);
 			}
 			// The default move set of every slot.
 			for (int i = 0; i < 11; i++)
 				objRobot.CustomRobotAnimInfo[i] = "bluebot";
 			CustomRobotHandler.Instance.SaveCustomRobot(objRobot);
 			SecureData.UserData.Instance.PlayerRobotName = objRobot.CustomRobotName;
+		}
+
+		// Career progress as the win screen makes it: every fight of the first tier won in turn.
+		public static void ClearTheFirstTier()
+		{
+			for (int i = 0; i < 30 && Tournament.Instance.CurrentProgressedTier == 0; i++)
+			{
+				Tournament.Instance.SelectedTier = 0;
+				Tournament.Instance.SelectedTournamentFight = Tournament.Instance.PlayerProgressionFightIndex;
+				Tournament.Instance.WinTournamentFight();
+			}
+			Assert.Equal(1, Tournament.Instance.CurrentProgressedTier);
+		}
+
+		// Touches the left punch button every tenth frame until the opponent falls.
+		public static void PunchUntilTheOpponentFalls()
+		{
+			Assert.True(RunUntil(() => GameStateMachine.GetState() == GameState.Fight_With_AI, 600));
+			ActionButton objPunch = EngineHost.FindExisting("ingame_menu").GetComponentsInChildren<ActionButton>(true)[0];
+			Camera camGUI = GameObject.Find("GUICamera").GetComponent<Camera>();
+			int iFrame = 0;
+			Assert.True(RunUntil(() =>
+			{
+				if (iFrame++ % 10 == 0)
+					EngineHost.Touch(camGUI.WorldToScreenPoint(objPunch.transform.position));
+				return GameStateMachine.GetState() == GameState.Win_Animation;
+			}, 3000));
 		}
 
 		// A player's tap through the host, and the frames it takes to land.

@@ -44,21 +44,6 @@ namespace Tests
 			Tap(Back);
 		}
 
-		// Touches the left punch button every tenth frame until the opponent falls.
-		static void PunchUntilTheOpponentFalls()
-		{
-			Assert.True(TestGame.RunUntil(() => GameStateMachine.GetState() == GameState.Fight_With_AI, 600));
-			ActionButton objPunch = EngineHost.FindExisting("ingame_menu").GetComponentsInChildren<ActionButton>(true)[0];
-			Camera camGUI = GameObject.Find("GUICamera").GetComponent<Camera>();
-			int iFrame = 0;
-			Assert.True(TestGame.RunUntil(() =>
-			{
-				if (iFrame++ % 10 == 0)
-					EngineHost.Touch(camGUI.WorldToScreenPoint(objPunch.transform.position));
-				return GameStateMachine.GetState() == GameState.Win_Animation;
-			}, 3000));
-		}
-
 		// Challenge: the first challenge's fight button takes its energy, paints the opponent from its colour
 		// pack, reads its critical-damage file and loads its arena; the player wins.
 		[Fact]
@@ -74,7 +59,7 @@ namespace Tests
 			Assert.Equal("critical_damage/critical_damage_0F0.txt", FightAnalysisData.Instance.CriticalDamageFileName);
 			Assert.Equal(COLOR_PACK_ID.COMMON_COLOR_PACK_2, Globals.opponentRobot.GetRobotColorPackInfo().GetSecondColorProperties().ColorPackId);
 			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("roof_top"), 600), string.Join("\n", TestGame.Output));
-			PunchUntilTheOpponentFalls();
+			TestGame.PunchUntilTheOpponentFalls();
 			int iCoins = SecureData.UserData.Instance.Balance.Coins;
 
 			// Back in the menu the reward screen pays the fight's reward and the three slots the fight met

@@ -138,18 +138,6 @@ namespace Tests
 			SecureData.UserData.Instance.PlayerRobotName = objRobot.CustomRobotName;
 		}
 
-		// Career progress as the win screen makes it: every fight of the first tier won in turn.
-		static void ClearTheFirstTier()
-		{
-			for (int i = 0; i < 30 && Tournament.Instance.CurrentProgressedTier == 0; i++)
-			{
-				Tournament.Instance.SelectedTier = 0;
-				Tournament.Instance.SelectedTournamentFight = Tournament.Instance.PlayerProgressionFightIndex;
-				Tournament.Instance.WinTournamentFight();
-			}
-			Assert.True(1 == Tournament.Instance.CurrentProgressedTier, Tournament.Instance.PlayerProgressionFightIndex + " " + Tournament.Instance.IsAllTournamentFightComplete + " " + Tournament.Instance.SelectedTier + " " + RobotsNameInfoInAllTiers.Instance.IsItLastTier(0));
-		}
-
 		// J22 as far as it goes: past the first tier, the mode selection's PvP entry opens the PvP scene, whose
 		// login asks the league service for the running leagues and shows them; the player with a robot joins
 		// the league and, for its coin cost, finds the other player saved on the server as an opponent.
@@ -178,7 +166,7 @@ namespace Tests
 				LogInFromTheMenu("eve", m_sServer);
 				long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 				net.Leagues = "{\"status\":\"ok\",\"count\":1,\"leagues\":[" + League("bronze", RG_ServerLayer.RG_GameID, now) + "]}";
-				ClearTheFirstTier();
+				TestGame.ClearTheFirstTier();
 				SelectBuiltRobot();
 				NewModeSelectionScreen modes = UnityEngine.Object.FindObjectOfType<MainController>().obj_ModeSelectionscreenNew;
 				modes.GotoPVPScene();

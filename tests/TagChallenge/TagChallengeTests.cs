@@ -1,0 +1,86 @@
+using System.Linq;
+using Host;
+using UnityEngine;
+using Xunit;
+using static Tests.TestGame;
+
+namespace Tests
+{
+	// Tag team, the challenges and the daily challenge, from the menu's modes.
+	public class TagChallengeTests
+	{
+		const string Roster = "TagUIController/TagRosterScreen/";
+		const string Modes = "MainUIController/challenge_mode_selection/CM/";
+
+		static MainController Menu()
+		{
+			return GameObject.Find("MainUIController").GetComponent<MainController>();
+		}
+
+		static int Loads(string scene)
+		{
+			return Output.Count(l => l == "scene: " + scene);
+		}
+
+		// The menu's modes (career, then the map) with the player's built robots, the first tier cleared if asked.
+		static void OpenModes(bool firstTier, params string[] robots)
+		{
+			BootToMenu(100);
+			for (int i = 0; i < robots.Length; i++)
+				SelectBuiltRobot(i, robots[i]);
+			if (firstTier)
+				ClearTheFirstTier();
+			Tap("MainUIController/title_screen/CM/career_button");
+			Tap("MainUIController/new_owned_robot_screen/RM/Map_btn");
+		}
+
+		// Tag: past the first tier the mode selection's tag button opens the tag scene; the roster's new robot
+		// goes to the builder and back, where next asks for a team and auto assign takes both robots; the first fight of the first ladder
+		// is won with punches (the opponents tag each other in and out), and the result screen pays its reward.
+		[Fact]
+		public void ATagFightWithTwoRobotsIsWonAndPaid()
+		{
+			OpenModes(true, "axelrod", "pinhead");
+			Tap("MainUIController/mode_selection_screen/CM/tag_mode/tag_selection");
+			Assert.True(RunUntil(() => SceneLoaded("TagTeamScene"), 300));
+			RunUntil(() => false, 30);
+			Tap("TagUIController/TagLadderSelectionScreen/m_scrollList/mover/TagLadderContainer0(Clone)/TAG_LADDER_0");
+			Tap(Roster + "m_scrollList/mover/2legend/legend_robo_container0/add_img");
+			Tap("TagUIController/popup_message_screen/CM/popup_section/no_button");
+			Assert.True(RunUntil(() => Loads("Menu3Dscene") == 2, 600));
+			RunUntil(() => false, 30);
+			Tap("MainUIController/userdata/LT/backbutton");
+			Assert.True(RunUntil(() => Loads("TagTeamScene") == 2, 600));
+			RunUntil(() => false, 30);
+			// Next with no team yet asks for one.
+			Tap("next_btn");
+			Assert.True(Shows("TagUIController/popup_message_screen/CM/popup_section/ok_button"));
+			Tap("TagUIController/popup_message_screen/CM/popup_section/ok_button");
+			Tap("auto_assign_btn");
+			Tap("next_btn");
+			Assert.True(Shows("TagUIController/TagMapScreen"));
+			Tap("TagUIController/TagMapScreen/MapNodes/MapScroller/0");
+			int coins = (int)SecureData.UserData.Instance.Balance.Coins;
+			Tap("TagUIController/TagPrefightScreen/RB/fight_btn");
+			Assert.True(RunUntil(() => GameStateMachine.GetState() == GameState.Fight_With_AI, 1500));
+			TagTeamController tag = TagTeamController.GetInstance();
+			ActionButton punch = EngineHost.FindExisting("ingame_menu").GetComponentsInChildren<ActionButton>(true)[0];
+			Camera gui = GameObject.Find("GUICamera").GetComponent<Camera>();
+			int frame = 0;
+			// A player stops punching while the fallen opponent leaves and the next tags in.
+			Assert.True(RunUntil(() =>
+			{
+				if (frame++ % 10 == 0 && GameStateMachine.GetState() == GameState.Fight_With_AI && tag.GetCurrentOpponent().m_acRobot.HealthSystemReference.CurrentHealth > 0)
+					EngineHost.Touch(gui.WorldToScreenPoint(punch.transform.position));
+				return GameStateMachine.GetState() == GameState.Win_Animation;
+			}, 6000));
+			// Both opponents fell, the second after the first tagged out.
+			Assert.Equal(1, tag.GetCurrentOpponentIndex());
+			Assert.True(tag.AreAllDead(RobotType.OPPONENT));
+			Assert.True(RunUntil(() => Loads("TagTeamScene") == 3, 1500));
+			RunUntil(() => false, 30);
+			Assert.True(Shows("TagUIController/TagResultScreen/RB/cta_btn"));
+			Assert.Equal(coins + 100, (int)SecureData.UserData.Instance.Balance.Coins);
+		}
+	}
+}
