@@ -82,5 +82,47 @@ namespace Tests
 			Assert.True(Shows("TagUIController/TagResultScreen/RB/cta_btn"));
 			Assert.Equal(coins + 100, (int)SecureData.UserData.Instance.Balance.Coins);
 		}
+
+		// A challenge's current fight from its fights screen, won with punches, back to the reward screen; the
+		// opponent's armor-power-speed it was fought against.
+		static APS WinTheChallengeFight(int fight)
+		{
+			Assert.Equal(fight, ChStaticData.m_CHFtSelected);
+			// The fights screen's intro takes input when it ends.
+			RunUntil(() => false, 120);
+			Tap("MainUIController/challenge_fights_screen/RB/cta_btn");
+			APS opponent = Globals.opponentRobot.MyAPS;
+			int loads = Loads("Menu3Dscene");
+			PunchUntilTheOpponentFalls();
+			Assert.True(RunUntil(() => Loads("Menu3Dscene") > loads && Menu().CurrentScreenName == "challenge_reward_screen", 900));
+			// The rewards fly into the wallet.
+			RunUntil(() => false, 300);
+			return opponent;
+		}
+
+		// Challenges: the category card in the challenge modes' list opens its challenges; both fights of the
+		// first are won, each against its own opponent (the first's fixed, the second's worked out from the
+		// player's robot and kept), and each pays its reward and its three reward slots.
+		[Fact]
+		public void BothFightsOfAChallengeAreWonAgainstTheirOwnOpponentsAndPaid()
+		{
+			OpenModes(false, "axelrod");
+			Tap("MainUIController/mode_selection_screen/CM/challenges_mode/challenges_selection");
+			Assert.Equal(6, EngineHost.FindExisting(Modes + "mode_scroll").GetComponent<UIScrollList>().Count);
+			Tap(Modes + "mode_scroll/mode_group/mode_container_0/selectionStrip_0");
+			Assert.Equal("challenge_screen_new", Menu().CurrentScreenName);
+			Tap("MainUIController/challenge_screen_new/CT/cta_btn");
+			int coins = (int)SecureData.UserData.Instance.Balance.Coins;
+			APS first = WinTheChallengeFight(0);
+			Assert.Equal(new[] { 60f, 60f, 6f }, new[] { first.Armor, first.Power, first.Speed });
+			Assert.Equal(coins + 100 + 50 + 20 + 30, (int)SecureData.UserData.Instance.Balance.Coins);
+			Tap("MainUIController/challenge_reward_screen/RB/next_btn");
+			APS second = WinTheChallengeFight(1);
+			Assert.Equal(ChDynamicAPSPref.Instance.GetChallengeOppAps("RC1_CH1", 1).Rank, second.Rank);
+			Assert.NotEqual(first.Rank, second.Rank);
+			// With the second win the daily challenge's score passes its first milestone, whose reward comes too.
+			Assert.Equal(coins + 2 * (50 + 20 + 30) + 100 + 150 + 500, (int)SecureData.UserData.Instance.Balance.Coins);
+			Assert.True(ChPrefs.IsChComplete("RC1_CH1"));
+		}
 	}
 }
