@@ -11,6 +11,7 @@ namespace Tests
 	{
 		const string Roster = "TagUIController/TagRosterScreen/";
 		const string Modes = "MainUIController/challenge_mode_selection/CM/";
+		const string Challenges = "MainUIController/challenge_screen_new/CB/challenge_scroll/mover/";
 
 		static MainController Menu()
 		{
@@ -111,6 +112,7 @@ namespace Tests
 			Assert.Equal(6, EngineHost.FindExisting(Modes + "mode_scroll").GetComponent<UIScrollList>().Count);
 			Tap(Modes + "mode_scroll/mode_group/mode_container_0/selectionStrip_0");
 			Assert.Equal("challenge_screen_new", Menu().CurrentScreenName);
+			Tap(Challenges + "RC1_CH1/challenge_btn");
 			Tap("MainUIController/challenge_screen_new/CT/cta_btn");
 			int coins = (int)SecureData.UserData.Instance.Balance.Coins;
 			APS first = WinTheChallengeFight(0);
@@ -123,6 +125,37 @@ namespace Tests
 			// With the second win the daily challenge's score passes its first milestone, whose reward comes too.
 			Assert.Equal(coins + 2 * (50 + 20 + 30) + 100 + 150 + 500, (int)SecureData.UserData.Instance.Balance.Coins);
 			Assert.True(ChPrefs.IsChComplete("RC1_CH1"));
+		}
+
+		// The daily challenge: each challenge fight won within the day's time objective scores 75 (50 for the
+		// objective, 25 for a built robot); the first challenge's two fights pass the first milestone (100), the
+		// second challenge's two the second (250), and each milestone pays its reward (500 coins, then 10 cash).
+		[Fact]
+		public void TheDailyChallengeReachesBothMilestonesAndPaysThem()
+		{
+			OpenModes(false, "axelrod");
+			Tap("MainUIController/mode_selection_screen/CM/challenges_mode/challenges_selection");
+			Tap(Modes + "mode_scroll/mode_group/mode_container_0/selectionStrip_0");
+			Tap(Challenges + "RC1_CH1/challenge_btn");
+			Tap("MainUIController/challenge_screen_new/CT/cta_btn");
+			int cash = (int)SecureData.UserData.Instance.Balance.Cash;
+			WinTheChallengeFight(0);
+			Tap("MainUIController/challenge_reward_screen/RB/next_btn");
+			WinTheChallengeFight(1);
+			Assert.Equal(new[] { 150, 1, 1 }, new[] { DailyChallenge.Instance.m_iObjectiveTotalScore, DailyChallenge.Instance.m_iCurrMilestone, CustomPlayerPref.GetInt("DC_Claimed") });
+			Assert.True(Shows("MainUIController/DailyChallenge_RewardsPopup/CM/ok_btn"));
+			Tap("MainUIController/DailyChallenge_RewardsPopup/CM/ok_btn");
+			Tap("MainUIController/challenge_reward_screen/RB/next_btn");
+			RunUntil(() => false, 120);
+			Tap("MainUIController/userdata/LT/backbutton");
+			RunUntil(() => false, 120);
+			Tap(Challenges + "RC1_CH2/challenge_btn");
+			Tap("MainUIController/challenge_screen_new/CT/cta_btn");
+			WinTheChallengeFight(0);
+			Tap("MainUIController/challenge_reward_screen/RB/next_btn");
+			WinTheChallengeFight(1);
+			Assert.Equal(new[] { 300, 2, 2 }, new[] { DailyChallenge.Instance.m_iObjectiveTotalScore, DailyChallenge.Instance.m_iCurrMilestone, CustomPlayerPref.GetInt("DC_Claimed") });
+			Assert.Equal(cash + 10, (int)SecureData.UserData.Instance.Balance.Cash);
 		}
 	}
 }
