@@ -1,6 +1,6 @@
 /// <summary>
-/// A robot the player owns: a legend robot with its owned upgrade stage, or a custom robot built
-/// from the parts of its slot (slot = the last '_' field of the name).
+/// A robot the player owns, with its saved colours: a legend robot with its owned upgrade stage, or a
+/// custom robot built from the parts of its slot (slot = the last '_' field of the name).
 /// </summary>
 public class PlayerRobotInfo : RobotInfo
 {
@@ -15,6 +15,7 @@ public class PlayerRobotInfo : RobotInfo
 			}
 		}
 		UpdateAps();
+		m_objRobotColorPackInfo.ReadDataFromPrefs();
 		if (!m_bIsCustomRobot && m_objRobotInfo != null)
 		{
 			m_eRobotAbility = m_objRobotInfo.m_eAbility;

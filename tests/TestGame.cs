@@ -73,6 +73,54 @@ namespace Tests
 			RunUntil(() => false, settleFrames);
 		}
 
+		// The game started again on the same save, as the player's next launch; a popup the menu opens with is closed.
+		public static void Relaunch()
+		{
+			EngineHost.Reset();
+			FreshSingletons();
+			Output.Clear();
+			GameHost.Start();
+			Assert.True(RunUntil(() => SceneLoaded("Menu3Dscene"), 400));
+			RunUntil(() => false, 60);
+			if (Shows("MainUIController/popup_message_screen/CM/popup_section/ok_button"))
+				Tap("MainUIController/popup_message_screen/CM/popup_section/ok_button");
+		}
+
+		// A first launch whose build tutorial makes the first robot (axelrod head, pinhead torso), the
+		// tutorials ended, then the title's career button opens the robot screen.
+		public static void ToTheRobotScreen(int iCoins)
+		{
+			Globals.LastScreenInfo.CurrentScreen = null;
+			MainController.m_objCustomRobotData = null;
+			Boot();
+			SecureData.UserData.Instance.Init();
+			Assert.True(RunUntil(() => SceneLoaded("Video_Logo"), 300));
+			RunUntil(() => false, 30);
+			GameHost.Execute("tap legal_info_popup/main_section/accept_button");
+			Assert.True(RunUntil(() => SceneLoaded("Menu3Dscene"), 300));
+			RunUntil(() => false, 60);
+			string sStore = "MainUIController/NewPartsSelectionScreen/CB/parts_section/scroll_section/store_parts_scroll/mover/";
+			string sBuy = "MainUIController/NewPartsSelectionScreen/RM/part_info_bg/pricing_section/silver_button";
+			Tap("MainUIController/title_screen/CM/career_button");
+			Tap("MainUIController/NewPartsSelectionScreen/CM/tutorial_section/tutorial_bg");
+			Tap("MainUIController/NewPartsSelectionScreen/CM/tutorial_section/tutorial_bg");
+			Tap("MainUIController/NewPartsSelectionScreen/CB/part_type_section/head_btn");
+			Tap(sStore + "axelrod-HEAD-BRONZE-NONE/container_bg");
+			Tap(sBuy);
+			Tap("MainUIController/popup_message_screen/CM/popup_section/ok_button");
+			Tap("MainUIController/NewPartsSelectionScreen/CB/part_type_section/torso_btn");
+			Tap(sStore + "pinhead-TORSO-BRONZE-NONE/container_bg");
+			Tap(sBuy);
+			Tap("MainUIController/popup_message_screen/CM/popup_section/ok_button");
+			Tap("MainUIController/userdata/LT/backbutton");
+			Tap("MainUIController/new_owned_robot_screen/RM/Map_btn");
+			Tap("MainUIController/userdata/LT/backbutton");
+			Tap("MainUIController/userdata/LT/backbutton");
+			Globals.DISABLEDFTUE();
+			SecureData.UserData.Instance.Balance.SetCoins(iCoins);
+			Tap("MainUIController/title_screen/CM/career_button");
+		}
+
 		// The player's built robot as the parts screen leaves it: six owned bronze parts in slot 0 with the default moves, selected.
 		public static void SelectBuiltRobot()
 		{

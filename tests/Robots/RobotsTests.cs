@@ -14,42 +14,6 @@ namespace Tests
 		const string Popup = "MainUIController/popup_message_screen/CM/popup_section/ok_button";
 		const string Ministore = "MainUIController/ContextualMinistorePopupScreen/CM/popup_close_btn";
 
-		// A first launch whose build tutorial makes the first robot (axelrod head, pinhead torso), the
-		// tutorials ended, then the title's career button opens the robot screen.
-		static void ToTheRobotScreen(int iCoins)
-		{
-			Globals.LastScreenInfo.CurrentScreen = null;
-			MainController.m_objCustomRobotData = null;
-			TestGame.Boot();
-			NewLaunch(false);
-			SecureData.UserData.Instance.Init();
-			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("Video_Logo"), 300));
-			TestGame.RunUntil(() => false, 30);
-			GameHost.Execute("tap legal_info_popup/main_section/accept_button");
-			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("Menu3Dscene"), 300));
-			TestGame.RunUntil(() => false, 60);
-			string sStore = PartsScreen + "/CB/parts_section/scroll_section/store_parts_scroll/mover/";
-			string sBuy = PartsScreen + "/RM/part_info_bg/pricing_section/silver_button";
-			Tap("MainUIController/title_screen/CM/career_button");
-			Tap(PartsScreen + "/CM/tutorial_section/tutorial_bg");
-			Tap(PartsScreen + "/CM/tutorial_section/tutorial_bg");
-			Tap(PartsScreen + "/CB/part_type_section/head_btn");
-			Tap(sStore + "axelrod-HEAD-BRONZE-NONE/container_bg");
-			Tap(sBuy);
-			Tap(Popup);
-			Tap(PartsScreen + "/CB/part_type_section/torso_btn");
-			Tap(sStore + "pinhead-TORSO-BRONZE-NONE/container_bg");
-			Tap(sBuy);
-			Tap(Popup);
-			Tap("MainUIController/userdata/LT/backbutton");
-			Tap("MainUIController/new_owned_robot_screen/RM/Map_btn");
-			Tap("MainUIController/userdata/LT/backbutton");
-			Tap("MainUIController/userdata/LT/backbutton");
-			Globals.DISABLEDFTUE();
-			SecureData.UserData.Instance.Balance.SetCoins(iCoins);
-			Tap("MainUIController/title_screen/CM/career_button");
-		}
-
 		static int Coins
 		{
 			get { return SecureData.UserData.Instance.Balance.Coins; }
@@ -142,19 +106,6 @@ namespace Tests
 			Assert.True(Shows("MainUIController/new_owned_robot_screen/LM/Edit_Robot_btn"));
 		}
 
-		// The game started again on the same save, as the player's next launch.
-		static void Relaunch()
-		{
-			EngineHost.Reset();
-			typeof(TestGame).GetMethod("FreshSingletons", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
-			TestGame.Output.Clear();
-			GameHost.Start();
-			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("Menu3Dscene"), 400));
-			TestGame.RunUntil(() => false, 60);
-			if (Shows(Popup))
-				Tap(Popup);
-		}
-
 		// The moves store of the player's robot (next launch, parts screen's moves button): a store move
 		// costing more coins than held is refused and changes nothing; with enough it is paid, owned,
 		// equipped in the robot's intro slot and saved with the robot.
@@ -162,7 +113,7 @@ namespace Tests
 		public void AStoreMoveIsRefusedForTooFewCoinsThenBoughtAndEquipped()
 		{
 			ToTheRobotScreen(0);
-			Relaunch();
+			TestGame.Relaunch();
 			SecureData.UserData.Instance.Balance.SetCoins(400);
 			Tap("MainUIController/title_screen/CM/career_button");
 			Tap("MainUIController/new_owned_robot_screen/LM/Edit_Robot_btn");
