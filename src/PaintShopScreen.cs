@@ -12,7 +12,7 @@ public class PaintShopScreen : PopupMessageScreen, IScreen
 	static int m_iIndex;
 	static int m_iSubIndex;
 
-	bool m_bShortOfCoins;
+	bool m_bPayInCoins;
 
 	MainController m_objMainControllerHandle;
 	UIScrollList m_objPacksScroll;
@@ -81,13 +81,13 @@ public class PaintShopScreen : PopupMessageScreen, IScreen
 		SoundMangerHandle.PlaySound(SoundEffect.Button_Tap);
 		m_eShownPack = (COLOR_PACK_ID)System.Enum.Parse(typeof(COLOR_PACK_ID), obj.transform.parent.name);
 		ColorPack objPack = ColorPackInfo.Instance.GetColorPack(m_eShownPack);
-		m_bShortOfCoins = obj.name == "silver_button";
-		if (m_bShortOfCoins ? (int)SecureData.UserData.Instance.Balance.Coins < objPack.PriceInCoins : (int)SecureData.UserData.Instance.Balance.Cash < objPack.PriceInCash)
+		m_bPayInCoins = obj.name == "silver_button";
+		if (m_bPayInCoins ? (int)SecureData.UserData.Instance.Balance.Coins < objPack.PriceInCoins : (int)SecureData.UserData.Instance.Balance.Cash < objPack.PriceInCash)
 		{
-			ShowPopUpMessage(NotifyPopUp.NOTIFY_YES_NO, string.Empty, GetValueText(m_bShortOfCoins ? "insufficientcoins_text" : "insufficientcash_text"), null, new EZValueChangedDelegate(GetMoreBalance));
+			ShowPopUpMessage(NotifyPopUp.NOTIFY_YES_NO, string.Empty, GetValueText(m_bPayInCoins ? "insufficientcoins_text" : "insufficientcash_text"), null, new EZValueChangedDelegate(GetMoreBalance));
 			return;
 		}
-		if (m_bShortOfCoins)
+		if (m_bPayInCoins)
 		{
 			SecureData.UserData.Instance.Balance.SubtractCoins(objPack.PriceInCoins);
 		}
@@ -132,7 +132,7 @@ public class PaintShopScreen : PopupMessageScreen, IScreen
 		if (obj.name == "yes_button")
 		{
 			SoundMangerHandle.PlaySound(SoundEffect.Button_Tap_Positive);
-			Globals.gInAppScreen = m_bShortOfCoins ? eInAppScreen.coin_selector : eInAppScreen.cash_selector;
+			Globals.gInAppScreen = m_bPayInCoins ? eInAppScreen.coin_selector : eInAppScreen.cash_selector;
 			m_objMainControllerHandle.OpenStore();
 		}
 		else
