@@ -73,6 +73,32 @@ namespace Tests
 			RunUntil(() => false, settleFrames);
 		}
 
+		// The player's built robot as the parts screen leaves it: six owned bronze parts in slot 0 with the default moves, selected.
+		public static void SelectBuiltRobot()
+		{
+			CustomRobotData objRobot = new CustomRobotData();
+			objRobot.CustomRobotSlot = 0;
+			objRobot.CustomRobotDisplayName = "Mine";
+			for (int i = 0; i < 6; i++)
+			{
+				objRobot.CustomRobotPartInfo[i] = "axelrod";
+				objRobot.CustomRobotPartLeague[i] = 0;
+				objRobot.CustomRobotPartIndex[i] = COwnedPartsInfo.Instance.AddPartInOwnedList("axelrod", (eBodyPartType)i, eLeague.BRONZE);
+			}
+			// The default move set of every slot.
+			for (int i = 0; i < 11; i++)
+				objRobot.CustomRobotAnimInfo[i] = "bluebot";
+			CustomRobotHandler.Instance.SaveCustomRobot(objRobot);
+			SecureData.UserData.Instance.PlayerRobotName = objRobot.CustomRobotName;
+		}
+
+		// A player's tap through the host, and the frames it takes to land.
+		public static void Tap(string path)
+		{
+			GameHost.Execute("tap " + path);
+			RunUntil(() => false, 10);
+		}
+
 		// The game started again on the same save, as the player's next launch; a popup the menu opens with is closed.
 		public static void Relaunch()
 		{
@@ -119,32 +145,6 @@ namespace Tests
 			Globals.DISABLEDFTUE();
 			SecureData.UserData.Instance.Balance.SetCoins(iCoins);
 			Tap("MainUIController/title_screen/CM/career_button");
-		}
-
-		// The player's built robot as the parts screen leaves it: six owned bronze parts in slot 0 with the default moves, selected.
-		public static void SelectBuiltRobot()
-		{
-			CustomRobotData objRobot = new CustomRobotData();
-			objRobot.CustomRobotSlot = 0;
-			objRobot.CustomRobotDisplayName = "Mine";
-			for (int i = 0; i < 6; i++)
-			{
-				objRobot.CustomRobotPartInfo[i] = "axelrod";
-				objRobot.CustomRobotPartLeague[i] = 0;
-				objRobot.CustomRobotPartIndex[i] = COwnedPartsInfo.Instance.AddPartInOwnedList("axelrod", (eBodyPartType)i, eLeague.BRONZE);
-			}
-			// The default move set of every slot.
-			for (int i = 0; i < 11; i++)
-				objRobot.CustomRobotAnimInfo[i] = "bluebot";
-			CustomRobotHandler.Instance.SaveCustomRobot(objRobot);
-			SecureData.UserData.Instance.PlayerRobotName = objRobot.CustomRobotName;
-		}
-
-		// A player's tap through the host, and the frames it takes to land.
-		public static void Tap(string path)
-		{
-			GameHost.Execute("tap " + path);
-			RunUntil(() => false, 10);
 		}
 
 		public static bool Shows(string path)
