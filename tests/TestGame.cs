@@ -5,8 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Text;
-using System.Threading;
 using System.Reflection;
 using Host;
 using UnityEngine;
@@ -43,7 +41,9 @@ namespace Tests
 			InternetCheker.bInternetAvailable = false;
 			Globals.IsUserLoggedIn = false;
 			Globals.bIsLoginPopupShown = false;
+			Globals.IsPvPBtnClicked = false;
 			Globals.LastScreenInfo.CurrentScreen = null;
+			typeof(RG_Async.RG_AsyncMultiplayer).GetField("currentTimeInSeconds", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0.0);
 		}
 
 		public static void Boot()
@@ -111,48 +111,49 @@ namespace Tests
 		}
 	}
 
-	// This machine's stand-in for what a test's game asks of the network (GAME_NET_HOST points the game's
-	// requests here): Answer gives the body of a request, or null for not found. Stopped when disposed.
-	public abstract class LoopbackServer : IDisposable
+	// The game's web services stand-in (stubs/WebServices) for a test: a fresh data file, a free loopback port that
+	// GAME_NET_HOST points the game at, and the server on it once started (until then the network is down). Clock
+	// sets the time the services answer (null: this machine's). Stopped when disposed.
+	public sealed class WebStandIn : IDisposable
 	{
-		readonly HttpListener m_listener = new HttpListener();
+		readonly string m_data = Path.Combine(Path.GetTempPath(), "web-" + Guid.NewGuid().ToString("N") + ".json");
+		readonly int m_port;
+		WebServices.WebServer m_server;
+		string m_clock;
 
-		protected LoopbackServer()
+		public WebStandIn(string clock, bool start = true)
 		{
 			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			m_port = ((IPEndPoint)probe.LocalEndpoint).Port;
 			probe.Stop();
-			m_listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-			m_listener.Start();
-			Environment.SetEnvironmentVariable("GAME_NET_HOST", "http://127.0.0.1:" + port);
-			new Thread(Serve) { IsBackground = true }.Start();
+			Environment.SetEnvironmentVariable("GAME_NET_HOST", "http://127.0.0.1:" + m_port);
+			m_clock = clock;
+			if (start)
+				Start();
 		}
 
-		protected abstract string Answer(HttpListenerRequest request);
-
-		void Serve()
+		public void Start()
 		{
-			try
-			{
-				while (m_listener.IsListening)
-				{
-					HttpListenerContext c = m_listener.GetContext();
-					string body = Answer(c.Request);
-					c.Response.StatusCode = body == null ? 404 : 200;
-					byte[] bytes = Encoding.UTF8.GetBytes(body ?? "not found");
-					c.Response.OutputStream.Write(bytes, 0, bytes.Length);
-					c.Response.Close();
-				}
-			}
-			catch (HttpListenerException) { }
-			catch (ObjectDisposedException) { }
+			m_server = new WebServices.WebServer(m_port, m_data);
+			Clock = m_clock;
 		}
 
-		public virtual void Dispose()
+		public string Clock
+		{
+			set
+			{
+				Newtonsoft.Json.Linq.JObject data = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(m_data));
+				data["Clock"] = m_clock = value;
+				File.WriteAllText(m_data + ".new", data.ToString());
+				File.Move(m_data + ".new", m_data, true);
+			}
+		}
+
+		public void Dispose()
 		{
 			Environment.SetEnvironmentVariable("GAME_NET_HOST", null);
-			m_listener.Close();
+			m_server?.Dispose();
 		}
 	}
 }

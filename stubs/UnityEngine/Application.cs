@@ -23,7 +23,8 @@ namespace UnityEngine
 	public class Application
 	{
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
+		// Reachable only where GAME_NET_HOST points the network requests.
+		public static NetworkReachability internetReachability { get { return Environment.GetEnvironmentVariable("GAME_NET_HOST") == null ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork; } }
 		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
 		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }

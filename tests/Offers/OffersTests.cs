@@ -119,6 +119,8 @@ namespace Tests
 		[Fact]
 		public void TheFreeButtonsVideoGrantsItsReward()
 		{
+			// A network (the game asks for one), with no game services on it.
+			using WebStandIn web = new WebStandIn(null, false);
 			TestGame.BootToMenu(10);
 			int cash = UserData.Instance.Balance.Cash;
 			Tap("MainUIController/userdata/CT/ud_panel_bg/free_btn");

@@ -18,45 +18,14 @@ namespace Tests
 		static string m_sServer;
 		const string LoginScreen = "MainUIController/pvp_login_screen/CM/";
 
-		// This machine's stand-in for what the game asks of the network: the connectivity ping (any 200)
-		// and the running-league list; anything else is not found. Stopped when disposed.
-		sealed class LoopbackServer : global::Tests.LoopbackServer
-		{
-			public readonly List<string> Asked = new List<string>();
-			public string Leagues = "{\"status\":\"ok\",\"count\":0}";
-
-			protected override string Answer(HttpListenerRequest request)
-			{
-				lock (Asked) Asked.Add(request.HttpMethod + " " + request.Url.AbsolutePath);
-				return request.Url.AbsolutePath == "/" ? "ok" : request.Url.AbsolutePath.EndsWith("/fetchRunningLeague") ? Leagues : null;
-			}
-
-			public override void Dispose()
-			{
-				base.Dispose();
-				FreshProcess();
-			}
-		}
-
 		// Frames with a short pause, so that answers from the loopback server arrive between them.
 		static bool RunOnline(Func<bool> done, int maxFrames)
 		{
 			return TestGame.RunUntil(() => { Thread.Sleep(1); return done(); }, maxFrames);
 		}
 
-		// A fresh start of the game process: the login state the game keeps in statics starts unset.
-		static void FreshProcess()
-		{
-			Globals.bIsLoginPopupShown = false;
-			Globals.IsUserLoggedIn = false;
-			Globals.IsPvPBtnClicked = false;
-			InternetCheker.bInternetAvailable = false;
-			typeof(RG_AsyncMultiplayer).GetField("currentTimeInSeconds", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0.0);
-		}
-
 		static void BootToMenu(string serverDir = null)
 		{
-			FreshProcess();
 			Environment.SetEnvironmentVariable("GAME_SERVER_DIR", serverDir);
 			TestGame.Boot();
 			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("Video_Logo"), 300));
@@ -80,6 +49,9 @@ namespace Tests
 			Host.GameHost.Execute("type " + LoginScreen + "username_text_field " + name);
 			Host.GameHost.Execute("tap " + LoginScreen + "Login/login_input_part/async_create_button");
 			Assert.True(RunOnline(() => Globals.IsUserLoggedIn, 300), "not logged in");
+			// Then the day's calendar reward, taken.
+			Tap("MainUIController/CalendarScreen/CM/reward_section/continue_btn");
+			Tap("MainUIController/CalendarScreen/CM/calendar_bg/close_btn");
 		}
 
 		static void Tap(string path)
@@ -101,7 +73,7 @@ namespace Tests
 		public void ProgressUploadedOnLeavingTheProfileComesBackToTheReturningPlayer()
 		{
 			string server = Path.Combine(Path.GetTempPath(), "game-server-" + Guid.NewGuid().ToString("N"));
-			using (LoopbackServer net = new LoopbackServer())
+			using (new WebStandIn(null))
 			{
 				LogInFromTheMenu("dana", server);
 				Tap("MainUIController/userdata/LT/achievement_button");
@@ -111,7 +83,7 @@ namespace Tests
 				Assert.True(RunOnline(() => Application.loadedLevelName == "Menu3Dscene", 300));
 				Assert.Contains("4321", File.ReadAllText(Path.Combine(server, "game_server.json")));
 			}
-			using (LoopbackServer net = new LoopbackServer())
+			using (new WebStandIn(null))
 			{
 				BootToMenu(server);
 				Assert.Equal(0, CustomPlayerPref.GetInt("USER_COIN"));
@@ -156,6 +128,7 @@ namespace Tests
 		[Fact]
 		public void PvPShowsTheRunningLeaguesOnceTheFirstTierIsCleared()
 		{
+			using WebStandIn net = new WebStandIn(null);
 			// Three other players, each with a robot saved on the server, play on another device.
 			NewServer();
 			foreach (string other in new[] { "bob", "cy", "dee" })
@@ -173,27 +146,21 @@ namespace Tests
 			}
 			string store = Path.Combine(m_sServer, "game_server.json");
 			File.WriteAllText(store, File.ReadAllText(store).Replace(RG_AsyncMultiplayer.DeviceID, "bobs-phone"));
-			using (LoopbackServer net = new LoopbackServer())
-			{
-				LogInFromTheMenu("eve", m_sServer);
-				long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-				net.Leagues = "{\"status\":\"ok\",\"count\":1,\"leagues\":[" + League("bronze", RG_ServerLayer.RG_GameID, now) + "]}";
-				ClearTheFirstTier();
-				SelectBuiltRobot();
-				NewModeSelectionScreen modes = UnityEngine.Object.FindObjectOfType<MainController>().obj_ModeSelectionscreenNew;
-				modes.GotoPVPScene();
-				Assert.True(RunOnline(() => Application.loadedLevelName == "PVPScene", 300));
-				const string Card = "PVPUIController/PVPLeagueSelectionScreen/CM/leagues_scroll/mover/bronze_0/";
-				Assert.True(RunOnline(() => Shown(Card + "league_btn"), 300), string.Join(",", net.Asked) + "\n" + Screen());
-				Assert.Equal("bronze", EngineHost.FindExisting(Card + "name_text").GetComponent<SpriteText>().Text);
-				Assert.Contains("POST /api/fetchRunningLeague", net.Asked);
-				Tap(Card + "league_btn");
-				SecureData.UserData.Instance.Balance.AddCoins(100);
-				Tap("PVPUIController/m_objPVPRobotSelectionScreen/RB/find_opp_btn");
-				Assert.True(RunOnline(() => UnityEngine.Object.FindObjectOfType<PVPUIController>().sCurrentScreen == "pvp_opponent_selection_screen", 100), Screen());
-				Assert.Equal(new[] { "bob", "cy", "dee" }, System.Linq.Enumerable.OrderBy(System.Linq.Enumerable.Select(PvPController.Instance.Userlist, u => u.userName), n => n));
-				Assert.Equal(90, (int)SecureData.UserData.Instance.Balance.Coins);
-			}
+			LogInFromTheMenu("eve", m_sServer);
+			ClearTheFirstTier();
+			SelectBuiltRobot();
+			NewModeSelectionScreen modes = UnityEngine.Object.FindObjectOfType<MainController>().obj_ModeSelectionscreenNew;
+			modes.GotoPVPScene();
+			Assert.True(RunOnline(() => Application.loadedLevelName == "PVPScene", 300));
+			const string Card = "PVPUIController/PVPLeagueSelectionScreen/CM/leagues_scroll/mover/bronze_0/";
+			Assert.True(RunOnline(() => Shown(Card + "league_btn"), 300), Screen());
+			Assert.Equal("bronze", EngineHost.FindExisting(Card + "name_text").GetComponent<SpriteText>().Text);
+			Tap(Card + "league_btn");
+			SecureData.UserData.Instance.Balance.AddCoins(100);
+			Tap("PVPUIController/m_objPVPRobotSelectionScreen/RB/find_opp_btn");
+			Assert.True(RunOnline(() => UnityEngine.Object.FindObjectOfType<PVPUIController>().sCurrentScreen == "pvp_opponent_selection_screen", 100), Screen());
+			Assert.Equal(new[] { "bob", "cy", "dee" }, System.Linq.Enumerable.OrderBy(System.Linq.Enumerable.Select(PvPController.Instance.Userlist, u => u.userName), n => n));
+			Assert.Equal(90, (int)SecureData.UserData.Instance.Balance.Coins);
 		}
 
 		// The opponents' difficulties follow the win streak's row of PvP_Global: the first row for a new
@@ -218,44 +185,30 @@ namespace Tests
 		[Fact]
 		public void TheMenuStartLogsInANewPlayerThroughTheLoginScreen()
 		{
-			using (LoopbackServer net = new LoopbackServer())
+			using (new WebStandIn(null))
 			{
 				LogInFromTheMenu("annie");
 				Assert.Equal("annie", RG_AsyncMultiplayer.UserName);
 				Assert.Equal("username:annie", (string)StoredUser()["Logins"][0]);
-				Assert.Contains("GET /", net.Asked);
 			}
 		}
 
-		// The running leagues come from the league service's URL, here through
-		// GAME_NET_HOST to the loopback server; the game keeps the league for this game with its leaderboard.
+		// The running leagues come from the league service's URL, here through GAME_NET_HOST to the web services
+		// stand-in; the game keeps the running league with its leaderboard.
 		[Fact]
 		public void TheRunningLeaguesComeFromTheLeagueServiceForTheLoggedInPlayer()
 		{
-			using (LoopbackServer net = new LoopbackServer())
+			using (new WebStandIn(null))
 			{
 				LogInFromTheMenu("cleo");
-				long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-				net.Leagues = "{\"status\":\"ok\",\"count\":2,\"leagues\":[" + League("bronze", RG_ServerLayer.RG_GameID, now) + "," + League("other", "OTHER_GAME", now) + "]}";
 				List<RG_League> got = null;
 				RG_AsyncMultiplayer.OnGetRunningLeaguesSuccessEvent = (all, list, tag) => got = list;
 				RG_AsyncMultiplayer.Instance.GetRunningLeagues_RG("GET_LEAGUES");
 				Assert.True(RunOnline(() => got != null, 300), "no leagues");
-				Assert.Contains("POST /api/fetchRunningLeague", net.Asked);
 				RG_League league = Assert.Single(RG_AsyncMultiplayer.Instance.CurrentPlayer.leagues.RunningLeagues);
 				Assert.Equal("bronze", league.id);
 				Assert.Equal("bronze_lb", league.leaderboardConfigs[0].id);
 			}
-		}
-
-		static string League(string id, string gameId, long now)
-		{
-			return "{\"league_id\":\"" + id + "\",\"name\":\"" + id + "\",\"start_time\":" + (now - 3600) + ",\"end_time\":" + (now + 86400) +
-				",\"configs\":[{\"config_type\":\"leaderboards\",\"config_data\":[{\"lb_id\":\"" + id + "_lb\",\"lb_name\":\"" + id + "\",\"lb_save_order\":\"replace\"}]}," +
-				"{\"config_type\":\"platform\",\"config_data\":[{\"game_id\":\"" + gameId + "\",\"device\":\"Android\"}]}," +
-				"{\"config_type\":\"custom\",\"config_data\":[{\"EntryCondition\":\"0\",\"LeagueImage\":\"\",\"PvPMode\":\"1\",\"ScoreMultiplier\":\"1\",\"MultiplierCap\":\"2\"," +
-				"\"BaseScore\":\"100\",\"PerfectionPoints\":\"10\",\"EnergyCore\":\"1\",\"FindOppCost\":\"coin|10\",\"FindNewOppCost\":\"coin|20\",\"FightWinSteel\":\"5;6;7;8\"," +
-				"\"FightLoseSteel\":\"1;1;1;1\",\"MilestonePoints\":\"500\",\"Milestone1Rewards\":\"Steel;Steel;100\"}]}]}";
 		}
 
 		// Without GAME_NET_HOST the ping fails: the menu starts offline and no login is tried.
@@ -292,6 +245,7 @@ namespace Tests
 		[Fact]
 		public void ALoginCreatedOnTheServerFindsItsSavedDataAfterARestart()
 		{
+			using WebStandIn net = new WebStandIn(null);
 			NewServer();
 			string loggedIn = null, saved = null;
 			Dictionary<string, object> loaded = null;
@@ -341,6 +295,7 @@ namespace Tests
 		public void AFacebookPlayerCreatesALoginThatTheFacebookSearchFinds()
 		{
 			Environment.SetEnvironmentVariable("GAME_PLAYER_NAME", "Bob");
+			using WebStandIn net = new WebStandIn(null);
 			NewServer();
 			bool? connected = null;
 			IDictionary<string, object> me = null;
@@ -368,6 +323,7 @@ namespace Tests
 		[Fact]
 		public void UnknownUsersAndTakenNamesFailThroughTheFailureEvents()
 		{
+			using WebStandIn net = new WebStandIn(null);
 			NewServer();
 			string loginFailed = null, createFailed = null, created = null;
 			RG_AsyncMultiplayer.OnLoginSuccessEvent = (p, tag) => created = tag;

@@ -107,6 +107,8 @@ namespace Tests
 		[Fact]
 		public void TheInboxRewardIsGrantedOnce()
 		{
+			// A network (the game asks for one), with no game services on it.
+			using WebStandIn web = new WebStandIn(null, false);
 			TestGame.Boot();
 			Globals.PushRewardToInBox(eRewardType.Currency, "coin", 300, "gift", "a gift");
 			TestGame.RunUntil(() => TestGame.SceneLoaded("Video_Logo"), 300);

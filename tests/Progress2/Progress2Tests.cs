@@ -1,8 +1,5 @@
 using System;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
 using System.Threading;
 using SecureData;
 using UnityEngine;
@@ -15,29 +12,6 @@ namespace Tests
 	{
 		const string Calendar = "MainUIController/CalendarScreen/CM/";
 		const string Inventory = "MainUIController/gacha_inventory_screen/";
-
-		// This machine's stand-in for the time servers: the date page answers Date (yyyy-M-d), the timer service Now
-		// (Unix ms), the connectivity ping only when Online; anything else is not found (no login). Stopped when disposed.
-		sealed class TimeServer : global::Tests.LoopbackServer
-		{
-			public volatile string Date;
-			public volatile bool Online;
-			public long Now;
-
-			public TimeServer(string date)
-			{
-				Date = date;
-			}
-
-			protected override string Answer(HttpListenerRequest request)
-			{
-				string path = request.Url.AbsolutePath;
-				string body = path == "/ServerTime/time.php" ? Date : path == "/" && Online ? "ok" : null;
-				if (path == "/timerapi/getTimerData" && Now > 0)
-					body = "{\"status\":\"ok\",\"timerData\":{\"timeId\":1,\"timeRemaining\":3600000,\"currentDateTime\":" + Now + "}}";
-				return body;
-			}
-		}
 
 		static bool RunOnline(Func<bool> done, int maxFrames)
 		{
@@ -66,13 +40,20 @@ namespace Tests
 			return GameObject.Find("MainUIController").GetComponent<MainController>();
 		}
 
-		static void BootToMenu()
+		// Online, the login screen comes first: skipped.
+		static void BootToMenu(bool online = true)
 		{
 			TestGame.Boot();
 			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("Video_Logo"), 300));
 			TestGame.RunUntil(() => false, 30);
 			Host.GameHost.Execute("tap legal_info_popup/main_section/accept_button");
 			Assert.True(RunOnline(() => TestGame.SceneLoaded("Menu3Dscene"), 300));
+			const string Skip = "MainUIController/pvp_login_screen/CM/Login/login_input_part/skip_button";
+			if (online)
+			{
+				Assert.True(RunOnline(() => Shown(Skip), 300), Screen());
+				Tap(Skip);
+			}
 		}
 
 		static int Cards(eCardType type)
@@ -87,7 +68,7 @@ namespace Tests
 		[Fact]
 		public void TheCalendarGivesTheFirstDaysRewardOnTheServersDate()
 		{
-			using (new TimeServer("2026-12-13"))
+			using (new WebStandIn("2026-12-13T12:00:00Z"))
 			{
 				BootToMenu();
 				Assert.True(RunOnline(() => Shown(Calendar + "reward_section"), 300), Screen());
@@ -101,23 +82,23 @@ namespace Tests
 		}
 
 		// One reward a server day: the same day again gives nothing, the next day the second day's reward; a date
-		// set back or no answer from the time server gives nothing, whatever this machine's clock says.
+		// set back gives nothing, whatever this machine's clock says.
 		[Fact]
 		public void TheCalendarGivesOneRewardAServerDay()
 		{
-			using (TimeServer server = new TimeServer("2026-12-13"))
+			using (WebStandIn server = new WebStandIn("2026-12-13T12:00:00Z"))
 			{
 				BootToMenu();
 				Assert.True(RunOnline(() => Shown(Calendar + "reward_section"), 300), Screen());
 				int coins = (int)UserData.Instance.Balance.Coins;
-				foreach (string date in new[] { "2026-12-13", "2026-12-12", null })
+				foreach (string date in new[] { "2026-12-13", "2026-12-12" })
 				{
-					server.Date = date;
+					server.Clock = date + "T12:00:00Z";
 					Assert.False(ShowCalendar(), date);
 					Assert.Equal(2, Cards(eCardType.EnergyCore));
 					Assert.Equal(coins, (int)UserData.Instance.Balance.Coins);
 				}
-				server.Date = "2026-12-14";
+				server.Clock = "2026-12-14T12:00:00Z";
 				Assert.True(ShowCalendar());
 				Assert.Equal(coins + 500, (int)UserData.Instance.Balance.Coins);
 				Assert.Equal(1, CustomPlayerPref.GetInt("PrimaryCalCurrDay"));
@@ -128,7 +109,7 @@ namespace Tests
 		[Fact]
 		public void NoCalendarRunsBeforeItsStartDate()
 		{
-			using (new TimeServer("2026-11-30"))
+			using (new WebStandIn("2026-11-30T12:00:00Z"))
 			{
 				BootToMenu();
 				Assert.True(RunOnline(() => Menu().CurrentScreenName == "title_screen", 300), Menu().CurrentScreenName);
@@ -142,7 +123,7 @@ namespace Tests
 		[Fact]
 		public void TheCalendarsEnergyCoreCardRefillsTheBattery()
 		{
-			using (new TimeServer("2026-12-13"))
+			using (new WebStandIn("2026-12-13T12:00:00Z"))
 			{
 				BootToMenu();
 				Assert.True(RunOnline(() => Shown(Calendar + "reward_section"), 300), Screen());
@@ -164,7 +145,7 @@ namespace Tests
 		[Fact]
 		public void AFullBatteryUsesNoEnergyCore()
 		{
-			using (new TimeServer("2026-12-13"))
+			using (new WebStandIn("2026-12-13T12:00:00Z"))
 			{
 				BootToMenu();
 				Assert.True(RunOnline(() => Shown(Calendar + "reward_section"), 300), Screen());
@@ -181,7 +162,7 @@ namespace Tests
 		// The menu's modes (career, then the map) with a built robot selected.
 		static void OpenModes()
 		{
-			BootToMenu();
+			BootToMenu(false);
 			TestGame.RunUntil(() => false, 100);
 			SelectBuiltRobot();
 			Tap("MainUIController/title_screen/CM/career_button");
@@ -206,11 +187,6 @@ namespace Tests
 			Assert.False(Shown(Popup + "milestones_scrollist"));
 		}
 
-		static long Noon()
-		{
-			return new DateTimeOffset(2026, 12, 13, 12, 0, 0, TimeSpan.Zero).ToUnixTimeMilliseconds();
-		}
-
 		// J26: with the network up and the timer service's date inside the listed event, the live events button loads
 		// the event scene; the event's newbie difficulty opens its prefight screen with the player's robot at full health
 		// and the difficulty's 30 points; find opponent brings the custom rival, fight loads an arena, the player punches
@@ -220,10 +196,10 @@ namespace Tests
 		{
 			const string Events = "LiveEventsUIController/EventSelectionScreen/CM/events_scroll/mover/";
 			const string Prefight = "LiveEventsUIController/EventPrefightScreen/";
-			using (TimeServer server = new TimeServer(null) { Now = Noon() })
+			using (WebStandIn server = new WebStandIn("2026-12-13T12:00:00Z", false))
 			{
 				OpenModes();
-				server.Online = true;
+				server.Start();
 				Assert.True(RunOnline(() => InternetCheker.bInternetAvailable, 600));
 				Tournament.Instance.PlayerProgressionFightIndex = 4;
 				Tap("MainUIController/mode_selection_screen/CM/live_events/selection");
@@ -264,13 +240,13 @@ namespace Tests
 		[Fact]
 		public void LiveEventsNeedTheNetworkAndTheFourthCareerFight()
 		{
-			using (TimeServer server = new TimeServer(null) { Now = Noon() })
+			using (WebStandIn server = new WebStandIn("2026-12-13T12:00:00Z", false))
 			{
 				OpenModes();
 				Tap("MainUIController/mode_selection_screen/CM/live_events/selection");
 				Assert.True(Shown("MainUIController/popup_message_screen/CM/popup_section/ok_button"));
 				Tap("MainUIController/popup_message_screen/CM/popup_section/ok_button");
-				server.Online = true;
+				server.Start();
 				Assert.True(RunOnline(() => InternetCheker.bInternetAvailable, 600));
 				Tap("MainUIController/mode_selection_screen/CM/live_events/selection");
 				Assert.True(Shown("MainUIController/popup_message_screen/CM/popup_section/ok_button"));

@@ -38,6 +38,8 @@ namespace Tests
 		[Fact]
 		public void TheStoreOpenedFromTheMenuGrantsAPackOnlyWhenBillingPays()
 		{
+			// A network (the game asks for one), with no game services on it.
+			using WebStandIn web = new WebStandIn(null, false);
 			FreshBilling();
 			TestGame.BootToMenu(10);
 			Tap("MainUIController/userdata/RT/cashcoin_addbutton");
