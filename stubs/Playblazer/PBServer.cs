@@ -307,7 +307,12 @@ namespace Playblazer
         internal static void FetchAppState(PBUser u, string version, List<string> keys, string tag)
         {
             List<string> k = keys == null ? null : new List<string>(keys);
-            Run(u, e => Storage.Failed(false, e, tag), (s, r) => Storage.Done(false, Fill(u, r), version, State(r, k), tag));
+            // A user who never stored any state has none to fetch: the server answers that as a failure.
+            Run(u, e => Storage.Failed(false, e, tag), (s, r) =>
+            {
+                if (r.State.Count == 0) Storage.Failed(false, new PBException(-10009, "STATE_NOT_FOUND", "No stored state"), tag);
+                else Storage.Done(false, Fill(u, r), version, State(r, k), tag);
+            });
         }
 
         internal static void UpdateAppState(PBUser u, Dictionary<string, string> data, string version, string tag)

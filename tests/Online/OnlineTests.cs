@@ -93,6 +93,21 @@ namespace Tests
 			}
 		}
 
+		// A device whose earlier login never saved any data: on a new install the server finds the login but no data
+		// for it, and the menu offers that profile to the returning player.
+		[Fact]
+		public void ALoginWithoutSavedDataIsOfferedToTheReturningPlayer()
+		{
+			string server = Path.Combine(Path.GetTempPath(), "game-server-" + Guid.NewGuid().ToString("N"));
+			using (new WebStandIn(null))
+			{
+				LogInFromTheMenu("finn", server);
+				Assert.DoesNotContain("USER_COIN", File.ReadAllText(Path.Combine(server, "game_server.json")));
+				BootToMenu(server);
+				Assert.True(RunOnline(() => Shown("MainUIController/pvp_returning_user_popup/CM/loadprofile_button"), 300), Screen());
+			}
+		}
+
 		// An owned robot built of first-tier parts, as the robot builder saves it.
 		static void SelectBuiltRobot()
 		{
