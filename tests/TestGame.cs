@@ -38,11 +38,15 @@ namespace Tests
 				foreach (FieldInfo field in type.GetFields(statics))
 					if (!field.IsInitOnly && !field.IsLiteral && field.FieldType == type)
 						field.SetValue(null, null);
+			// The game-server stand-in's answers still queued for the last game's frames.
+			object answers = typeof(Globals).Assembly.GetType("Playblazer.PBServer").GetField("queue", statics).GetValue(null);
+			answers.GetType().GetMethod("Clear").Invoke(answers, null);
 			InternetCheker.bInternetAvailable = false;
 			Globals.IsUserLoggedIn = false;
 			Globals.bIsLoginPopupShown = false;
 			Globals.IsPvPBtnClicked = false;
 			Globals.LastScreenInfo.CurrentScreen = null;
+			Globals.LastScreenInfo.Contoller = 0;
 			typeof(RG_Async.RG_AsyncMultiplayer).GetField("currentTimeInSeconds", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0.0);
 		}
 

@@ -186,13 +186,14 @@ namespace UnityEngine
 
 		AnimationState Find(string name) { return m_states.FirstOrDefault(s => s.name == name); }
 
-		// A state the code asks for by name and the missing prefab would have held: a blank clip of that name, a second long.
+		// A state the code asks for by name and the missing prefab would have held: a blank clip of that name, a second long;
+		// a robot's victory pose (NAME_win) three, as the game shows the fight's result a second before that clip ends.
 		AnimationState Need(string name)
 		{
 			AnimationState s = Find(name);
 			if (s == null)
 			{
-				AddClip(new AnimationClip { name = name, m_length = 1f }, name);
+				AddClip(new AnimationClip { name = name, m_length = name.EndsWith("_win") ? 3f : 1f }, name);
 				s = Find(name);
 			}
 			return s;

@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -137,9 +138,9 @@ namespace Tests
 			Assert.True(1 == Tournament.Instance.CurrentProgressedTier, Tournament.Instance.PlayerProgressionFightIndex + " " + Tournament.Instance.IsAllTournamentFightComplete + " " + Tournament.Instance.SelectedTier + " " + RobotsNameInfoInAllTiers.Instance.IsItLastTier(0));
 		}
 
-		// J22 as far as it goes: past the first tier, the mode selection's PvP entry opens the PvP scene, whose
-		// login asks the league service for the running leagues and shows them; the player with a robot joins
-		// the league and, for its coin cost, finds the other player saved on the server as an opponent.
+		// J22: past the first tier, the mode selection's PvP entry opens the PvP scene, whose login asks the league
+		// service for the running leagues and shows them; the player with a robot joins the league and, for its coin
+		// cost, finds the other players saved on the server as opponents, and fights one.
 		[Fact]
 		public void PvPShowsTheRunningLeaguesOnceTheFirstTierIsCleared()
 		{
@@ -176,6 +177,12 @@ namespace Tests
 			Assert.True(RunOnline(() => UnityEngine.Object.FindObjectOfType<PVPUIController>().sCurrentScreen == "pvp_opponent_selection_screen", 100), Screen());
 			Assert.Equal(new[] { "bob", "cy", "dee" }, System.Linq.Enumerable.OrderBy(System.Linq.Enumerable.Select(PvPController.Instance.Userlist, u => u.userName), n => n));
 			Assert.Equal(90, (int)SecureData.UserData.Instance.Balance.Coins);
+			// The fight, lost (the player never touches): the loss is posted to the league's board and the result shows.
+			Tap("PVPUIController/PVPOpponentSelectionScreen/RB/continue_btn");
+			Tap("PVPUIController/PVPPrefightScreen/RB/continue_btn");
+			Assert.True(RunOnline(() => TestGame.Output.Count(l => l == "scene: PVPScene") == 2, 3000), Screen());
+			Assert.True(RunOnline(() => Shown("PVPUIController/PVPResultScreen/CM/section_1/player_section/player_name"), 300), Screen());
+			Assert.True(RunOnline(() => File.ReadAllText(store).Contains("\"Result\": \"Loss\""), 300));
 		}
 
 		// The opponents' difficulties follow the win streak's row of PvP_Global: the first row for a new

@@ -231,8 +231,6 @@ namespace Tests
 				Assert.Equal(1, LiveEventsController.Instance.selectedEvent.GetWinSteak());
 				Assert.Equal("30", EngineHost.FindExisting("LiveEventsUIController/EventResultScreen/CM/event_info/score_value").GetComponent<SpriteText>().Text);
 			}
-			// A new process starts from the menu's own controller.
-			Globals.LastScreenInfo.Contoller = 0;
 		}
 
 		// Live events need the network, then the fourth career fight of the first tier: until then the button only
