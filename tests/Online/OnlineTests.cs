@@ -109,23 +109,6 @@ namespace Tests
 			}
 		}
 
-		// An owned robot built of first-tier parts, as the robot builder saves it.
-		static void SelectBuiltRobot()
-		{
-			CustomRobotData objRobot = new CustomRobotData();
-			objRobot.CustomRobotSlot = 0;
-			objRobot.CustomRobotDisplayName = "Mine";
-			for (int i = 0; i < 6; i++)
-			{
-				objRobot.CustomRobotPartInfo[i] = "axelrod";
-				objRobot.CustomRobotPartIndex[i] = COwnedPartsInfo.Instance.AddPartInOwnedList("axelrod", (eBodyPartType)i, eLeague.BRONZE);
-			}
-			for (int i = 0; i < 11; i++)
-				objRobot.CustomRobotAnimInfo[i] = "bluebot";
-			CustomRobotHandler.Instance.SaveCustomRobot(objRobot);
-			SecureData.UserData.Instance.PlayerRobotName = objRobot.CustomRobotName;
-		}
-
 		// Career progress as the win screen makes it: every fight of the first tier won in turn.
 		static void ClearTheFirstTier()
 		{
@@ -155,7 +138,7 @@ namespace Tests
 				RG_AsyncMultiplayer.OnUpdatePlayerSavedDataSuccessEvent = (u, d, tag) => saved = tag;
 				RG_AsyncMultiplayer.Instance.CreateLogin(other, RG_AsyncMultiplayer.RG_Login_Type.UserName, new Hashtable(), null, null, null, new List<string> { "Normal" }, "CREATE_LOGIN");
 				Assert.True(TestGame.RunUntil(() => loggedIn != null, 10), "no login");
-				SelectBuiltRobot();
+				TestGame.SelectBuiltRobot();
 				InternetCheker.bInternetAvailable = true;
 				Globals.UploadProgressionData();
 				Assert.True(TestGame.RunUntil(() => saved != null, 10), "not saved");
@@ -164,7 +147,7 @@ namespace Tests
 			File.WriteAllText(store, File.ReadAllText(store).Replace(RG_AsyncMultiplayer.DeviceID, "bobs-phone"));
 			LogInFromTheMenu("eve", m_sServer);
 			ClearTheFirstTier();
-			SelectBuiltRobot();
+			TestGame.SelectBuiltRobot();
 			NewModeSelectionScreen modes = UnityEngine.Object.FindObjectOfType<MainController>().obj_ModeSelectionscreenNew;
 			modes.GotoPVPScene();
 			Assert.True(RunOnline(() => Application.loadedLevelName == "PVPScene", 300));

@@ -164,7 +164,7 @@ namespace Tests
 		{
 			BootToMenu(false);
 			TestGame.RunUntil(() => false, 100);
-			SelectBuiltRobot();
+			TestGame.SelectBuiltRobot();
 			Tap("MainUIController/title_screen/CM/career_button");
 			Tap("MainUIController/new_owned_robot_screen/RM/Map_btn");
 			Assert.Equal("mode_selection_screen", Menu().CurrentScreenName);
@@ -252,23 +252,6 @@ namespace Tests
 				Assert.False(TestGame.SceneLoaded("LiveEventsScene"));
 				Assert.Equal("mode_selection_screen", Menu().CurrentScreenName);
 			}
-		}
-
-		// The player's built robot (six owned bronze parts, default moves), selected.
-		static void SelectBuiltRobot()
-		{
-			CustomRobotData robot = new CustomRobotData();
-			robot.CustomRobotSlot = 0;
-			robot.CustomRobotDisplayName = "Mine";
-			for (int i = 0; i < 6; i++)
-			{
-				robot.CustomRobotPartInfo[i] = "axelrod";
-				robot.CustomRobotPartIndex[i] = COwnedPartsInfo.Instance.AddPartInOwnedList("axelrod", (eBodyPartType)i, eLeague.BRONZE);
-			}
-			for (int i = 0; i < 11; i++)
-				robot.CustomRobotAnimInfo[i] = "bluebot";
-			CustomRobotHandler.Instance.SaveCustomRobot(robot);
-			UserData.Instance.PlayerRobotName = robot.CustomRobotName;
 		}
 
 		// The calendar shown again (as the menu shows it); true if it gave a reward, false if it went on to the title.
