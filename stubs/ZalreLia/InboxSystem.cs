@@ -76,13 +76,13 @@ namespace ZalreLia.InboxSystem
 			}
 		}
 
-		// The SDK needs a network to initialise: without one it reports not ready.
+		// The SDK initialises over the network: its answer comes a frame later, and without a network it reports not ready.
 		internal static void Initialize(Action<bool> callback)
 		{
 			bool ready = Application.internetReachability != NetworkReachability.NotReachable && Rewards != null;
 			if (callback != null)
 			{
-				callback(ready);
+				NextFrame.Post(() => callback(ready));
 			}
 		}
 
@@ -92,13 +92,13 @@ namespace ZalreLia.InboxSystem
 			Save();
 		}
 
-		// The rewards not yet collected nor expired.
+		// The rewards not yet collected nor expired, from the SDK's copy at once; with none waiting it holds no list (null).
 		public static void GetRewardList(Action<List<Reward>> callback, bool forceRefresh)
 		{
 			List<Reward> list = Rewards.FindAll(reward => !reward.isCollected && !reward.IsExpired);
 			if (callback != null)
 			{
-				callback(list);
+				callback(list.Count > 0 ? list : null);
 			}
 		}
 
