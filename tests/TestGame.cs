@@ -93,14 +93,48 @@ namespace Tests
 			SecureData.UserData.Instance.PlayerRobotName = objRobot.CustomRobotName;
 		}
 
-		// Career progress as the win screen makes it: every fight of the first tier won in turn.
+		// From the title, through the robot screen and the map, to the story's current fight (the boss's marker is its
+		// own button) and its prefight's fight button; returns once the arena's fight has begun.
+		public static int StartStoryFight(int iFight)
+		{
+			int iFrom = Output.Count;
+			Tap("MainUIController/title_screen/CM/career_button");
+			Tap("MainUIController/new_owned_robot_screen/RM/Map_btn");
+			Tap("MainUIController/mode_selection_screen/CM/career_mode/career_selection");
+			Tap("MainUIController/CareerScreen/CT/tournament_sel");
+			Tap("MainUIController/CareerScreen/CM/tournament_section/fight_" + iFight + (iFight < 4 ? "/tourna_fight_symbol" : ""));
+			RunUntil(() => false, 150);
+			Tap("MainUIController/ByorPrefightScreen/RB/cta_btn");
+			Assert.True(RunUntil(() => Output.IndexOf("scene: abandon_factory", iFrom) >= 0, 600));
+			return iFrom;
+		}
+
+		// Back in the menu (loaded after iFrom) on the reward screen.
+		public static void UntilTheRewardScreen(int iFrom)
+		{
+			Assert.True(RunUntil(() => Output.IndexOf("scene: Menu3Dscene", iFrom) >= 0
+				&& GameObject.Find("MainUIController")?.GetComponent<MainController>().CurrentScreenName == "rewardscreen_update", 900));
+			RunUntil(() => false, 30);
+		}
+
+		// The first tier as a player clears it from the title: its five story fights won in turn, the boss's victory scene
+		// left by its next button; ends on the reward screen with the tier's reward popup.
 		public static void ClearTheFirstTier()
 		{
-			for (int i = 0; i < 30 && Tournament.Instance.CurrentProgressedTier == 0; i++)
+			for (int i = 0; i < 5; i++)
 			{
-				Tournament.Instance.SelectedTier = 0;
-				Tournament.Instance.SelectedTournamentFight = Tournament.Instance.PlayerProgressionFightIndex;
-				Tournament.Instance.WinTournamentFight();
+				Assert.Equal(i, Tournament.Instance.PlayerProgressionFightIndex);
+				int iFrom = StartStoryFight(i);
+				PunchUntilTheOpponentFalls();
+				if (i == 4)
+				{
+					Assert.True(RunUntil(() => Shows("victory_menu/victory_gui_screen/next_button"), 900));
+					Assert.True(SceneLoaded("abandon_factory_victory"));
+					Tap("victory_menu/victory_gui_screen/next_button");
+				}
+				UntilTheRewardScreen(iFrom);
+				if (i < 4)
+					Tap("MainUIController/rewardscreen_update/CM/next_button");
 			}
 			Assert.Equal(1, Tournament.Instance.CurrentProgressedTier);
 		}

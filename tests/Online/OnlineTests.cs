@@ -166,8 +166,10 @@ namespace Tests
 				LogInFromTheMenu("eve", m_sServer);
 				long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 				net.Leagues = "{\"status\":\"ok\",\"count\":1,\"leagues\":[" + League("bronze", RG_ServerLayer.RG_GameID, now) + "]}";
-				TestGame.ClearTheFirstTier();
 				SelectBuiltRobot();
+				Tap("MainUIController/pvp_login_screen/RB/w_next_button");
+				Tap("MainUIController/popup_message_screen/CM/popup_section/ok_button");
+				TestGame.ClearTheFirstTier();
 				NewModeSelectionScreen modes = UnityEngine.Object.FindObjectOfType<MainController>().obj_ModeSelectionscreenNew;
 				modes.GotoPVPScene();
 				Assert.True(RunOnline(() => Application.loadedLevelName == "PVPScene", 300));
@@ -176,11 +178,11 @@ namespace Tests
 				Assert.Equal("bronze", EngineHost.FindExisting(Card + "name_text").GetComponent<SpriteText>().Text);
 				Assert.Contains("POST /api/fetchRunningLeague", net.Asked);
 				Tap(Card + "league_btn");
-				SecureData.UserData.Instance.Balance.AddCoins(100);
+				int coins = SecureData.UserData.Instance.Balance.Coins;
 				Tap("PVPUIController/m_objPVPRobotSelectionScreen/RB/find_opp_btn");
 				Assert.True(RunOnline(() => UnityEngine.Object.FindObjectOfType<PVPUIController>().sCurrentScreen == "pvp_opponent_selection_screen", 100), Screen());
 				Assert.Equal(new[] { "bob", "cy", "dee" }, System.Linq.Enumerable.OrderBy(System.Linq.Enumerable.Select(PvPController.Instance.Userlist, u => u.userName), n => n));
-				Assert.Equal(90, (int)SecureData.UserData.Instance.Balance.Coins);
+				Assert.Equal(coins - 10, (int)SecureData.UserData.Instance.Balance.Coins);
 			}
 		}
 

@@ -30,7 +30,11 @@ namespace Tests
 			for (int i = 0; i < robots.Length; i++)
 				SelectBuiltRobot(i, robots[i]);
 			if (firstTier)
+			{
 				ClearTheFirstTier();
+				Tap("MainUIController/tierrewardpopUp/CM/ok_button");
+				Tap("MainUIController/rewardscreen_update/CM/next_button");
+			}
 			Tap("MainUIController/title_screen/CM/career_button");
 			Tap("MainUIController/new_owned_robot_screen/RM/Map_btn");
 		}
@@ -46,9 +50,10 @@ namespace Tests
 			Assert.True(RunUntil(() => SceneLoaded("TagTeamScene"), 300));
 			RunUntil(() => false, 30);
 			Tap("TagUIController/TagLadderSelectionScreen/m_scrollList/mover/TagLadderContainer0(Clone)/TAG_LADDER_0");
+			int menus = Loads("Menu3Dscene");
 			Tap(Roster + "m_scrollList/mover/2legend/legend_robo_container0/add_img");
 			Tap("TagUIController/popup_message_screen/CM/popup_section/no_button");
-			Assert.True(RunUntil(() => Loads("Menu3Dscene") == 2, 600));
+			Assert.True(RunUntil(() => Loads("Menu3Dscene") == menus + 1, 600));
 			RunUntil(() => false, 30);
 			Tap("MainUIController/userdata/LT/backbutton");
 			Assert.True(RunUntil(() => Loads("TagTeamScene") == 2, 600));
