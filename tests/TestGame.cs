@@ -40,6 +40,9 @@ namespace Tests
 				foreach (FieldInfo field in type.GetFields(statics))
 					if (!field.IsInitOnly && !field.IsLiteral && field.FieldType == type)
 						field.SetValue(null, null);
+			// No challenge picked yet.
+			ChStaticData.m_CHCatSelected = ChallengesScreen.selctedCatIndex = -1;
+			ChStaticData.m_CHSelectedChKey = string.Empty;
 			InternetCheker.bInternetAvailable = false;
 			Globals.IsUserLoggedIn = false;
 			Globals.bIsLoginPopupShown = false;

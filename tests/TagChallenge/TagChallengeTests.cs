@@ -162,5 +162,44 @@ namespace Tests
 			Assert.Equal(new[] { 300, 2, 2 }, new[] { DailyChallenge.Instance.m_iObjectiveTotalScore, DailyChallenge.Instance.m_iCurrMilestone, CustomPlayerPref.GetInt("DC_Claimed") });
 			Assert.Equal(cash + 10, (int)SecureData.UserData.Instance.Balance.Cash);
 		}
+
+		// Time-based challenges: the first challenge fight won ends the challenges' tutorial, and the menu it returns to
+		// schedules the first time-based slot three days ahead (data/timeBasedChallenges.txt); when that time comes
+		// (here the stored schedule is moved back, as waiting would bring it) the category lists the slot's challenge
+		// first, and its fight won pays its reward.
+		[Fact]
+		public void ATimeBasedChallengeIsListedWhenItsTimeComesAndPaid()
+		{
+			OpenModes(false, "axelrod");
+			Tap("MainUIController/mode_selection_screen/CM/challenges_mode/challenges_selection");
+			Tap(Modes + "mode_scroll/mode_group/mode_container_0/selectionStrip_0");
+			Tap(Challenges + "RC1_CH1/challenge_btn");
+			Tap("MainUIController/challenge_screen_new/CT/cta_btn");
+			WinTheChallengeFight(0);
+			long start = TimeBasedChallenges.Instance.GetChallengeStartTimeTicks(0);
+			System.DateTime launch = System.DateTime.Today.AddDays(3).AddHours(7);
+			Assert.Equal(launch.Ticks, start);
+			Tap("MainUIController/challenge_reward_screen/RB/next_btn");
+			RunUntil(() => false, 120);
+			Tap("MainUIController/userdata/LT/backbutton");
+			RunUntil(() => false, 120);
+			Assert.True(Shows(Challenges + "RC1_CH1/challenge_btn"), Menu().CurrentScreenName + string.Join("\n", EngineHost.RootObjects().Select(EZHostInput.Describe).Where(l => l.Contains("challenge"))));
+			Assert.False(Shows(Challenges + "TB_TIME_NPU_1/challenge_btn"));
+			long early = start - System.DateTime.Now.AddHours(-1).Ticks;
+			for (int i = 0; i < 5; i++)
+				foreach (string key in new[] { "TimebasedChallengeStartTime", "TimebasedChallengeEndTime" })
+					CustomPlayerPref.SetString(key + i, (long.Parse(CustomPlayerPref.GetString(key + i)) - early).ToString(), true);
+			Tap("MainUIController/userdata/LT/backbutton");
+			RunUntil(() => false, 120);
+			Tap(Modes + "mode_scroll/mode_group/mode_container_0/selectionStrip_0");
+			Assert.True(Shows(Challenges + "TB_TIME_NPU_1/challenge_btn"));
+			Tap(Challenges + "TB_TIME_NPU_1/challenge_btn");
+			Tap("MainUIController/challenge_screen_new/CT/cta_btn");
+			int coins = (int)SecureData.UserData.Instance.Balance.Coins;
+			WinTheChallengeFight(0);
+			// Its one fight completes it (300), and the daily challenge passes its first milestone (500).
+			Assert.Equal(coins + 150 + 50 + 20 + 30 + 300 + 500, (int)SecureData.UserData.Instance.Balance.Coins);
+			Assert.True(ChPrefs.IsChComplete("TB_TIME_NPU_1"));
+		}
 	}
 }
