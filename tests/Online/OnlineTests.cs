@@ -134,8 +134,10 @@ namespace Tests
 			string store = Path.Combine(m_sServer, "game_server.json");
 			File.WriteAllText(store, File.ReadAllText(store).Replace(RG_AsyncMultiplayer.DeviceID, "bobs-phone"));
 			LogInFromTheMenu("eve", m_sServer);
-			TestGame.ClearTheFirstTier();
 			TestGame.SelectBuiltRobot();
+			Tap("MainUIController/pvp_login_screen/RB/w_next_button");
+			Tap("MainUIController/popup_message_screen/CM/popup_section/ok_button");
+			TestGame.ClearTheFirstTier();
 			NewModeSelectionScreen modes = UnityEngine.Object.FindObjectOfType<MainController>().obj_ModeSelectionscreenNew;
 			modes.GotoPVPScene();
 			Assert.True(RunOnline(() => Application.loadedLevelName == "PVPScene", 300));
@@ -143,11 +145,11 @@ namespace Tests
 			Assert.True(RunOnline(() => Shown(Card + "league_btn"), 300), Screen());
 			Assert.Equal("bronze", EngineHost.FindExisting(Card + "name_text").GetComponent<SpriteText>().Text);
 			Tap(Card + "league_btn");
-			SecureData.UserData.Instance.Balance.AddCoins(100);
+			int coins = SecureData.UserData.Instance.Balance.Coins;
 			Tap("PVPUIController/m_objPVPRobotSelectionScreen/RB/find_opp_btn");
 			Assert.True(RunOnline(() => UnityEngine.Object.FindObjectOfType<PVPUIController>().sCurrentScreen == "pvp_opponent_selection_screen", 100), Screen());
 			Assert.Equal(new[] { "bob", "cy", "dee" }, System.Linq.Enumerable.OrderBy(System.Linq.Enumerable.Select(PvPController.Instance.Userlist, u => u.userName), n => n));
-			Assert.Equal(90, (int)SecureData.UserData.Instance.Balance.Coins);
+			Assert.Equal(coins - 10, (int)SecureData.UserData.Instance.Balance.Coins);
 			// The fight, lost (the player never touches): the loss is posted to the league's board and the result shows.
 			Tap("PVPUIController/PVPOpponentSelectionScreen/RB/continue_btn");
 			Tap("PVPUIController/PVPPrefightScreen/RB/continue_btn");

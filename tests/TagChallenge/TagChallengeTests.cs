@@ -30,7 +30,11 @@ namespace Tests
 			for (int i = 0; i < robots.Length; i++)
 				SelectBuiltRobot(i, robots[i]);
 			if (firstTier)
+			{
 				ClearTheFirstTier();
+				Tap("MainUIController/tierrewardpopUp/CM/ok_button");
+				Tap("MainUIController/rewardscreen_update/CM/next_button");
+			}
 			Tap("MainUIController/title_screen/CM/career_button");
 			Tap("MainUIController/new_owned_robot_screen/RM/Map_btn");
 		}
@@ -46,9 +50,10 @@ namespace Tests
 			Assert.True(RunUntil(() => SceneLoaded("TagTeamScene"), 300));
 			RunUntil(() => false, 30);
 			Tap("TagUIController/TagLadderSelectionScreen/m_scrollList/mover/TagLadderContainer0(Clone)/TAG_LADDER_0");
+			int menus = Loads("Menu3Dscene");
 			Tap(Roster + "m_scrollList/mover/2legend/legend_robo_container0/add_img");
 			Tap("TagUIController/popup_message_screen/CM/popup_section/no_button");
-			Assert.True(RunUntil(() => Loads("Menu3Dscene") == 2, 600));
+			Assert.True(RunUntil(() => Loads("Menu3Dscene") == menus + 1, 600));
 			RunUntil(() => false, 30);
 			Tap("MainUIController/userdata/LT/backbutton");
 			Assert.True(RunUntil(() => Loads("TagTeamScene") == 2, 600));
@@ -156,6 +161,45 @@ namespace Tests
 			WinTheChallengeFight(1);
 			Assert.Equal(new[] { 300, 2, 2 }, new[] { DailyChallenge.Instance.m_iObjectiveTotalScore, DailyChallenge.Instance.m_iCurrMilestone, CustomPlayerPref.GetInt("DC_Claimed") });
 			Assert.Equal(cash + 10, (int)SecureData.UserData.Instance.Balance.Cash);
+		}
+
+		// Time-based challenges: the first challenge fight won ends the challenges' tutorial, and the menu it returns to
+		// schedules the first time-based slot three days ahead (data/timeBasedChallenges.txt); when that time comes
+		// (here the stored schedule is moved back, as waiting would bring it) the category lists the slot's challenge
+		// first, and its fight won pays its reward.
+		[Fact]
+		public void ATimeBasedChallengeIsListedWhenItsTimeComesAndPaid()
+		{
+			OpenModes(false, "axelrod");
+			Tap("MainUIController/mode_selection_screen/CM/challenges_mode/challenges_selection");
+			Tap(Modes + "mode_scroll/mode_group/mode_container_0/selectionStrip_0");
+			Tap(Challenges + "RC1_CH1/challenge_btn");
+			Tap("MainUIController/challenge_screen_new/CT/cta_btn");
+			WinTheChallengeFight(0);
+			long start = TimeBasedChallenges.Instance.GetChallengeStartTimeTicks(0);
+			System.DateTime launch = System.DateTime.Today.AddDays(3).AddHours(7);
+			Assert.Equal(launch.Ticks, start);
+			Tap("MainUIController/challenge_reward_screen/RB/next_btn");
+			RunUntil(() => false, 120);
+			Tap("MainUIController/userdata/LT/backbutton");
+			RunUntil(() => false, 120);
+			Assert.True(Shows(Challenges + "RC1_CH1/challenge_btn"), Menu().CurrentScreenName + string.Join("\n", EngineHost.RootObjects().Select(EZHostInput.Describe).Where(l => l.Contains("challenge"))));
+			Assert.False(Shows(Challenges + "TB_TIME_NPU_1/challenge_btn"));
+			long early = start - System.DateTime.Now.AddHours(-1).Ticks;
+			for (int i = 0; i < 5; i++)
+				foreach (string key in new[] { "TimebasedChallengeStartTime", "TimebasedChallengeEndTime" })
+					CustomPlayerPref.SetString(key + i, (long.Parse(CustomPlayerPref.GetString(key + i)) - early).ToString(), true);
+			Tap("MainUIController/userdata/LT/backbutton");
+			RunUntil(() => false, 120);
+			Tap(Modes + "mode_scroll/mode_group/mode_container_0/selectionStrip_0");
+			Assert.True(Shows(Challenges + "TB_TIME_NPU_1/challenge_btn"));
+			Tap(Challenges + "TB_TIME_NPU_1/challenge_btn");
+			Tap("MainUIController/challenge_screen_new/CT/cta_btn");
+			int coins = (int)SecureData.UserData.Instance.Balance.Coins;
+			WinTheChallengeFight(0);
+			// Its one fight completes it (300), and the daily challenge passes its first milestone (500).
+			Assert.Equal(coins + 150 + 50 + 20 + 30 + 300 + 500, (int)SecureData.UserData.Instance.Balance.Coins);
+			Assert.True(ChPrefs.IsChComplete("TB_TIME_NPU_1"));
 		}
 	}
 }
