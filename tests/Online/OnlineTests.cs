@@ -135,8 +135,6 @@ namespace Tests
 			File.WriteAllText(store, File.ReadAllText(store).Replace(RG_AsyncMultiplayer.DeviceID, "bobs-phone"));
 			LogInFromTheMenu("eve", m_sServer);
 			TestGame.SelectBuiltRobot();
-			Tap("MainUIController/pvp_login_screen/RB/w_next_button");
-			Tap("MainUIController/popup_message_screen/CM/popup_section/ok_button");
 			TestGame.ClearTheFirstTier();
 			NewModeSelectionScreen modes = UnityEngine.Object.FindObjectOfType<MainController>().obj_ModeSelectionscreenNew;
 			modes.GotoPVPScene();
