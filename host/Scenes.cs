@@ -50,6 +50,7 @@ namespace Host
 			{ "ingame_menuprefabs/controls/controls", new[] { "joystick:DpadJoystick", "LeftPunchButton:PackedSprite,ActionButton", "RightPunchButton:PackedSprite,ActionButton",
 				"BlockButton:PackedSprite,ActionButton", "SpecialButton:PackedSprite,ActionButton" } },
 			{ "countdown/countdown", new[] { ":Countdown" } },
+			{ "countdown/countdown_timer", new[] { ":TimerAnimation" } },
 			{ "ingame_menuprefabs/tappablebuffs_prefabs/buff_indicator_FULL_HEALTH", new[] { "child_buff_indicator_FULL_HEALTH:InstantaneousTappableBuff" } },
 			{ "ingame_menuprefabs/tappablebuffs_prefabs/buff_indicator_FULL_BATTLEGUAGE", new[] { "child_buff_indicator_FULL_BATTLEGUAGE:InstantaneousTappableBuff" } },
 			{ "ingame_menuprefabs/tappablebuffs_prefabs/buff_indicator_DOUBLE_DAMAGE", new[] { "child_buff_indicator_DOUBLE_DAMAGE:TimerBasedTappableBuff" } },

@@ -255,9 +255,10 @@ namespace UnityEngine
 		public void Stop(string name) { AnimationState s = Find(name); if (s != null) s.Stop(); }
 		public IEnumerator GetEnumerator() { return m_states.ToArray().GetEnumerator(); }
 
-		void Start()
+		// As in the engine, the default clip plays each time the object is enabled (a popup shown again plays it again).
+		void OnEnable()
 		{
-			if (playAutomatically && m_clip != null && !isPlaying) Play();
+			if (playAutomatically && m_clip != null) Play();
 		}
 
 		void Update()

@@ -192,15 +192,18 @@ namespace Tests
 			Assert.Equal("CareerScreen", Menu.CurrentScreenName);
 		}
 
-		// The level-up popup closes by itself when its animation ends.
+		// The level-up popup closes by itself when its animation ends, each time it shows.
 		[Fact]
 		public void TheLevelUpPopupClosesWhenItsAnimationEnds()
 		{
 			BootToMenu(100);
 			SelectBuiltRobot();
-			Menu.ShowLevelUpPopup();
-			Assert.True(Menu.IsLevelUpPopupActive());
-			Assert.True(RunUntil(() => !Menu.IsLevelUpPopupActive(), 600));
+			for (int i = 0; i < 2; i++)
+			{
+				Menu.ShowLevelUpPopup();
+				Assert.True(Menu.IsLevelUpPopupActive());
+				Assert.True(RunUntil(() => !Menu.IsLevelUpPopupActive(), 600));
+			}
 		}
 	}
 }
