@@ -1,3 +1,4 @@
+using System.IO;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -41,31 +42,35 @@ namespace Tests
 			RunUntil(() => false, 30);
 		}
 
-		// The fight from the prefight screen: the left punch button touched until the opponent falls, back to the reward screen.
+		// The fight from the prefight screen: the left punch button tapped until the opponent falls, back to the reward screen.
 		static void FightAndWin()
 		{
 			int iMenus = Output.FindAll(l => l == "scene: Menu3Dscene").Count;
 			StartTheFight();
-			ActionButton objPunch = EngineHost.FindExisting("ingame_menu").GetComponentsInChildren<ActionButton>(true)[0];
-			Camera camGUI = GameObject.Find("GUICamera").GetComponent<Camera>();
 			int iFrame = 0;
 			Assert.True(RunUntil(() =>
 			{
 				if (iFrame++ % 10 == 0)
-					EngineHost.Touch(camGUI.WorldToScreenPoint(objPunch.transform.position));
+					GameHost.Execute("tap ingame_menu/controls/LeftPunchButton");
 				return GameStateMachine.GetState() == GameState.Win_Animation;
 			}, 3000));
 			BackToTheRewardScreen(iMenus);
 		}
 
-		// A first launch through the build tutorial to the sparring fight the career screen points at.
-		static void ToTheFirstSparringFight()
+		// A first launch, with nothing left of an earlier test's player.
+		static void FirstLaunch()
 		{
 			Globals.LastScreenInfo.CurrentScreen = null;
 			MainController.m_objCustomRobotData = null;
 			Boot();
 			typeof(CustomRobotHandler).GetField("m_objInstance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
 			SecureData.UserData.Instance.Init();
+		}
+
+		// A first launch through the build tutorial to the sparring fight the career screen points at.
+		static void ToTheFirstSparringFight()
+		{
+			FirstLaunch();
 			Assert.True(RunUntil(() => SceneLoaded("Video_Logo"), 300));
 			RunUntil(() => false, 30);
 			GameHost.Execute("tap legal_info_popup/main_section/accept_button");
@@ -140,6 +145,38 @@ namespace Tests
 			foreach (string path in new[] { Next, Main + "title_screen/CM/career_button", Main + "new_owned_robot_screen/LM/Edit_Robot_btn",
 				Parts + "/CB/part_type_section/right_hand_btn", Parts + "/CB/part_type_section/left_leg_btn" })
 				Press(path);
+		}
+
+		// The career as a player types it (career-path.txt): the robot built and the sparring fight won, the tutorial
+		// to every mode, tier 1's five story fights through its boss, the victory scene, the tier reward's ok, the spent
+		// battery charged with free-gold videos, a ladder fight won; its XP brings level 2, whose popup shows and closes.
+		[Fact]
+		public void TheCareerIsPlayedWithTypedInputAlone()
+		{
+			FirstLaunch();
+			bool bLevelUpShown = false;
+			foreach (string line in File.ReadAllLines("career-path.txt"))
+			{
+				if (line.StartsWith("wait "))
+					RunUntil(() =>
+					{
+						bLevelUpShown |= Menu != null && Menu.IsLevelUpPopupActive();
+						return false;
+					}, int.Parse(line.Substring(5)));
+				else
+					GameHost.Execute(line);
+			}
+			// Every tap but the fight's (before its start and after its end) reached an enabled control.
+			Assert.DoesNotContain(Output, l => l.StartsWith("no ") && !l.EndsWith("ingame_menu/controls/LeftPunchButton"));
+			Assert.Equal(eTutorialStates.MODESEL_ALLMODES_UNLOCK, Globals.CurrTutorialState);
+			Assert.True(SceneLoaded("abandon_factory_victory"));
+			Assert.Equal(1, Tournament.Instance.CurrentProgressedTier);
+			Assert.False(Tournament.Instance.IsTierClearRewardPopupDisplay);
+			Assert.True(Ladder.IsLadderCompleted(1));
+			Assert.Equal(2, UserLevel.Instance.CurrentLevel);
+			Assert.True(bLevelUpShown);
+			Assert.False(Menu.IsLevelUpPopupActive());
+			Assert.DoesNotContain("Exception:", File.ReadAllText(System.Environment.GetEnvironmentVariable("GAME_DATA_DIR") + "/log.txt"));
 		}
 
 		// A player past the tutorial: the title's career button, the map, the career's ladder of tier 1, its fight button.
