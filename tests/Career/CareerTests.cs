@@ -42,16 +42,18 @@ namespace Tests
 			RunUntil(() => false, 30);
 		}
 
-		// The fight from the prefight screen: the left punch button tapped until the opponent falls, back to the reward screen.
+		// The fight from the prefight screen: the left punch button touched until the opponent falls, back to the reward screen.
 		static void FightAndWin()
 		{
 			int iMenus = Output.FindAll(l => l == "scene: Menu3Dscene").Count;
 			StartTheFight();
+			ActionButton objPunch = EngineHost.FindExisting("ingame_menu").GetComponentsInChildren<ActionButton>(true)[0];
+			Camera camGUI = GameObject.Find("GUICamera").GetComponent<Camera>();
 			int iFrame = 0;
 			Assert.True(RunUntil(() =>
 			{
 				if (iFrame++ % 10 == 0)
-					GameHost.Execute("tap ingame_menu/controls/LeftPunchButton");
+					EngineHost.Touch(camGUI.WorldToScreenPoint(objPunch.transform.position));
 				return GameStateMachine.GetState() == GameState.Win_Animation;
 			}, 3000));
 			BackToTheRewardScreen(iMenus);
@@ -148,8 +150,9 @@ namespace Tests
 		}
 
 		// The career as a player types it (career-path.txt): the robot built and the sparring fight won, the tutorial
-		// to every mode, tier 1's five story fights through its boss, the victory scene, the tier reward's ok, the spent
-		// battery charged with free-gold videos, a ladder fight won; its XP brings level 2, whose popup shows and closes.
+		// to every mode, tier 1's five story fights through its boss (the battery's five fights), the victory scene, the
+		// tier reward's ok; two parts and the legend robot bought with the coins won bring level 2, whose popup shows
+		// and closes. (The ladder's win is the tutorial path's above: a sixth fight waits for the battery.)
 		[Fact]
 		public void TheCareerIsPlayedWithTypedInputAlone()
 		{
@@ -172,7 +175,7 @@ namespace Tests
 			Assert.True(SceneLoaded("abandon_factory_victory"));
 			Assert.Equal(1, Tournament.Instance.CurrentProgressedTier);
 			Assert.False(Tournament.Instance.IsTierClearRewardPopupDisplay);
-			Assert.True(Ladder.IsLadderCompleted(1));
+			Assert.True(COwnedRobotsInfo.Instance.IsRobotOwned("noisyboy"));
 			Assert.Equal(2, UserLevel.Instance.CurrentLevel);
 			Assert.True(bLevelUpShown);
 			Assert.False(Menu.IsLevelUpPopupActive());

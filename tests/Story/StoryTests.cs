@@ -28,14 +28,16 @@ namespace Tests
 			return iFrom;
 		}
 
-		// Taps the left punch button every tenth frame until the opponent falls.
+		// Touches the left punch button every tenth frame until the opponent falls.
 		static void PunchUntilTheOpponentFalls()
 		{
+			ActionButton objPunch = EngineHost.FindExisting("ingame_menu").GetComponentsInChildren<ActionButton>(true)[0];
+			Camera camGUI = GameObject.Find("GUICamera").GetComponent<Camera>();
 			int iFrame = 0;
 			Assert.True(RunUntil(() =>
 			{
 				if (iFrame++ % 10 == 0)
-					GameHost.Execute("tap ingame_menu/controls/LeftPunchButton");
+					EngineHost.Touch(camGUI.WorldToScreenPoint(objPunch.transform.position));
 				return GameStateMachine.GetState() == GameState.Win_Animation;
 			}, 3000));
 		}
