@@ -1,3 +1,4 @@
+using System.IO;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -58,14 +59,20 @@ namespace Tests
 			BackToTheRewardScreen(iMenus);
 		}
 
-		// A first launch through the build tutorial to the sparring fight the career screen points at.
-		static void ToTheFirstSparringFight()
+		// A first launch, with nothing left of an earlier test's player.
+		static void FirstLaunch()
 		{
 			Globals.LastScreenInfo.CurrentScreen = null;
 			MainController.m_objCustomRobotData = null;
 			Boot();
 			typeof(CustomRobotHandler).GetField("m_objInstance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
 			SecureData.UserData.Instance.Init();
+		}
+
+		// A first launch through the build tutorial to the sparring fight the career screen points at.
+		static void ToTheFirstSparringFight()
+		{
+			FirstLaunch();
 			Assert.True(RunUntil(() => SceneLoaded("Video_Logo"), 300));
 			RunUntil(() => false, 30);
 			GameHost.Execute("tap legal_info_popup/main_section/accept_button");
@@ -142,6 +149,39 @@ namespace Tests
 				Press(path);
 		}
 
+		// The career as a player types it (career-path.txt): the robot built and the sparring fight won, the tutorial
+		// to every mode, tier 1's five story fights through its boss (the battery's five fights), the victory scene, the
+		// tier reward's ok; two parts and the legend robot bought with the coins won bring level 2, whose popup shows
+		// and closes. (The ladder's win is the tutorial path's above: a sixth fight waits for the battery.)
+		[Fact]
+		public void TheCareerIsPlayedWithTypedInputAlone()
+		{
+			FirstLaunch();
+			bool bLevelUpShown = false;
+			foreach (string line in File.ReadAllLines("career-path.txt"))
+			{
+				if (line.StartsWith("wait "))
+					RunUntil(() =>
+					{
+						bLevelUpShown |= Menu != null && Menu.IsLevelUpPopupActive();
+						return false;
+					}, int.Parse(line.Substring(5)));
+				else
+					GameHost.Execute(line);
+			}
+			// Every tap but the fight's (before its start and after its end) reached an enabled control.
+			Assert.DoesNotContain(Output, l => l.StartsWith("no ") && !l.EndsWith("ingame_menu/controls/LeftPunchButton"));
+			Assert.Equal(eTutorialStates.MODESEL_ALLMODES_UNLOCK, Globals.CurrTutorialState);
+			Assert.True(SceneLoaded("abandon_factory_victory"));
+			Assert.Equal(1, Tournament.Instance.CurrentProgressedTier);
+			Assert.False(Tournament.Instance.IsTierClearRewardPopupDisplay);
+			Assert.True(COwnedRobotsInfo.Instance.IsRobotOwned("noisyboy"));
+			Assert.Equal(2, UserLevel.Instance.CurrentLevel);
+			Assert.True(bLevelUpShown);
+			Assert.False(Menu.IsLevelUpPopupActive());
+			Assert.DoesNotContain("Exception:", File.ReadAllText(System.Environment.GetEnvironmentVariable("GAME_DATA_DIR") + "/log.txt"));
+		}
+
 		// A player past the tutorial: the title's career button, the map, the career's ladder of tier 1, its fight button.
 		static void ToTheLadderFight()
 		{
@@ -192,15 +232,18 @@ namespace Tests
 			Assert.Equal("CareerScreen", Menu.CurrentScreenName);
 		}
 
-		// The level-up popup closes by itself when its animation ends.
+		// The level-up popup closes by itself when its animation ends, each time it shows.
 		[Fact]
 		public void TheLevelUpPopupClosesWhenItsAnimationEnds()
 		{
 			BootToMenu(100);
 			SelectBuiltRobot();
-			Menu.ShowLevelUpPopup();
-			Assert.True(Menu.IsLevelUpPopupActive());
-			Assert.True(RunUntil(() => !Menu.IsLevelUpPopupActive(), 600));
+			for (int i = 0; i < 2; i++)
+			{
+				Menu.ShowLevelUpPopup();
+				Assert.True(Menu.IsLevelUpPopupActive());
+				Assert.True(RunUntil(() => !Menu.IsLevelUpPopupActive(), 600));
+			}
 		}
 	}
 }
