@@ -18,6 +18,15 @@ namespace Tests
 {
 	public static class TestGame
 	{
+		const string Main = "MainUIController/";
+		const string Parts = Main + "NewPartsSelectionScreen";
+		const string Store = Parts + "/CB/parts_section/scroll_section/store_parts_scroll/mover/";
+		const string Buy = Parts + "/RM/part_info_bg/pricing_section/silver_button";
+		const string Ok = Main + "popup_message_screen/CM/popup_section/ok_button";
+		const string Back = Main + "userdata/LT/backbutton";
+		const string Next = Main + "rewardscreen_update/CM/next_button";
+		const string Upgrade = Main + "upgrade_internal_parts_new/";
+
 		public static readonly List<string> Output = new List<string>();
 
 		// A fresh data folder (saves, prefs, server store) and a fresh engine.
@@ -173,6 +182,111 @@ namespace Tests
 			Globals.DISABLEDFTUE();
 			SecureData.UserData.Instance.Balance.SetCoins(iCoins);
 			Tap("MainUIController/title_screen/CM/career_button");
+		}
+
+		public static MainController Menu { get { return GameObject.Find("MainUIController")?.GetComponent<MainController>(); } }
+
+		// A player's tap that must reach an enabled control.
+		public static void Press(string path)
+		{
+			int n = Output.Count;
+			Tap(path);
+			Assert.DoesNotContain(Output.GetRange(n, Output.Count - n), l => l.StartsWith("no "));
+		}
+
+		// The prefight screen's fight button, and the frames to the fight.
+		public static void StartTheFight()
+		{
+			RunUntil(() => false, 150);
+			Press(Main + "ByorPrefightScreen/RB/cta_btn");
+			Assert.True(RunUntil(() => GameStateMachine.GetState() == GameState.Fight_With_AI, 1200));
+		}
+
+		// Back from the arena to the menu's reward screen.
+		public static void BackToTheRewardScreen(int iMenus)
+		{
+			Assert.True(RunUntil(() => Output.FindAll(l => l == "scene: Menu3Dscene").Count > iMenus && Menu != null && Menu.CurrentScreenName == "rewardscreen_update", 1500));
+			RunUntil(() => false, 30);
+		}
+
+		// The fight from the prefight screen: the left punch button touched until the opponent falls, back to the reward screen.
+		public static void FightAndWin()
+		{
+			int iMenus = Output.FindAll(l => l == "scene: Menu3Dscene").Count;
+			StartTheFight();
+			PunchUntilTheOpponentFalls();
+			BackToTheRewardScreen(iMenus);
+		}
+
+		// A first launch through the build tutorial to the sparring fight the career screen points at.
+		public static void ToTheFirstSparringFight()
+		{
+			Globals.LastScreenInfo.CurrentScreen = null;
+			MainController.m_objCustomRobotData = null;
+			Boot();
+			typeof(CustomRobotHandler).GetField("m_objInstance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+			SecureData.UserData.Instance.Init();
+			Assert.True(RunUntil(() => SceneLoaded("Video_Logo"), 300));
+			RunUntil(() => false, 30);
+			GameHost.Execute("tap legal_info_popup/main_section/accept_button");
+			Assert.True(RunUntil(() => SceneLoaded("Menu3Dscene"), 300));
+			RunUntil(() => false, 60);
+			foreach (string path in new[] { Main + "title_screen/CM/career_button", Parts + "/CM/tutorial_section/tutorial_bg", Parts + "/CM/tutorial_section/tutorial_bg",
+				Parts + "/CB/part_type_section/head_btn", Store + "axelrod-HEAD-BRONZE-NONE/container_bg", Buy, Ok,
+				Parts + "/CB/part_type_section/torso_btn", Store + "pinhead-TORSO-BRONZE-NONE/container_bg", Buy, Ok, Back,
+				Main + "new_owned_robot_screen/RM/Map_btn", Main + "mode_selection_screen/CM/career_mode/career_selection",
+				Main + "CareerScreen/CM/freesparring_section/rookie_btn" })
+				Press(path);
+		}
+
+		// A player past the tutorial: the title's career button, the map, the career's ladder of tier 1, its fight button.
+		public static void ToTheLadderFight()
+		{
+			foreach (string path in new[] { Main + "title_screen/CM/career_button", Main + "new_owned_robot_screen/RM/Map_btn",
+				Main + "mode_selection_screen/CM/career_mode/career_selection", Main + "CareerScreen/CT/earn_sel",
+				Main + "CareerScreen/CM/earn_section/fights_scroll/mover/fight_0/earn_fight_symbol" })
+				Press(path);
+		}
+
+		// A story fight of the first tier chosen on the map's career (its story tab), won, and the reward screen's Next.
+		public static void WinTheStoryFight(int i)
+		{
+			Press(Main + "mode_selection_screen/CM/career_mode/career_selection");
+			Press(Main + "CareerScreen/CT/tournament_sel");
+			Press(Main + "CareerScreen/CM/tournament_section/fight_" + i + "/tourna_fight_symbol");
+			FightAndWin();
+			Press(Next);
+		}
+
+		// The upgrade tutorial that the third story win leads to: a stage bought with coins, its timer skipped with cash, back.
+		public static void TheUpgradeTutorial()
+		{
+			foreach (string path in new[] { Upgrade + "CM/overlay_bg", Upgrade + "CM/overlay_bg", Upgrade + "RM/part_panel/upgrade_pricing/silver_button",
+				Upgrade + "RM/part_panel/skip_pricing/gold_button", Upgrade + "CM/overlay_bg", Back })
+				Press(path);
+		}
+
+		// A new player led by the career: the robot built, the sparring fight won, the robot screen's info, three story fights
+		// won, the upgrade tutorial, the map's every mode open and the career's ladder tab that ends the tutorial; then back to
+		// the robot screen, with what was earned on the way.
+		public static void ToTheRobotScreenPastTheTutorial()
+		{
+			ToTheFirstSparringFight();
+			FightAndWin();
+			foreach (string path in new[] { Next, Main + "new_owned_robot_screen/RB/Info_button_off", Main + "new_owned_robot_screen/RB/Info_button_on",
+				Main + "new_owned_robot_screen/RM/Map_btn" })
+				Press(path);
+			for (int i = 0; i < 3; i++)
+			{
+				WinTheStoryFight(i);
+				if (i < 2)
+					foreach (string path in new[] { Main + "title_screen/CM/career_button", Main + "new_owned_robot_screen/RM/Map_btn" })
+						Press(path);
+			}
+			TheUpgradeTutorial();
+			foreach (string path in new[] { Main + "new_owned_robot_screen/RM/Map_btn", Ok, Main + "mode_selection_screen/CM/career_mode/career_selection",
+				Main + "CareerScreen/CT/earn_sel", Back, Back })
+				Press(path);
 		}
 
 		public static bool Shows(string path)

@@ -16,69 +16,6 @@ namespace Tests
 		const string Back = Main + "userdata/LT/backbutton";
 		const string Next = Main + "rewardscreen_update/CM/next_button";
 
-		static MainController Menu { get { return GameObject.Find("MainUIController")?.GetComponent<MainController>(); } }
-
-		// A player's tap that must reach an enabled control.
-		static void Press(string path)
-		{
-			int n = Output.Count;
-			Tap(path);
-			Assert.DoesNotContain(Output.GetRange(n, Output.Count - n), l => l.StartsWith("no "));
-		}
-
-		// The prefight screen's fight button, and the frames to the fight.
-		static void StartTheFight()
-		{
-			RunUntil(() => false, 150);
-			Press(Main + "ByorPrefightScreen/RB/cta_btn");
-			Assert.True(RunUntil(() => GameStateMachine.GetState() == GameState.Fight_With_AI, 1200));
-		}
-
-		// Back from the arena to the menu's reward screen.
-		static void BackToTheRewardScreen(int iMenus)
-		{
-			Assert.True(RunUntil(() => Output.FindAll(l => l == "scene: Menu3Dscene").Count > iMenus && Menu != null && Menu.CurrentScreenName == "rewardscreen_update", 1500));
-			RunUntil(() => false, 30);
-		}
-
-		// The fight from the prefight screen: the left punch button touched until the opponent falls, back to the reward screen.
-		static void FightAndWin()
-		{
-			int iMenus = Output.FindAll(l => l == "scene: Menu3Dscene").Count;
-			StartTheFight();
-			ActionButton objPunch = EngineHost.FindExisting("ingame_menu").GetComponentsInChildren<ActionButton>(true)[0];
-			Camera camGUI = GameObject.Find("GUICamera").GetComponent<Camera>();
-			int iFrame = 0;
-			Assert.True(RunUntil(() =>
-			{
-				if (iFrame++ % 10 == 0)
-					EngineHost.Touch(camGUI.WorldToScreenPoint(objPunch.transform.position));
-				return GameStateMachine.GetState() == GameState.Win_Animation;
-			}, 3000));
-			BackToTheRewardScreen(iMenus);
-		}
-
-		// A first launch through the build tutorial to the sparring fight the career screen points at.
-		static void ToTheFirstSparringFight()
-		{
-			Globals.LastScreenInfo.CurrentScreen = null;
-			MainController.m_objCustomRobotData = null;
-			Boot();
-			typeof(CustomRobotHandler).GetField("m_objInstance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
-			SecureData.UserData.Instance.Init();
-			Assert.True(RunUntil(() => SceneLoaded("Video_Logo"), 300));
-			RunUntil(() => false, 30);
-			GameHost.Execute("tap legal_info_popup/main_section/accept_button");
-			Assert.True(RunUntil(() => SceneLoaded("Menu3Dscene"), 300));
-			RunUntil(() => false, 60);
-			foreach (string path in new[] { Main + "title_screen/CM/career_button", Parts + "/CM/tutorial_section/tutorial_bg", Parts + "/CM/tutorial_section/tutorial_bg",
-				Parts + "/CB/part_type_section/head_btn", Store + "axelrod-HEAD-BRONZE-NONE/container_bg", Buy, Ok,
-				Parts + "/CB/part_type_section/torso_btn", Store + "pinhead-TORSO-BRONZE-NONE/container_bg", Buy, Ok, Back,
-				Main + "new_owned_robot_screen/RM/Map_btn", Main + "mode_selection_screen/CM/career_mode/career_selection",
-				Main + "CareerScreen/CM/freesparring_section/rookie_btn" })
-				Press(path);
-		}
-
 		// A new player builds the robot and wins the sparring fight; the reward screen gives its XP and leads to the robot screen's
 		// info, the info to the map's story, three story wins to the upgrade tutorial, that to every mode open.
 		[Fact]
@@ -101,12 +38,9 @@ namespace Tests
 			// Three story fights won, the reward screen leads on to the upgrade tutorial.
 			for (int i = 0; i < 3; i++)
 			{
-				Press(Main + "mode_selection_screen/CM/career_mode/career_selection");
-				Press(Main + "CareerScreen/CM/tournament_section/fight_" + i + "/tourna_fight_symbol");
 				iXp = UserLevel.Instance.OverallXP;
-				FightAndWin();
+				WinTheStoryFight(i);
 				Assert.Equal(iXp + 150, UserLevel.Instance.OverallXP);
-				Press(Next);
 				if (i < 2)
 				{
 					Assert.Equal("title_screen", Menu.CurrentScreenName);
@@ -114,11 +48,8 @@ namespace Tests
 					Press(Main + "new_owned_robot_screen/RM/Map_btn");
 				}
 			}
-			const string Upgrade = Main + "upgrade_internal_parts_new/";
 			Assert.Equal("upgrade_internal_parts_new", Menu.CurrentScreenName);
-			foreach (string path in new[] { Upgrade + "CM/overlay_bg", Upgrade + "CM/overlay_bg", Upgrade + "RM/part_panel/upgrade_pricing/silver_button",
-				Upgrade + "RM/part_panel/skip_pricing/gold_button", Upgrade + "CM/overlay_bg", Back })
-				Press(path);
+			TheUpgradeTutorial();
 			Assert.Equal(eTutorialStates.UPGRADE_FTUE_END, Globals.CurrTutorialState);
 
 			// The map opens every mode: challenges unlocked, the career's ladder ends the tutorial; a won ladder fight moves the ladder.
@@ -139,15 +70,6 @@ namespace Tests
 			// The edit screen now takes every part.
 			foreach (string path in new[] { Next, Main + "title_screen/CM/career_button", Main + "new_owned_robot_screen/LM/Edit_Robot_btn",
 				Parts + "/CB/part_type_section/right_hand_btn", Parts + "/CB/part_type_section/left_leg_btn" })
-				Press(path);
-		}
-
-		// A player past the tutorial: the title's career button, the map, the career's ladder of tier 1, its fight button.
-		static void ToTheLadderFight()
-		{
-			foreach (string path in new[] { Main + "title_screen/CM/career_button", Main + "new_owned_robot_screen/RM/Map_btn",
-				Main + "mode_selection_screen/CM/career_mode/career_selection", Main + "CareerScreen/CT/earn_sel",
-				Main + "CareerScreen/CM/earn_section/fights_scroll/mover/fight_0/earn_fight_symbol" })
 				Press(path);
 		}
 

@@ -7,7 +7,8 @@ using static Tests.TestGame;
 namespace Tests
 {
 	// Robot jobs through the game's own classes as its screens call them: build-your-own slots,
-	// part upgrades, colour packs; and through the robot screen's own buttons: upgrade, crafting, legends.
+	// part upgrades, colour packs; and through the robot screen's own buttons, reached as the career leads a new
+	// player past the tutorial: upgrade, crafting, legends, moves, the voice-over.
 	public class RobotsTests
 	{
 		const string PartsScreen = "MainUIController/NewPartsSelectionScreen";
@@ -19,135 +20,167 @@ namespace Tests
 			get { return SecureData.UserData.Instance.Balance.Coins; }
 		}
 
-		// The upgrade screen opens on the robot's head; too few coins for the next stage refuse it through
-		// the mini store and change nothing; with enough, the stage's price is paid and its delivery starts.
+		// Past the tutorial, the robot screen's upgrade opens on the robot's head: the next stage is paid with the coins
+		// earned and its delivery starts; skipping the delivery is refused for too little cash through the mini store.
 		[Fact]
-		public void TheUpgradeScreenRefusesTooFewCoinsAndBuysTheNextStage()
+		public void AnUpgradeIsPaidWithEarnedCoinsAndItsSkipRefusedForTooLittleCash()
 		{
-			ToTheRobotScreen(50);
-			Tap("MainUIController/new_owned_robot_screen/LM/Upgrade_btn");
-			const string Pricing = "MainUIController/upgrade_internal_parts_new/RM/part_panel/upgrade_pricing/silver_button";
-			Assert.Equal("AXELROD", EngineHost.FindExisting("MainUIController/upgrade_internal_parts_new/RM/part_panel/robot_name").GetComponent<SpriteText>().Text);
+			ToTheRobotScreenPastTheTutorial();
+			Press("MainUIController/new_owned_robot_screen/LM/Upgrade_btn");
+			const string Panel = "MainUIController/upgrade_internal_parts_new/RM/part_panel/";
+			Assert.Equal("AXELROD", EngineHost.FindExisting(Panel + "robot_name").GetComponent<SpriteText>().Text);
 			int iIndex = SecureData.UserData.Instance.SelectedRobot.CustomRobotData.CustomRobotPartIndex[(int)eBodyPartType.HEAD];
 			COwnedPartUpgrade objOwned = COwnedPartsInfo.Instance.GetPartInfo("axelrod", eBodyPartType.HEAD, iIndex).m_lOwnedPartUpgradesInfo[iIndex];
+			CPart objPart = CRobotsInfo.Instance.GetPartInfo("axelrod", eBodyPartType.HEAD, objOwned.m_eCurrLeague);
+			int iPrice = objPart.m_dictUpgrades[((eUpgradeStage)(objOwned.m_iUpgradeStage + 1)).ToString().ToLower()].m_objPrice.Coins;
+			int iCoins = Coins;
 
-			Tap(Pricing);
-			Assert.True(Shows(Ministore));
-			Assert.Equal(50, Coins);
-			Assert.Equal(eDeliveryStatus.DELIVERED, objOwned.m_eStatus);
-
-			Tap(Ministore);
-			Assert.False(Shows(Ministore));
-			SecureData.UserData.Instance.Balance.SetCoins(500);
-			Tap(Pricing);
-			Assert.Equal(400, Coins);
+			Press(Panel + "upgrade_pricing/silver_button");
+			Assert.Equal(iCoins - iPrice, Coins);
 			Assert.Equal(eDeliveryStatus.PENDING, objOwned.m_eStatus);
-			Assert.True(Shows("MainUIController/upgrade_internal_parts_new/RM/part_panel/skip_pricing/gold_button"));
+			Assert.Equal(0, (int)SecureData.UserData.Instance.Balance.Cash);
+			Press(Panel + "skip_pricing/gold_button");
+			Assert.True(Shows(Ministore));
+			Assert.Equal(eDeliveryStatus.PENDING, objOwned.m_eStatus);
+			Assert.Equal(iCoins - iPrice, Coins);
 		}
 
-		// Crafting lists the robots' cores, the one held most first; its buy button pays the part's cores and
-		// steel for a new owned part, and refuses with a message when the cores run short.
+		// The first tier cleared through its boss opens crafting, and coins spent reach level 2, whose reward box pays pinhead
+		// cores and steel;
+		// crafting lists the cores, pays a part's cores and steel for a new owned part, and refuses when they run short.
 		[Fact]
-		public void CraftingPaysCoresAndSteelForAPartAndRefusesWhenTheyRunShort()
+		public void CraftingPaysEarnedCoresAndSteelForAPartAndRefusesWhenTheyRunShort()
 		{
-			ToTheRobotScreen(0);
-			SecureData.UserData.Instance.Balance.SetRobotCores("pinhead", 15);
-			SecureData.UserData.Instance.Balance.SetSteel(100);
-			Tap("MainUIController/new_owned_robot_screen/LM/crafting_section/crafting_btn");
+			ToTheRobotScreenPastTheTutorial();
+			Assert.True(Shows("MainUIController/new_owned_robot_screen/LM/crafting_section/crafting_lock"));
+			Press("MainUIController/new_owned_robot_screen/RM/Map_btn");
+			WinTheStoryFight(3);
+			foreach (string path in new[] { "MainUIController/title_screen/CM/career_button", "MainUIController/new_owned_robot_screen/RM/Map_btn",
+				"MainUIController/mode_selection_screen/CM/career_mode/career_selection", "MainUIController/CareerScreen/CT/tournament_sel",
+				"MainUIController/CareerScreen/CM/tournament_section/fight_4" })
+				Press(path);
+			int iMenus = Output.FindAll(l => l == "scene: Menu3Dscene").Count;
+			StartTheFight();
+			PunchUntilTheOpponentFalls();
+			Assert.True(RunUntil(() => Shows("victory_menu/victory_gui_screen/next_button"), 900));
+			Press("victory_menu/victory_gui_screen/next_button");
+			BackToTheRewardScreen(iMenus);
+			Press("MainUIController/tierrewardpopUp/CM/ok_button");
+			Press("MainUIController/rewardscreen_update/CM/next_button");
+			// While the engine stand-in reports a network, the inbox's "no reward" popup comes with each menu load.
+			if (Shows(Popup))
+				Press(Popup);
+			Press("MainUIController/title_screen/CM/career_button");
+			Assert.False(Shows("MainUIController/new_owned_robot_screen/LM/crafting_section/crafting_lock"));
+			Assert.Equal(1, UserLevel.Instance.CurrentLevel);
+			Assert.Equal(0, SecureData.UserData.Instance.Balance.GetRobotCores("pinhead"));
+
+			// The fights have used the battery; coins spent on a premium colour pack give the XP to level 2.
+			Press("MainUIController/new_owned_robot_screen/LM/Edit_Robot_btn");
+			Press(PartsScreen + "/LM/nav_sections/paint_btn");
+			Press("MainUIController/paint_shop_screen/CB/color_packs_scroll/mover/PREMIUM_COLOR_PACK_1/silver_button");
+			Assert.Equal(2, UserLevel.Instance.CurrentLevel);
+			Assert.Equal(15, SecureData.UserData.Instance.Balance.GetRobotCores("pinhead"));
+			Assert.Equal(30, (int)SecureData.UserData.Instance.Balance.Steel);
+			RunUntil(() => false, 300);
+			Press("MainUIController/userdata/LT/backbutton");
+			Press("MainUIController/userdata/LT/backbutton");
+			Press("MainUIController/new_owned_robot_screen/LM/crafting_section/crafting_btn");
 			const string Cores = "MainUIController/CraftingScreen/CB/RobotCore/container/robot_core_scrollist/mover/";
 			Assert.Equal("15", EngineHost.FindExisting(Cores + "pinhead/selection/cores_bg").GetComponent<UIButton>().Text);
 			Assert.True(EngineHost.FindExisting(Cores + "pinhead/selection").GetComponent<UIRadioBtn>().Value);
 
-			Tap("MainUIController/CraftingScreen/CM/buy_btn");
+			Press("MainUIController/CraftingScreen/CM/buy_btn");
 			Assert.Equal(5, SecureData.UserData.Instance.Balance.GetRobotCores("pinhead"));
-			Assert.Equal(80, (int)SecureData.UserData.Instance.Balance.Steel);
+			Assert.Equal(10, (int)SecureData.UserData.Instance.Balance.Steel);
 			Assert.Single(COwnedPartsInfo.Instance.GetPartInfo("pinhead", eBodyPartType.HEAD, 0).m_lOwnedPartUpgradesInfo);
 			Assert.False(Shows(Popup));
 
-			Tap("MainUIController/CraftingScreen/CM/buy_btn");
+			Press("MainUIController/CraftingScreen/CM/buy_btn");
 			Assert.True(Shows(Popup));
 			Assert.Equal(5, SecureData.UserData.Instance.Balance.GetRobotCores("pinhead"));
-			Assert.Equal(80, (int)SecureData.UserData.Instance.Balance.Steel);
+			Assert.Equal(10, (int)SecureData.UserData.Instance.Balance.Steel);
 			Assert.Single(COwnedPartsInfo.Instance.GetPartInfo("pinhead", eBodyPartType.HEAD, 0).m_lOwnedPartUpgradesInfo);
 		}
 
-		// The legend screen shows the store's legend robot; too few coins refuse it through the mini store,
-		// enough buy it at its bronze price and make it the player's robot, which the robot screen then shows;
-		// its stage upgrade is paid, and it fights a sparring fight to a result with no exception logged.
+		// The legend screen shows the store's legend robot; its cash price is refused for too little cash through the mini
+		// store, its coin price is paid from the coins earned and makes it the player's robot, which the robot screen then
+		// shows; its stage upgrade is paid, and it fights a sparring fight to a result with no exception logged.
 		[Fact]
-		public void ALegendRobotIsRefusedForTooFewCoinsThenBoughtSelectedUpgradedAndFights()
+		public void ALegendRobotIsRefusedForTooLittleCashThenBoughtSelectedUpgradedAndFights()
 		{
-			ToTheRobotScreen(500);
-			Tap("MainUIController/new_owned_robot_screen/CB/Legend_Robot_btn");
-			const string Buy = "MainUIController/LegendRobotSelectionScreen/RM/robot_info_bg/pricing_section/silver_button";
+			ToTheRobotScreenPastTheTutorial();
+			Press("MainUIController/new_owned_robot_screen/CB/Legend_Robot_btn");
+			const string Pricing = "MainUIController/LegendRobotSelectionScreen/RM/robot_info_bg/pricing_section/";
 			Assert.True(Shows("MainUIController/LegendRobotSelectionScreen/CB/legend_robots_scroll/mover/noisyboy/container_bg"));
-			int iPrice = CRobotsInfo.Instance.GetRobotInfo("noisyboy", eLeague.BRONZE).m_objCost.Coins;
-			Assert.Equal(Globals.SILVER_SYMBOL + iPrice, EngineHost.FindExisting(Buy).GetComponent<UIButton>().Text);
+			CRobot objInfo = CRobotsInfo.Instance.GetRobotInfo("noisyboy", eLeague.BRONZE);
+			Assert.Equal(Globals.SILVER_SYMBOL + objInfo.m_objCost.Coins, EngineHost.FindExisting(Pricing + "silver_button").GetComponent<UIButton>().Text);
+			Assert.Equal("$" + objInfo.m_objCost.Cash, EngineHost.FindExisting(Pricing + "gold_button").GetComponent<UIButton>().Text);
+			int iCoins = Coins;
 
-			Tap(Buy);
+			Press(Pricing + "gold_button");
 			Assert.True(Shows(Ministore));
-			Assert.Equal(500, Coins);
+			Assert.Equal(0, (int)SecureData.UserData.Instance.Balance.Cash);
 			Assert.False(COwnedRobotsInfo.Instance.IsRobotOwned("noisyboy"));
 
-			Tap(Ministore);
-			SecureData.UserData.Instance.Balance.SetCoins(1500);
-			Tap(Buy);
-			Assert.Equal(1500 - iPrice, Coins);
+			Press(Ministore);
+			Press(Pricing + "silver_button");
+			Assert.Equal(iCoins - objInfo.m_objCost.Coins, Coins);
 			Assert.True(COwnedRobotsInfo.Instance.IsRobotOwned("noisyboy"));
 			Assert.Equal("noisyboy", SecureData.UserData.Instance.PlayerRobotName);
-			Tap(Popup);
-			Tap("MainUIController/userdata/LT/backbutton");
+			Press(Popup);
+			Press("MainUIController/userdata/LT/backbutton");
 			Assert.False(SecureData.UserData.Instance.SelectedRobot.IsCustomRobot);
 			Assert.Equal("NOISYBOY", EngineHost.FindExisting("MainUIController/new_owned_robot_screen/LM/RobotInfo/robot_name_txt").GetComponent<SpriteText>().Text);
 			// A legend robot's edit button opens the paint shop; back returns to the robot screen.
-			Tap("MainUIController/new_owned_robot_screen/LM/Edit_Robot_btn");
+			Press("MainUIController/new_owned_robot_screen/LM/Edit_Robot_btn");
 			Assert.True(Shows("MainUIController/paint_shop_screen"));
-			Tap("MainUIController/userdata/LT/backbutton");
+			Press("MainUIController/userdata/LT/backbutton");
 			Assert.False(Shows("MainUIController/paint_shop_screen"));
 			Assert.True(Shows("MainUIController/new_owned_robot_screen/LM/Edit_Robot_btn"));
 
-			Tap("MainUIController/new_owned_robot_screen/LM/Upgrade_btn");
-			Tap("MainUIController/upgrade_internal_parts_new/RM/legend_panel/upgrade_pricing/silver_button");
-			Assert.Equal(1500 - iPrice - 100, Coins);
+			iCoins = Coins;
+			Press("MainUIController/new_owned_robot_screen/LM/Upgrade_btn");
+			Press("MainUIController/upgrade_internal_parts_new/RM/legend_panel/upgrade_pricing/silver_button");
+			Assert.Equal(iCoins - 100, Coins);
 			Assert.Equal(eDeliveryStatus.PENDING, COwnedRobotsInfo.Instance.GetOwnedRobotInfo("noisyboy").m_eStatus);
-			Tap("MainUIController/userdata/LT/backbutton");
-			Tap("MainUIController/new_owned_robot_screen/RM/Map_btn");
-			Tap("MainUIController/mode_selection_screen/CM/career_mode/career_selection");
-			Tap("MainUIController/CareerScreen/CM/freesparring_section/rookie_btn");
-			TestGame.RunUntil(() => false, 150);
-			Tap("MainUIController/ByorPrefightScreen/RB/cta_btn");
+			Press("MainUIController/userdata/LT/backbutton");
+			Press("MainUIController/new_owned_robot_screen/RM/Map_btn");
+			Press("MainUIController/mode_selection_screen/CM/career_mode/career_selection");
+			Press("MainUIController/CareerScreen/CT/freesparring_sel");
+			Press("MainUIController/CareerScreen/CM/freesparring_section/rookie_btn");
+			StartTheFight();
 			Assert.True(TestGame.RunUntil(() => GameStateMachine.GetState() == GameState.GameOver, 3000));
 			Assert.Equal(CharacterState.Win, GameObject.Find("ingame_menu").GetComponent<InGameController>().m_acOpponent.GetState());
 			Assert.DoesNotContain("Exception:", System.IO.File.ReadAllText(System.Environment.GetEnvironmentVariable("GAME_DATA_DIR") + "/log.txt"));
 		}
 
-		// The moves store of the player's robot (next launch, parts screen's moves button): a store move
-		// costing more coins than held is refused and changes nothing; with enough it is paid, owned,
+		// The moves store of the player's robot (next launch, parts screen's moves button): a store move's cash price is
+		// refused for too little cash and changes nothing; its coin price is paid from the coins earned, the move owned,
 		// equipped in the robot's intro slot and saved with the robot.
 		[Fact]
-		public void AStoreMoveIsRefusedForTooFewCoinsThenBoughtAndEquipped()
+		public void AStoreMoveIsRefusedForTooLittleCashThenBoughtAndEquipped()
 		{
-			ToTheRobotScreen(0);
+			ToTheRobotScreenPastTheTutorial();
 			TestGame.Relaunch();
-			SecureData.UserData.Instance.Balance.SetCoins(400);
-			Tap("MainUIController/title_screen/CM/career_button");
-			Tap("MainUIController/new_owned_robot_screen/LM/Edit_Robot_btn");
-			Tap(PartsScreen + "/LM/nav_sections/moves_btn");
+			int iCoins = Coins;
+			Press("MainUIController/title_screen/CM/career_button");
+			Press("MainUIController/new_owned_robot_screen/LM/Edit_Robot_btn");
+			Press(PartsScreen + "/LM/nav_sections/moves_btn");
 			const string Store = "MainUIController/AnimationsSelectionScreen/RM/";
 			const string Move = Store + "store_anims_scroll/mover/Container_1/0_noisyboy";
 			Assert.Equal("£ 500", EngineHost.FindExisting(Move + "/coins_txt").GetComponent<SpriteText>().Text);
-			Tap(Move);
-			Tap(Move + "/pricing_area/buy_btn");
-			Tap(Store + "pricing_section/coins_btn");
+			Press(Move);
+			Press(Move + "/pricing_area/buy_btn");
+			Press(Store + "pricing_section/cash_btn");
 			Assert.True(Shows("MainUIController/popup_message_screen/CM/popup_section/no_button"));
-			Assert.Equal(400, Coins);
+			Assert.Equal(0, (int)SecureData.UserData.Instance.Balance.Cash);
 			Assert.Null(OwnedAnims.Instance.GetOwnedAnim("noisyboy", eCustomRobotAnimTypes.INTRO));
 			Assert.Equal("bluebot", MainController.m_objCustomRobotData.CustomRobotAnimInfo[(int)eCustomRobotAnimTypes.INTRO]);
 
-			Tap("MainUIController/popup_message_screen/CM/popup_section/no_button");
-			SecureData.UserData.Instance.Balance.SetCoins(600);
-			Tap(Store + "pricing_section/coins_btn");
-			Assert.Equal(100, Coins);
+			Press("MainUIController/popup_message_screen/CM/popup_section/no_button");
+			Press(Store + "pricing_section/coins_btn");
+			Assert.Equal(iCoins - 500, Coins);
 			Assert.NotNull(OwnedAnims.Instance.GetOwnedAnim("noisyboy", eCustomRobotAnimTypes.INTRO));
 			NewLaunch(false);
 			Assert.Equal("noisyboy", CustomRobotHandler.Instance.GetCustomRobotInfo(0).CustomRobotAnimInfo[(int)eCustomRobotAnimTypes.INTRO]);
@@ -170,7 +203,7 @@ namespace Tests
 					w.Write((short)10000);
 			}
 			System.Environment.SetEnvironmentVariable("GAME_MIC_WAV", sMic);
-			ToTheRobotScreen(0);
+			ToTheRobotScreenPastTheTutorial();
 			const string Vo = "MainUIController/RecordRobotVOScreen/CM/popup_bg/";
 			string sWav = System.IO.Path.Combine(Application.persistentDataPath, "Robot_IntroVO_0.wav");
 
