@@ -149,41 +149,6 @@ namespace Tests
 				Tap("MainUIController/popup_message_screen/CM/popup_section/ok_button");
 		}
 
-		// A first launch whose build tutorial makes the first robot (axelrod head, pinhead torso), the
-		// tutorials ended, then the title's career button opens the robot screen.
-		public static void ToTheRobotScreen(int iCoins)
-		{
-			Globals.LastScreenInfo.CurrentScreen = null;
-			MainController.m_objCustomRobotData = null;
-			Boot();
-			SecureData.UserData.Instance.Init();
-			Assert.True(RunUntil(() => SceneLoaded("Video_Logo"), 300));
-			RunUntil(() => false, 30);
-			GameHost.Execute("tap legal_info_popup/main_section/accept_button");
-			Assert.True(RunUntil(() => SceneLoaded("Menu3Dscene"), 300));
-			RunUntil(() => false, 60);
-			string sStore = "MainUIController/NewPartsSelectionScreen/CB/parts_section/scroll_section/store_parts_scroll/mover/";
-			string sBuy = "MainUIController/NewPartsSelectionScreen/RM/part_info_bg/pricing_section/silver_button";
-			Tap("MainUIController/title_screen/CM/career_button");
-			Tap("MainUIController/NewPartsSelectionScreen/CM/tutorial_section/tutorial_bg");
-			Tap("MainUIController/NewPartsSelectionScreen/CM/tutorial_section/tutorial_bg");
-			Tap("MainUIController/NewPartsSelectionScreen/CB/part_type_section/head_btn");
-			Tap(sStore + "axelrod-HEAD-BRONZE-NONE/container_bg");
-			Tap(sBuy);
-			Tap("MainUIController/popup_message_screen/CM/popup_section/ok_button");
-			Tap("MainUIController/NewPartsSelectionScreen/CB/part_type_section/torso_btn");
-			Tap(sStore + "pinhead-TORSO-BRONZE-NONE/container_bg");
-			Tap(sBuy);
-			Tap("MainUIController/popup_message_screen/CM/popup_section/ok_button");
-			Tap("MainUIController/userdata/LT/backbutton");
-			Tap("MainUIController/new_owned_robot_screen/RM/Map_btn");
-			Tap("MainUIController/userdata/LT/backbutton");
-			Tap("MainUIController/userdata/LT/backbutton");
-			Globals.DISABLEDFTUE();
-			SecureData.UserData.Instance.Balance.SetCoins(iCoins);
-			Tap("MainUIController/title_screen/CM/career_button");
-		}
-
 		public static MainController Menu { get { return GameObject.Find("MainUIController")?.GetComponent<MainController>(); } }
 
 		// A player's tap that must reach an enabled control.

@@ -14,8 +14,9 @@ namespace Tests
 		[Fact]
 		public void PacksAreBoughtWithTheBalanceAppliedToTheRobotAndKeptAfterARelaunch()
 		{
-			ToTheRobotScreen(2600);
+			ToTheRobotScreenPastTheTutorial();
 			Relaunch();
+			int iCoins = SecureData.UserData.Instance.Balance.Coins;
 			Tap("MainUIController/title_screen/CM/career_button");
 			Tap("MainUIController/new_owned_robot_screen/LM/Edit_Robot_btn");
 			Tap("MainUIController/NewPartsSelectionScreen/LM/nav_sections/paint_btn");
@@ -30,7 +31,7 @@ namespace Tests
 
 			Tap(Packs + "COMMON_COLOR_PACK_1/silver_button");
 			Tap(Packs + "PREMIUM_COLOR_PACK_1/silver_button");
-			Assert.Equal(100, (int)SecureData.UserData.Instance.Balance.Coins);
+			Assert.Equal(iCoins - 2500, (int)SecureData.UserData.Instance.Balance.Coins);
 			Assert.False(Shows(Packs + "PREMIUM_COLOR_PACK_1/apply_button"));
 			Tap(Packs + "COMMON_COLOR_PACK_1/apply_button");
 
