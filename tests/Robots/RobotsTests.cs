@@ -67,7 +67,7 @@ namespace Tests
 			BackToTheRewardScreen(iMenus);
 			Press("MainUIController/tierrewardpopUp/CM/ok_button");
 			Press("MainUIController/rewardscreen_update/CM/next_button");
-			// While the engine stand-in reports a network, the inbox's "no reward" popup comes with each menu load.
+			// A popup the menu opens with on its load (as Relaunch closes one) is closed.
 			if (Shows(Popup))
 				Press(Popup);
 			Press("MainUIController/title_screen/CM/career_button");
