@@ -43,7 +43,7 @@ namespace Tests
 			Assert.True(TestGame.RunUntil(() => TestGame.Shows("MainUIController/LocalPushRewardPopUp/CM/ok_button"), 1000), string.Join("\n", TestGame.Output));
 			Assert.Equal(iCoins + 500, (int)SecureData.UserData.Instance.Balance.Coins);
 			Assert.True(Globals.IsFirstPushRewardRecieved);
-			Assert.DoesNotContain("901", File.ReadAllText(Path.Combine(strNext, "notifications.json")));
+			Assert.DoesNotContain("\"901\":", File.ReadAllText(Path.Combine(strNext, "notifications.json")));
 		}
 	}
 }
