@@ -155,7 +155,7 @@ namespace Tests
 			Assert.Equal(1, Tournament.Instance.CurrentProgressedTier);
 		}
 
-		// Touches the left punch button every tenth frame until the opponent falls.
+		// Touches the left punch button every fifth frame until the opponent falls.
 		public static void PunchUntilTheOpponentFalls()
 		{
 			Assert.True(RunUntil(() => GameStateMachine.GetState() == GameState.Fight_With_AI, 600));
@@ -164,7 +164,7 @@ namespace Tests
 			int iFrame = 0;
 			Assert.True(RunUntil(() =>
 			{
-				if (iFrame++ % 10 == 0)
+				if (iFrame++ % 5 == 0)
 					EngineHost.Touch(camGUI.WorldToScreenPoint(objPunch.transform.position));
 				return GameStateMachine.GetState() == GameState.Win_Animation;
 			}, 3000));

@@ -70,16 +70,7 @@ namespace Tests
 			TestGame.RunUntil(() => false, 150);
 			Tap("MainUIController/ByorPrefightScreen/RB/cta_btn");
 			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("abandon_factory"), 600));
-			Assert.True(TestGame.RunUntil(() => GameStateMachine.GetState() == GameState.Fight_With_AI, 600));
-			ActionButton objPunch = EngineHost.FindExisting("ingame_menu").GetComponentsInChildren<ActionButton>(true)[0];
-			Camera camGUI = GameObject.Find("GUICamera").GetComponent<Camera>();
-			int iFrame = 0;
-			Assert.True(TestGame.RunUntil(() =>
-			{
-				if (iFrame++ % 10 == 0)
-					EngineHost.Touch(camGUI.WorldToScreenPoint(objPunch.transform.position));
-				return GameStateMachine.GetState() == GameState.Win_Animation;
-			}, 3000));
+			TestGame.PunchUntilTheOpponentFalls();
 			InGameController objIG = GameObject.Find("ingame_menu").GetComponent<InGameController>();
 			Assert.Equal(0f, objIG.m_acOpponent.HealthSystemReference.CurrentHealth);
 			Assert.True(objIG.m_acPlayer.HealthSystemReference.CurrentHealth > 0f);

@@ -94,16 +94,8 @@ namespace Tests
 		{
 			StartFight(eGameModes.TOURNAMENT, "tourna_fight_symbol");
 			InGameController objIG = GameObject.Find("ingame_menu").GetComponent<InGameController>();
-			ActionButton objPunch = EngineHost.FindExisting("ingame_menu").GetComponentsInChildren<ActionButton>(true)[0];
-			Assert.Equal("LeftPunchButton", objPunch.name);
-			Camera camGUI = GameObject.Find("GUICamera").GetComponent<Camera>();
-			int iFrame = 0;
-			Assert.True(TestGame.RunUntil(() =>
-			{
-				if (iFrame++ % 10 == 0)
-					EngineHost.Touch(camGUI.WorldToScreenPoint(objPunch.transform.position));
-				return GameStateMachine.GetState() == GameState.Win_Animation;
-			}, 3000));
+			Assert.Equal("LeftPunchButton", EngineHost.FindExisting("ingame_menu").GetComponentsInChildren<ActionButton>(true)[0].name);
+			TestGame.PunchUntilTheOpponentFalls();
 			Assert.Equal(0f, objIG.m_acOpponent.HealthSystemReference.CurrentHealth);
 			int iCoins = SecureData.UserData.Instance.Balance.Coins;
 

@@ -215,15 +215,7 @@ namespace Tests
 				Assert.Equal("RIVAL", EngineHost.FindExisting(Prefight + "CM/opponent/robot_info/name_bg/robot_name").GetComponent<SpriteText>().Text);
 				Tap(Prefight + "RB/fight/fight_btn");
 				Assert.True(RunOnline(() => GameStateMachine.GetState() == GameState.Fight_With_AI, 1500), string.Join("\n", TestGame.Output));
-				ActionButton punch = EngineHost.FindExisting("ingame_menu").GetComponentsInChildren<ActionButton>(true)[0];
-				Camera gui = GameObject.Find("GUICamera").GetComponent<Camera>();
-				int frame = 0;
-				Assert.True(RunOnline(() =>
-				{
-					if (frame++ % 10 == 0)
-						EngineHost.Touch(gui.WorldToScreenPoint(punch.transform.position));
-					return GameStateMachine.GetState() == GameState.Win_Animation;
-				}, 3000));
+				TestGame.PunchUntilTheOpponentFalls();
 				Assert.Equal(0f, GameObject.Find("ingame_menu").GetComponent<InGameController>().m_acOpponent.HealthSystemReference.CurrentHealth);
 				Assert.True(RunOnline(() => TestGame.Output.Count(line => line == "scene: LiveEventsScene") == 2, 1500), Screen());
 				TestGame.RunUntil(() => false, 30);
