@@ -34,6 +34,8 @@ namespace Tests
 			Directory.CreateDirectory(dir);
 			Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
 			EngineHost.Reset();
+			// The same opponents' choices each run, so a fight a test must win is won every time.
+			UnityEngine.Random.InitState(1);
 			FreshSingletons();
 			return dir;
 		}
