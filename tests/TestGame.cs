@@ -16,14 +16,14 @@ namespace Tests
 {
 	public static class TestGame
 	{
-		const string Main = "MainUIController/";
-		const string Parts = Main + "NewPartsSelectionScreen";
-		const string Store = Parts + "/CB/parts_section/scroll_section/store_parts_scroll/mover/";
-		const string Buy = Parts + "/RM/part_info_bg/pricing_section/silver_button";
-		const string Ok = Main + "popup_message_screen/CM/popup_section/ok_button";
-		const string Back = Main + "userdata/LT/backbutton";
-		const string Next = Main + "rewardscreen_update/CM/next_button";
-		const string Upgrade = Main + "upgrade_internal_parts_new/";
+		public const string Main = "MainUIController/";
+		public const string Parts = Main + "NewPartsSelectionScreen";
+		public const string Store = Parts + "/CB/parts_section/scroll_section/store_parts_scroll/mover/";
+		public const string Buy = Parts + "/RM/part_info_bg/pricing_section/silver_button";
+		public const string Ok = Main + "popup_message_screen/CM/popup_section/ok_button";
+		public const string Back = Main + "userdata/LT/backbutton";
+		public const string Next = Main + "rewardscreen_update/CM/next_button";
+		public const string Upgrade = Main + "upgrade_internal_parts_new/";
 
 		public static readonly List<string> Output = new List<string>();
 

@@ -9,14 +9,6 @@ namespace Tests
 	// The career after a fight: the reward screen's XP, ladder and tutorial steps; the pause menu's quit; the level-up popup.
 	public class CareerTests
 	{
-		const string Main = "MainUIController/";
-		const string Parts = Main + "NewPartsSelectionScreen";
-		const string Store = Parts + "/CB/parts_section/scroll_section/store_parts_scroll/mover/";
-		const string Buy = Parts + "/RM/part_info_bg/pricing_section/silver_button";
-		const string Ok = Main + "popup_message_screen/CM/popup_section/ok_button";
-		const string Back = Main + "userdata/LT/backbutton";
-		const string Next = Main + "rewardscreen_update/CM/next_button";
-
 		// A new player builds the robot and wins the sparring fight; the reward screen gives its XP and leads to the robot screen's
 		// info, the info to the map's story, three story wins to the upgrade tutorial, that to every mode open.
 		[Fact]
