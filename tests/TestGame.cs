@@ -188,8 +188,8 @@ namespace Tests
 			GameHost.Start();
 			Assert.True(RunUntil(() => SceneLoaded("Menu3Dscene"), 400));
 			RunUntil(() => false, 60);
-			if (Shows("MainUIController/popup_message_screen/CM/popup_section/ok_button"))
-				Tap("MainUIController/popup_message_screen/CM/popup_section/ok_button");
+			if (Shows(Ok))
+				Tap(Ok);
 		}
 
 		public static MainController Menu { get { return GameObject.Find("MainUIController")?.GetComponent<MainController>(); } }
@@ -236,8 +236,8 @@ namespace Tests
 			SecureData.UserData.Instance.Init();
 		}
 
-		// A first launch through the build tutorial to the sparring fight the career screen points at.
-		public static void ToTheFirstSparringFight()
+		// A first launch to the title: the legal popup accepted, the menu settled.
+		public static void FirstLaunchToTitle()
 		{
 			FirstLaunch();
 			Assert.True(RunUntil(() => SceneLoaded("Video_Logo"), 300));
@@ -245,10 +245,34 @@ namespace Tests
 			GameHost.Execute("tap legal_info_popup/main_section/accept_button");
 			Assert.True(RunUntil(() => SceneLoaded("Menu3Dscene"), 300));
 			RunUntil(() => false, 60);
+		}
+
+		// The build tutorial as a player goes through it: the title's career button, two tutorial taps, a head
+		// and a torso bought from the store list, back to the robot screen.
+		public static void BuildTheFirstRobot()
+		{
+			FirstLaunchToTitle();
 			foreach (string path in new[] { Main + "title_screen/CM/career_button", Parts + "/CM/tutorial_section/tutorial_bg", Parts + "/CM/tutorial_section/tutorial_bg",
 				Parts + "/CB/part_type_section/head_btn", Store + "axelrod-HEAD-BRONZE-NONE/container_bg", Buy, Ok,
-				Parts + "/CB/part_type_section/torso_btn", Store + "pinhead-TORSO-BRONZE-NONE/container_bg", Buy, Ok, Back,
-				Main + "new_owned_robot_screen/RM/Map_btn", Main + "mode_selection_screen/CM/career_mode/career_selection",
+				Parts + "/CB/part_type_section/torso_btn", Store + "pinhead-TORSO-BRONZE-NONE/container_bg", Buy, Ok, Back })
+				Press(path);
+		}
+
+		// The build tutorial, then back from the robot screen's map to the title with the built robot.
+		public static void ToTheTitleWithARobot()
+		{
+			BuildTheFirstRobot();
+			Tap(Main + "new_owned_robot_screen/RM/Map_btn");
+			Tap(Back);
+			Tap(Back);
+			Assert.True(Shows(Main + "title_screen/CM/challenge_menu_button"));
+		}
+
+		// A first launch through the build tutorial to the sparring fight the career screen points at.
+		public static void ToTheFirstSparringFight()
+		{
+			BuildTheFirstRobot();
+			foreach (string path in new[] { Main + "new_owned_robot_screen/RM/Map_btn", Main + "mode_selection_screen/CM/career_mode/career_selection",
 				Main + "CareerScreen/CM/freesparring_section/rookie_btn" })
 				Press(path);
 		}

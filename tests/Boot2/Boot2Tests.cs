@@ -8,54 +8,6 @@ namespace Tests
 	// The first-time tutorial that builds the player's robot, the profile scene, the challenges.
 	public class Boot2Tests
 	{
-		const string Parts = "MainUIController/NewPartsSelectionScreen";
-		const string Store = Parts + "/CB/parts_section/scroll_section/store_parts_scroll/mover/";
-		const string Buy = Parts + "/RM/part_info_bg/pricing_section/silver_button";
-		const string Back = "MainUIController/userdata/LT/backbutton";
-
-		static void FirstLaunchToTitle()
-		{
-			Globals.LastScreenInfo.CurrentScreen = null;
-			MainController.m_objCustomRobotData = null;
-			TestGame.Boot();
-			// A new process: the save's singletons read the fresh save again.
-			typeof(CustomRobotHandler).GetField("m_objInstance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
-			SecureData.UserData.Instance.Init();
-			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("Video_Logo"), 300));
-			TestGame.RunUntil(() => false, 30);
-			GameHost.Execute("tap legal_info_popup/main_section/accept_button");
-			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("Menu3Dscene"), 300));
-			TestGame.RunUntil(() => false, 60);
-		}
-
-		// The build tutorial as a player goes through it: the title's career button, two tutorial taps, a head
-		// and a torso bought from the store list, back to the robot screen.
-		static void BuildTheFirstRobot()
-		{
-			FirstLaunchToTitle();
-			Tap("MainUIController/title_screen/CM/career_button");
-			Tap(Parts + "/CM/tutorial_section/tutorial_bg");
-			Tap(Parts + "/CM/tutorial_section/tutorial_bg");
-			Tap(Parts + "/CB/part_type_section/head_btn");
-			Tap(Store + "axelrod-HEAD-BRONZE-NONE/container_bg");
-			Tap(Buy);
-			Tap("MainUIController/popup_message_screen/CM/popup_section/ok_button");
-			Tap(Parts + "/CB/part_type_section/torso_btn");
-			Tap(Store + "pinhead-TORSO-BRONZE-NONE/container_bg");
-			Tap(Buy);
-			Tap("MainUIController/popup_message_screen/CM/popup_section/ok_button");
-			Tap(Back);
-		}
-
-		static void ToTheTitleWithARobot()
-		{
-			BuildTheFirstRobot();
-			Tap("MainUIController/new_owned_robot_screen/RM/Map_btn");
-			Tap(Back);
-			Tap(Back);
-			Assert.True(Shows("MainUIController/title_screen/CM/challenge_menu_button"));
-		}
-
 		// The first fight after the build: the robot screen's map, the career's rookie sparring, the prefight's
 		// fight button; the player wins by touching the punch button and comes back to the menu's reward screen,
 		// which pays the fight's reward.

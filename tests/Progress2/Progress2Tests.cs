@@ -118,10 +118,8 @@ namespace Tests
 			}
 		}
 
-		// J27: the energy core card the calendar gave is used from the inventory (the top bar's button): it refills the
-		// battery by its two units and leaves the inventory.
-		[Fact]
-		public void TheCalendarsEnergyCoreCardRefillsTheBattery()
+		// A first launch on the server's date: the calendar's first day taken (an energy core card), the calendar closed.
+		static void TakeTheCalendarsFirstReward()
 		{
 			using (new WebStandIn("2026-12-13T12:00:00Z"))
 			{
@@ -130,6 +128,14 @@ namespace Tests
 			}
 			Tap(Calendar + "reward_section/continue_btn");
 			Tap(Calendar + "calendar_bg/close_btn");
+		}
+
+		// J27: the energy core card the calendar gave is used from the inventory (the top bar's button): it refills the
+		// battery by its two units and leaves the inventory.
+		[Fact]
+		public void TheCalendarsEnergyCoreCardRefillsTheBattery()
+		{
+			TakeTheCalendarsFirstReward();
 			RobotBattery battery = UserData.Instance.RobotBattery;
 			battery.ConsumeBatteryLevelByValue(3);
 			int level = battery.BatteryLevel;
@@ -145,13 +151,7 @@ namespace Tests
 		[Fact]
 		public void AFullBatteryUsesNoEnergyCore()
 		{
-			using (new WebStandIn("2026-12-13T12:00:00Z"))
-			{
-				BootToMenu();
-				Assert.True(RunOnline(() => Shown(Calendar + "reward_section"), 300), Screen());
-			}
-			Tap(Calendar + "reward_section/continue_btn");
-			Tap(Calendar + "calendar_bg/close_btn");
+			TakeTheCalendarsFirstReward();
 			Tap("MainUIController/userdata/LT/gacha_inventory_button");
 			Tap(Inventory + "CM/inventory_scrolllist/mover/container_0/0/card_bg");
 			Tap(Inventory + "CB/use_button");

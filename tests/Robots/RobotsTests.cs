@@ -11,8 +11,6 @@ namespace Tests
 	// player past the tutorial: upgrade, crafting, legends, moves, the voice-over.
 	public class RobotsTests
 	{
-		const string PartsScreen = "MainUIController/NewPartsSelectionScreen";
-		const string Popup = "MainUIController/popup_message_screen/CM/popup_section/ok_button";
 		const string Ministore = "MainUIController/ContextualMinistorePopupScreen/CM/popup_close_btn";
 
 		static int Coins
@@ -67,9 +65,6 @@ namespace Tests
 			BackToTheRewardScreen(iMenus);
 			Press("MainUIController/tierrewardpopUp/CM/ok_button");
 			Press("MainUIController/rewardscreen_update/CM/next_button");
-			// A popup the menu opens with on its load (as Relaunch closes one) is closed.
-			if (Shows(Popup))
-				Press(Popup);
 			Press("MainUIController/title_screen/CM/career_button");
 			Assert.False(Shows("MainUIController/new_owned_robot_screen/LM/crafting_section/crafting_lock"));
 			Assert.Equal(1, UserLevel.Instance.CurrentLevel);
@@ -77,7 +72,7 @@ namespace Tests
 
 			// The fights have used the battery; coins spent on a premium colour pack give the XP to level 2.
 			Press("MainUIController/new_owned_robot_screen/LM/Edit_Robot_btn");
-			Press(PartsScreen + "/LM/nav_sections/paint_btn");
+			Press(TestGame.Parts + "/LM/nav_sections/paint_btn");
 			Press("MainUIController/paint_shop_screen/CB/color_packs_scroll/mover/PREMIUM_COLOR_PACK_1/silver_button");
 			Assert.Equal(2, UserLevel.Instance.CurrentLevel);
 			Assert.Equal(15, SecureData.UserData.Instance.Balance.GetRobotCores("pinhead"));
@@ -94,10 +89,10 @@ namespace Tests
 			Assert.Equal(5, SecureData.UserData.Instance.Balance.GetRobotCores("pinhead"));
 			Assert.Equal(10, (int)SecureData.UserData.Instance.Balance.Steel);
 			Assert.Single(COwnedPartsInfo.Instance.GetPartInfo("pinhead", eBodyPartType.HEAD, 0).m_lOwnedPartUpgradesInfo);
-			Assert.False(Shows(Popup));
+			Assert.False(Shows(Ok));
 
 			Press("MainUIController/CraftingScreen/CM/buy_btn");
-			Assert.True(Shows(Popup));
+			Assert.True(Shows(Ok));
 			Assert.Equal(5, SecureData.UserData.Instance.Balance.GetRobotCores("pinhead"));
 			Assert.Equal(10, (int)SecureData.UserData.Instance.Balance.Steel);
 			Assert.Single(COwnedPartsInfo.Instance.GetPartInfo("pinhead", eBodyPartType.HEAD, 0).m_lOwnedPartUpgradesInfo);
@@ -128,7 +123,7 @@ namespace Tests
 			Assert.Equal(iCoins - objInfo.m_objCost.Coins, Coins);
 			Assert.True(COwnedRobotsInfo.Instance.IsRobotOwned("noisyboy"));
 			Assert.Equal("noisyboy", SecureData.UserData.Instance.PlayerRobotName);
-			Press(Popup);
+			Press(Ok);
 			Press("MainUIController/userdata/LT/backbutton");
 			Assert.False(SecureData.UserData.Instance.SelectedRobot.IsCustomRobot);
 			Assert.Equal("NOISYBOY", EngineHost.FindExisting("MainUIController/new_owned_robot_screen/LM/RobotInfo/robot_name_txt").GetComponent<SpriteText>().Text);
@@ -166,7 +161,7 @@ namespace Tests
 			int iCoins = Coins;
 			Press("MainUIController/title_screen/CM/career_button");
 			Press("MainUIController/new_owned_robot_screen/LM/Edit_Robot_btn");
-			Press(PartsScreen + "/LM/nav_sections/moves_btn");
+			Press(TestGame.Parts + "/LM/nav_sections/moves_btn");
 			const string Store = "MainUIController/AnimationsSelectionScreen/RM/";
 			const string Move = Store + "store_anims_scroll/mover/Container_1/0_noisyboy";
 			Assert.Equal("£ 500", EngineHost.FindExisting(Move + "/coins_txt").GetComponent<SpriteText>().Text);
