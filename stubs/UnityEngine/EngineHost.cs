@@ -496,7 +496,7 @@ namespace UnityEngine
 			s_pending = true;
 			s_pendingName = name;
 			s_pendingIndex = index;
-			if (!s_inFrame && s_loading == 0 && s_held == 0) ApplyLoad();
+			LoadIfFree();
 		}
 
 		internal static void Deliver(Action input)
@@ -504,6 +504,12 @@ namespace UnityEngine
 			s_held++;
 			try { input(); }
 			finally { s_held--; }
+			LoadIfFree();
+		}
+
+		// A load asked for outside a frame, a load and the host's input runs at once; else when they end.
+		static void LoadIfFree()
+		{
 			if (s_pending && !s_inFrame && s_loading == 0 && s_held == 0) ApplyLoad();
 		}
 
