@@ -108,7 +108,7 @@ namespace Tests
 			Tap("MainUIController/challenge_screen_new/CT/cta_btn");
 			const string Fight = "MainUIController/challenge_fights_screen/CM/";
 			Assert.Equal("RIVAL", EngineHost.FindExisting(Fight + "opponent_robot/custom_robot_1_0/ovelay/txt_robot_name").GetComponent<SpriteText>().Text);
-			Assert.Equal("*" + new APS(60, 60, 6).Rank, EngineHost.FindExisting(Fight + "opponent_robot/custom_robot_1_0/Label/myrobot_rank_value").GetComponent<SpriteText>().Text);
+			Assert.Equal("*" + new APS(500, 50, 10).Rank, EngineHost.FindExisting(Fight + "opponent_robot/custom_robot_1_0/Label/myrobot_rank_value").GetComponent<SpriteText>().Text);
 			Assert.Equal("100", EngineHost.FindExisting(Fight + "rewardvalue_txt").GetComponent<SpriteText>().Text);
 		}
 

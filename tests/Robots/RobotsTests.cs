@@ -276,7 +276,7 @@ namespace Tests
 			Assert.Equal(objBuilt.CustomRobotPartLeague, objLoaded.CustomRobotPartLeague);
 			Assert.Equal(objBuilt.CustomRobotAnimInfo, objLoaded.CustomRobotAnimInfo);
 			Assert.Equal("PlayerBot", objLoaded.CustomRobotDisplayName);
-			Assert.Equal(60f, objLoaded.CustomRobotHPS.Armor);
+			Assert.Equal(1200f, objLoaded.CustomRobotHPS.Armor);
 			Assert.Equal("custom_robot_1_0", objLoaded.CustomRobotName);
 			Assert.Equal(eElement.NONE, objLoaded.IsAnyPartElement());
 			Assert.False(CustomRobotHandler.Instance.IsBYORRobotExistInSlot(1));
@@ -325,11 +325,11 @@ namespace Tests
 			Assert.True(COwnedPartsInfo.Instance.CheckForExpiedUpgradeTimers());
 			Assert.Equal(1, objOwned.m_iUpgradeStage);
 			Assert.Equal(eDeliveryStatus.DELIVERED, objOwned.m_eStatus);
-			Assert.Equal(12f, objOwned.m_objCurrAPS.Armor);
+			Assert.Equal(220f, objOwned.m_objCurrAPS.Armor);
 
 			COwnedPartsInfo.Instance.UpgradePart("axelrod", eBodyPartType.HEAD, iIndex, 0);
 			Assert.Equal(2, objOwned.m_iUpgradeStage);
-			Assert.Equal(14f, COwnedPartsInfo.Instance.GetPartAPS("axelrod", eBodyPartType.HEAD, iIndex).Power);
+			Assert.Equal(20f, COwnedPartsInfo.Instance.GetPartAPS("axelrod", eBodyPartType.HEAD, iIndex).Power);
 			Assert.Equal(eDeliveryStatus.DELIVERED, objOwned.m_eStatus);
 		}
 

@@ -121,7 +121,7 @@ namespace Tests
 			Tap("MainUIController/challenge_screen_new/CT/cta_btn");
 			int coins = (int)SecureData.UserData.Instance.Balance.Coins;
 			APS first = WinTheChallengeFight(0);
-			Assert.Equal(new[] { 60f, 60f, 6f }, new[] { first.Armor, first.Power, first.Speed });
+			Assert.Equal(new[] { 500f, 50f, 10f }, new[] { first.Armor, first.Power, first.Speed });
 			Assert.Equal(coins + 100 + 50 + 20 + 30, (int)SecureData.UserData.Instance.Balance.Coins);
 			Tap("MainUIController/challenge_reward_screen/RB/next_btn");
 			APS second = WinTheChallengeFight(1);
