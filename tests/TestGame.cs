@@ -111,6 +111,24 @@ namespace Tests
 			SecureData.UserData.Instance.PlayerRobotName = objRobot.CustomRobotName;
 		}
 
+		// A fresh player's built robot on the career screen opened at a mode's first tier (as its tab would); the fight
+		// button named there opens the prefight screen.
+		public static MainController OpenPrefight(eGameModes eMode, string strFightButton)
+		{
+			BootToMenu(100);
+			SelectBuiltRobot();
+			MainController objMain = GameObject.Find("MainUIController").GetComponent<MainController>();
+			objMain.ShowScreen("CareerScreen");
+			CareerScreen objCareer = UnityEngine.Object.FindObjectOfType<CareerScreen>();
+			objCareer.SelectedMode = eMode;
+			objCareer.SelectedTier = 0;
+			objMain.ShowScreen("CareerScreen");
+			RunUntil(() => false, 30);
+			Assert.True(EZHostInput.Tap(Utility.FindTransform(objCareer.transform, strFightButton).gameObject));
+			Assert.Equal("ByorPrefightScreen", objMain.CurrentScreenName);
+			return objMain;
+		}
+
 		// From the title, through the robot screen and the map, to the story's current fight (the boss's marker is its
 		// own button) and its prefight's fight button; returns once the arena's fight has begun.
 		public static int StartStoryFight(int iFight)

@@ -11,19 +11,8 @@ namespace Tests
 		[Fact]
 		public void ACareerFightStartsFromTheCareerScreenTakesBatteryAndLoadsItsArena()
 		{
-			TestGame.BootToMenu(100);
-			TestGame.SelectBuiltRobot();
-			MainController objMain = GameObject.Find("MainUIController").GetComponent<MainController>();
+			MainController objMain = TestGame.OpenPrefight(eGameModes.TOURNAMENT, "tourna_fight_symbol");
 			int iBattery = SecureData.UserData.Instance.RobotBattery.BatteryLevel;
-
-			objMain.ShowScreen("CareerScreen");
-			CareerScreen objCareer = UnityEngine.Object.FindObjectOfType<CareerScreen>();
-			objCareer.SelectedMode = eGameModes.TOURNAMENT;
-			objCareer.SelectedTier = 0;
-			objMain.ShowScreen("CareerScreen");
-			TestGame.RunUntil(() => false, 30);
-			Assert.True(EZHostInput.Tap(Utility.FindTransform(objCareer.transform, "tourna_fight_symbol").gameObject));
-			Assert.Equal("ByorPrefightScreen", objMain.CurrentScreenName);
 			Assert.Equal(500, (int)FightAnalysisData.Instance.FightPrize);
 			Assert.Equal(eGameModes.TOURNAMENT, FightAnalysisData.Instance.FightModePlayed);
 
@@ -59,17 +48,7 @@ namespace Tests
 		// Opens the career screen on a mode, taps a fight button there, then the prefight screen's fight button; waits for the arena.
 		static MainController StartFight(eGameModes eMode, string strFightButton)
 		{
-			TestGame.BootToMenu(100);
-			TestGame.SelectBuiltRobot();
-			MainController objMain = GameObject.Find("MainUIController").GetComponent<MainController>();
-			objMain.ShowScreen("CareerScreen");
-			CareerScreen objCareer = UnityEngine.Object.FindObjectOfType<CareerScreen>();
-			objCareer.SelectedMode = eMode;
-			objCareer.SelectedTier = 0;
-			objMain.ShowScreen("CareerScreen");
-			TestGame.RunUntil(() => false, 30);
-			Assert.True(EZHostInput.Tap(Utility.FindTransform(objCareer.transform, strFightButton).gameObject));
-			Assert.Equal("ByorPrefightScreen", objMain.CurrentScreenName);
+			MainController objMain = TestGame.OpenPrefight(eMode, strFightButton);
 			TestGame.RunUntil(() => false, 150);
 			Assert.True(EZHostInput.Tap(Utility.FindTransform(objMain.obj_ByorPrefightScreen.transform, "cta_btn").gameObject));
 			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("abandon_factory"), 600), string.Join("\n", TestGame.Output));

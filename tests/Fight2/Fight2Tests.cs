@@ -23,16 +23,7 @@ namespace Tests
 		[Fact]
 		public void ABoostBoughtBeforeTheFightGetsItsTapButtonInTheFight()
 		{
-			TestGame.BootToMenu(100);
-			TestGame.SelectBuiltRobot();
-			MainController objMain = GameObject.Find("MainUIController").GetComponent<MainController>();
-			objMain.ShowScreen("CareerScreen");
-			CareerScreen objCareer = UnityEngine.Object.FindObjectOfType<CareerScreen>();
-			objCareer.SelectedMode = eGameModes.TOURNAMENT;
-			objCareer.SelectedTier = 0;
-			objMain.ShowScreen("CareerScreen");
-			TestGame.RunUntil(() => false, 30);
-			Assert.True(EZHostInput.Tap(Find(objCareer.transform, "tourna_fight_symbol")));
+			MainController objMain = TestGame.OpenPrefight(eGameModes.TOURNAMENT, "tourna_fight_symbol");
 			TestGame.RunUntil(() => false, 150);
 			Assert.True(EZHostInput.Tap(Find(objMain.obj_ByorPrefightScreen.transform, "buff_buy_button")));
 			TestGame.RunUntil(() => false, 10);
