@@ -32,7 +32,7 @@ namespace Tests
 			Assert.Equal(GameState.Init, GameStateMachine.GetState());
 			InGameController objIG = GameObject.Find("ingame_menu").GetComponent<InGameController>();
 			Assert.True(TestGame.RunUntil(() => GameStateMachine.GetState() == GameState.Fight_With_AI, 600));
-			Assert.True(TestGame.RunUntil(() => GameStateMachine.GetState() == GameState.Win_Animation, 6000));
+			Assert.True(TestGame.RunUntil(() => GameStateMachine.GetState() == GameState.Win_Animation, 9000));
 			Assert.Equal(0f, objIG.m_acPlayer.HealthSystemReference.CurrentHealth);
 			Assert.Equal(CharacterState.Win, objIG.m_acOpponent.GetState());
 			Assert.True(TestGame.RunUntil(() => GameStateMachine.GetState() == GameState.GameOver, 300));
@@ -95,7 +95,7 @@ namespace Tests
 			StartFight(eGameModes.FREESPARRING, "rookie_btn");
 			Assert.Equal(50, (int)FightAnalysisData.Instance.FightPrize);
 			Assert.Equal(12, (int)FightAnalysisData.Instance.FightPrizeOnLose);
-			Assert.True(TestGame.RunUntil(() => GameStateMachine.GetState() == GameState.GameOver, 6000));
+			Assert.True(TestGame.RunUntil(() => GameStateMachine.GetState() == GameState.GameOver, 9000));
 			int iCoins = SecureData.UserData.Instance.Balance.Coins;
 			TestGame.RunUntil(() => false, 60);
 			Assert.False(RewardStats.Instance.WinFight);

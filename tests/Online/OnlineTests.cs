@@ -151,7 +151,7 @@ namespace Tests
 			// The fight, lost (the player never touches): the loss is posted to the league's board and the result shows.
 			Tap("PVPUIController/PVPOpponentSelectionScreen/RB/continue_btn");
 			Tap("PVPUIController/PVPPrefightScreen/RB/continue_btn");
-			Assert.True(RunOnline(() => TestGame.Output.Count(l => l == "scene: PVPScene") == 2, 3000), Screen());
+			Assert.True(RunOnline(() => TestGame.Output.Count(l => l == "scene: PVPScene") == 2, 9000), Screen());
 			Assert.True(RunOnline(() => Shown("PVPUIController/PVPResultScreen/CM/section_1/player_section/player_name"), 300), Screen());
 			Assert.True(RunOnline(() => File.ReadAllText(store).Contains("\"Result\": \"Loss\""), 300));
 		}

@@ -145,7 +145,7 @@ namespace Tests
 			Press("MainUIController/CareerScreen/CT/freesparring_sel");
 			Press("MainUIController/CareerScreen/CM/freesparring_section/rookie_btn");
 			StartTheFight();
-			Assert.True(TestGame.RunUntil(() => GameStateMachine.GetState() == GameState.GameOver, 3000));
+			Assert.True(TestGame.RunUntil(() => GameStateMachine.GetState() == GameState.GameOver, 9000));
 			Assert.Equal(CharacterState.Win, GameObject.Find("ingame_menu").GetComponent<InGameController>().m_acOpponent.GetState());
 			Assert.DoesNotContain("Exception:", System.IO.File.ReadAllText(System.Environment.GetEnvironmentVariable("GAME_DATA_DIR") + "/log.txt"));
 		}

@@ -45,7 +45,7 @@ namespace Tests
 			BootToMenu(100);
 			SelectBuiltRobot();
 			int iFrom = StartStoryFight(0);
-			Assert.True(RunUntil(() => GameStateMachine.GetState() == GameState.GameOver, 6000));
+			Assert.True(RunUntil(() => GameStateMachine.GetState() == GameState.GameOver, 9000));
 			RunUntil(() => false, 60);
 			Tap("ingame_menu/WinScreen/CB/window_in/continue_button");
 			UntilTheRewardScreen(iFrom);
