@@ -89,6 +89,19 @@ namespace Tests
 			Assert.Equal(coins + 100, (int)SecureData.UserData.Instance.Balance.Coins);
 		}
 
+		// A tag opponent is made from the rank of the player's robot it meets (Globals.GetAPSFromRank splits the rank into
+		// armour, power and speed); a robot built from the parts meets one within a fifth of its own armour, power and speed.
+		[Fact]
+		public void ATagOpponentMadeFromARobotsRankMatchesTheRobot()
+		{
+			NewDataFolder();
+			SelectBuiltRobot();
+			APS mine = SecureData.UserData.Instance.SelectedRobot.MyAPS;
+			APS opponent = Globals.GetAPSFromRank(mine.Rank);
+			foreach (float ratio in new[] { opponent.Armor / mine.Armor, opponent.Power / mine.Power, opponent.Speed / mine.Speed })
+				Assert.InRange(ratio, 0.8f, 1.25f);
+		}
+
 		// A challenge's current fight from its fights screen, won with punches, back to the reward screen; the
 		// opponent's armor-power-speed it was fought against.
 		static APS WinTheChallengeFight(int fight)
