@@ -117,7 +117,7 @@ namespace Tests
 		{
 			BootToMenu(100);
 			SelectBuiltRobot();
-			MainController objMain = GameObject.Find("MainUIController").GetComponent<MainController>();
+			MainController objMain = Menu;
 			objMain.ShowScreen("CareerScreen");
 			CareerScreen objCareer = UnityEngine.Object.FindObjectOfType<CareerScreen>();
 			objCareer.SelectedMode = eMode;

@@ -35,11 +35,6 @@ namespace Tests
 			TestGame.RunUntil(() => false, 3);
 		}
 
-		static MainController Menu()
-		{
-			return GameObject.Find("MainUIController").GetComponent<MainController>();
-		}
-
 		// Online, the login screen comes first: skipped.
 		static void BootToMenu(bool online = true)
 		{
@@ -77,7 +72,7 @@ namespace Tests
 				Tap(Calendar + "reward_section/continue_btn");
 				Assert.True(TestGame.RunUntil(() => !Shown(Calendar + "reward_section"), 100));
 				Tap(Calendar + "calendar_bg/close_btn");
-				Assert.Equal("title_screen", Menu().CurrentScreenName);
+				Assert.Equal("title_screen", TestGame.Menu.CurrentScreenName);
 			}
 		}
 
@@ -112,7 +107,7 @@ namespace Tests
 			using (new WebStandIn("2026-11-30T12:00:00Z"))
 			{
 				BootToMenu();
-				Assert.True(RunOnline(() => Menu().CurrentScreenName == "title_screen", 300), Menu().CurrentScreenName);
+				Assert.True(RunOnline(() => TestGame.Menu.CurrentScreenName == "title_screen", 300), TestGame.Menu.CurrentScreenName);
 				Assert.Equal(0, Cards(eCardType.EnergyCore));
 				Assert.Equal("", CustomPlayerPref.GetString("PrimaryCalCollectDate"));
 			}
@@ -167,7 +162,7 @@ namespace Tests
 			TestGame.SelectBuiltRobot();
 			Tap("MainUIController/title_screen/CM/career_button");
 			Tap("MainUIController/new_owned_robot_screen/RM/Map_btn");
-			Assert.Equal("mode_selection_screen", Menu().CurrentScreenName);
+			Assert.Equal("mode_selection_screen", TestGame.Menu.CurrentScreenName);
 		}
 
 		// J25 as far as it goes: the challenge modes' daily challenge strip opens its popup with today's objectives
@@ -178,7 +173,7 @@ namespace Tests
 			const string Popup = "MainUIController/DailyChallengeMilestonePopup/CM/";
 			OpenModes();
 			Tap("MainUIController/mode_selection_screen/CM/challenges_mode/challenges_selection");
-			Assert.Equal("challenge_mode_selection", Menu().CurrentScreenName);
+			Assert.Equal("challenge_mode_selection", TestGame.Menu.CurrentScreenName);
 			Tap("MainUIController/challenge_mode_selection/CM/daily_challenge_mode/selectionStrip");
 			Assert.True(Shown(Popup + "milestones_scrollist"), Screen());
 			Assert.Equal(3, EngineHost.FindExisting(Popup + "objective_scrollist").GetComponent<UIScrollList>().Count);
@@ -242,15 +237,15 @@ namespace Tests
 				Assert.True(Shown("MainUIController/popup_message_screen/CM/popup_section/ok_button"));
 				TestGame.RunUntil(() => false, 30);
 				Assert.False(TestGame.SceneLoaded("LiveEventsScene"));
-				Assert.Equal("mode_selection_screen", Menu().CurrentScreenName);
+				Assert.Equal("mode_selection_screen", TestGame.Menu.CurrentScreenName);
 			}
 		}
 
 		// The calendar shown again (as the menu shows it); true if it gave a reward, false if it went on to the title.
 		static bool ShowCalendar()
 		{
-			Menu().ShowScreen("CalendarScreen");
-			Assert.True(RunOnline(() => Shown(Calendar + "reward_section") || Menu().CurrentScreenName == "title_screen", 300));
+			TestGame.Menu.ShowScreen("CalendarScreen");
+			Assert.True(RunOnline(() => Shown(Calendar + "reward_section") || TestGame.Menu.CurrentScreenName == "title_screen", 300));
 			bool given = Shown(Calendar + "reward_section");
 			if (given)
 				Tap(Calendar + "reward_section/continue_btn");

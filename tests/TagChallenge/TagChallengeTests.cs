@@ -13,11 +13,6 @@ namespace Tests
 		const string Modes = "MainUIController/challenge_mode_selection/CM/";
 		const string Challenges = "MainUIController/challenge_screen_new/CB/challenge_scroll/mover/";
 
-		static MainController Menu()
-		{
-			return GameObject.Find("MainUIController").GetComponent<MainController>();
-		}
-
 		static int Loads(string scene)
 		{
 			return Output.Count(l => l == "scene: " + scene);
@@ -113,7 +108,7 @@ namespace Tests
 			APS opponent = Globals.opponentRobot.MyAPS;
 			int loads = Loads("Menu3Dscene");
 			PunchUntilTheOpponentFalls();
-			Assert.True(RunUntil(() => Loads("Menu3Dscene") > loads && Menu().CurrentScreenName == "challenge_reward_screen", 900));
+			Assert.True(RunUntil(() => Loads("Menu3Dscene") > loads && Menu.CurrentScreenName == "challenge_reward_screen", 900));
 			// The rewards fly into the wallet.
 			RunUntil(() => false, 300);
 			return opponent;
@@ -129,7 +124,7 @@ namespace Tests
 			Tap("MainUIController/mode_selection_screen/CM/challenges_mode/challenges_selection");
 			Assert.Equal(6, EngineHost.FindExisting(Modes + "mode_scroll").GetComponent<UIScrollList>().Count);
 			Tap(Modes + "mode_scroll/mode_group/mode_container_0/selectionStrip_0");
-			Assert.Equal("challenge_screen_new", Menu().CurrentScreenName);
+			Assert.Equal("challenge_screen_new", Menu.CurrentScreenName);
 			Tap(Challenges + "RC1_CH1/challenge_btn");
 			Tap("MainUIController/challenge_screen_new/CT/cta_btn");
 			int coins = (int)SecureData.UserData.Instance.Balance.Coins;
@@ -196,7 +191,7 @@ namespace Tests
 			RunUntil(() => false, 120);
 			Tap("MainUIController/userdata/LT/backbutton");
 			RunUntil(() => false, 120);
-			Assert.True(Shows(Challenges + "RC1_CH1/challenge_btn"), Menu().CurrentScreenName + string.Join("\n", EngineHost.RootObjects().Select(EZHostInput.Describe).Where(l => l.Contains("challenge"))));
+			Assert.True(Shows(Challenges + "RC1_CH1/challenge_btn"), Menu.CurrentScreenName + string.Join("\n", EngineHost.RootObjects().Select(EZHostInput.Describe).Where(l => l.Contains("challenge"))));
 			Assert.False(Shows(Challenges + "TB_TIME_NPU_1/challenge_btn"));
 			long early = start - System.DateTime.Now.AddHours(-1).Ticks;
 			for (int i = 0; i < 5; i++)
