@@ -1,6 +1,6 @@
 // The start: does the engine's part and no more. It loads the splash scene (build index 0), runs frames at a
 // fixed step as fast as it can, and takes input as a device would give it, from typed lines on standard input
-// (or a file given as the first argument): tap PATH, type PATH TEXT, key NAME, open ID, wait N, show, quit.
+// (or a file given as the first argument): tap PATH, type PATH TEXT, key NAME, open ID, wait N, repeat N LINE, show, quit.
 using System;
 using System.Collections.Concurrent;
 using System.IO;
@@ -47,6 +47,13 @@ namespace Host
 				return false;
 			case "wait":
 				Frames(words.Length > 1 ? int.Parse(words[1]) : 1);
+				break;
+			case "repeat":
+				// repeat N LINE: LINE's commands (split at ';') in turn, N times.
+				for (int i = 0; words.Length > 2 && i < int.Parse(words[1]); i++)
+					foreach (string command in words[2].Split(';'))
+						if (!Execute(command))
+							return false;
 				break;
 			case "key":
 				EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));

@@ -367,6 +367,8 @@ namespace Tests
 		WebServices.WebServer m_server;
 		string m_clock;
 
+		public string DataFile => m_data;
+
 		public WebStandIn(string clock, bool start = true)
 		{
 			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);

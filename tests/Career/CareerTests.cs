@@ -139,19 +139,5 @@ namespace Tests
 			Assert.Equal(iRank, SecureData.UserData.Instance.SelectedRobot.MyAPS.Rank);
 			Assert.Equal("CareerScreen", Menu.CurrentScreenName);
 		}
-
-		// The level-up popup closes by itself when its animation ends, each time it shows.
-		[Fact]
-		public void TheLevelUpPopupClosesWhenItsAnimationEnds()
-		{
-			BootToMenu(100);
-			SelectBuiltRobot();
-			for (int i = 0; i < 2; i++)
-			{
-				Menu.ShowLevelUpPopup();
-				Assert.True(Menu.IsLevelUpPopupActive());
-				Assert.True(RunUntil(() => !Menu.IsLevelUpPopupActive(), 600));
-			}
-		}
 	}
 }

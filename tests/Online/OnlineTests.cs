@@ -187,12 +187,18 @@ namespace Tests
 		}
 
 		// The running leagues come from the league service's URL, here through GAME_NET_HOST to the web services
-		// stand-in; the game keeps the running league with its leaderboard.
+		// stand-in; the game keeps the running league with its leaderboard, not another game's running beside it.
 		[Fact]
 		public void TheRunningLeaguesComeFromTheLeagueServiceForTheLoggedInPlayer()
 		{
-			using (new WebStandIn(null))
+			using (WebStandIn net = new WebStandIn(null))
 			{
+				Newtonsoft.Json.Linq.JObject data = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(net.DataFile));
+				Newtonsoft.Json.Linq.JToken other = data["Leagues"][0].DeepClone();
+				other["league_id"] = "other";
+				other["configs"][1]["config_data"][0]["game_id"] = "OTHER_GAME";
+				((Newtonsoft.Json.Linq.JArray)data["Leagues"]).Add(other);
+				File.WriteAllText(net.DataFile, data.ToString());
 				LogInFromTheMenu("cleo");
 				List<RG_League> got = null;
 				RG_AsyncMultiplayer.OnGetRunningLeaguesSuccessEvent = (all, list, tag) => got = list;

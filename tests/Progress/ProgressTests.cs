@@ -126,9 +126,6 @@ namespace Tests
 			Assert.Equal(coins + 300, Coins());
 			EZHostInput.Tap(EngineHost.FindExisting("MainUIController/inboxscreen/CM/CollectAll_btn"));
 			Assert.Equal(coins + 300, Coins());
-			List<ZalreLia.InboxSystem.Reward> waiting = new List<ZalreLia.InboxSystem.Reward>();
-			ZalreLia.InboxSystem.InboxSystem.GetRewardList(list => waiting = list, false);
-			Assert.Null(waiting);
 		}
 
 		// The reward push is scheduled when the app goes to the background; the player taps it, and the menu

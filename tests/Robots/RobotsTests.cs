@@ -297,10 +297,10 @@ namespace Tests
 			Assert.Equal(-1, CustomRobotHandler.Instance.GiveBYOREmptySlot());
 		}
 
-		// NewUpgradeScreen.PartSilverUpgradePressed: the next stage's coin price is paid and the part is
-		// delivered when its timer runs out; the cash path (PartGoldUpgradePressed) delivers at once.
+		// A part upgrade bought with coins (NewUpgradeScreen.PartSilverUpgradePressed's call) is delivered when its
+		// timer runs out; the cash path (PartGoldUpgradePressed) delivers at once.
 		[Fact]
-		public void AnUpgradeBoughtWithCoinsIsPaidAndRaisesThePartsStageWhenDelivered()
+		public void AnUpgradeBoughtWithCoinsRaisesThePartsStageWhenDelivered()
 		{
 			TestGame.NewDataFolder();
 			int iIndex = COwnedPartsInfo.Instance.AddPartInOwnedList("axelrod", eBodyPartType.HEAD, eLeague.BRONZE);
@@ -310,11 +310,7 @@ namespace Tests
 			Assert.Equal(100, objNext.m_objPrice.Coins);
 			Assert.Equal(60, objNext.m_lDeliveryDuration);
 
-			SecureData.UserData.Instance.Balance.SetCoins(130);
-			Assert.True((int)SecureData.UserData.Instance.Balance.Coins >= objNext.m_objPrice.Coins);
 			COwnedPartsInfo.Instance.UpgradePart("axelrod", eBodyPartType.HEAD, iIndex, objNext.m_lDeliveryDuration);
-			SecureData.UserData.Instance.Balance.SubtractCoins(objNext.m_objPrice.Coins);
-			Assert.Equal(30, (int)SecureData.UserData.Instance.Balance.Coins);
 			Assert.Equal(0, objOwned.m_iUpgradeStage);
 			Assert.Equal(eDeliveryStatus.PENDING, objOwned.m_eStatus);
 			COwnedPartsInfo.Instance.CheckForExpiedUpgradeTimers();

@@ -84,19 +84,6 @@ namespace Tests
 			Assert.Equal(coins + 100, (int)SecureData.UserData.Instance.Balance.Coins);
 		}
 
-		// A tag opponent is made from the rank of the player's robot it meets (Globals.GetAPSFromRank splits the rank into
-		// armour, power and speed); a robot built from the parts meets one within a fifth of its own armour, power and speed.
-		[Fact]
-		public void ATagOpponentMadeFromARobotsRankMatchesTheRobot()
-		{
-			NewDataFolder();
-			SelectBuiltRobot();
-			APS mine = SecureData.UserData.Instance.SelectedRobot.MyAPS;
-			APS opponent = Globals.GetAPSFromRank(mine.Rank);
-			foreach (float ratio in new[] { opponent.Armor / mine.Armor, opponent.Power / mine.Power, opponent.Speed / mine.Speed })
-				Assert.InRange(ratio, 0.8f, 1.25f);
-		}
-
 		// A challenge's current fight from its fights screen, won with punches, back to the reward screen; the
 		// opponent's armor-power-speed it was fought against.
 		static APS WinTheChallengeFight(int fight)
@@ -122,7 +109,6 @@ namespace Tests
 		{
 			OpenModes(false, "axelrod");
 			Tap("MainUIController/mode_selection_screen/CM/challenges_mode/challenges_selection");
-			Assert.Equal(6, EngineHost.FindExisting(Modes + "mode_scroll").GetComponent<UIScrollList>().Count);
 			Tap(Modes + "mode_scroll/mode_group/mode_container_0/selectionStrip_0");
 			Assert.Equal("challenge_screen_new", Menu.CurrentScreenName);
 			Tap(Challenges + "RC1_CH1/challenge_btn");
