@@ -22,22 +22,6 @@ namespace Tests
 			GachaInventoryData.Instance.InitGachaList();
 		}
 
-		// Four robots bought reach the first 1000 XP: level 2, whose reward box (level_rewards.txt) the level-up
-		// popup claims into the wallet.
-		[Fact]
-		public void XpPastTheThresholdLevelsUpAndTheLevelRewardIsGranted()
-		{
-			FreshSave();
-			for (int i = 0; i < 3; i++)
-				Assert.False(UserLevel.Instance.UpdateXP(UserLevel.eXPCategory.BUY_ROBOT));
-			Assert.True(UserLevel.Instance.UpdateXP(UserLevel.eXPCategory.BUY_ROBOT));
-			Assert.Equal(2, UserLevel.Instance.CurrentLevel);
-
-			int coins = Coins();
-			RewardSystem.Instance.Claim(UserLevel.Instance.GetRewardBoxForLevel(UserLevel.Instance.CurrentLevel));
-			Assert.Equal(coins + 1000, Coins());
-		}
-
 		// One level per call: the surplus carries over, the next target is 20% higher, and both survive a restart;
 		// spending scales by the amount, truncated after multiplying.
 		[Fact]

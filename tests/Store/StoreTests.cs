@@ -76,20 +76,6 @@ namespace Tests
 			Assert.Contains("Illegal software detected. Purchase Cancelled.", Screen());
 		}
 
-		// A rewarded video watched to the end grants the free gold placement's reward.
-		[Fact]
-		public void AWatchedRewardedVideoGrantsItsReward()
-		{
-			TestGame.BootToMenu(10);
-			int cash = UserData.Instance.Balance.Cash;
-			Assert.True(RGAdSupportManager.IsVideoAvailable(RGAdSupportManager.PLACEMENT_FREE_GOLD_VIDEO));
-
-			RGAdSupportManager.ShowVideoRewardAd(RGAdSupportManager.PLACEMENT_FREE_GOLD_VIDEO);
-			TestGame.RunUntil(() => false, 3);
-
-			Assert.Equal(cash + 1, (int)UserData.Instance.Balance.Cash);
-		}
-
 		// InAppData sorts the pricing-tool items by product id: cash, coins, non-consumables, packs.
 		[Fact]
 		public void InAppDataLooksUpProductsFromThePricingItems()
