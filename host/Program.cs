@@ -66,11 +66,17 @@ namespace Host
 				Frames(1);
 				break;
 			case "open":
-				// The player opens a notification that has shown on the phone, by its id.
+				// The player opens a notification that has shown on the phone, by its id: pulling the tray down pauses
+				// the game, the tap resumes it.
 				MethodInfo open = Assembly.Load("Program").GetType("ZalreLia.PushNotification.RGPushNotification")?.GetMethod("OpenDelivered");
 				int id;
 				if (words.Length < 2 || !int.TryParse(words[1], out id) || open == null || !(bool)open.Invoke(null, new object[] { id }))
 					Print("no delivered notification " + (words.Length > 1 ? words[1] : ""));
+				else
+				{
+					EngineHost.Pause(true);
+					EngineHost.Pause(false);
+				}
 				Frames(1);
 				break;
 			case "show":

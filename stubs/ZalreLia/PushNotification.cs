@@ -46,8 +46,6 @@ namespace ZalreLia.PushNotification
 		public static readonly List<PushNotificationData> Pending = new List<PushNotificationData>();
 		public static bool IsEnabled = true;
 		static string s_file;
-		// Those scheduled before this launch: the app was closed while they waited, so they have shown.
-		static readonly HashSet<int> s_earlier = new HashSet<int>();
 
 		// The data folder's notifications, read again when the folder changes (a new launch).
 		static void Load()
@@ -59,13 +57,11 @@ namespace ZalreLia.PushNotification
 			}
 			s_file = file;
 			Scheduled.Clear();
-			s_earlier.Clear();
 			if (File.Exists(file))
 			{
 				foreach (KeyValuePair<int, ScheduledNotification> pair in JsonConvert.DeserializeObject<Dictionary<int, ScheduledNotification>>(File.ReadAllText(file)))
 				{
 					Scheduled[pair.Key] = pair.Value;
-					s_earlier.Add(pair.Key);
 				}
 			}
 		}
@@ -91,7 +87,6 @@ namespace ZalreLia.PushNotification
 			notification.Data = data;
 			notification.FireTime = DateTime.Now.AddMilliseconds(delayInMillis);
 			Scheduled[data.pnid] = notification;
-			s_earlier.Remove(data.pnid);
 			Save();
 			ZalreLiaLogs.Log("RGPushNotification.ScheduleLocalNotification()->>" + data.pnid + " at " + notification.FireTime + ": " + data.message);
 		}
@@ -119,14 +114,13 @@ namespace ZalreLia.PushNotification
 			return true;
 		}
 
-		// The player opens a notification that has shown (the host's `open ID`): its time has come, or it waited
-		// while the app was closed. A game that listens gets it through onNotificationOpened at once; one that
-		// the tap starts, at its GetPendingPushData.
+		// The player opens a notification that has shown (the host's `open ID`): its time has come. A game that
+		// listens gets it through onNotificationOpened at once; one that the tap starts, at its GetPendingPushData.
 		public static bool OpenDelivered(int pnid)
 		{
 			Load();
 			ScheduledNotification notification;
-			if (!Scheduled.TryGetValue(pnid, out notification) || (!s_earlier.Contains(pnid) && notification.FireTime > DateTime.Now) || !OpenNotification(pnid))
+			if (!Scheduled.TryGetValue(pnid, out notification) || notification.FireTime > DateTime.Now || !OpenNotification(pnid))
 			{
 				return false;
 			}

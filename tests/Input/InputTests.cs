@@ -23,7 +23,8 @@ namespace Tests
 		}
 
 		// A quit schedules the reward pushes in the data folder; in the next launch the player opens 901 from the
-		// phone (typed `open 901`, a mistyped id opens nothing), and the menu's LocalPushRewardPopUp pays its coins.
+		// phone (typed `open 901`) once its time has come (before, it has not shown, and a mistyped id opens
+		// nothing), and the menu's LocalPushRewardPopUp pays its coins.
 		[Fact]
 		public void ARelaunchAfterAQuitOpensTheRewardPushAndPaysItsCoins()
 		{
@@ -39,7 +40,9 @@ namespace Tests
 
 			GameHost.Execute("open 999");
 			GameHost.Execute("open 901");
-			Assert.Equal(new[] { "no delivered notification 999" }, TestGame.Output.FindAll(s => s.StartsWith("no ")));
+			Assert.Equal(new[] { "no delivered notification 999", "no delivered notification 901" }, TestGame.Output.FindAll(s => s.StartsWith("no ")));
+			ZalreLia.PushNotification.RGPushNotification.Scheduled[901].FireTime = DateTime.Now;
+			GameHost.Execute("open 901");
 			Assert.True(TestGame.RunUntil(() => TestGame.Shows("MainUIController/LocalPushRewardPopUp/CM/ok_button"), 1000), string.Join("\n", TestGame.Output));
 			Assert.Equal(iCoins + 500, (int)SecureData.UserData.Instance.Balance.Coins);
 			Assert.True(Globals.IsFirstPushRewardRecieved);

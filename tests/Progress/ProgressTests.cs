@@ -132,7 +132,8 @@ namespace Tests
 		}
 
 		// The reward push is scheduled when the app goes to the background; the player taps it, and the menu
-		// grants its coins and marks the first push received, so the next pause does not schedule it again.
+		// grants its coins and marks the first push received, so the next pause schedules the second instead,
+		// which, opened (typed `open 902`) once its time has come, pays while the menu runs.
 		[Fact]
 		public void ARewardPushScheduledOnPauseAndOpenedGrantsItsReward()
 		{
@@ -154,10 +155,17 @@ namespace Tests
 			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("Menu3Dscene"), 300));
 			Assert.True(TestGame.RunUntil(() => Globals.IsFirstPushRewardRecieved, 60));
 			Assert.Equal(coins + 500, Coins());
+			Assert.True(TestGame.Shows("MainUIController/LocalPushRewardPopUp"));
+			TestGame.Tap("MainUIController/LocalPushRewardPopUp/CM/ok_button");
 
 			EngineHost.Pause(true);
 			Assert.False(RGPushNotification.Scheduled.ContainsKey(901));
-			Assert.True(RGPushNotification.Scheduled.ContainsKey(902));
+			int cash = (int)SecureData.UserData.Instance.Balance.Cash;
+			RGPushNotification.Scheduled[902].FireTime = System.DateTime.Now;
+			Host.GameHost.Execute("open 902");
+			Assert.True(TestGame.RunUntil(() => Globals.IsSecondPushRewardRecieved, 30));
+			Assert.Equal(cash + 5, (int)SecureData.UserData.Instance.Balance.Cash);
+			Assert.True(TestGame.Shows("MainUIController/LocalPushRewardPopUp"));
 		}
 			// A won legend fight adds the daily objective's and the legend's score; the second reaches the first
 		// milestone, whose claim is kept, and the day's reward set comes from the challenge asset.
