@@ -9,7 +9,7 @@ using System.Collections.Generic;
 public class TagOfferPopup :PopupMessageScreen {
 	
 	TagUIController m_objTagControllerHandle;
-	[NonSerialized] public TagRosterScreen m_objTagRosterScreen; 	
+	public TagRosterScreen m_objTagRosterScreen; 	
 	
 	// Use this for initialization
 	void Start ()

@@ -7,7 +7,7 @@ using System;
 public class TagQuestPopup : PopupMessageScreen
 {
     TagUIController			m_objTagControllerHandle;
-	[System.NonSerialized] public TagRosterScreen  m_objTagRosterScreen;
+	public TagRosterScreen  m_objTagRosterScreen;
     // Use this for initialization
     void Start()
     {

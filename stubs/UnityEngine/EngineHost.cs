@@ -132,7 +132,7 @@ namespace UnityEngine
 			{
 				b.m_awake = true;
 				Send(b, "Awake");
-				Prune(b);
+				Prune(b, false);
 				active = !b.m_destroyed && go.activeInHierarchy;
 			}
 			if (!active && b is MonoBehaviour mb) Scheduler.Stop(mb, c => true);
@@ -255,15 +255,15 @@ namespace UnityEngine
 			return s_roots.Where(g => !g.m_destroyed && EngineHost.SceneRoots.Contains(g.name)).SelectMany(g => g.m_components).FirstOrDefault(x => t.IsInstanceOfType(x) && !x.m_destroyed);
 		}
 
-		// A field that Awake set itself held nothing in the scene: the placeholder made for it goes.
-		static void Prune(Behaviour b)
+		// A field that Awake or Start set itself held nothing in the scene: the placeholder made for it goes.
+		static void Prune(Behaviour b, bool started)
 		{
 			if (!s_filled.TryGetValue(b, out var made)) return;
-			s_filled.Remove(b);
-			foreach (var p in made)
+			if (started) s_filled.Remove(b);
+			foreach (var p in made.ToArray())
 			{
 				object v = p.Key.GetValue(b);
-				if (Object.Alive(p.Value) && !ReferenceEquals(v is Component x ? x.m_gameObject : v, p.Value)) { p.Value.SetActive(false); Object.Destroy(p.Value); }
+				if (Object.Alive(p.Value) && !ReferenceEquals(v is Component x ? x.m_gameObject : v, p.Value)) { made.Remove(p); p.Value.SetActive(false); Object.Destroy(p.Value); }
 			}
 		}
 
@@ -365,6 +365,9 @@ namespace UnityEngine
 			root.m_transform.localRotation = src.m_transform.rotation;
 			foreach (KeyValuePair<object, object> p in map.ToArray())
 				if (p.Key is Component c && !(c is Transform)) CopyFields(c, (Object)p.Value, map);
+			// The clone's placeholders made for fields go as the original's would.
+			foreach (KeyValuePair<object, object> p in map.ToArray())
+				if (p.Key is Component c && s_filled.TryGetValue(c, out var made)) s_filled[(Component)p.Value] = made.Where(m => map.ContainsKey(m.Value)).Select(m => new KeyValuePair<FieldInfo, GameObject>(m.Key, (GameObject)map[m.Value])).ToList();
 			RefreshTree(root, false);
 			return (Object)map[original];
 		}
@@ -549,7 +552,7 @@ namespace UnityEngine
 				{
 					Behaviour[] fresh = s_behaviours.Where(b => b.m_live && !b.m_started).ToArray();
 					if (fresh.Length == 0) break;
-					foreach (Behaviour b in fresh) if (b.m_live && !b.m_started) { b.m_started = true; Send(b, "Start"); }
+					foreach (Behaviour b in fresh) if (b.m_live && !b.m_started) { b.m_started = true; Send(b, "Start"); Prune(b, true); }
 				}
 				for (int i = 0; i < 10 && Time.NextFixedStep(); i++) Phase("FixedUpdate");
 				Time.s_inFixed = false;

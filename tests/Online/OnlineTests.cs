@@ -144,7 +144,7 @@ namespace Tests
 			Assert.Equal("bronze", EngineHost.FindExisting(Card + "name_text").GetComponent<SpriteText>().Text);
 			Tap(Card + "league_btn");
 			int coins = SecureData.UserData.Instance.Balance.Coins;
-			Tap("PVPUIController/m_objPVPRobotSelectionScreen/RB/find_opp_btn");
+			Tap("PVPUIController/PVPRobotSelectionScreen/RB/find_opp_btn");
 			Assert.True(RunOnline(() => UnityEngine.Object.FindObjectOfType<PVPUIController>().sCurrentScreen == "pvp_opponent_selection_screen", 100), Screen());
 			Assert.Equal(new[] { "bob", "cy", "dee" }, System.Linq.Enumerable.OrderBy(System.Linq.Enumerable.Select(PvPController.Instance.Userlist, u => u.userName), n => n));
 			Assert.Equal(coins - 10, (int)SecureData.UserData.Instance.Balance.Coins);

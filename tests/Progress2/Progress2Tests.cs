@@ -185,7 +185,7 @@ namespace Tests
 		// J26: with the network up and the timer service's date inside the listed event, the live events button loads
 		// the event scene; the event's newbie difficulty opens its prefight screen with the player's robot at full health
 		// and the difficulty's 30 points; find opponent brings the custom rival, fight loads an arena, the player punches
-		// it down and the event's result screen records the 30 points and a win streak of one.
+		// it down and the event's result screen records the 30 points and a win streak of one, and the log holds no exception.
 		[Fact]
 		public void ALiveEventFightIsWonFromItsPrefightScreenAndScoresItsPoints()
 		{
@@ -217,6 +217,7 @@ namespace Tests
 				Assert.Equal(30, LiveEventsController.Instance.selectedEvent.GetScorePoints());
 				Assert.Equal(1, LiveEventsController.Instance.selectedEvent.GetWinSteak());
 				Assert.Equal("30", EngineHost.FindExisting("LiveEventsUIController/EventResultScreen/CM/event_info/score_value").GetComponent<SpriteText>().Text);
+				Assert.DoesNotContain("Exception:", System.IO.File.ReadAllText(Environment.GetEnvironmentVariable("GAME_DATA_DIR") + "/log.txt"));
 			}
 		}
 
