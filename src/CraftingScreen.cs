@@ -1008,6 +1008,7 @@ public class CraftingScreen : PopupMessageScreen, IScreen
 
                 // add the part in the owned parts list and change the status to owned true
                 COwnedPartsInfo.Instance.AddPartInOwnedList(m_sSelRobot, m_eSelPartType, m_eSelLeague, m_eSelElement);
+                COwnedPartsInfo.Instance.SaveDataToPrefs();
 
                 // update screen
                 CreateRobotCoresScrollList();

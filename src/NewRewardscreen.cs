@@ -58,6 +58,8 @@ public class NewRewardscreen : PopupMessageScreen, IScreen
 			m_isAlreadyUserDataUpdated = true;
 			m_bFreeRewardGiven = false;
 			SecureData.UserData.Instance.Balance.AddCoins(RewardStats.Instance.Total);
+			Leaderboard.Instance.UpdateLeaderboard_OverAllFight();
+			Leaderboard.Instance.UpdateLeaderboard_PrizeMoneyEarned(RewardStats.Instance.FightPrize);
 			eGameModes eMode = FightAnalysisData.Instance.FightModePlayed;
 			bool bWon = RewardStats.Instance.WinFight;
 			if (bWon && eMode == eGameModes.LADDER)

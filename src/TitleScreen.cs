@@ -57,6 +57,7 @@ public class TitleScreen : PopupMessageScreen, IScreen
 		}
 		else if (eBtn == eTitleScreenButtons.STATS)
 		{
+			ProfileScreen.m_CurrentProfileScreen = eProfileScreens.STATISTICS;
 			m_objMainControllerHandle.ShowProfileScreen();
 		}
 		else if (eBtn == eTitleScreenButtons.MULTIPLAYER)

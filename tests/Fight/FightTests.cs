@@ -67,7 +67,8 @@ namespace Tests
 		}
 
 		// Career: the player punches through the left punch button until the opponent falls; the win goes
-		// straight to the reward screen, which pays the story's prize with the bonuses RewardData works out.
+		// straight to the reward screen, which pays the story's prize with the bonuses RewardData works out, and reports
+		// the fight and its prize to the signed-in player's leaderboards.
 		[Fact]
 		public void AWonCareerFightAddsThePrizeThatRewardDataReportsToTheBalance()
 		{
@@ -85,6 +86,9 @@ namespace Tests
 			Assert.True(RewardStats.Instance.PerfectBouns > 0);
 			Assert.Equal(RewardData.Instance.GetTimeBonus(), RewardStats.Instance.TimeBonus);
 			AssertRewardScreenPays(iCoins);
+			string sBoards = System.IO.File.ReadAllText(System.IO.Path.Combine(Environment.GetEnvironmentVariable("GAME_DATA_DIR"), "playgames.json"));
+			Assert.Contains("\"LEADERBOARD_ID_OVERALL_FIGHTS_PLAYED\": 1", sBoards);
+			Assert.Contains("\"LEADERBOARD_ID_PRIZE_MONEY_EARNED\": 500", sBoards);
 		}
 
 		// Free sparring: the idle player loses to the rookie opponent; the loss pays the smaller of a quarter

@@ -45,7 +45,8 @@ namespace Tests
 
 		// The first tier cleared through its boss opens crafting, and coins spent reach level 2, whose reward box pays pinhead
 		// cores and steel;
-		// crafting lists the cores, pays a part's cores and steel for a new owned part, and refuses when they run short.
+		// crafting lists the cores, pays a part's cores and steel for a new owned part, kept after a relaunch, and refuses
+		// when they run short.
 		[Fact]
 		public void CraftingPaysEarnedCoresAndSteelForAPartAndRefusesWhenTheyRunShort()
 		{
@@ -95,6 +96,8 @@ namespace Tests
 			Assert.True(Shows(Ok));
 			Assert.Equal(5, SecureData.UserData.Instance.Balance.GetRobotCores("pinhead"));
 			Assert.Equal(10, (int)SecureData.UserData.Instance.Balance.Steel);
+			Assert.Single(COwnedPartsInfo.Instance.GetPartInfo("pinhead", eBodyPartType.HEAD, 0).m_lOwnedPartUpgradesInfo);
+			TestGame.Relaunch();
 			Assert.Single(COwnedPartsInfo.Instance.GetPartInfo("pinhead", eBodyPartType.HEAD, 0).m_lOwnedPartUpgradesInfo);
 		}
 
