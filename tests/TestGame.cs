@@ -55,6 +55,7 @@ namespace Tests
 			// No challenge picked yet.
 			ChStaticData.m_CHCatSelected = ChallengesScreen.selctedCatIndex = -1;
 			ChStaticData.m_CHSelectedChKey = string.Empty;
+			ProfileScreen.m_CurrentProfileScreen = eProfileScreens.ACHIEVMENT;
 			InternetCheker.bInternetAvailable = false;
 			Globals.IsUserLoggedIn = false;
 			Globals.bIsLoginPopupShown = false;

@@ -78,8 +78,7 @@ namespace Tests
 		}
 
 		// With a robot the title's achievement button opens the profile scene through the loading scene;
-		// its back button returns to the menu's title screen, whose stats button opens the statistics,
-		// each row with its own value.
+		// its back button returns to the menu's title screen.
 		[Fact]
 		public void TheProfileOpensAndReturnsToTheMenu()
 		{
@@ -96,14 +95,6 @@ namespace Tests
 			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("Menu3Dscene"), 200));
 			TestGame.RunUntil(() => false, 60);
 			Assert.True(Shows("MainUIController/title_screen/CM/career_button"));
-
-			TestGame.Output.Clear();
-			Tap("MainUIController/title_screen/CM/stats_button");
-			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("ProfileScene"), 200));
-			TestGame.RunUntil(() => false, 30);
-			const string Robots = "ProfileScreenController/profilescreen/CM/statisticslist/mover/statcontainer_9/value_right";
-			Assert.True(Shows(Robots));
-			Assert.Equal(StatsData.Instance.TotalRobotBought.ToString(), EngineHost.FindExisting(Robots).GetComponent<SpriteText>().Text);
 		}
 
 		// The challenges open from the title with the first challenge selected; going on shows its fight

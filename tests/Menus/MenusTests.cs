@@ -9,7 +9,8 @@ namespace Tests
 	{
 		const string Title = "MainUIController/title_screen/CM/";
 
-		// Multiplayer below tier 1 shows the PvP lock popup, as the mode selection does; stats opens the profile scene.
+		// Multiplayer below tier 1 shows the PvP lock popup, as the mode selection does; stats opens the profile scene
+		// on its statistics, each row with its own value.
 		[Fact]
 		public void TheTitleButtonsDoWhatTheyName()
 		{
@@ -21,6 +22,10 @@ namespace Tests
 			Output.Clear();
 			Tap(Title + "stats_button");
 			Assert.True(RunUntil(() => SceneLoaded("ProfileScene"), 200));
+			RunUntil(() => false, 30);
+			const string Robots = "ProfileScreenController/profilescreen/CM/statisticslist/mover/statcontainer_9/value_right";
+			Assert.True(Shows(Robots));
+			Assert.Equal(StatsData.Instance.TotalRobotBought.ToString(), EngineHost.FindExisting(Robots).GetComponent<SpriteText>().Text);
 		}
 
 		// The title's banner opens the news feed with the pricing tool's news; once read, the banner goes.
