@@ -55,6 +55,10 @@ public class TitleScreen : PopupMessageScreen, IScreen
 		{
 			m_objMainControllerHandle.OnFBLogin();
 		}
+		else if (eBtn == eTitleScreenButtons.ACHIEVEMENT)
+		{
+			ProfileScreen.m_CurrentProfileScreen = eProfileScreens.ACHIEVMENT;
+		}
 		else if (eBtn == eTitleScreenButtons.STATS)
 		{
 			ProfileScreen.m_CurrentProfileScreen = eProfileScreens.STATISTICS;
