@@ -27,6 +27,12 @@ namespace Tests
 
 		public static readonly List<string> Output = new List<string>();
 
+		// A file of the data folder, as the game has written it so far.
+		public static string DataFileText(string name)
+		{
+			return File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("GAME_DATA_DIR"), name));
+		}
+
 		// A fresh data folder (saves, prefs, server store) and a fresh engine.
 		public static string NewDataFolder()
 		{

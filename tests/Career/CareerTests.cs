@@ -96,7 +96,7 @@ namespace Tests
 			Assert.Equal(2, UserLevel.Instance.CurrentLevel);
 			Assert.True(bLevelUpShown);
 			Assert.False(Menu.IsLevelUpPopupActive());
-			Assert.DoesNotContain("Exception:", File.ReadAllText(System.Environment.GetEnvironmentVariable("GAME_DATA_DIR") + "/log.txt"));
+			Assert.DoesNotContain("Exception:", DataFileText("log.txt"));
 		}
 
 		// A lost ladder fight gives the ladder's lose XP and leaves the ladder where it is; a won one gives its win XP and moves it.

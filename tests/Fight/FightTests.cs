@@ -86,7 +86,7 @@ namespace Tests
 			Assert.True(RewardStats.Instance.PerfectBouns > 0);
 			Assert.Equal(RewardData.Instance.GetTimeBonus(), RewardStats.Instance.TimeBonus);
 			AssertRewardScreenPays(iCoins);
-			string sBoards = System.IO.File.ReadAllText(System.IO.Path.Combine(Environment.GetEnvironmentVariable("GAME_DATA_DIR"), "playgames.json"));
+			string sBoards = TestGame.DataFileText("playgames.json");
 			Assert.Contains("\"LEADERBOARD_ID_OVERALL_FIGHTS_PLAYED\": 1", sBoards);
 			Assert.Contains("\"LEADERBOARD_ID_PRIZE_MONEY_EARNED\": 500", sBoards);
 		}

@@ -43,7 +43,7 @@ namespace Tests
 			TappableBuffButton objBtn = EngineHost.FindExisting("ingame_menu").GetComponentsInChildren<TappableBuffButton>(true).Single();
 			Assert.Equal("buff_btn_DOUBLE_DAMAGE", objBtn.name);
 			Assert.Equal("buff_indicator_DOUBLE_DAMAGE", objBtn.transform.parent.name);
-			Assert.DoesNotContain("TappableBuff", System.IO.File.ReadAllText(System.Environment.GetEnvironmentVariable("GAME_DATA_DIR") + "/log.txt"));
+			Assert.DoesNotContain("TappableBuff", TestGame.DataFileText("log.txt"));
 		}
 	}
 }

@@ -170,7 +170,7 @@ namespace Tests
 
 		static Newtonsoft.Json.Linq.JToken StoredUser()
 		{
-			return Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("GAME_DATA_DIR"), "game_server.json")))["Users"][0];
+			return Newtonsoft.Json.Linq.JObject.Parse(TestGame.DataFileText("game_server.json"))["Users"][0];
 		}
 
 		// J30: with the network on, the menu's start finds no login for this device and shows the login

@@ -217,7 +217,7 @@ namespace Tests
 				Assert.Equal(30, LiveEventsController.Instance.selectedEvent.GetScorePoints());
 				Assert.Equal(1, LiveEventsController.Instance.selectedEvent.GetWinSteak());
 				Assert.Equal("30", EngineHost.FindExisting("LiveEventsUIController/EventResultScreen/CM/event_info/score_value").GetComponent<SpriteText>().Text);
-				Assert.DoesNotContain("Exception:", System.IO.File.ReadAllText(Environment.GetEnvironmentVariable("GAME_DATA_DIR") + "/log.txt"));
+				Assert.DoesNotContain("Exception:", TestGame.DataFileText("log.txt"));
 			}
 		}
 

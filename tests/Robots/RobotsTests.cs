@@ -150,7 +150,7 @@ namespace Tests
 			StartTheFight();
 			Assert.True(TestGame.RunUntil(() => GameStateMachine.GetState() == GameState.GameOver, 9000));
 			Assert.Equal(CharacterState.Win, GameObject.Find("ingame_menu").GetComponent<InGameController>().m_acOpponent.GetState());
-			Assert.DoesNotContain("Exception:", System.IO.File.ReadAllText(System.Environment.GetEnvironmentVariable("GAME_DATA_DIR") + "/log.txt"));
+			Assert.DoesNotContain("Exception:", DataFileText("log.txt"));
 		}
 
 		// The moves store of the player's robot (next launch, parts screen's moves button): a store move's cash price is
