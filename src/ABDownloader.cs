@@ -50,13 +50,15 @@ public class ABDownloader : MonoBehaviour
     public void StartDownload()
     {
         long existLen = 0;
-        // 1 GB per read: the buffer below is allocated at this full size for every download.
-        int tempSize = (1024 * 1024 * 1024);//1GB chunk
+        // 1 MB per read: the buffer below is allocated at this full size for every download.
+        int tempSize = (1024 * 1024);//1MB chunk
         long localLength = 0;
         HttpWebRequest httpReq;
-        HttpWebResponse httpRes;
-        FileStream saveFileStream;
+        HttpWebResponse httpRes = null;
+        FileStream saveFileStream = null;
 
+        try
+        {
         if (File.Exists(sDestinationPath))
         {
             FileInfo fileInf = new FileInfo(sDestinationPath);
@@ -74,18 +76,17 @@ public class ABDownloader : MonoBehaviour
             saveFileStream = new FileStream(sDestinationPath, FileMode.Create, FileAccess.Write, FileShare.ReadWrite);
         }
 
-        try
-        {
             httpReq = (HttpWebRequest)WebRequest.Create(sSourceURL);
             httpRes = (HttpWebResponse)httpReq.GetResponse();
             Stream responseStream = httpRes.GetResponseStream();
             existLen = httpRes.ContentLength;
+            httpRes.Close();
 
-            // The full length comes from the first response. Equal sizes are treated as complete;
-            // on this return the file stream is left open.
+            // The full length comes from the first response. Equal sizes are treated as complete.
             if (existLen == localLength)
             {
                 if (Debug.isDebugBuild) Debug.Log("Download is complete : " + sSourceURL);
+                saveFileStream.Close();
                 bDownloadInProgress = false;
                 return;
             }
@@ -111,10 +112,12 @@ public class ABDownloader : MonoBehaviour
             while (hasAlreadyDownload)
             {
                 // The range is cast to int, so offsets past int.MaxValue (about 2 GB) overflow.
+                httpReq = (HttpWebRequest)WebRequest.Create(sSourceURL);
                 httpReq.AddRange((int)localLength, (int)(localLength + tempSize));
                 httpRes = (HttpWebResponse)httpReq.GetResponse();
                 responseStream = httpRes.GetResponseStream();
                 bytesRead = responseStream.Read(buffer, 0, buffer.Length);
+                httpRes.Close();
                 if (bytesRead > 0)
                 {
                     saveFileStream.Write(buffer, 0, bytesRead);
@@ -150,8 +153,12 @@ public class ABDownloader : MonoBehaviour
         catch (Exception ex)
         {
             // Handle error
-            saveFileStream.Close();
-            saveFileStream.Dispose();
+            if (httpRes != null) httpRes.Close();
+            if (saveFileStream != null)
+            {
+                saveFileStream.Close();
+                saveFileStream.Dispose();
+            }
             bDownloadError = true;
             if (Debug.isDebugBuild) Debug.Log("Download error : " + sSourceURL + " : " + ex.ToString());
             bDownloadInProgress = false;
