@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 public class AIController : AnimationControllerObserver
 {
@@ -154,13 +155,12 @@ public class AIController : AnimationControllerObserver
 
         //If Zinc is locked in a position, return.
         if (CheckStateHold()) return;
+        // If there are actions waiting to happen, return.
+        if (CheckDelayedExecution()) return;
         //Only once per the update rate do we want this AI update to actually do anything.
         if (timeSinceLastUpdate < GetUpdateSpeed()) return;
 
         timeSinceLastUpdate = 0;
-
-        // If there are actions waiting to happen, return.
-        if (CheckDelayedExecution()) return;
 
         string prob = string.Empty;
         int status = 0;
@@ -408,16 +408,16 @@ public class AIController : AnimationControllerObserver
             if (Console.bBlockButtonUsed)
             {
                 // OpponentAttackIsUpper always returns true, so an upper block is scheduled with
-                // probability ProbCorrectBlock. The hold is set either way.
+                // probability ProbCorrectBlock. The hold is set now only if no block was scheduled.
                 if (OpponentAttackIsUpper() == CorrectBlockProbable())
                 {
                     SetStateAfterDelay(CharacterState.UpperBlock);
                 }
                 float blockTime = Utility.ChooseRandomValBetwRange(
                                     settings.HoldTimeBlockMinMax);
-                // Stored so CheckDelayedExecution reapplies the hold when the delayed block fires.
+                // Stored so CheckDelayedExecution applies the hold when the delayed block fires.
                 delayedHoldTime = blockTime;
-                SetHold(blockTime);
+                if (!bDelayedExecution) SetHold(blockTime);
                 return;
             }
             if (Console.bBackButtonUsed)
@@ -635,32 +635,32 @@ public class AIController : AnimationControllerObserver
         ReadTable(ref settings.probabilities, 8, ref currentLineIndex, dataLines);
         ReadTable(ref settings.probabilitiesOW, 8, ref currentLineIndex, dataLines);
         string[] line = dataLines[currentLineIndex++].Split(',');
-        settings.AIUpdateStepSecsInOutRange[0] = System.Convert.ToSingle(line[0]);
-        settings.AIUpdateStepSecsInOutRange[1] = System.Convert.ToSingle(line[1]);
+        settings.AIUpdateStepSecsInOutRange[0] = System.Convert.ToSingle(line[0], CultureInfo.InvariantCulture);
+        settings.AIUpdateStepSecsInOutRange[1] = System.Convert.ToSingle(line[1], CultureInfo.InvariantCulture);
 
         line = dataLines[currentLineIndex++].Split(',');
-        settings.ExecutionDelay.x = System.Convert.ToSingle(line[0]);
-        settings.ExecutionDelay.y = System.Convert.ToSingle(line[1]);
+        settings.ExecutionDelay.x = System.Convert.ToSingle(line[0], CultureInfo.InvariantCulture);
+        settings.ExecutionDelay.y = System.Convert.ToSingle(line[1], CultureInfo.InvariantCulture);
 
         line = dataLines[currentLineIndex++].Split(',');
-        settings.HoldTimeBlockMinMax.x = System.Convert.ToSingle(line[0]);
-        settings.HoldTimeBlockMinMax.y = System.Convert.ToSingle(line[1]);
+        settings.HoldTimeBlockMinMax.x = System.Convert.ToSingle(line[0], CultureInfo.InvariantCulture);
+        settings.HoldTimeBlockMinMax.y = System.Convert.ToSingle(line[1], CultureInfo.InvariantCulture);
 
         line = dataLines[currentLineIndex++].Split(',');
-        settings.IdlePeriodMinMax.x = System.Convert.ToSingle(line[0]);
-        settings.IdlePeriodMinMax.y = System.Convert.ToSingle(line[1]);
+        settings.IdlePeriodMinMax.x = System.Convert.ToSingle(line[0], CultureInfo.InvariantCulture);
+        settings.IdlePeriodMinMax.y = System.Convert.ToSingle(line[1], CultureInfo.InvariantCulture);
 
         // Percent values in the file become 0 to 1 fractions. Example: 25 becomes 0.25.
-        settings.ProbSmartDecision = System.Convert.ToSingle(dataLines[currentLineIndex++]) / 100.0f;
-        settings.ProbCorrectBlock = System.Convert.ToSingle(dataLines[currentLineIndex++]) / 100.0f;
+        settings.ProbSmartDecision = System.Convert.ToSingle(dataLines[currentLineIndex++], CultureInfo.InvariantCulture) / 100.0f;
+        settings.ProbCorrectBlock = System.Convert.ToSingle(dataLines[currentLineIndex++], CultureInfo.InvariantCulture) / 100.0f;
 
         line = dataLines[currentLineIndex++].Split(',');
-        settings.MoveAwayHoldMinMax.x = System.Convert.ToSingle(line[0]);
-        settings.MoveAwayHoldMinMax.y = System.Convert.ToSingle(line[1]);
+        settings.MoveAwayHoldMinMax.x = System.Convert.ToSingle(line[0], CultureInfo.InvariantCulture);
+        settings.MoveAwayHoldMinMax.y = System.Convert.ToSingle(line[1], CultureInfo.InvariantCulture);
 
-        settings.MoveAwayRangePercent = System.Convert.ToSingle(dataLines[currentLineIndex++]);
+        settings.MoveAwayRangePercent = System.Convert.ToSingle(dataLines[currentLineIndex++], CultureInfo.InvariantCulture);
         
-        settings.ripoffProbability = System.Convert.ToSingle(dataLines[currentLineIndex++]) / 100.0f;
+        settings.ripoffProbability = System.Convert.ToSingle(dataLines[currentLineIndex++], CultureInfo.InvariantCulture) / 100.0f;
 
         ReadTable(ref settings.Attack1ChoicesSH, 1, ref currentLineIndex, dataLines);
         ReadTable(ref settings.Attack1ChoicesSL, 1, ref currentLineIndex, dataLines);
@@ -681,7 +681,7 @@ public class AIController : AnimationControllerObserver
             string[] line = dataLines[startLine + i].Split(',');
             for (int j = 0, col = line.Length; j < col; ++j)
             {
-                tableVals[i, j] = System.Convert.ToSingle(line[j]);
+                tableVals[i, j] = System.Convert.ToSingle(line[j], CultureInfo.InvariantCulture);
             }
         }
         startLine += i;
