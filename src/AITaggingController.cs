@@ -104,6 +104,10 @@ public class AITaggingController : MonoBehaviour
 					go.name = "AITaggingController";
 					instance = go.AddComponent<AITaggingController>();
 				}
+				else
+				{
+					instance = taggingCntr.GetComponent<AITaggingController>();
+				}
 			}
 			
 			return instance;
@@ -139,9 +143,12 @@ public class AITaggingController : MonoBehaviour
 		
 		tagging_params = null;
 		
-		playing = null;
-		
-		instance = null;
+		if(object.ReferenceEquals(instance, this))
+		{
+			playing = null;
+			
+			instance = null;
+		}
 	}
 	
 	/// <summary>
@@ -160,6 +167,8 @@ public class AITaggingController : MonoBehaviour
 			TagDataList.Clear();
 			TagDataList = null;
 		}
+		
+		playing = null;
 	}
 	
 	public void AddTagData(TagData playerData)
@@ -373,7 +382,10 @@ public class AITaggingController : MonoBehaviour
 				{
 					for(int i = 0; i < remainingList.Count; i++)
 					{
-						LHdTagData = TagDataList[remainingList[i]];
+						if(LHdTagData == null)
+						{
+							LHdTagData = TagDataList[remainingList[i]];
+						}
 						for(int j = i+1;j < remainingList.Count; j++)
 						{
 							float value = TagDataList[remainingList[j]].player.m_acRobot.HealthSystemReference.CurrentHealth;
