@@ -96,9 +96,9 @@ public class AchievementPopUp : BaseScreen, IScreen
     /// <param name="message">To get what type of message need to display</param>
     void SetDataForMsg(string message)
     {
-        // Any message containing "achievement" in any case is routed to the achievement parser, so
-        // plain messages must avoid that word or they will fail to parse.
-        if (message.ToLower().Contains("achievement"))
+        // Only messages of the form "achievement_<eAchievement name>" are routed to the achievement
+        // parser; any other text, including text mentioning achievements, is shown as a plain message.
+        if (message.StartsWith("achievement_", System.StringComparison.Ordinal) && System.Enum.IsDefined(typeof(eAchievement), message.Split('_')[1]))
         {
             SeAchievementData(message);
         }
