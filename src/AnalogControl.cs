@@ -170,8 +170,8 @@ public abstract class AnalogControl : MonoBehaviour {
 			}
 
 			
-			// The timer grows only while bPressed is set, and resets to 0 otherwise.
-			DownTime = bPressed ? (DownTime + Time.deltaTime) : 0.0f;
+			// The timer grows only while bDown is set, and resets to 0 otherwise.
+			DownTime = bDown ? (DownTime + Time.deltaTime) : 0.0f;
 
 		}
 	}
