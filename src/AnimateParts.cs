@@ -32,11 +32,12 @@ public class AnimateParts : MonoBehaviour {
 	public void StartAnimation (Animation anim, string animName) {
 		charAnimation = anim;
 		animationName = animName;
+		oldtimeScale = Time.timeScale;
 		StartCoroutine(CheckAnimation());
 	}
 	IEnumerator CheckAnimation () {
         LoadSounds();
-		AnimationState animState = GetComponent<Animation>() [animationName];
+		AnimationState animState = charAnimation [animationName];
         IntroPartAnimationData.FrameData frameData = IntroPartAnimationData.Instance.GetFrameData(animationName);
         int startAnimationFrame = frameData.startFrame;
         int endAnimationFrame = frameData.endFrame;
@@ -147,7 +148,7 @@ public class AnimateParts : MonoBehaviour {
 			// Unscaled time keeps the flight at animationDuration real seconds regardless of the
 			// slowed time scale.
 			time += Time.unscaledDeltaTime;
-			tempTrans.localPosition = Vector3.Slerp(startPosition, source.position, QuadOut(time / animationDuration, 0f, 1f, 1f));
+			tempTrans.position = Vector3.Slerp(startPosition, source.position, QuadOut(time / animationDuration, 0f, 1f, 1f));
 			tempTrans.rotation = Quaternion.Slerp(startRotation, source.rotation, (time / animationDuration));
             // The skip check comes after the step is applied. Breaking out skips the sound and
             // spark but still finishes the swap below.
