@@ -328,7 +328,7 @@ public class AssetsBundleInfo
 			m_bError 	= false;
 										
 			long ContentLength   			= 0;	
-			int bufferSize					= 1073741824; 
+			int bufferSize					= 8192; 
 			long existLen 					= 0 ;
 
 			FileStream localStream;
@@ -366,6 +366,9 @@ public class AssetsBundleInfo
 					m_isDownloadComplete = true;
 					m_abState = ABSTATE.DOWNLOAD_COMPLETED;
 					m_isDownloadInProgress = false;
+					remoteStream.Close();
+					remoteResp.Close();
+					localStream.Close();
 					return;
 				}
 				else if(ContentLength < existLen)
@@ -376,8 +379,9 @@ public class AssetsBundleInfo
 					}
 					m_DownloadByteCount = 0;
 					existLen  = 0;
-					localStream = new FileStream(m_localPath ,FileMode.Create , FileAccess.Write , FileShare.ReadWrite);
+					localStream.Close();
 					File.Delete(m_localPath);
+					localStream = new FileStream(m_localPath ,FileMode.Create , FileAccess.Write , FileShare.ReadWrite);
 				}
 				else
 				{
@@ -385,6 +389,9 @@ public class AssetsBundleInfo
 					{
 						Debug.Log("Download is incomplete : " + existLen+ " : " + m_serverPath);
 					}
+					remoteStream.Close();
+					remoteResp.Close();
+					remoteReq = (System.Net.HttpWebRequest) System.Net.WebRequest.Create(m_serverPath);
 					remoteReq.AddRange((int)existLen);
 					remoteResp 		= (System.Net.HttpWebResponse)remoteReq.GetResponse();
 					remoteStream 	= remoteResp.GetResponseStream();
@@ -398,6 +405,8 @@ public class AssetsBundleInfo
 					m_DownloadByteCount += byteSize;
 				}
 
+				remoteStream.Close();
+				remoteResp.Close();
 				localStream.Close();
 
 				if(Debug.isDebugBuild)
