@@ -1747,11 +1747,16 @@ public class AsyncController : MonoBehaviour
         {
             // A failed league-info request is skipped rather than retried, so one bad league ID
             // cannot stall the chain.
-            PvPData.Instance.FetchCompleteLeagueInfoCnt = PvPData.Instance.GetNextCompletedLeagueInfoIndex(PvPData.Instance.FetchCompleteLeagueInfoCnt);
+            PvPData.Instance.FetchCompleteLeagueInfoCnt = PvPData.Instance.GetNextCompletedLeagueInfoIndex(PvPData.Instance.FetchCompleteLeagueInfoCnt + 1);
 
             if (PvPData.Instance.FetchCompleteLeagueInfoCnt != -1)
             {
                 RG_AsyncMultiplayer.Instance.GetLeagueInfo(PvPData.Instance.CompletedLeagueList[PvPData.Instance.FetchCompleteLeagueInfoCnt], "GET_MY_INFO_COMPLEATED_LEAGUES");
+            }
+            else if (PvPData.Instance.CompletedLeagueInfo.Count >= 1)
+            {
+                iFetchedGameScoreCnt = 0;
+                RG_AsyncMultiplayer.Instance.GetMyGameScores(PvPData.Instance.CompletedLeagueInfo[iFetchedGameScoreCnt].leaderboardConfigs[0].id, "GET_MY_GAMESCORE_COMPLETED_LEAGUES");
             }
         }
     }
