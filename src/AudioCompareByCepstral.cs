@@ -92,8 +92,8 @@ public class AudioCompareByCepstral : MonoBehaviour {
 
 	        for (int i = 0; i < RefFileNo; i++)
 	        {
-                TrimSilence(out TrimmedSampleData, ref RefSoundFiles[i], (float)SamplingFreq, SilenceThreshold);
-                MakeTrimmedClip(out TrimmedRefSound[i], ref TrimmedSampleData, RefSoundFiles[i].name+"_Trimmed", (float)SamplingFreq, RefSoundFiles[i].channels);
+                TrimSilence(out TrimmedSampleData, ref RefSoundFiles[i], (float)RefSoundFiles[i].frequency, SilenceThreshold);
+                MakeTrimmedClip(out TrimmedRefSound[i], ref TrimmedSampleData, RefSoundFiles[i].name+"_Trimmed", (float)RefSoundFiles[i].frequency, RefSoundFiles[i].channels);
 	            LoadCoefficientsArray(out RefSoundCoeffMatrix, ref TrimmedRefSound[i], AudioSamplesPerFrame, WindowAdvanceinSamples, MelCutOffValue,NumMelFilters);
 	            RefSoundCoeffMatNorm = GetMatrixNorm(ref RefSoundCoeffMatrix);
 	            // The feature width must match MelCepstral's layout: 3*MelCutOffValue+3, which is
@@ -243,7 +243,7 @@ public class AudioCompareByCepstral : MonoBehaviour {
                 {
                     if (j < MyAudioClip.samples)
                     {
-                        ChunkAmpAverage += Mathf.Abs(SampleData[j + k*MyAudioClip.samples]);
+                        ChunkAmpAverage += Mathf.Abs(SampleData[j*MyAudioClip.channels + k]);
                     }
                     else
                     {
@@ -272,8 +272,8 @@ public class AudioCompareByCepstral : MonoBehaviour {
             }
         }
 
-        // Scans backward from past the clip end for the last loud chunk; EndIndex stays 0 if none
-        // is found, which gives an empty result.
+        // Scans backward from past the clip end for the last loud chunk; if none is found, the
+        // whole clip is kept.
         for (int i = NumChunks; i >0 ; i--)
         {
             int End = i * ChunkWindowAdvance;
@@ -284,7 +284,7 @@ public class AudioCompareByCepstral : MonoBehaviour {
                 {
                     if (j < MyAudioClip.samples && j>0)
                     {
-                        ChunkAmpAverage += Mathf.Abs(SampleData[j + k*MyAudioClip.samples]);
+                        ChunkAmpAverage += Mathf.Abs(SampleData[j*MyAudioClip.channels + k]);
                     }
                     else
                     {
@@ -308,6 +308,11 @@ public class AudioCompareByCepstral : MonoBehaviour {
             }
         }
 
+        if (EndIndex <= StartIndex)
+        {
+            StartIndex = 0;
+            EndIndex = MyAudioClip.samples;
+        }
         int TrimmedLength = (EndIndex - StartIndex)*MyAudioClip.channels;
         TrimmedSamples = new float[TrimmedLength];
         int TrimmedIndex = 0;
@@ -317,13 +322,13 @@ public class AudioCompareByCepstral : MonoBehaviour {
             {
                 if (i < MyAudioClip.samples)
                 {
-                    // Each channel is written as its own block of length EndIndex-StartIndex,
-                    // matching the layout that the reads from SampleData assume.
-                    TrimmedSamples[TrimmedIndex + j * (EndIndex-StartIndex)] = SampleData[i + j * MyAudioClip.samples];
+                    // Samples are written interleaved by channel, matching the layout of
+                    // SampleData.
+                    TrimmedSamples[TrimmedIndex * MyAudioClip.channels + j] = SampleData[i * MyAudioClip.channels + j];
                 }
                 else
                 {
-                    TrimmedSamples[TrimmedIndex + j * (EndIndex - StartIndex)] = 0;
+                    TrimmedSamples[TrimmedIndex * MyAudioClip.channels + j] = 0;
                 } 
             }
             TrimmedIndex++;
@@ -341,9 +346,8 @@ public class AudioCompareByCepstral : MonoBehaviour {
 
     void MakeTrimmedClip(out AudioClip TrimmedAudioClip, ref float[] TrimmedData, string ClipName, float SampFreq, int Channels)
     {
-        // Length is TrimmedData.Length per channel; with more than one channel this is larger than
-        // the trimmed sample count, and the extra samples are left unset.
-        TrimmedAudioClip = AudioClip.Create(ClipName,TrimmedData.Length,Channels, (int)SampFreq,false,false,OnAudioRead);
+        // Length per channel is TrimmedData.Length divided by the channel count.
+        TrimmedAudioClip = AudioClip.Create(ClipName,TrimmedData.Length/Channels,Channels, (int)SampFreq,false,false,OnAudioRead);
         TrimmedAudioClip.SetData(TrimmedData,0);
 
     }
