@@ -219,6 +219,7 @@ public class BYORShowCaseScreen : PopupMessageScreen, IScreen
         // The PNG bytes are kept in a field because the share and gallery paths read them later,
         // after this coroutine's locals are gone.
         m_aScreenShotBytes = screenShot.EncodeToPNG();
+        Destroy(screenShot);
         
         yield return new WaitForEndOfFrame();
         SetUnwatedGUIBtns(true);
