@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 
 public class BaseScreen : MonoBehaviour
@@ -197,6 +198,7 @@ public class BaseScreen : MonoBehaviour
     /// </summary>
     public static void ChangeLangauge(eLangauges lang)
     {
+        m_eSelectedLanguage = lang;
         CustomPlayerPref.SetInt("CurrentLangauge", (int)lang, true);
         LoadLangDataFile(lang);
 
@@ -693,10 +695,10 @@ public class BaseScreen : MonoBehaviour
                         float fontSize = 0.0f;
                         if (asset.Length > 2)
                         {
-                            // The third '~' field is an optional font size. Convert.ToSingle uses
-                            // the current culture, and a parse failure lands in the catch below,
+                            // The third '~' field is an optional font size. It is parsed with
+                            // the invariant culture, and a parse failure lands in the catch below,
                             // which drops the whole line even though its text was valid.
-                            fontSize = Convert.ToSingle(asset[2]);
+                            fontSize = Convert.ToSingle(asset[2], CultureInfo.InvariantCulture);
                         }
                         if (asset[0] == "version")
                         {
@@ -736,7 +738,7 @@ public class BaseScreen : MonoBehaviour
                         float fontSize = 0.0f;
                         if (asset.Length > 2)
                         {
-                            fontSize = Convert.ToSingle(asset[2]);
+                            fontSize = Convert.ToSingle(asset[2], CultureInfo.InvariantCulture);
                         }
                         if (asset[0] == "version")
                         {
@@ -775,7 +777,7 @@ public class BaseScreen : MonoBehaviour
                         float fontSize = 0.0f;
                         if (asset.Length > 2)
                         {
-                            fontSize = Convert.ToSingle(asset[2]);
+                            fontSize = Convert.ToSingle(asset[2], CultureInfo.InvariantCulture);
                         }
                         if (asset[0] == "version")
                         {
