@@ -39,6 +39,11 @@ public class BatteryAnimation : MonoBehaviour {
 	
 	public void UpdateBattery()
 	{
+		if(SecureData.UserData.Instance.RobotBattery == null)
+		{
+			return;
+		}
+		
 		m_objBatteryProgressBar.Value = (float) SecureData.UserData.Instance.RobotBattery.m_iShowLevel / (float) SecureData.UserData.Instance.RobotBattery.MaxBatteryLevel;
 	}
 	
