@@ -136,6 +136,8 @@ namespace RG_Async
 						session.winnerName = session.to_name;
 					}
 
+					bool bWasRevengeMatch = (session.from_state == RG_Session_State.CanTakeRevenge);
+
 					// Revenge state machine, keyed on from_state. A first win (None) leaves the
 					// loser able to retaliate. A first loss (None) closes revenge for both. Any
 					// result of a revenge match (CanTakeRevenge) marks both sides RevengeTaken.
@@ -275,10 +277,9 @@ namespace RG_Async
                     attribs.Add("fromPicUrl", session.fromPicUrl);
                     attribs.Add("toPicUrl", session.toPicUrl);
 
-                    // Computed after the state machine above. A revenge win or loss has already
-                    // moved from_state to RevengeTaken, so this flag is true only when from_state
-                    // was CanTakeRevenge and did not change.
-                    bool bIsReplay = (session.from_state == RG_Session_State.CanTakeRevenge ? true : false);
+                    // Uses from_state as it was before the state machine above, so this flag is
+                    // true whenever from_state was CanTakeRevenge.
+                    bool bIsReplay = bWasRevengeMatch;
 
                     bool sendNotification = true;
 
