@@ -624,7 +624,7 @@ namespace RG_Async
         void OnGlobalLBRetrievedEvent(PBLeaderboard global, string tag)
         {
             RG_ExternDeclarations.NativeLog(log_prefix + "Global LB (type = " + global.type 
-                + ") fetched with " + global.entries.Count + " entries tag " + tag);
+                + ") fetched with " + (global.entries != null ? global.entries.Count : 0) + " entries tag " + tag);
             // gameScores is replaced only when the board has entries. With an empty board the
             // previous gameScores, possibly null, is passed to listeners.
             if (global != null && global.entries != null && global.entries.Count > 0)
@@ -653,9 +653,12 @@ namespace RG_Async
 
         void OnUserLBRetrievedEvent(LBEntry own, PBLeaderboard global, PBLeaderboard friends, string tag)
         {
-            foreach (LBEntry entry in global.entries)
+            if (global != null && global.entries != null)
             {
-                RG_ExternDeclarations.NativeLog(log_prefix + "\tUSER LB - Global entry score: " + entry.score);
+                foreach (LBEntry entry in global.entries)
+                {
+                    RG_ExternDeclarations.NativeLog(log_prefix + "\tUSER LB - Global entry score: " + entry.score);
+                }
             }
             // Without an own entry, gameScores is not rebuilt. The global and friends lists below
             // are then written into the previous object, which may be null.
@@ -666,15 +669,16 @@ namespace RG_Async
                 gameScores = new RG_GameScores();
                 if (global != null && !string.IsNullOrEmpty(global.lb_id))
                     gameScores.id = string.Empty + global.lb_id;
-                gameScores.totalEntries = global.total_entries;
+                if (global != null)
+                    gameScores.totalEntries = global.total_entries;
                 // When the global board has no id, the friends board's id is used, so the result
                 // can still be matched to a league.
                 if (string.IsNullOrEmpty(gameScores.id) && friends != null && !string.IsNullOrEmpty(friends.lb_id))
                     gameScores.id = string.Empty + friends.lb_id;
                 // The player's rank is taken against the global total, not the friends board.
-                gameScores.PopulateYou(own, global.total_entries);
+                gameScores.PopulateYou(own, gameScores.totalEntries);
             }
-            if (global != null && global.entries != null && global.entries.Count > 0)
+            if (gameScores != null && global != null && global.entries != null && global.entries.Count > 0)
             {
                 gameScores.global = new List<RG_GameScore>();
                 gameScores.Populate(ref gameScores.global, global);
