@@ -634,15 +634,14 @@ namespace RG_Async
 		}
 
 		/// <summary>
-		/// A null texture is ignored. Otherwise the current picture is destroyed first, so passing
-		/// the texture already held would destroy it and leave the player holding a destroyed
-		/// texture.
+		/// A null texture is ignored. Otherwise the current picture is destroyed first, unless it
+		/// is the texture passed in, which is kept as it is.
 		/// </summary>
 		public void SetPic(Texture2D tex)
 		{
 			if(tex != null)
 			{
-				if(this.pic != null)
+				if(this.pic != null && this.pic != tex)
 				{
 					GameObject.Destroy(this.pic);
 					this.pic = null;
