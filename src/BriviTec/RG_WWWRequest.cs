@@ -182,8 +182,8 @@ namespace RG_Async
 
 		/// <summary>
 		/// For a keyed request, a cached texture is returned at once through successDel. Otherwise
-		/// the request joins the pending list, and only the first request for a key starts the
-		/// coroutine; the others wait for that result.
+		/// the request joins the pending list when a download for its key runs or can start, and
+		/// only the first request for a key starts the coroutine; the others wait for that result.
 		/// </summary>
 		public void Start()
 		{
@@ -200,6 +200,7 @@ namespace RG_Async
 				// The match must be looked up before this request is added, or it would always
 				// find itself.
 				RG_WWWRequest matchingRequest = GetMatchingRequest(this.textureKey);
+				if(matchingRequest == null && (callingComponent == null || string.IsNullOrEmpty(this.url) == true))  return;
 				AddPendingRequest(this);
 				if(matchingRequest != null)  return;
 			}
