@@ -426,6 +426,7 @@ public class ByorStarterPackPopUp : PopupMessageScreen
         var obInappListner = GameObject.Find("inapp_purchase_listener").GetComponent<InappPurchaseListener>();
         ClosePopUpMessage();
         
+        RemovePopupDeals();
         HideScreen();
         
         // After a duplicate robot, several duplicates get a summary message and a single one opens
