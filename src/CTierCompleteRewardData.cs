@@ -95,9 +95,8 @@ public class TierCompleteRewardData
                 //init dynamic class data here
                 tierRewardData[iTierRewardIndex] = new TierCompleteReward();
 
-                // Convert.ToInt16 throws on values above 32767 even though the fields are int.
-                tierRewardData[iTierRewardIndex].m_arrTierCompleteReward_Coins = Convert.ToInt16(arrInfo[1]);
-                tierRewardData[iTierRewardIndex].m_arrTierCompleteReward_Cash = Convert.ToInt16(arrInfo[2]);
+                tierRewardData[iTierRewardIndex].m_arrTierCompleteReward_Coins = Convert.ToInt32(arrInfo[1]);
+                tierRewardData[iTierRewardIndex].m_arrTierCompleteReward_Cash = Convert.ToInt32(arrInfo[2]);
 
                 iTierRewardIndex++;
             }//if
