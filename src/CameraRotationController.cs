@@ -173,7 +173,7 @@ public class CameraRotationController : SwipeController
 			} else if (Menu3DCamState == eMenu3DCameraState.FREE_ROTATION) {
 				if (m_fFreeRotationTimer <= m_fFreeRotation_TimeOutInterval)
 				{
-					m_fFreeRotationTimer = 0f;
+					m_fFreeRotationTimer += Time.deltaTime;
 				}
 				else
 				{
