@@ -28,10 +28,10 @@ public class Cepstral
 	        int Index = 0;
 	        for (int k = 0; k < MyAudioClip.channels; k++)
 	        {
-	            Index = i + k*MyAudioClip.samples;
-	            // Only indices below samples are kept, so channel 0 is used and then divided by
+	            Index = i*MyAudioClip.channels + k;
+	            // Sample data is interleaved; every channel is summed and then divided by
 	            // the channel count.
-	            if (Index < MyAudioClip.samples)
+	            if (i < MyAudioClip.samples)
 	            {
 	                AudioSamplesTemp[i].Re += SampleData[Index];
 	            }
