@@ -26,8 +26,8 @@ public class CepstralOverlapWindow
             int Index = 0;
             for (int k = 0; k < MyAudioClip.channels; k++)
             {
-                Index = i + k * MyAudioClip.samples;
-                if (Index < MyAudioClip.samples)
+                Index = i * MyAudioClip.channels + k;
+                if (Index < SampleData.Length)
                 {
                     AudioSamplesTemp[i].Re += SampleData[Index];
                 }
