@@ -306,9 +306,9 @@ public class Challenge_FightsScreen : PopupMessageScreen, IScreen
                 Globals.GenerateElementalParts(ref info3D, oppElemntType, ft.m_OppoData.m_noOfElemetalPart, ft.m_OppoData.m_partCatagory);
         }
 
-        // This reads CustomRobotData.CustomRobotTier, which is only assigned in the m_BodyPartsOf
-        // branch above. The other branch sets CustomRobotData to null.
-        oppRobo.SetOverriddenAPS(oppAPS, (int)(oppRobo.CustomRobotData.CustomRobotTier));
+        // CustomRobotData.CustomRobotTier is only assigned in the m_BodyPartsOf branch above. The
+        // other branch sets CustomRobotData to null, so the robot keeps its own tier there.
+        oppRobo.SetOverriddenAPS(oppAPS, (oppRobo.CustomRobotData != null) ? (int)(oppRobo.CustomRobotData.CustomRobotTier) : oppRobo.MyTier);
         Globals.opponentRobot = oppRobo;
     }
 
