@@ -1217,7 +1217,7 @@ public class Challenge_RewardScreen : PopupMessageScreen, IScreen
 		case Ch_FtRw_Const.RW_USE_SP_X_OPPO_HP_Y:
 		{string[] a = Globals.Split(m_Val, '-', false);
 			RobotFightAnalysis oRobot = FightAnalysisData.Instance.m_objUserRobotAnalysisData;
-			RobotFightAnalysis oRobotData = FightAnalysisData.Instance.m_objUserRobotAnalysisData;
+			RobotFightAnalysis oRobotData = FightAnalysisData.Instance.m_objOpponentRobotAnalysisData;
 			// Example: MaxHealth 1000 and a value of 2-30 give a threshold of 300. Special move 2,
 			// the 1-based index 1, must have been used while the tracked HP was below 300.
 			int percValue = (int)(oRobotData.MaxHealth* Globals.ConvertToInt(a[1])/100.0f);
