@@ -769,9 +769,9 @@ public class ChallengesInfo
                 aTxt = String.Format(aTxt, values[0], values[1], values[2]);
                 break;
             case 4:
-                // With four parts, the third part (values[2]) is not passed to the format, so {2}
-                // gets values[3].
-                aTxt = String.Format(aTxt, values[0], values[1], values[3]);
+                // With four parts, each part fills the placeholder of the same index, so {2}
+                // gets values[2] and {3} gets values[3].
+                aTxt = String.Format(aTxt, values[0], values[1], values[2], values[3]);
                 break;
         }
 
