@@ -69,8 +69,9 @@ public class ChallengesRGA
         ChCategory zone = ChallengesInfo.Instance.GetChCategories()[ChStaticData.m_CHCatSelected];
         ChChallenge challenge = zone.GetChallenge(ChStaticData.m_CHSelectedChKey);
         ChFight fight = challenge.GetAllFights()[ChStaticData.m_CHFtSelected];
-        // Only the first condition is reported; a challenge with no conditions fails here.
-        ChChallenge.CondData condData = challenge.GetAllConds()[0];
+        // Only the first condition is reported; a challenge with no conditions reports none.
+        List<ChChallenge.CondData> allConds = challenge.GetAllConds();
+        ChChallenge.CondData condData = allConds.Count > 0 ? allConds[0] : default(ChChallenge.CondData);
 
         switch (sEventName)
         {
@@ -102,6 +103,7 @@ public class ChallengesRGA
                     sDimZ = "R" + tierIndex.ToString();
                     sDimA = GetPlayerRobotNameForRGA();
 
+                    if (allConds.Count > 0)
                     switch (condData.m_Cond)
                     {
                         case Ch_Cond_Const.CC_REQ_ROBO:
@@ -249,28 +251,39 @@ public class ChallengesRGA
                     sDimX = challenge.m_Key + "_" + ChStaticData.m_CHFtSelected;
                     sDimY = GetPlayerRobotNameForRGA();
                     sDimZ = GetOppoRobotName();
-                    // Assumes every fight has at least three rewards. "_C" marks a reward already
-                    // won and "_NC" one not yet won.
-                    string condition = fight.GetAllRewards()[0].m_Cond.ToString();
-                    if (ChPrefs.HasPlayerWonRewardFor(challenge.m_Key, ChStaticData.m_CHFtSelected, 0))
-                        condition += "_C";
-                    else
-                        condition += "_NC";
-                    sDimA = condition;
+                    // Up to three rewards are reported; missing ones leave their slot empty. "_C"
+                    // marks a reward already won and "_NC" one not yet won.
+                    List<ChFight.RewardData> statusRewards = fight.GetAllRewards();
+                    string condition;
+                    if (statusRewards.Count > 0)
+                    {
+                        condition = statusRewards[0].m_Cond.ToString();
+                        if (ChPrefs.HasPlayerWonRewardFor(challenge.m_Key, ChStaticData.m_CHFtSelected, 0))
+                            condition += "_C";
+                        else
+                            condition += "_NC";
+                        sDimA = condition;
+                    }
 
-                    condition = fight.GetAllRewards()[1].m_Cond.ToString();
-                    if (ChPrefs.HasPlayerWonRewardFor(challenge.m_Key, ChStaticData.m_CHFtSelected, 1))
-                        condition += "_C";
-                    else
-                        condition += "_NC";
-                    sDimB = condition;
+                    if (statusRewards.Count > 1)
+                    {
+                        condition = statusRewards[1].m_Cond.ToString();
+                        if (ChPrefs.HasPlayerWonRewardFor(challenge.m_Key, ChStaticData.m_CHFtSelected, 1))
+                            condition += "_C";
+                        else
+                            condition += "_NC";
+                        sDimB = condition;
+                    }
 
-                    condition = fight.GetAllRewards()[2].m_Cond.ToString();
-                    if (ChPrefs.HasPlayerWonRewardFor(challenge.m_Key, ChStaticData.m_CHFtSelected, 2))
-                        condition += "_C";
-                    else
-                        condition += "_NC";
-                    sDimC = condition;
+                    if (statusRewards.Count > 2)
+                    {
+                        condition = statusRewards[2].m_Cond.ToString();
+                        if (ChPrefs.HasPlayerWonRewardFor(challenge.m_Key, ChStaticData.m_CHFtSelected, 2))
+                            condition += "_C";
+                        else
+                            condition += "_NC";
+                        sDimC = condition;
+                    }
 
                     sDimE = MatchResult();
                     break;
