@@ -18,6 +18,8 @@ public class ChallengesScreen : PopupMessageScreen, IScreen
 	private Transform m_Tut;
 	private Transform t_tut_gr;
     private Transform t_tut_intro;
+    private Vector3 m_RBBasePos;
+    private bool m_RBBaseSaved = false;
 	private eTUTORIAL_STEPS eTutorialStatus = eTUTORIAL_STEPS.eGRAND_REWARD;
     private MainController m_objMainControllerHandle;
     private bool m_CompatibleRobot = false;
@@ -96,10 +98,16 @@ public class ChallengesScreen : PopupMessageScreen, IScreen
     bool SetupTutorial(int i=0)
 	{
 		eTutorialStatus += i;
+		if (!m_RBBaseSaved)
+		{
+			m_RBBasePos = m_RB.localPosition;
+			m_RBBaseSaved = true;
+		}
 		if (eTutorialStatus >= eTUTORIAL_STEPS.eOVER)
 		{
 			m_Tut.gameObject.SetActive(false);
             Utility.UnhideTransform(transGoBtn, 0.0f);
+			m_RB.localPosition = m_RBBasePos;
 			return false;
 		}
 
@@ -110,9 +118,9 @@ public class ChallengesScreen : PopupMessageScreen, IScreen
 		t_tut_gr.gameObject.SetActive (false);
         t_tut_intro.gameObject.SetActive(false);
 
-        // The right panel is pushed back 50 units while the overlay shows. The green step moves it
-        // forward again, so the net offset depends on which step ends up displayed.
-        m_RB.localPosition = new Vector3(m_RB.localPosition.x, m_RB.localPosition.y, m_RB.localPosition.z - 50.0f);
+        // The right panel is pushed back 50 units from its saved depth while the overlay shows. The
+        // green step moves it forward again, so the net offset depends on which step ends up displayed.
+        m_RB.localPosition = new Vector3(m_RB.localPosition.x, m_RB.localPosition.y, m_RBBasePos.z - 50.0f);
 
         m_objMainControllerHandle.obj_FadeSystem.BeOpaque(Utility.FindTransform(m_Tut, "tap_to_continue"), 0,0,null);
 
@@ -766,6 +774,10 @@ public class ChallengesScreen : PopupMessageScreen, IScreen
                     }
                     break;
             }
+        }
+        if (eTutorialStatus == eTUTORIAL_STEPS.eCH_INTRO_RED)
+        {
+            SetupTutorial();
         }
         ChallengesRGA.SendRGA("Challenges_Action", "Equip");
     }
