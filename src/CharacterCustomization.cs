@@ -455,7 +455,7 @@ public class CharacterCustomization : MonoBehaviour {
         for (int i = 4; i < lines.Length; i++)      //first 4 rows are dummy data
         {
             if (lines[i].Trim() == "#EOF")
-                return;
+                break;
             if (lines[i].Trim() == string.Empty)
                 continue;
             if (lines[i].Trim() == "#")
