@@ -115,6 +115,9 @@ public class CloudServer : MonoBehaviour {
 
         // Reports 1 when the response text contains "404" and 2 otherwise, even after a timeout,
         // so a timed-out request still yields 2 with whatever text is there.
+        if (isDataAvailable && !string.IsNullOrEmpty(www.error))
+            isDataAvailable = false;
+
         if (progressionLevelCallback != null)
             progressionLevelCallback( isDataAvailable, www.text.Contains("404") ? 1 : 2, www.text);
 
@@ -168,13 +171,16 @@ public class CloudServer : MonoBehaviour {
             
             yield return null;
             
-            // Success here only means the request finished within 15 s; the response content is
-            // not checked.
+            // Success here only means the request finished within 15 s without a request error;
+            // the response content is not checked.
             if(Time.time - fStartTime > 15) {
                 isSuccess = false;
                 break;
             }
         }
+
+        if (isSuccess && !string.IsNullOrEmpty(www.error))
+            isSuccess = false;
 
         if (uploadProgressionCallback != null)
             uploadProgressionCallback(isSuccess);
