@@ -86,9 +86,9 @@ public class ColorProperties
                     for (int i = 0; i < 3; i++)
                     {
                         MaterialPropertyValues objpropValues = new MaterialPropertyValues();
-                        objpropValues.glossiness = System.Convert.ToSingle(values[index++]);
-                        objpropValues.shinness = System.Convert.ToSingle(values[index++]);
-                        objpropValues.reflect_value = System.Convert.ToSingle(values[index++]);
+                        objpropValues.glossiness = System.Convert.ToSingle(values[index++], System.Globalization.CultureInfo.InvariantCulture);
+                        objpropValues.shinness = System.Convert.ToSingle(values[index++], System.Globalization.CultureInfo.InvariantCulture);
+                        objpropValues.reflect_value = System.Convert.ToSingle(values[index++], System.Globalization.CultureInfo.InvariantCulture);
                         objmaterialtype.m_listMaterialpropertyValues.Add(objpropValues);
                     }
 
