@@ -428,10 +428,10 @@ public class Console : MonoBehaviour
 				break;
 		}
 
-		// Practice is checked first. While it stays ticked it writes difficulty 1 and clears Hard,
-		// so at most one mode remains set after this pass.
+		// Practice is checked first. When it is ticked over difficulty 0 it writes difficulty 1 and
+		// clears Hard, so at most one mode remains set after this pass.
 		bPracticeAI = GUI.Toggle(PracticeModeTogglePos, bPracticeAI, "Practice Mode", MetalGUISkin.toggle);
-		if (bPracticeAI) {
+		if (bPracticeAI && AI.GetDifficulty() == 0) {
 			// The controller gets difficulty 1 here, while the read switch above has no case for 1
 			// and shows any non-zero value as Practice.
 			AI.SetDiffculty(1);
