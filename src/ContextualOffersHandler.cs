@@ -908,7 +908,7 @@ public class ContextualOffersHandler
 			
 			case eConditionType.BOUGHT_LEGEND :
 					// first purchase ... check for the robot in the condition...
-					if( SecureData.UserData.Instance.SelectedRobot.RobotName == obj.m_sPrimaryParam.Trim().ToLower() )
+					if( SecureData.UserData.Instance.SelectedRobot.RobotName == sCParam.Trim().ToLower() )
 					{
 						return true;
 					}
