@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Lazily created singleton that parses the control layout file once and maps each button
@@ -40,14 +41,14 @@ public class ControlConfigInfo
             string[] strSP      = strData[5].Trim().Split(';');
             string[] strBuff    = strData[6].Trim().Split(';');
         
-            // Convert.ToSingle uses the current culture, so in locales with a comma decimal
-            // separator "0.5" parses differently.
-            ControlPos AnalogPos    = new ControlPos( Convert.ToSingle( strAnalog[0].Trim() ) , Convert.ToSingle( strAnalog[1].Trim() ) );
-            ControlPos LPPos        = new ControlPos( Convert.ToSingle( strLP[0].Trim() )     , Convert.ToSingle( strLP[1].Trim() ) );
-            ControlPos HPPos        = new ControlPos( Convert.ToSingle( strHP[0].Trim() )     , Convert.ToSingle( strHP[1].Trim() ) );
-            ControlPos BlockPos     = new ControlPos( Convert.ToSingle( strBlock[0].Trim() )  , Convert.ToSingle( strBlock[1].Trim() ) );
-            ControlPos SPPos        = new ControlPos( Convert.ToSingle( strSP[0].Trim() )     , Convert.ToSingle( strSP[1].Trim() ) );
-            ControlPos BuffPos      = new ControlPos( Convert.ToSingle( strBuff[0].Trim() )     , Convert.ToSingle( strBuff[1].Trim() ) );
+            // Coordinates are parsed with the invariant culture, so "0.5" reads the same in every
+            // locale.
+            ControlPos AnalogPos    = new ControlPos( Convert.ToSingle( strAnalog[0].Trim(), CultureInfo.InvariantCulture ) , Convert.ToSingle( strAnalog[1].Trim(), CultureInfo.InvariantCulture ) );
+            ControlPos LPPos        = new ControlPos( Convert.ToSingle( strLP[0].Trim(), CultureInfo.InvariantCulture )     , Convert.ToSingle( strLP[1].Trim(), CultureInfo.InvariantCulture ) );
+            ControlPos HPPos        = new ControlPos( Convert.ToSingle( strHP[0].Trim(), CultureInfo.InvariantCulture )     , Convert.ToSingle( strHP[1].Trim(), CultureInfo.InvariantCulture ) );
+            ControlPos BlockPos     = new ControlPos( Convert.ToSingle( strBlock[0].Trim(), CultureInfo.InvariantCulture )  , Convert.ToSingle( strBlock[1].Trim(), CultureInfo.InvariantCulture ) );
+            ControlPos SPPos        = new ControlPos( Convert.ToSingle( strSP[0].Trim(), CultureInfo.InvariantCulture )     , Convert.ToSingle( strSP[1].Trim(), CultureInfo.InvariantCulture ) );
+            ControlPos BuffPos      = new ControlPos( Convert.ToSingle( strBuff[0].Trim(), CultureInfo.InvariantCulture )     , Convert.ToSingle( strBuff[1].Trim(), CultureInfo.InvariantCulture ) );
 
             // Add throws on a duplicate config name, so each configuration may appear only once in
             // the file.
