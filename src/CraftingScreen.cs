@@ -501,6 +501,12 @@ public class CraftingScreen : PopupMessageScreen, IScreen
     /// <param name="bShow3d">show info or 3d</param>
     private void UpdatePartDetails(bool bShow3d = true)
     {
+        // No robot is selected yet while the screen is being reset, so there is nothing to show.
+        if (string.IsNullOrEmpty(m_sSelRobot))
+        {
+            return;
+        }
+
         m_txtPartCore.Text = m_sSelRobot.ToUpper();
 
         // ELEMENTAL lookups ignore the element, so all four elements share one part record and one
