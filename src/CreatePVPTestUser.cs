@@ -163,6 +163,7 @@ public class CreatePVPTestUser : MonoBehaviour
 			if(bIsLeagueSelected)
 			{
 				LeagueList = null;
+				bIsLeagueSelected = false;
 			}
         }
 	}
@@ -545,7 +546,8 @@ public class CreatePVPTestUser : MonoBehaviour
 							userInfoWithScore tmp = new userInfoWithScore();
 							// Field 29 is the score reported as from_score when this bot's winning
 							// session is sent.
-							tmp.iScore = System.Convert.ToInt32(parameters[29].Trim());
+							if(parameters.Length >= 30)
+								tmp.iScore = System.Convert.ToInt32(parameters[29].Trim());
 							tmp.userObj = user;
 							userInfo.Add(tmp);
 				    	}
