@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 using ZalreLia;
 using ZalreLia.Utilities;
 
@@ -72,9 +73,9 @@ public class CriticalDamageSystem
 			cItem.m_MinRank = Convert.ToInt32(strRankDiff[0].ToString().Trim());
 			cItem.m_MaxRank = Convert.ToInt32(strRankDiff[1].ToString().Trim());
 
-			cItem.m_DamageInPercentPL = (float)Convert.ToDouble(rowValues[1].ToString().Trim());
+			cItem.m_DamageInPercentPL = (float)Convert.ToDouble(rowValues[1].ToString().Trim(), CultureInfo.InvariantCulture);
 			cItem.m_ProbabilityPL = Convert.ToInt32(rowValues[2].ToString().Trim());
-			cItem.m_DamageInPercentAI = (float)Convert.ToDouble(rowValues[3].ToString().Trim());
+			cItem.m_DamageInPercentAI = (float)Convert.ToDouble(rowValues[3].ToString().Trim(), CultureInfo.InvariantCulture);
 			cItem.m_ProbabilityAI = Convert.ToInt32(rowValues[4].ToString().Trim());
 
 			m_CriticalDamageDataList.Add(cItem);
