@@ -225,20 +225,20 @@ public class CrowdSFXManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns at most one finished source per call, because removing from the list while iterating
-    /// it must be followed by an immediate break.
+    /// Returns every finished source to the inactive pool; the list is walked backwards so that
+    /// removing entries while iterating is safe.
     /// </summary>
     private void MoveToDeactivePool()
     {
-        foreach (GameObject sound in activePool)
+        for (int i = activePool.Count - 1; i >= 0; i--)
         {
+            GameObject sound = activePool[i];
             AudioSource ds = sound.GetComponent<AudioSource>();
                 if (!ds.isPlaying)
                 {
                     sound.SetActive(false);
                     deactivePool.Add(sound);
-                    activePool.Remove(sound); 
-                    break;
+                    activePool.RemoveAt(i); 
                 }
         }
     }
