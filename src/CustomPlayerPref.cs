@@ -415,7 +415,7 @@ public class CustomPlayerPref {
 		foreach (string key in lstPrefFloatKeys)
 		{
 			json.Append("{");
-			json.AppendFormat("\"Key\":\"{0}\", \"Value\":{1}",key, GetFloat(key));					
+			json.AppendFormat("\"Key\":\"{0}\", \"Value\":{1}",key, GetFloat(key).ToString(System.Globalization.CultureInfo.InvariantCulture));					
 			json.Append("}");
 			curIndex++;
 			
@@ -428,9 +428,7 @@ public class CustomPlayerPref {
 		foreach (string key in lstPrefStringKeys)
 		{
 			json.Append("{");
-			// Keys and string values are inserted as-is with no escaping, so a quote or backslash
-			// in them makes the output invalid JSON.
-			json.AppendFormat("\"Key\":\"{0}\", \"Value\":\"{1}\"",key, GetString(key));					
+			json.AppendFormat("\"Key\":\"{0}\", \"Value\":\"{1}\"",EscapeJsonString(key), EscapeJsonString(GetString(key)));					
 			json.Append("}");
 			curIndex++;
 			
@@ -441,6 +439,13 @@ public class CustomPlayerPref {
 		json.Append("]}");
 		
 		return json.ToString();
+	}
+
+	private static string EscapeJsonString(string s)
+	{
+		if (s == null)
+			return string.Empty;
+		return s.Replace("\\", "\\\\").Replace("\"", "\\\"");
 	}
 
 	public static bool LoadPlayerPrefFromJSON(string json)
