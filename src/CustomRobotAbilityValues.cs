@@ -51,21 +51,21 @@ public class CustomRobotAbilityValues
                     // Columns 1 to 5 map to array slots 0 to 4, so each line needs six comma
                     // fields or indexing throws.
                     for (int iIndex = 1; iIndex < 6; iIndex ++) {
-                        m_IncreasedHP[iIndex-1] = System.Convert.ToSingle (strArrSplitValues [iIndex].Trim ());
+                        m_IncreasedHP[iIndex-1] = System.Convert.ToSingle (strArrSplitValues [iIndex].Trim (), System.Globalization.CultureInfo.InvariantCulture);
                     }
 
                     break;
 
                 case eRobotAbility.Custom_Increased_Damage:
                     for (int iIndex = 1; iIndex < 6; iIndex ++) {
-                        m_IncreasedDamage[iIndex-1] = System.Convert.ToSingle (strArrSplitValues [iIndex].Trim ());
+                        m_IncreasedDamage[iIndex-1] = System.Convert.ToSingle (strArrSplitValues [iIndex].Trim (), System.Globalization.CultureInfo.InvariantCulture);
                     }
 
                     break;
 
                 case eRobotAbility.Custom_Increased_SP_Damage:
                     for (int iIndex = 1; iIndex < 6; iIndex ++) {
-                        m_IncreasedSPDamage[iIndex-1] = System.Convert.ToSingle (strArrSplitValues [iIndex].Trim ());
+                        m_IncreasedSPDamage[iIndex-1] = System.Convert.ToSingle (strArrSplitValues [iIndex].Trim (), System.Globalization.CultureInfo.InvariantCulture);
                     }
 
                     break;
