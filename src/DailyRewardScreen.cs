@@ -28,6 +28,7 @@ public class DailyRewardScreen : PopupMessageScreen, IScreen
 	private Transform m_transWaitinPopup			= null;
 	
 	private UIButton m_objCollect					= null;
+	private bool m_bIsCollecting					= false;
 	
 	private UIScrollList m_objDailyRewardsScrollList = null;
 	
@@ -288,6 +289,7 @@ public class DailyRewardScreen : PopupMessageScreen, IScreen
 			ReadDataFromTextFile();
 				
 		m_iTodaysRewardIndex = iTotalRewardsCollected + 1;	
+		m_bIsCollecting = false;
 			
 		DisplayLocalizedText();
 		m_objDailyRewardsScrollList.ClearList(true);
@@ -619,6 +621,9 @@ public class DailyRewardScreen : PopupMessageScreen, IScreen
 	
 	public void CollectReward(IUIObject obj)
 	{				
+		if(m_bIsCollecting)
+			return;
+		m_bIsCollecting = true;
 		BaseScreen.SoundMangerHandle.PlaySound(SoundEffect.Button_Tap);
 		StopCoroutine("animate");
 		StartCoroutine("animate_collection");
