@@ -128,7 +128,8 @@ public class DealerCameraController : SwipeController {
 
 			// With no input only drag acts: at 60 fps with drag 0.4, the horizontal speed loses
 			// about 0.67% of itself each frame.
-			m_fAngularSpeedHorz -= m_fDragCoeff_Horz*m_fAngularSpeedHorz*Time.deltaTime;
+			if( Mathf.Abs(m_fAngularSpeedHorz) > m_fMinAngularSpeedHorz )
+				m_fAngularSpeedHorz -= m_fDragCoeff_Horz*m_fAngularSpeedHorz*Time.deltaTime;
 			m_fAngularSpeedVert -= m_fDragCoeff_Vert*m_fAngularSpeedVert*Time.deltaTime;
 
 			// Check for limiting lower and upper bounds for Horizontal movement.
