@@ -87,7 +87,7 @@ public class DynamicVFX : MonoBehaviour {
         {
             foreach (ParticleSystem child in particleVFX[a_iCount].particleSystems)
             {
-                child.enableEmission = a_bEnable;
+                if (child != null) child.enableEmission = a_bEnable;
             }
         }
     }
