@@ -264,8 +264,6 @@ public class ElementalEffects : MonoBehaviour
                     }
                     tempMat.DisableKeyword("OUTLINE_OVERLAY");
                     tempMat.EnableKeyword("TRANSITION_OVERLAY");
-                    // All coroutines started here share m_fAlpha, so each frame it drops once per
-                    // renderer; with three renderers the fade runs about three times faster.
                     m_fAlpha = 1.0f;
                     tempMat.SetFloat("_TransitionAmt", 1.0f);
                 }
@@ -275,21 +273,21 @@ public class ElementalEffects : MonoBehaviour
     }
 
     /// <summary>
-    /// Lowers _TransitionAmt by 1.5 per second, clamped at 0; a single coroutine alone finishes in
-    /// about 0.67 s.
+    /// Lowers _TransitionAmt by 1.5 per second, clamped at 0; it finishes in about 0.67 s.
     /// </summary>
     IEnumerator TransformCoroutine(Material[] tempMats)
     {
-        while (m_fAlpha > 0.0f) //Fade out
+        float fAlpha = 1.0f;
+        while (fAlpha > 0.0f) //Fade out
         {
-            m_fAlpha -= Time.deltaTime * 1.5f;
-            if (m_fAlpha <= 0.0f)
+            fAlpha -= Time.deltaTime * 1.5f;
+            if (fAlpha <= 0.0f)
             {
-                m_fAlpha = 0.0f;
+                fAlpha = 0.0f;
             }
             for (var i = 0; i < tempMats.Length; i++)
             {
-                tempMats[i].SetFloat("_TransitionAmt", m_fAlpha);
+                tempMats[i].SetFloat("_TransitionAmt", fAlpha);
             }
             yield return new WaitForEndOfFrame();
         }
