@@ -33,6 +33,7 @@ public class FadeInOut : MonoBehaviour {
 	void Start () 
 	{	
 		m_objFadeButton = transform.GetComponent<UIButton>();
+		if(bIsFadeIn || bIsFadeOut) return;
 		m_falphaVal = 1f;
 		// Only alpha is replaced; the button's own RGB is read back each time so tint changes made
 		// elsewhere are kept.
