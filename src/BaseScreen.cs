@@ -186,7 +186,7 @@ public class BaseScreen : MonoBehaviour
         ChangSpriteTextObject();
     }
 
-    void OnDestroy()
+    protected virtual void OnDestroy()
     {
         m_lstScreens.Remove(gameObject.name);
     }

@@ -51,8 +51,14 @@ public class FreeCoinPopup : PopupMessageScreen, IScreen
 		GetAllHandler();
 
 		// Subscribed once in Start, so credits can arrive while the popup is hidden; this handler
-		// is never removed here.
+		// is removed in OnDestroy.
 		IronSourceEvents.onOfferwallAdCreditedEvent += OfferwallAdCreditedEvent;
+	}
+
+	protected override void OnDestroy()
+	{
+		base.OnDestroy();
+		IronSourceEvents.onOfferwallAdCreditedEvent -= OfferwallAdCreditedEvent;
 	}
 
     // Update is called once per frame
