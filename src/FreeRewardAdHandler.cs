@@ -286,7 +286,9 @@ public class FreeRewardAdHandler : PopupMessageScreen
 	{
 		SoundMangerHandle.PlaySound (SoundEffect.Button_Tap);	
 		ClosePopUpMessage();
-		getMusicController().Resume();
+		MusicController mc = getMusicController();
+		if (mc != null)
+			mc.Resume();
 	}
 	#endregion
 
