@@ -177,8 +177,7 @@ public class FreeSparring
 
 
     /// <summary>
-    /// The name search only picks the index for the non-custom branch; if the name is not found,
-    /// index equals the list count and the lookup there throws.
+    /// If the name is not found, index equals the list count and the type lookup throws.
     /// </summary>
     public RobotInfo GetOpponentRobot(int aSelectedTier ,string RobotName, eFreeSparringDifficulty difficulty)
     {
@@ -195,11 +194,10 @@ public class FreeSparring
         RobotInfo aOpponetRobot;
 
 
-        // The custom-robot check is indexed by the selected career difficulty, not by the found
-        // robot, so the types list needs at least that many entries.
-        if (Globals.StartsWith(m_RobotsTypeInThisTier[(int)CareerScreen.eSelDifficulty],"CR"))
+        // The custom-robot check is indexed by the found robot's position in the names list.
+        if (Globals.StartsWith(m_RobotsTypeInThisTier[index],"CR"))
         {
-            aOpponetRobot = Globals.GenerateCustomRobot(aSelectedTier, m_RobotsTypeInThisTier[(int)CareerScreen.eSelDifficulty], eLeague.NONE);
+            aOpponetRobot = Globals.GenerateCustomRobot(aSelectedTier, m_RobotsTypeInThisTier[index], eLeague.NONE);
 
             // Custom robots get their stats, special level and ability from the difficulty's data
             // line, overriding what generation produced.
