@@ -38,7 +38,7 @@ public class GameControllerHelpScreen : BaseScreen
 		m_transGCHelpPopUp = Utility.FindTransform(this.transform, "gcHelpPopUpScreen");
 		m_objPopUpCloseBtn = Utility.FindTransform(this.transform, "popup_close_btn").GetComponent<UIButton>();
 		m_objtxtGCHelpHeader = Utility.FindTransform(this.transform, "gc_help_header").GetComponent<SpriteText>();
-		// The in-game menu may be absent; the close callback then fails when it starts the
+		// The in-game menu may be absent; the close callback then skips starting the
 		// countdown.
 		GameObject objIG = GameObject.Find("ingame_menu");
 		if (objIG != null)
@@ -93,7 +93,10 @@ public class GameControllerHelpScreen : BaseScreen
 		// acts here.
 		if(obj.name == m_objPopUpCloseBtn.name)
 		{
-			m_objIGController.m_objInitGame.StartCountDown();
+			if (m_objIGController != null)
+			{
+				m_objIGController.m_objInitGame.StartCountDown();
+			}
 			this.HideScreen();
 		}
 	}
