@@ -271,6 +271,7 @@ public class GlowingButton : MonoBehaviour
 		// Resets the factor and applies a static look at once; the pulse picks up from here on the
 		// next Update while enable is true.
 		enable = val;
+		CertianTime = false;
 		
 		// Factor is based upon Max_val
 		factor = max_val;
