@@ -1380,7 +1380,7 @@ public class HUDScreen : BaseScreen , IScreen {
 
                     }
 
-                    for (int i = 1; i < playerCooldownProgress.Length; i++)
+                    for (int i = 0; i < playerCooldownProgress.Length; i++)
                     {
                         playerCooldownProgress[i].gameObject.SetActive(!playerTeamList[i].m_acRobot.HealthSystemReference.WillDie());
                     }
