@@ -177,7 +177,7 @@ public partial class InAppController
 		
 		m_camGarage.enabled = false;
 		
-		m_camGarage.enabled = false;
+		m_camOther.enabled = false;
 	}
 	
 	private void ActivateGarageCam ()
@@ -189,7 +189,7 @@ public partial class InAppController
 		m_camRobotDealer.enabled = false;
 
 		m_camGarage.enabled = true;
-		m_camGarage.enabled = false;
+		m_camOther.enabled = false;
 	}
 	
 	private void ActivateOtherCam ()
@@ -201,7 +201,7 @@ public partial class InAppController
 		m_camRobotDealer.enabled = false;
 		m_camGarage.enabled = false;
 		
-		m_camGarage.enabled = true;
+		m_camOther.enabled = true;
 	}
 	
 	private void InitScreen()
@@ -222,8 +222,8 @@ public partial class InAppController
 	
 	private void Update ()
 	{
-		// Holding Space deletes all saved game data, on every frame the key is down.
-		if (Input.GetKey(KeyCode.Space))
+		// In debug builds, pressing Space deletes all saved game data.
+		if (Debug.isDebugBuild && Input.GetKeyDown(KeyCode.Space))
 		{
 			if(Debug.isDebugBuild)
 			{
