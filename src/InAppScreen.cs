@@ -79,8 +79,13 @@ public class InAppScreen : PopupMessageScreen, IScreen
 		// InitScreen is delayed so the screen hierarchy and the purchase objects found above are
 		// ready before the lists are built.
 		Invoke( "InitScreen", 0.15f );
-		// This handler is added on every Start and never removed in this class.
+		// This handler is added on every Start and removed in OnDestroy.
 		IronSourceEvents.onOfferwallAdCreditedEvent += OfferwallAdCreditedEvent;
+	}
+	protected override void OnDestroy()
+	{
+		base.OnDestroy();
+		IronSourceEvents.onOfferwallAdCreditedEvent -= OfferwallAdCreditedEvent;
 	}
 	void SetCashTimerText(SecureData.InAppData.CashData m_item, int index)
 	{
