@@ -109,7 +109,8 @@ public class InBoxScreen : PopupMessageScreen, IScreen
 		if(Utility.CheckInternetConnection() == true)
 		{
 			InitializeInboxSystem();	
-			ShowNoRewardPopUp();//if no reward
+			if(m_rewardList != null)
+				ShowNoRewardPopUp();//if no reward
 		} 
 		else if(m_objPVPController == null)
 		{
@@ -203,7 +204,7 @@ public class InBoxScreen : PopupMessageScreen, IScreen
 	
 	public void CollectAllReward(Reward rwd, int index)
 	{
-		if(rwd != null && !rwd.IsExpired)
+		if(rwd != null && !rwd.IsExpired && m_collectedRewards.Add(rwd))
 		{
 			Hashtable rewardTable = MiniJSON.MiniJSON.jsonDecode(rwd.RewardData) as Hashtable;
 			Hashtable inboxReward = rewardTable["REWARD"] as Hashtable;
@@ -250,7 +251,7 @@ public class InBoxScreen : PopupMessageScreen, IScreen
 	public void CollectSingleReward(int index)
 	{
 		Reward rwd = GetReward(index);
-		if(rwd != null && !rwd.IsExpired)
+		if(rwd != null && !rwd.IsExpired && m_collectedRewards.Add(rwd))
 		{
 			Hashtable rewardTable = MiniJSON.MiniJSON.jsonDecode(rwd.RewardData) as Hashtable;
 			Hashtable inboxReward = rewardTable["REWARD"] as Hashtable;
@@ -746,7 +747,7 @@ public class InBoxScreen : PopupMessageScreen, IScreen
 		else
 		{
 			ClosePopUpMessage();
-			if(Globals.bIsRobotDuplicated == true)
+			if(Globals.bIsRobotDuplicated == true && m_objMainControllerHandle != null)
 			{
 				m_objMainControllerHandle.ShowCustomPopUp(ePopupType.ROBOT_DUPLICATION_POPUP);
 			}
@@ -903,6 +904,10 @@ public class InBoxScreen : PopupMessageScreen, IScreen
 					// The row is looked up by the name CreateRewardList gives it,
 					// "inboxachicontainer" plus the reward index, so the two must stay in step.
 					Transform temp_rewardlistscreen = Utility.FindTransform(m_ObjInboxAchList.transform,"inboxachicontainer"+i);
+					if(temp_rewardlistscreen == null)
+					{
+						continue;
+					}
 	
 					
 					SpriteText timeTxt = Utility.FindTransform(temp_rewardlistscreen, "time_txt").GetComponent<SpriteText>();
@@ -977,7 +982,7 @@ public class InBoxScreen : PopupMessageScreen, IScreen
             {
                 ShowPopUpMessage(NotifyPopUp.NOTIFY_OK, GetValueText("dup_multiple_robot_header_text"),GetValueText("dup_multiple_robot_desc_text"), null, CallbackOKpopup);
             }
-            else
+            else if (m_objMainControllerHandle != null)
             {
                 m_objMainControllerHandle.ShowCustomPopUp(ePopupType.ROBOT_DUPLICATION_POPUP);
             }
@@ -1043,5 +1048,6 @@ public class InBoxScreen : PopupMessageScreen, IScreen
 	
 	
 	public int iRobotDupCount = 0;
+	private HashSet<Reward> m_collectedRewards = new HashSet<Reward>();
 
 }
