@@ -1371,7 +1371,7 @@ public class InGameController : MonoBehaviour
 		string l_stSoundFolder = "robots_ab/" + l_stRobot + "/sound/sfx/wrb_sfx_" + l_stRobot + "_movement_left";
 		// If the robot's movement sound file is not found at that relative path, the common
 		// movement sounds are used instead.
-		if (System.IO.File.Exists(l_stSoundFolder) == false)
+		if (AssetBundles.LoadResource(l_stSoundFolder) == null)
 			l_stRobot = "common";
 
 		if (l_stRobot == "common")
@@ -1394,7 +1394,7 @@ public class InGameController : MonoBehaviour
 
 		l_stRobot = opponent_robot;
 		l_stSoundFolder = "robots_ab/" + l_stRobot + "/sound/sfx/wrb_sfx_" + l_stRobot + "_movement_left";
-		if (System.IO.File.Exists(l_stSoundFolder) == false)
+		if (AssetBundles.LoadResource(l_stSoundFolder) == null)
 			l_stRobot = "common";
 
 		if (l_stRobot == "common")
