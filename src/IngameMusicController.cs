@@ -85,6 +85,7 @@ public class IngameMusicController : MonoBehaviour
 	public void FadeOutToStop()
 	{
 		FadeOut = true;
+		fadeFactor = vol/fadeTime;
 	}
 	
 	void AdjustVolume()
@@ -139,6 +140,8 @@ public class IngameMusicController : MonoBehaviour
 		// Crossfade: the old track fades out while the new one starts at once at full volume.
 		if(IsPlaying(currentAudioSource))
 		{
+			if(nextAudioSource != eIngameMusicType.NONE && nextAudioSource != index)
+				AudioSourcePool[(int)nextAudioSource].Stop();
 			nextAudioSource =  index;
 			FadeOut = true;
 			// Volume units per second for the fade-out to finish in fadeTime. Example: 1 / 0.5 = 2
