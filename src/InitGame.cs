@@ -845,9 +845,10 @@ public class InitGame : MonoBehaviour
         }
 
         // Exclusive player robots in tournament Asura fights face an element-specific opponent in
-        // tiers 3 and 4. In any other tier no opponent config is created in this branch.
+        // tiers 3 and 4. Other tiers use the usual opponent config below.
         if (FightAnalysisData.Instance.FightModePlayed == eGameModes.TOURNAMENT && !Globals.playerRobot.IsCustomRobot
-            && Globals.IsExclusiveRobot(Globals.playerRobot.RobotName) && Tournament.Instance.IsItAsuraFight())
+            && Globals.IsExclusiveRobot(Globals.playerRobot.RobotName) && Tournament.Instance.IsItAsuraFight()
+            && (Tournament.Instance.SelectedTier == 3 || Tournament.Instance.SelectedTier == 4))
         {
             if (Tournament.Instance.SelectedTier == 3)
             {
@@ -949,13 +950,13 @@ public class InitGame : MonoBehaviour
                 // When both robots have the same name, one line sets both sizes.
                 if (character_capsule_size1[0] == m_objPlayerRobotConfig.Robot_Name)
                 {
-                    pRadius = System.Convert.ToSingle(character_capsule_size1[1]);
-                    pHeight = System.Convert.ToSingle(character_capsule_size1[2]);
+                    pRadius = System.Convert.ToSingle(character_capsule_size1[1], System.Globalization.CultureInfo.InvariantCulture);
+                    pHeight = System.Convert.ToSingle(character_capsule_size1[2], System.Globalization.CultureInfo.InvariantCulture);
                 }
                 if (character_capsule_size1[0] == m_objOpponentRobotConfig.Robot_Name)
                 {
-                    oRadius = System.Convert.ToSingle(character_capsule_size1[1]);
-                    oHeight = System.Convert.ToSingle(character_capsule_size1[2]);
+                    oRadius = System.Convert.ToSingle(character_capsule_size1[1], System.Globalization.CultureInfo.InvariantCulture);
+                    oHeight = System.Convert.ToSingle(character_capsule_size1[2], System.Globalization.CultureInfo.InvariantCulture);
                 }
             }
         }
