@@ -64,11 +64,11 @@ public class InitVictoryScene : MonoBehaviour
 				
 		if(m_bVictoryAnimBeingPlayed == true)
 		{
-			// Checked every frame while the flag is set, so once the clip stops the destroy step
-			// and the Invoke are queued again on each later frame; the pause then runs more than
-			// once.
+			// Checked every frame while the flag is set; the flag is cleared once the clip stops,
+			// so the destroy step and the Invoke are queued only once.
 			if(m_objVictoryPlayerAnimComp.IsPlaying(m_objVictoryPlayerRobotConfig.m_strTierVictoryAnimation) == false)
 			{
+				m_bVictoryAnimBeingPlayed = false;
 				DestroyInstantiatedObjects();				
 				// 50.0f/1000.0f is a 50 ms delay before pausing and showing the victory menu.
 				Invoke("PauseVictoryAnimationAtEnd", 50.0f/1000.0f);
