@@ -25,10 +25,8 @@ public class InputTapController : MonoBehaviour
 	{
 		// The double-tap flag stays true for one frame only.
 		bDoubleTap = false;
-		// Timers count down by the fixed step even though this runs in Update, so their real
-		// duration depends on the frame rate.
-		doubleTapTimer	= doubleTapTimer > 0 ? doubleTapTimer - Time.fixedDeltaTime : 0;
-		tapTimer 		= tapTimer		 > 0 ? tapTimer 	  - Time.fixedDeltaTime : 0;
+		doubleTapTimer	= doubleTapTimer > 0 ? doubleTapTimer - Time.deltaTime : 0;
+		tapTimer 		= tapTimer		 > 0 ? tapTimer 	  - Time.deltaTime : 0;
 		
 		if (Input.touchCount == 1) {
 			
@@ -50,6 +48,7 @@ public class InputTapController : MonoBehaviour
 						
 					} else {
 						OnDoubleTap (); 
+						doubleTapTimer = 0;
 					}
                 } 
 				break; 
