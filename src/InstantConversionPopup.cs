@@ -272,7 +272,10 @@ public class InstantConversionPopup : PopupMessageScreen
 		else if (m_eCurrConvertType == eConvertType.PREMIUM && (int)SecureData.UserData.Instance.Balance.Cash >= m_iConvertCost)
 		{
 			//get the total modules on the projected robot
-			int iCurrElemCash = SecureData.UserData.Instance.Balance.GetElementalCurrency(m_eSelElement);
+			//modules only form part of the quoted price when every part already shares one element
+			int iCurrElemCash = (SecureData.UserData.Instance.SelectedRobot.CustomRobotData.IsAnyPartElement() != eElement.NONE &&
+			                     SecureData.UserData.Instance.SelectedRobot.CustomRobotData.AllPartsElement(SecureData.UserData.Instance.SelectedRobot.CustomRobotData.IsAnyPartElement()) == true) ?
+			                     SecureData.UserData.Instance.Balance.GetElementalCurrency(m_eSelElement) : 0;
 			
 			//subtract the amount of module cash from this guy
 			SecureData.UserData.Instance.Balance.SubtractElementalCurrency(m_eSelElement, iCurrElemCash);
