@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 
@@ -79,9 +80,9 @@ public class LiveEvent
         SetMileStoenData(customData, "MilestonePoints", "MilestoneRewards", "GoldForHP", "MpForHP");
         // The config stores dates with '-' for '/', '|' for the space and '*' for ':', because ','
         // and ':' have other uses in the settings file; DateTime.Parse then reads the result with
-        // the current culture.
-        startTime = DateTime.Parse(GetString(customData, "startTime").Replace('-', '/').Replace('|', ' ').Replace('*', ':'));
-        endTime = DateTime.Parse(GetString(customData, "endTime").Replace('-', '/').Replace('|', ' ').Replace('*', ':'));
+        // the invariant culture.
+        startTime = DateTime.Parse(GetString(customData, "startTime").Replace('-', '/').Replace('|', ' ').Replace('*', ':'), CultureInfo.InvariantCulture);
+        endTime = DateTime.Parse(GetString(customData, "endTime").Replace('-', '/').Replace('|', ' ').Replace('*', ':'), CultureInfo.InvariantCulture);
         defaultImage = GetString(customData, "defaultImage");
         serverImage = GetString(customData, "serverImage");
         defaultHorzImage = GetString(customData, "defaultHorzImage");
