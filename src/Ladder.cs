@@ -122,15 +122,16 @@ public class Ladder
 	}
 
 	/// <summary>
-	/// Advances the saved fight number until it reaches gMAX_LADDERFIGHT; the next win marks the
-	/// tier completed instead, leaving the saved number on the last fight.
+	/// Advances the saved fight number until it reaches this tier's last fight index; the next win
+	/// marks the tier completed instead, leaving the saved number on the last fight.
 	/// </summary>
 	public static void IncrementLadderFight (int tier)
 	{
 		int match = CustomPlayerPref.GetInt ("CurrentLadderNo" + ((eTier)tier).ToString ());
 		match++;
-		// gMAX_LADDERFIGHT is global and set by whichever tier loaded last, so this bound is that
-		// tier's last index, not necessarily this tier's.
+		// gMAX_LADDERFIGHT is global and set by whichever tier loaded last, so this tier is loaded
+		// first to make it this tier's last index.
+		new Ladder (tier);
 		if (match <= Globals.gMAX_LADDERFIGHT) {
 			CustomPlayerPref.SetInt ("CurrentLadderNo" + ((eTier)tier).ToString (), match, true);
 		} else {
