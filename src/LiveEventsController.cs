@@ -44,7 +44,10 @@ public class LiveEventsController
 	
 	~LiveEventsController()
 	{
-		instance = null;
+		if (object.ReferenceEquals(instance, this))
+		{
+			instance = null;
+		}
 	}
 	
 	/// <summary>
