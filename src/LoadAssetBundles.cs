@@ -25,6 +25,7 @@ public class LoadAssetBundles : MonoBehaviour
     int abCurrentDownloadVersion;
 
     Thread downloadThread;
+    AutoResetEvent downloadSignal = new AutoResetEvent(false);
     bool bDownloadError;
     bool bDownloadInProgress;
     long fileSize;
@@ -1245,11 +1246,7 @@ public class LoadAssetBundles : MonoBehaviour
             }
             else
             {
-                if (downloadThread.ThreadState != ThreadState.Suspended)
-                {
-                    downloadThread.Suspend();
-                }
-                downloadThread.Resume();
+                downloadSignal.Set();
             }
         }
 
@@ -1712,10 +1709,7 @@ public class LoadAssetBundles : MonoBehaviour
                 Debug.LogError("Download can not be started : " + sSourceURL);
             }
 
-            if (downloadThread.ThreadState != ThreadState.Suspended)
-            {
-                downloadThread.Suspend();
-            }
+            downloadSignal.WaitOne();
         }
     }
 
