@@ -274,8 +274,7 @@ public sealed partial class MainController : MonoBehaviour
         objPrefabLoad.transform.parent = transform;
         objPrefabLoad.transform.localPosition = Vector3.zero;
         objPrefabLoad.name = "challenge_reward_screen";
-        m_transRewardScreen = objPrefabLoad.transform;
-        obj_ChRewardScreen = m_transRewardScreen.GetComponent<Challenge_RewardScreen>();
+        obj_ChRewardScreen = objPrefabLoad.transform.GetComponent<Challenge_RewardScreen>();
 
 
         //load Robot Selection screen
