@@ -85,12 +85,11 @@ public sealed partial class MainController : MonoBehaviour
 				bool bProfileMatched = false;
 				foreach (RG_Async.RG_Login login in loginDetails)
 				{
-					// bProfileMatched is overwritten on each pass, so after the loop it holds only
-					// the result for the last entry in loginDetails. ValidLoginDetails and
+					// bProfileMatched is set once any entry in loginDetails matches. ValidLoginDetails and
 					// loginDetail keep every match, with loginDetail set to the last one.
-					bProfileMatched = VerifyUser(login, verifyLoginType);
-					if (bProfileMatched == true)
+					if (VerifyUser(login, verifyLoginType))
 					{
+						bProfileMatched = true;
 						ValidLoginDetails.Add(login);
 						loginDetail = login;
 					}
