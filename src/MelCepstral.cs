@@ -72,8 +72,8 @@ public class MelCepstral
             int Index = 0;
             for (int k = 0; k < MyAudioClip.channels; k++)
             {
-                Index = i + k * MyAudioClip.samples;
-                if (Index < MyAudioClip.samples)
+                Index = i * MyAudioClip.channels + k;
+                if (i < MyAudioClip.samples)
                 {
                     AudioSamplesTemp[i].Re += SampleData[Index];
                 }
@@ -173,10 +173,9 @@ public class MelCepstral
                     LF += l * l;
                     if (i >= LowerFilterDeltaWin && i < (NumWindows - LowerFilterDeltaWin))
                     {
-                        // This reads the delta columns of later frames before they have been
-                        // written for this frame, so it mixes delta values from earlier and later
-                        // frames.
-                        RCDT[k] += l*(FeatureVectors[i + l, NCutOff+k+2] - FeatureVectors[i - l, NCutOff+k+2]);
+                        // The deltas of the neighbouring frames are computed from the MFCC columns.
+                        RCDT[k] += l*(RegressionDelta(FeatureVectors, k + 1, i + l, LowerFilterDeltaWin, NumWindows) -
+                                      RegressionDelta(FeatureVectors, k + 1, i - l, LowerFilterDeltaWin, NumWindows));
                     }
                 }
                 RCDT[k] = RCDT[k]/(2*LF);
@@ -191,8 +190,6 @@ public class MelCepstral
                 LF1 += l*l;
                 if (i >= LowerFilterDeltaWin && i < (NumWindows - LowerFilterDeltaWin))
                 {
-                    // The regression reads FrameEnergyDt of later frames, which are still 0 at
-                    // this point.
                     FrameEnergyDt[i] += l * (FrameEnergy[i + l] - FrameEnergy[i - l]);
                 }
             }
@@ -203,7 +200,8 @@ public class MelCepstral
                 LF1 += l * l;
                 if (i >= LowerFilterDeltaWin && i < (NumWindows - LowerFilterDeltaWin))
                 {
-                    FrameEnergyDtDt[i] += l * (FrameEnergyDt[i + l] - FrameEnergyDt[i - l]);
+                    FrameEnergyDtDt[i] += l * (RegressionDelta(FrameEnergy, i + l, LowerFilterDeltaWin, NumWindows) -
+                                               RegressionDelta(FrameEnergy, i - l, LowerFilterDeltaWin, NumWindows));
                 }
             }
             FrameEnergyDtDt[i] = FrameEnergyDtDt[i] / (2 * LF1);
@@ -211,6 +209,30 @@ public class MelCepstral
             FeatureVectors[i, NCutOff + 1] = FrameEnergyDt[i];// Save Frame Energy Delta
             FeatureVectors[i, 2 * NCutOff + 2] = FrameEnergyDtDt[i];// Save Frame Energy DeltaDelta
         }
+    }
+    private static double RegressionDelta(double[,] Values, int Column, int i, int Win, int NumWindows)
+    {
+        double Sum = 0;
+        int Norm = 0;
+        for (int l = 1; l <= Win; l++)
+        {
+            Norm += l * l;
+            if (i >= Win && i < (NumWindows - Win))
+                Sum += l * (Values[i + l, Column] - Values[i - l, Column]);
+        }
+        return Sum / (2 * Norm);
+    }
+    private static double RegressionDelta(double[] Values, int i, int Win, int NumWindows)
+    {
+        double Sum = 0;
+        int Norm = 0;
+        for (int l = 1; l <= Win; l++)
+        {
+            Norm += l * l;
+            if (i >= Win && i < (NumWindows - Win))
+                Sum += l * (Values[i + l] - Values[i - l]);
+        }
+        return Sum / (2 * Norm);
     }
     public static double HammingCoefficient(int n, int WinSize)
     {
