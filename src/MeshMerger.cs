@@ -67,8 +67,8 @@ public class MeshMerger : MonoBehaviour
 		//Create base array to store the desired values for the each existing components
 		//This arrays need to be in the desired structure before sending them to the skinned mesh renders.
 		Vector3[] combinedVectices = new Vector3[totalVertexCount];
-		Vector3[] combinedNormals = new Vector3[totalNormalCount];
-		Vector4[] combinedTangents = new Vector4 [totalTangentsCount];
+		Vector3[] combinedNormals = new Vector3[totalNormalCount > 0 ? totalVertexCount : 0];
+		Vector4[] combinedTangents = new Vector4 [totalTangentsCount > 0 ? totalVertexCount : 0];
 		
 		// One bone per source filter, so each source keeps its transform as the bone that drives
 		// its vertices.
@@ -76,7 +76,7 @@ public class MeshMerger : MonoBehaviour
 		Matrix4x4[] bindPoses = new Matrix4x4[ meshFilters.Length ];
 		BoneWeight[] boneWeights = new BoneWeight[ totalVertexCount];
 		int[] combinedtriangles =  new int[totalTrianglesCount];
-		Vector2[] combinedUV = new Vector2[totalUVCount];
+		Vector2[] combinedUV = new Vector2[totalUVCount > 0 ? totalVertexCount : 0];
 
 		//assign them in object to store the actual data
 		int vertexIndex = 0;
@@ -90,6 +90,8 @@ public class MeshMerger : MonoBehaviour
 		//loop through the mesh filters and load the desired data.
 		foreach (MeshFilter aFilter in meshFilters) 
 		{
+			// Keep per-vertex attributes aligned with the vertices of this mesh.
+			normalIndex = uvIndex = tangentIndex = vertexIndex;
 			//Triangles need to calculated according to the previous total vertex count only.
 			foreach (int aTri in aFilter.mesh.triangles) {
 				// Indices are shifted by the vertices already copied; with a first mesh of 24
