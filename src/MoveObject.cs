@@ -54,7 +54,16 @@ public class MoveObject : MonoBehaviour
 			else
 			{
 				// Snapping absorbs the overshoot from the last frame's step.
-				m_ObjectToMove[i].t.localPosition = m_ObjectToMove[i].m_FinalValue;
+				Vector3 vSnap = m_ObjectToMove[i].t.localPosition;
+				if (m_ObjectToMove[i].m_fMoveVal.y != 0 )
+				{
+					vSnap.y = m_ObjectToMove[i].m_FinalValue.y;
+				}
+				else if (m_ObjectToMove[i].m_fMoveVal.x != 0)
+				{
+					vSnap.x = m_ObjectToMove[i].m_FinalValue.x;
+				}
+				m_ObjectToMove[i].t.localPosition = vSnap;
 				
 				// For loops, start and end are swapped and the speed is negated, giving a
 				// ping-pong; the callback fires at each end.
