@@ -86,8 +86,9 @@ public class NewAIController : AnimationControllerObserver
                 if (newAISettings.aiDataFile == null) { continue;}
 
                 ReadAIDatafromFile(ref newAISettings);
-                // This writes into the current settings field, not newAISettings. On the first
-                // pass settings has not been assigned yet in this method.
+                // This writes into the current settings field, so it is pointed at newAISettings
+                // first.
+                settings = newAISettings;
                 ReadSPMoveProbabilites();
                 // Longer-reach robots get wider mid and far bands, in the same units as the data
                 // file values after division by 100. Short reach keeps the file values.
