@@ -307,6 +307,8 @@ public class NewModeSelectionScreen : PopupMessageScreen, IScreen
         {
             HideTutorial();
             bIsChallngeModeUnlocked = true;
+            m_objChallengesModeBtn.gameObject.SetActive(true);
+            m_objChallengesModeBtnLocked.gameObject.SetActive(false);
         }
 
         // IsTagModeUnlocked has three states: 0 locked, 1 just unlocked, 2 unlocked and popup
