@@ -1021,8 +1021,8 @@ public class NewOwnedRobotScreen : PopupMessageScreen, IScreen
                 }
                 else
                 {
-                    // The preview robot is rebuilt here only when the snapshots exist. In the
-                    // other branch the preview is left as it was.
+                    // The preview robot is rebuilt here when the snapshots exist. In the other
+                    // branch SaveBYOR rebuilds it.
                     MainController.m_objCustomRobot.DestroyRobot();
                     MainController.m_objCustomRobot = new CustomRobot(MainController.m_objCustomRobotData, Globals.BYORCubemapName, false, false, true, true);
                 }
@@ -1294,7 +1294,7 @@ public class NewOwnedRobotScreen : PopupMessageScreen, IScreen
             if (!Globals.BYORTutorialModeActive ||
                 (Globals.BYORTutorialModeActive && (Globals.CurrTutorialState == eTutorialStates.UPGRADE_FTUE_END || Globals.CurrTutorialState == eTutorialStates.MODESEL_ALLMODES_UNLOCK)))
             {
-                Globals.bIsInboxTutorialActive = false;
+                Globals.bIsInboxTutorialActive = true;
             }
         }
 
