@@ -1086,6 +1086,13 @@ public class NewPartsSelectionScreen : PopupMessageScreen, IScreen
 
 			m_listStoreParts = CRobotsInfo.Instance.GetPartsInfoList(ePartType, eLeague);
 
+			// Rows can only be reused when there is exactly one row per part.
+			if (m_listStoreParts.Count != m_scrollStoreParts.Count)
+			{
+				CreateStorePartsScrollList(ePartType, eLeague, eSelElement);
+				return;
+			}
+
 			UIRadioBtn containerBg = null;
 			int itemIndex = 0;
 			m_txtNoPartsOwned.Text = string.Empty;
