@@ -635,7 +635,7 @@ public partial class NewUpgradeScreen : PopupMessageScreen , IScreen
 
         // The prefab path joins the part name and the displayed stage name, so a prefab must exist
         // under that name for every part and stage pair.
-        m_transUpgradeImage = (Transform)Instantiate(AssetBundles.LoadResource("upgrades/image_prefabs/" + Enum.GetName(typeof(eRobotInternalParts), selectedPart) + "_" + Enum.GetName(typeof(eUpgradeStage), CurrentVersionToDisplay)));
+        m_transUpgradeImage = (Transform)Instantiate(AssetBundles.LoadResource("upgrades/image_prefabs/" + Enum.GetName(typeof(eRobotInternalParts), (int)selectedPart) + "_" + Enum.GetName(typeof(eUpgradeStage), CurrentVersionToDisplay)));
         m_transUpgradeImage.parent = m_transUpgradeImageSpawnPoint;
         m_transUpgradeImage.localPosition = new Vector3(0, 0, 0);
     }
