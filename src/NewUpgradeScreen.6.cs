@@ -678,6 +678,16 @@ public partial class NewUpgradeScreen : PopupMessageScreen, IScreen
 
             m_btnUpgradeByModule.Text = Globals.GetElementCurrencySymbol(partOwnUpInfo.m_eElement) + nextUpgradeInfo.m_iReqModules;
 		}
+		else if(nextUpgradeInfo.m_objPrice.Coins > 0 && nextUpgradeInfo.m_iReqModules > 0 && nextUpgradeInfo.m_objPrice.Cash <= 0)
+		{
+            m_btnUpgradeByModuleSilver.transform.localPosition = centrePartBtnPos;
+            part_gold_upgrade.gameObject.SetActive(false);
+			part_silver_upgrade.gameObject.SetActive(false);
+            m_btnUpgradeByModule.gameObject.SetActive(false);
+
+            m_btnUpgradeByModuleSilver.Text = Globals.SILVER_SYMBOL + nextUpgradeInfo.m_objPrice.Coins + "\n"
+                                            + Globals.GetElementCurrencySymbol(partOwnUpInfo.m_eElement) + nextUpgradeInfo.m_iReqModules;
+		}
 		
 		// Delivery duration is stored in seconds and shown in whole minutes. 5400 shows as 90 and
 		// 150 shows as 2, because the remainder is dropped.
