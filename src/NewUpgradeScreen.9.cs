@@ -125,9 +125,9 @@ public partial class NewUpgradeScreen : PopupMessageScreen, IScreen
 			CPart custPart = CRobotsInfo.Instance.GetPartInfo(MainController.m_objCustomRobotData.CustomRobotPartInfo[(int)selectedPart], selectedPart, MyCurrPartUpgrade.m_eCurrLeague);
 			currLeague = COwnedPartsInfo.Instance.GetCurrentLeague(name, selectedPart, UpgradeRobot.CustomRobotData.CustomRobotPartIndex[(int)selectedPart]);
 
-			// The pending branch requires a stage below Stage6, so a pending Stage6 to Stage7
-			// upgrade matches neither branch and the cost stays 0.
-			if ((MyCurrPartUpgrade.m_eStatus == eDeliveryStatus.PENDING) && (MyCurrPartUpgrade.m_iUpgradeStage < (int)eUpgradeStage.Stage6))
+			// The pending branch requires a stage below Stage7, so a pending Stage6 to Stage7
+			// upgrade is charged its instant-delivery price.
+			if ((MyCurrPartUpgrade.m_eStatus == eDeliveryStatus.PENDING) && (MyCurrPartUpgrade.m_iUpgradeStage < (int)eUpgradeStage.Stage7))
 			{
 				// While the next stage is still pending delivery, that stage is already paid for,
 				// so the loop starts two stages up and the pending stage is charged only at its
@@ -160,7 +160,7 @@ public partial class NewUpgradeScreen : PopupMessageScreen, IScreen
 			CRobot stdRobot = CRobotsInfo.Instance.GetRobotInfo(MyCurrRobot.m_sRobotName, MyCurrRobot.m_eCurrLeague);
 			currLeague = COwnedRobotsInfo.Instance.GetOwnedRobotInfo(UpgradeRobot.RobotName).m_eCurrLeague;
 
-			if ((MyCurrRobot.m_eStatus == eDeliveryStatus.PENDING) && (MyCurrRobot.m_iUpgradeStage < (int)eUpgradeStage.Stage6))
+			if ((MyCurrRobot.m_eStatus == eDeliveryStatus.PENDING) && (MyCurrRobot.m_iUpgradeStage < (int)eUpgradeStage.Stage7))
 			{
 				for (int i = MyCurrRobot.m_iUpgradeStage + 2; i <= (int)eUpgradeStage.Stage7; i++)
 				{
