@@ -329,7 +329,7 @@ public class Notification
 				}
 				else
 				{
-					Instance.bIsRobotDiscountNotifyEnabled = false;
+					Instance.bIsRobotDiscountNotifyEnabled = true;
 				}
 			}
 			else
@@ -683,7 +683,7 @@ public class Notification
 	/// <summary>
 	/// Enables the grind hint only after a lost fight while the player's progression fight index is
 	/// at most 2. It also requires that the player's robot name differs, case-insensitively, from
-	/// the opponent looked up at index GetRobotCountInTier(currTier).
+	/// the opponent looked up at index GetRobotCountInTier(currTier) - 1.
 	/// </summary>
 	public void StartNotificationForGrind()
 	{
@@ -697,7 +697,7 @@ public class Notification
 				}
 				int currTier = Tournament.Instance.CurrentProgressedTier;
 				int robotCountInCurrentTier = RobotsNameInfoInAllTiers.instance.GetRobotCountInTier(currTier);
-				if (!SecureData.UserData.Instance.PlayerRobotName.ToLower().Equals(Tournament.Instance.GetOpponentRobot(currTier, robotCountInCurrentTier).RobotName.ToLower()))	// Has to notify if player is lower than the current champion.
+				if (!SecureData.UserData.Instance.PlayerRobotName.ToLower().Equals(Tournament.Instance.GetOpponentRobot(currTier, robotCountInCurrentTier - 1).RobotName.ToLower()))	// Has to notify if player is lower than the current champion.
 				{
 					if (UnityEngine.Debug.isDebugBuild)
 					{
@@ -803,7 +803,7 @@ public class Notification
 		}
 		else
 		{
-			IsUpgradeWarningNotificationEnabled = true;
+			IsUpgradeWarningNotificationEnabled = Tvalue > 3;
 
 			float QValue = SecureData.UserData.Instance.SelectedRobot.MyAPS.Speed - SecureData.UserData.Instance.SelectedRobot.MyAPS.Armor;
 
