@@ -44,9 +44,9 @@ public class NumberCounting : MonoBehaviour {
 		changeFactor = m_iChangingFactor;
 		if(countInTime)
 		{
-			// With countInTime the step is scaled by frame time and truncated; a step that
-			// truncates to 0 stalls the count.
-			changeFactor = (int)(m_iChangingFactor * Time.deltaTime);
+			// With countInTime the step is scaled by frame time and truncated; the step is
+			// kept at least 1 so the count always advances.
+			changeFactor = Mathf.Max(1, (int)(m_iChangingFactor * Time.deltaTime));
 		}
 		if(m_isCountUp)
 		{
