@@ -79,7 +79,7 @@ public class PvPData
 		// otherwise the email local part or uName is used.
 		string str = string.IsNullOrEmpty(firstName) ? string.Empty : Regex.Replace(firstName, PVPLoginController.pattern_alphabet_numbers_some_specials_only, string.Empty);
 
-		if (str == firstName)
+		if (!string.IsNullOrEmpty(firstName) && str == firstName)
 		{
 			user_name = firstName;
 		}
