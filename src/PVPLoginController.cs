@@ -444,6 +444,7 @@ public class PVPLoginController : PopupMessageScreen
 		// The close button is hidden by default and is shown only on LOGINHOME or POSTFBLOGIN when
 		// the PvP button opened this popup. In that case it takes the place of Skip.
 		m_popup_close_btn.gameObject.SetActive (false);
+		m_objSkipBtn.gameObject.SetActive (true);
 		ChangSpriteTextObject (gameObject);
 		switch (currentScreen)
 		{
