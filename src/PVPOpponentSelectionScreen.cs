@@ -408,6 +408,7 @@ public class PVPOpponentSelectionScreen : PopupMessageScreen, IScreen
 					modIcon = Utility.GetModIcon(PvPController.Instance.currentFightData.selectedRobots[i].m_objModValues.m_eMod,
 						PvPController.Instance.currentFightData.selectedRobots[i].m_objModValues.m_ePotency);
 					
+					modTrans.parent.gameObject.SetActive(true);
 					modBtn.SetColor(Color.white);
 					modTrans.GetComponent<TweenScale>().enabled = true;
 					
