@@ -89,6 +89,7 @@ public class PVPPrefightScreen : PopupMessageScreen, IScreen
         if (PvPController.Instance.currentFightData.m_eSelectedPVPMode != ePVPMode.ONE_VS_ONE)
         {
             m_bIsSwapingOver = false;
+            m_iSelIndex = -1;
             m_txtSwapInfo.Text = BaseScreen.GetValueText("swap_robots_text");
             m_btnContinue.Text = BaseScreen.GetValueText("continue_text");
             m_txtSeriesMatchup.Text = BaseScreen.GetValueText("series_matchup_text");
