@@ -8,6 +8,7 @@ public class ParticleAnimator : MonoBehaviour {
 	ParticleSystem[] pSystem;
 	double lastInterval;
 	float deltaTime;
+	float[] simTime;
 	bool[] isSimulate;
 
 	public void Awake()
@@ -15,6 +16,7 @@ public class ParticleAnimator : MonoBehaviour {
 		lastInterval = Time.realtimeSinceStartup;
 		pSystem = gameObject.GetComponentsInChildren<ParticleSystem>();
 		isSimulate = new bool[pSystem.Length];
+		simTime = new float[pSystem.Length];
 		for(int i=0;i<isSimulate.Length;i++){
 			isSimulate[i] = pSystem[i].playOnAwake;
 		}
@@ -30,8 +32,11 @@ public class ParticleAnimator : MonoBehaviour {
 			return;
 		}
 		// Real time is used because Time.deltaTime shrinks with the time scale.
-		deltaTime += Time.realtimeSinceStartup - (float)lastInterval;
+		deltaTime = Time.realtimeSinceStartup - (float)lastInterval;
 		lastInterval = Time.realtimeSinceStartup;
+		for(int i=0;i<simTime.Length;i++){
+			simTime[i] += deltaTime;
+		}
 		
 		if(Time.timeScale < 1.0f)
 		{
@@ -39,16 +44,16 @@ public class ParticleAnimator : MonoBehaviour {
 			{
 				// Looping systems wrap the accumulated time by their duration; non-looping ones
 				// stop once it passes.
-				if(deltaTime >= pSystem[i].duration && pSystem[i].loop)
+				if(simTime[i] >= pSystem[i].duration && pSystem[i].loop)
 				{
-					deltaTime -= pSystem[i].duration;
+					simTime[i] -= pSystem[i].duration;
 				}
-				else if(deltaTime >= pSystem[i].duration && !pSystem[i].loop)
+				else if(simTime[i] >= pSystem[i].duration && !pSystem[i].loop)
 				{
 					Stop(i);
 				}
 				if(isSimulate[i]){
-					pSystem[i].Simulate(deltaTime);
+					pSystem[i].Simulate(simTime[i]);
 					pSystem[i].Play();
 				}
 					            
@@ -65,12 +70,13 @@ public class ParticleAnimator : MonoBehaviour {
 		for(int i=0;i<isSimulate.Length;i++)
 		{
 			isSimulate[i] = true;
+			simTime[i] = 0;
 		}
 	}
 
 	public void Stop(int index)
 	{
-		deltaTime = 0;
+		simTime[index] = 0;
 		pSystem[index].Stop();
 		isSimulate[index] = false;
 	}
