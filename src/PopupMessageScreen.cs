@@ -261,8 +261,12 @@ public class PopupMessageScreen : BaseScreen
 		m_mytrans.gameObject.SetActive (true);
 		m_bIsPopUpActive = true;
 		currentPopUpType = objNotifyPopUp;
+		CancelInvoke("EnablePopUpMessageOk");
+		CancelInvoke("ClosePopUpMessage");
+		bIsToolTipActive = false;
 		
 		m_transPopupSection.gameObject.SetActive (true);
+		m_transCloseBtn.gameObject.SetActive(true);
 		// The popup and tooltip share this screen, so only one section is visible at a time.
 		m_transTooltipSection.gameObject.SetActive (false);
 		
@@ -352,6 +356,8 @@ public class PopupMessageScreen : BaseScreen
 				m_transNoBtn.gameObject.SetActive(false);
 				m_transFBConnectBtn.gameObject.SetActive(false);
 				m_transFBShareBtn.gameObject.SetActive(false);
+				m_transOKBtn.GetComponent<UIButton>().SetValueChangedDelegate(CallBackMethodName);
+				CurrentDelegate = CallBackMethodName;
 				// A zero delay leaves the in-progress popup open until closed elsewhere.
 				// Otherwise, after fDelay seconds it either shows an OK button or closes itself.
 				if(fDelay != 0.0f) {
@@ -671,6 +677,9 @@ public class PopupMessageScreen : BaseScreen
 		m_bIsPopUpActive = true;
 		m_bIsRetryPopUpActive = true;
 		currentPopUpType = objNotifyPopUp;
+		CancelInvoke("EnablePopUpMessageOk");
+		CancelInvoke("ClosePopUpMessage");
+		bIsToolTipActive = false;
 		
 		
 		m_transPopupSection.gameObject.SetActive (true);
@@ -678,6 +687,7 @@ public class PopupMessageScreen : BaseScreen
 		
 		//Rescale or re position the buttons
 		RePostionButtons (true, objNotifyPopUp);
+		m_thumnail_bg.gameObject.SetActive(false);
 		
 		
 		//Use for buy pop up
@@ -735,8 +745,7 @@ public class PopupMessageScreen : BaseScreen
 				m_transYesBtn.gameObject.SetActive(false);
 				m_transNoBtn.gameObject.SetActive(false);
 				// Retry popups hide the close button, so the only way out is a listed button or
-				// the back key. The regular popup never re-activates the close button, so it stays
-				// hidden in later popups.
+				// the back key. The regular popup re-activates the close button when it is shown.
 				m_transCloseBtn.gameObject.SetActive(false);
 				m_transFBConnectBtn.gameObject.SetActive(false);
 				m_transFBShareBtn.gameObject.SetActive(false);
@@ -857,8 +866,8 @@ public class PopupMessageScreen : BaseScreen
 	/// </summary>
 	public void EnablePopUpMessageOk()
 	{
-		// Called by Invoke after the in-progress delay. The OK button appears with no callback set
-		// in this path.
+		// Called by Invoke after the in-progress delay. The OK button uses the callback set when
+		// the in-progress popup was shown.
 		m_transOKBtn.gameObject.SetActive(true);
 		m_transOKBtn.transform.GetComponentInChildren<SpriteText>().Text = GetValueText("ok_text");
 	}
@@ -868,8 +877,8 @@ public class PopupMessageScreen : BaseScreen
 	/// </summary>
 	public static void ClosePopUpOnBackKeyPress()
 	{
-		// Without a stored callback there is nothing to notify, so back does nothing. This also
-		// covers in-progress popups, which never set CurrentDelegate.
+		// Without a stored callback there is nothing to notify, so back does nothing. In-progress
+		// popups are left to the type check below.
 		if(CurrentDelegate == null)
 			return;
 
@@ -1024,6 +1033,7 @@ public class PopupMessageScreen : BaseScreen
 	public void HideToolTip()
 	{
 		// Hiding deactivates the whole screen, which also closes any popup section.
+		bIsToolTipActive = false;
 		if (m_mytrans != null) {
 			m_mytrans.gameObject.SetActive(false);
 		}
@@ -1031,8 +1041,8 @@ public class PopupMessageScreen : BaseScreen
 	
 	void LateUpdate()
 	{
-		// Any key or touch hides the tooltip. bIsToolTipActive is never cleared, so later any-key
-		// presses also hide a popup opened after a tooltip.
+		// Any key or touch hides the tooltip. bIsToolTipActive is cleared when the tooltip is
+		// hidden or a popup is shown.
 		if(Input.anyKey &&  bIsToolTipActive) {
 			HideToolTip();
 		}
