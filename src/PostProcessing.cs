@@ -1020,6 +1020,7 @@ public class PostProcessing : MonoBehaviour
                             }
                         }
 
+                        SafeReleaseRT(ref screen1_4th);
                         RenderTexture.ReleaseTemporary(temp);
                     }
                 }
