@@ -927,7 +927,7 @@ public class PostProcessingScriptable : MonoBehaviour
 			
 			// The sun is placed far along its negative forward axis. Its viewport position is used
 			// as the centre the rays radiate from.
-			Vector3 v = Camera.current.WorldToViewportPoint( -m_tSun.transform.forward * 500.0f);
+			Vector3 v = Camera.current.WorldToViewportPoint(Camera.current.transform.position - m_tSun.transform.forward * 500.0f);
 			m_PPMat.SetVector ("_ScreenLightPos", v);
 
 			if((int)m_PPSettings.m_GodRaysQuality == (int)PostProcessSettings.EQuality.Low)
