@@ -103,11 +103,11 @@ public class PvPController
 	
 	/// <summary>
 	/// A finalizer runs only after the object is already unreachable, so it clears the static field
-	/// only if that field no longer refers to this object.
+	/// only if that field still refers to this object, never a newer controller.
 	/// </summary>
 	~PvPController()
 	{		
-		instance=null;
+		System.Threading.Interlocked.CompareExchange(ref instance, null, this);
 	}
 	
 	#endregion
