@@ -118,9 +118,9 @@ namespace RG_Async
 			// This branch reports to every pending request with the same key, the caller included,
 			// because Start adds each keyed request to the pending list. Looping backwards lets
 			// RemoveAt run without skipping entries. A null loaded value throws at GetType.
-			if(string.IsNullOrEmpty(this.textureKey) == false && loaded.GetType() == typeof(Texture2D))
+			if(string.IsNullOrEmpty(this.textureKey) == false)
 			{
-				AddTexture((Texture2D)loaded, this.textureKey);
+				if(loaded.GetType() == typeof(Texture2D))  AddTexture((Texture2D)loaded, this.textureKey);
 				if(pendingRequestList != null)
 				{
 					int count = pendingRequestList.Count;

@@ -407,7 +407,14 @@ namespace RG_Async
 			{	
 				// A loaded texture takes priority. Otherwise the response text is passed on, so
 				// callers must handle either type.
-				loaded = www.texture!= null? (object)www.texture:www.text;
+				Texture2D tex = new Texture2D(2, 2);
+				if(www.bytes != null && www.bytes.Length > 0 && tex.LoadImage(www.bytes))
+					loaded = tex;
+				else
+				{
+					Destroy(tex);
+					loaded = www.text;
+				}
 				request.Success(loaded);
 			}
 			else
