@@ -366,7 +366,10 @@ namespace RG_Async
 				Texture2D tex 									= RG_WWWRequest.GetTexture( key);
 				if( tex != null)
 				{
-					SetPic( tex);
+					if( tex != pic)
+					{
+						SetPic( tex);
+					}
 					return;
 				}
 			}
@@ -831,6 +834,18 @@ namespace RG_Async
 				if( Ids == null)
 				{
 					Ids 					= new List<string>();
+					
+					// Rebuild the known keys from the stored requests, for example after loading from JSON.
+					if( requestList != null)
+					{
+						foreach( RG_ClanJoinRequest stored in requestList)
+						{
+							if( stored != null && !string.IsNullOrEmpty( stored.id))
+							{
+								Ids.Add( stored.id);
+							}
+						}
+					}
 				}
 				
 				if( requestList == null)
