@@ -452,7 +452,7 @@ namespace RG_Async
 
                 // GetKey returns request_id because that id is checked as non-empty just above.
                 // Duplicates are therefore detected by request id.
-                string    key       = GetKey(r.request_id, r.sender.attribs["first_name"], r.sender.attribs["last_name"]);
+                string    key       = GetKey(r.request_id, null, null);
                 RG_GiftRequest request   = null;
                 // A new request is appended and counted as pending if it has not been replied to.
                 // It returns its index in requestList.
@@ -519,8 +519,9 @@ namespace RG_Async
                 Ids = null;
             }
 
-            // pendingReplies is not reset here. The two lists become null and are recreated on the
+            // pendingReplies is reset here too. The two lists become null and are recreated on the
             // next add.
+            pendingReplies = 0;
             count = 0;
             startIndex = 0;
             bAutoPooling = false;
@@ -907,7 +908,7 @@ namespace RG_Async
                 // The previous texture is destroyed before it is replaced, because textures are
                 // engine objects and are not freed by losing the reference. A null texture is
                 // ignored.
-                if (pic != null)
+                if (pic != null && pic != tex)
                 {
                     GameObject.Destroy(pic);
                     pic = null;
