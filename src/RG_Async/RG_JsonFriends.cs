@@ -230,9 +230,8 @@ namespace RG_Async
 					friendList = new List<RG_Friend>();
 				}
 				
-				// Indexing attrs throws KeyNotFoundException when "first_name" or "last_name" is
-				// absent, even if id is set.
-				string key = GetKey(f.id, f.attrs["first_name"], f.attrs["last_name"]);
+				// A missing "first_name" or "last_name" attribute is passed as null.
+				string key = GetKey(f.id, f.attrs.ContainsKey("first_name") ? f.attrs["first_name"] : null, f.attrs.ContainsKey("last_name") ? f.attrs["last_name"] : null);
 				
 				// A new key adds the friend and starts its picture load from the cache or its URL.
 				if(!Ids.Contains(key))
@@ -334,7 +333,7 @@ namespace RG_Async
 			string clientObjectId = friendStatus.ToString() + "|||" + userName;
 			
 			// Call the server endpoint w/ a status, index & limit
-			RG_AsyncMultiplayer.Instance.GetFriendList(status, startIndex, autoLimit, clientObjectId);
+			RG_AsyncMultiplayer.Instance.GetFriendList(friendStatus, startIndex, autoLimit, clientObjectId);
 		}
 
 		// Releases all data
@@ -354,8 +353,8 @@ namespace RG_Async
 
 			count = 0;
 
-			// autoLimit stays 0 after Clear, so later pages request zero friends.
-			autoLimit = 0;
+			// autoLimit returns to its initial page size after Clear.
+			autoLimit = 10;
 			bAutoUpdate = false;
 			friendStatus = RG_AsyncMultiplayer.RG_Friend_Status.None;
 			startIndex = 0;
@@ -645,7 +644,7 @@ namespace RG_Async
 		{
 			if(tex!=null)
 			{
-				if(pic!=null)
+				if(pic!=null && pic!=tex)
 				{
 					GameObject.Destroy(pic);
 					pic = null;
@@ -745,7 +744,7 @@ namespace RG_Async
 
 		/// <summary>
 		/// Keyed by request id, falling back to the sender's names. Returns the request's index, or
-		/// -1. Throws if r.sender is set but lacks "first_name" or "last_name" in attribs.
+		/// -1. A missing "first_name" or "last_name" in attribs is passed as null.
 		/// </summary>
 		public int AddFriendRequest(Playblazer.PBFriendRequest r)
 		{
@@ -761,7 +760,7 @@ namespace RG_Async
 					requestList = new List<RG_FriendRequest>();
 				}
 
-				string key = GetKey(r.req_id, r.sender.attribs["first_name"], r.sender.attribs["last_name"]);
+				string key = GetKey(r.req_id, r.sender.attribs.ContainsKey("first_name") ? r.sender.attribs["first_name"] : null, r.sender.attribs.ContainsKey("last_name") ? r.sender.attribs["last_name"] : null);
 
 				RG_FriendRequest fr = null;
 
@@ -840,8 +839,9 @@ namespace RG_Async
 				Ids = null;
 			}
 
-			// pendingReplies is left as it was, so the count can outlast the list.
+			// pendingReplies is reset along with the list.
 			count = 0;
+			pendingReplies = 0;
 		}
 		
 		~RG_FriendRequests() 
@@ -1159,7 +1159,7 @@ namespace RG_Async
 		{
 			if(tex!=null)
 			{
-				if(pic!=null)
+				if(pic!=null && pic!=tex)
 				{
 					GameObject.Destroy(pic);
 					pic = null;
