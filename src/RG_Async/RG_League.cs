@@ -100,6 +100,8 @@ namespace RG_Async
             {
                 // A Started league counts down to its end and an UpComing one to its start. Other
                 // statuses keep their stored value.
+                if ((0 == endTimeStamp) && (RG_AsyncMultiplayer.RG_LeagueStatus.Started == status))
+                    return;
                 timeRemaining = ((status == RG_AsyncMultiplayer.RG_LeagueStatus.Started) ? endTimeStamp : startTimeStamp) - RG_AsyncMultiplayer.Instance.TimeInSeconds;
                 if (timeRemaining > 0)
                     timeRemaining += timeOffsetSec;
@@ -963,7 +965,8 @@ namespace RG_Async
 
         ~RG_LeagueRewardData()
         {
-            Clear();
+            league = null;
+            you = null;
         }
     }
 
@@ -1123,7 +1126,9 @@ namespace RG_Async
                     {
                         // An expiry timestamp of 0 means the gift never expires. A gift expires
                         // only when its expiry timestamp is strictly earlier than currentTime.
+                        bool bPreviouslyExpired = it.bExpired;
                         it.bExpired = (0 == it.giftData.expiryTimeStamp) ? false : (it.giftData.expiryTimeStamp < currentTime);
+                        if (!bPreviouslyExpired && it.bExpired && (false == it.bClaimed)) unClaimedGifts--;
                     }
                 }
             }
