@@ -83,8 +83,8 @@ namespace RG_Async
         {
         }
         /// <summary>
-        /// Does nothing unless profile_scores is present. Only the username check guards against
-        /// null attribs; every later lookup dereferences attribs.
+        /// Does nothing unless profile_scores is present. Every attribs lookup is skipped when
+        /// attribs is null.
         /// </summary>
         public void CopyFrom(NetMsg.PBUser user)
         {
@@ -97,16 +97,16 @@ namespace RG_Async
                     // fails.
                     name = userName;
                 }
-                if(user.attribs.ContainsKey("country"))
+                if(user.attribs != null && user.attribs.ContainsKey("country"))
                     this.country = user.attribs["country"];
-                if(user.attribs.ContainsKey("latitude"))
-                    this.latitude = Convert.ToSingle(user.attribs["latitude"]);
-                if(user.attribs.ContainsKey("longitude"))
-                    this.longitude = Convert.ToSingle(user.attribs["longitude"]);
+                if(user.attribs != null && user.attribs.ContainsKey("latitude"))
+                    this.latitude = Convert.ToDouble(user.attribs["latitude"]);
+                if(user.attribs != null && user.attribs.ContainsKey("longitude"))
+                    this.longitude = Convert.ToDouble(user.attribs["longitude"]);
                 // Missing names and email reset to empty rather than keeping old values.
-                firstName = user.attribs.ContainsKey("first_name") ? user.attribs["first_name"] : string.Empty;
-                lastName = user.attribs.ContainsKey("last_name") ? user.attribs["last_name"] : string.Empty;
-                email = user.attribs.ContainsKey("email") ? user.attribs["email"] : string.Empty;
+                firstName = user.attribs != null && user.attribs.ContainsKey("first_name") ? user.attribs["first_name"] : string.Empty;
+                lastName = user.attribs != null && user.attribs.ContainsKey("last_name") ? user.attribs["last_name"] : string.Empty;
+                email = user.attribs != null && user.attribs.ContainsKey("email") ? user.attribs["email"] : string.Empty;
                 name = RG_AsyncMultiplayer.GetName(userName, firstName, lastName, email);
                 // Keys not listed below are ignored. Integer stats are truncated toward zero, so
                 // 7.9 wins becomes 7.
