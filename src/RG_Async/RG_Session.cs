@@ -287,7 +287,7 @@ namespace RG_Async{
 			// The texture cache is keyed by the opponent's username, not by URL.
 			Texture2D texture = RG_WWWRequest.GetTexture(name);
 			if(texture!=null){
-				this.OppnPic = texture;
+				this.SetOppnPic(texture);
 			} else {
 				RG_ExternDeclarations.NativeLog(RG_AsyncMultiplayer.log_prefix + "LoadOppnPicture "+url, RG_ExternDeclarations.LogType.Normal);
  				if(!string.IsNullOrEmpty(url)){
@@ -307,7 +307,7 @@ namespace RG_Async{
 			// Only an exact Texture2D is accepted; any other object or null leaves the picture
 			// unchanged.
 			if(texture!=null && texture.GetType()==typeof(UnityEngine.Texture2D)){
-				this.OppnPic = (Texture2D)texture;
+				this.SetOppnPic((Texture2D)texture);
 			}
 		}
 		void OnPicFailure(string error){
@@ -389,6 +389,10 @@ namespace RG_Async{
 		/// depend on the main thread.
 		/// </summary>
 		~RG_Session(){
+			// The info objects may still be held elsewhere, so they are dropped without being
+			// cleared.
+			this.userInfo = null;
+			this.oppnInfo = null;
 			this.Clear();
 		}
 
@@ -423,12 +427,12 @@ namespace RG_Async{
 				this.from_name = RG_AsyncMultiplayer.GetName(this.from_user, this.from_firstName, this.from_lastName, this.from_email);
 				this.creator_name = this.from_name;
 				//others
+				this.userName = string.Empty + RG_AsyncMultiplayer.UserName;
 				if(sess.round_scores!=null && sess.round_scores.Count>0 && sess.round_scores.Count <=2){
 					foreach(Playblazer.PBUser user in sess.round_scores.Keys){
 						Playblazer.RoundScore score = sess.round_scores[user];
-						// userName is set only while scanning the scores. A score that comes
-						// before the local player's entry is compared against the previous
-						// userName, which can leave result unset for that side.
+						// userName is taken from the local player before the scores are
+						// scanned and set again when the local player's entry is found.
 						if(score.user.attribs["username"] == RG_AsyncMultiplayer.UserName){
 							this.userName = string.Empty + score.user.attribs["username"];
 						}
