@@ -20,7 +20,10 @@ namespace RG_Async
         }
         ~RG_Sessions()
         {
-            Clear();
+            // Sessions may still be held elsewhere, so only the references are dropped.
+            sessionList = null;
+            Ids = null;
+            newSessionList = null;
         }
 
         public string type { get; set; }
@@ -29,8 +32,8 @@ namespace RG_Async
         public List<RG_Session> sessionList { get; set; }
         
         /// <summary>
-        /// Ids is private and not serialized, so after Create(string) it is empty and AddSession
-        /// can add a second copy of a session already in sessionList.
+        /// Ids is private and not serialized, so after Create(string) it is rebuilt from
+        /// sessionList by the next AddSession.
         /// </summary>
         private List<string> Ids;
         private List<RG_Session> newSessionList { get; set; }
@@ -50,7 +53,12 @@ namespace RG_Async
             if(sess != null)
             {
                 if(Ids == null)
+                {
                     Ids = new List<string>();
+                    if(sessionList != null)
+                        foreach(RG_Session s in sessionList)
+                            Ids.Add(s.id);
+                }
                 if(sessionList == null)
                     sessionList = new List<RG_Session>();
                 if(newSessionList == null)
@@ -98,7 +106,12 @@ namespace RG_Async
             if(record != null)
             {
                 if(Ids == null)
+                {
                     Ids = new List<string>();
+                    if(sessionList != null)
+                        foreach(RG_Session s in sessionList)
+                            Ids.Add(s.id);
+                }
                 if(sessionList == null)
                     sessionList = new List<RG_Session>();
                 if(newSessionList == null)
