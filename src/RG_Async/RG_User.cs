@@ -84,7 +84,7 @@ namespace RG_Async
         {
             if(tex != null)
             {
-                if(pic != null)
+                if(pic != null && pic != tex)
                 {
                     GameObject.Destroy(pic);
                     pic = null;
@@ -174,9 +174,9 @@ namespace RG_Async
                         if(att.Key == "username")
                             userName = string.Empty + att.Value;
                         if(att.Key == "latitude")
-                            latitude = Convert.ToSingle(att.Value);
+                            latitude = Convert.ToDouble(att.Value);
                         if(att.Key == "longitude")
-                            longitude = Convert.ToSingle(att.Value);
+                            longitude = Convert.ToDouble(att.Value);
                         if(att.Key == "customData")
                             customData = string.Empty + att.Value;
                         if(att.Key == "extras")
