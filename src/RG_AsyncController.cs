@@ -628,14 +628,13 @@ public class RG_AsyncController
 					ValidLoginDetails.Clear();
 
 				bool isMatched = false;
-				// isMatched keeps only the result for the last profile in the list, so the branch
-				// below depends on the last entry, while ValidLoginDetails and loginDetail hold
-				// every match and the last match.
+				// isMatched is true when any profile in the list matches, while ValidLoginDetails
+				// and loginDetail hold every match and the last match.
 				foreach(RG_Login logDetail in loginDetails)
 				{
-					isMatched = VerifyUser(logDetail,verifyLoginType);
-					if(isMatched)
+					if(VerifyUser(logDetail,verifyLoginType))
 					{
+						isMatched = true;
 						ValidLoginDetails.Add(logDetail);
 						loginDetail = logDetail;
 					}
