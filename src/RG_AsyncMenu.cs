@@ -927,9 +927,8 @@ public class RG_AsyncMenu : MonoBehaviour
                 
         GUI.Label(BuildVersionRect, buildVersion, textStyle_2);
             
-        // GetKey is true on every frame and every OnGUI event while Escape is held, so one press
-        // can step back more than once.
-        if (Input.GetKey(KeyCode.Escape) && !bShowIndicator)
+        // Reacts only to the key-up event for Escape, so one press steps back exactly once.
+        if (Event.current.type == EventType.KeyUp && Event.current.keyCode == KeyCode.Escape && !bShowIndicator)
         {
             if (currentScreen == eMenuScreens.MainMenuScreen)
             {
@@ -1139,7 +1138,7 @@ public class RG_AsyncMenu : MonoBehaviour
 
                             // Rows advance only for Started leagues, so other statuses leave no
                             // gap.
-                            if (RG_AsyncMultiplayer.Instance.CurrentPlayer.leagues.count > 0)
+                            if (RG_AsyncMultiplayer.Instance.CurrentPlayer.leagues != null && RG_AsyncMultiplayer.Instance.CurrentPlayer.leagues.count > 0)
                             {
                                 foreach (RG_League league in RG_AsyncMultiplayer.Instance.CurrentPlayer.leagues.leagueList)
                                 {
@@ -1343,7 +1342,7 @@ public class RG_AsyncMenu : MonoBehaviour
                             }
                             bgrect.y += UserBtRect.height + GetHeight(20);
                             brect.y = bgrect.y + (bgrect.height - brect.height) / 2.0f;
-                            if (RG_AsyncMultiplayer.Instance.CurrentPlayer.leagues.count > 0)
+                            if (RG_AsyncMultiplayer.Instance.CurrentPlayer.leagues != null && RG_AsyncMultiplayer.Instance.CurrentPlayer.leagues.count > 0)
                             {
                                 foreach (RG_League rLeague in RG_AsyncMultiplayer.Instance.CurrentPlayer.leagues.leagueList)
                                 {

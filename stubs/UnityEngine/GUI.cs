@@ -134,4 +134,14 @@ namespace UnityEngine
 		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar) { return scrollPosition; }
 		public static void EndScrollView() { }
 	}
+
+	public enum EventType { MouseDown = 0, MouseUp = 1, MouseMove = 2, MouseDrag = 3, KeyDown = 4, KeyUp = 5, ScrollWheel = 6, Repaint = 7, Layout = 8 }
+
+	// The event OnGUI is handling; the host runs no OnGUI, so the current event is always an empty layout pass.
+	public sealed class Event
+	{
+		public static Event current { get; } = new Event();
+		public EventType type { get { return EventType.Layout; } }
+		public KeyCode keyCode { get { return KeyCode.None; } }
+	}
 }
