@@ -31,6 +31,7 @@ public class RecordRobotVOScreen : PopupMessageScreen
 
 	private UIProgressBar m_objTimeProgress;
 	private bool bRecording = false;
+	private Coroutine m_objProgressRoutine;
     private bool bIsEditedVo;
 	private Transform m_transNameInputTutorial;
 	private Transform m_transRecordVOTutorial;
@@ -208,9 +209,10 @@ public class RecordRobotVOScreen : PopupMessageScreen
 		if(bRecording)
 		{
 			m_objMainControllerHandle.microphoneCapture.StopRecording();
-			// StopCoroutine by name only stops coroutines started by name; startProgressbar is
-			// started from an IEnumerator.
-			StopCoroutine("startProgressbar");
+			// Stops the progress coroutine started by StartRecording and unlocks the name field.
+			if (m_objProgressRoutine != null)
+				StopCoroutine(m_objProgressRoutine);
+			m_objCustRobName.controlIsEnabled = true;
 			m_objMainControllerHandle.tempVOClip=null;
 			bRecording = false;
 		}
@@ -368,8 +370,8 @@ public class RecordRobotVOScreen : PopupMessageScreen
 
 	/// <summary>
 	/// Locks every control for GetMaxRecordTime seconds, both while recording and during playback,
-	/// then unlocks them. The bRecording parameter hides the field, so setting it has no effect on
-	/// the field.
+	/// then unlocks them. The bRecording parameter hides the field, so the field is cleared
+	/// through this.
 	/// </summary>
 	private IEnumerator startProgressbar(bool bRecording)
 	{
@@ -396,7 +398,7 @@ public class RecordRobotVOScreen : PopupMessageScreen
 		// The loop can overshoot by one frame, so the final text and value are set to the exact
 		// maximum and full.
 		m_objTimeTxt.Text = m_objMainControllerHandle.microphoneCapture.GetMaxRecordTime().ToString("0.00");
-		bRecording = false;
+		this.bRecording = false;
 		m_objTimeProgress.Value = 1;
 		m_objOkBtn.controlIsEnabled = true;
 		m_objListenBtn.controlIsEnabled = true;
@@ -421,7 +423,7 @@ public class RecordRobotVOScreen : PopupMessageScreen
 		// popup deactivates.
 		m_objMainControllerHandle.microphoneCapture.StartCoroutine(m_objMainControllerHandle.microphoneCapture.StartRecording("TempRecording"));
 		m_objRecording.SetActive(true);
-		StartCoroutine(startProgressbar(true));
+		m_objProgressRoutine = StartCoroutine(startProgressbar(true));
 
 	}
 
