@@ -97,8 +97,8 @@ public class ResolutionManager
 			xScaleFactor = xScale;
 			yScaleFactor = yScale;
 			
-			// Init() applies the Android factors, so the values stored here do not change the low
-			// resolution.
+			xScaleFactorAndroid = xScale;
+			yScaleFactorAndroid = yScale;
 			Init();
 		}
 	}
