@@ -553,10 +553,9 @@ public class RewardSystem
 			case eRewardType.Core:
 				if (Globals.Equals(item.m_name.Trim(),"core"))
 				{
-					// A bare "core" name ends the whole claim here: later items in the box are not
-					// granted, no analytics event is sent for this item, and the drago part flags
-					// below are not set.
-					return;
+					// A bare "core" name grants no robot cores; the claim goes on with the next
+					// item.
+					break;
 				}
 				SecureData.UserData.Instance.Balance.AddRobotCores(item.m_name.ToLower(), item.m_quantity);
 				break;
