@@ -185,7 +185,7 @@ public class RobotBattery
 					
 					return true;
 				}
-				if (totalsecs < m_iBatteryLevelFillingTime)
+				if (totalsecs <= m_iBatteryLevelFillingTime)
 				{
 					m_iStartBatteryIndex	=	prevBatteryLevel;
 					m_iEndBatteryIndex		= BatteryLevel;
