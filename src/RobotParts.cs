@@ -69,9 +69,9 @@ public class RobotParts {
 					robotPart.UnlockCondition = robotData[6];
 				}
 
-				float hp = float.Parse(robotData[1].Trim());
-				float atk = float.Parse(robotData[2].Trim());
-				float sp = float.Parse(robotData[3].Trim());
+				float hp = float.Parse(robotData[1].Trim(), System.Globalization.CultureInfo.InvariantCulture);
+				float atk = float.Parse(robotData[2].Trim(), System.Globalization.CultureInfo.InvariantCulture);
+				float sp = float.Parse(robotData[3].Trim(), System.Globalization.CultureInfo.InvariantCulture);
 				robotPart.HPS = new APS(hp,atk,sp);
 				robotPart.CoinPrice = int.Parse(robotData[4].Trim());
 				robotPart.CashPrice = int.Parse(robotData[5].Trim());
