@@ -84,7 +84,10 @@ public class RotateObject : MonoBehaviour
 		{
 			if(m_ObjectToRotate[i].bOpOver)
 			{
+				ActionAfterRotate f = m_ObjectToRotate[i].m_delegateActionAfterS;
 				m_ObjectToRotate.RemoveAt(i);
+				if(f != null)
+					f();
 			}
 			else 
 				i++;
@@ -120,7 +123,8 @@ public class RotateObject : MonoBehaviour
 		o.m_RotateSpeed.y = angle.y / fduration_sec;
 		o.m_RotateSpeed.z = angle.z / fduration_sec;
 		
-		o.m_angleLimit = angle.z;
+		o.m_angleLimit = Mathf.Abs(angle.z);
+		o.m_increasing = angle.z >= 0f;
 		
 		o.m_bLoop = true;
 		
