@@ -54,6 +54,8 @@ public class ScaleObject : MonoBehaviour {
 					o.m_ChangeRequired      = (o.m_ChangeRequired<0.0F)? o.m_ChangeRequired*(float)-1: o.m_ChangeRequired;
 				}else{
 					o.bOpOver = true;
+					if(o.m_delegateActionAfterS != null)
+						o.m_delegateActionAfterS();
 				}
 			}
 		}
