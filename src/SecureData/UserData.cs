@@ -82,10 +82,11 @@ namespace SecureData
             if (CustomPlayerPref.HasKey("TINKER_BUFF"))
             {
                 // Assigning through the setter also resets TINKER_BUFF_CYCLE to 0, which is why
-                // the stored cycle is read back into the field on the next line, after the setter
-                // has run.
+                // the stored cycle is read before the setter runs and restored afterwards.
+                int iSavedBuffLifeCycle = CustomPlayerPref.GetInt("TINKER_BUFF_CYCLE");
                 CurrentTinkerBuff = (eBuff)CustomPlayerPref.GetInt("TINKER_BUFF");
-                m_iBuffLifeCycle = CustomPlayerPref.GetInt("TINKER_BUFF_CYCLE");
+                m_iBuffLifeCycle = iSavedBuffLifeCycle;
+                CustomPlayerPref.SetInt("TINKER_BUFF_CYCLE", m_iBuffLifeCycle);
             }
             else
             {
