@@ -20,6 +20,7 @@ public class SingleMicrophoneCapture : MonoBehaviour
 	//look for connected microphone
 	void Start()
 	{
+		goAudioSource = GetComponent<AudioSource>();  //Get the "speak" audio source on your gameObject
 		if (Microphone.devices.Length > 0)
 		{
 			micConnected = true;
@@ -30,9 +31,6 @@ public class SingleMicrophoneCapture : MonoBehaviour
 			{
 				maxFreq = 44100;
 			}
-			// This is assigned only when a microphone exists. The other members, except
-			// ResetSound, dereference it without a check.
-			goAudioSource = GetComponent<AudioSource>();  //Get the "speak" audio source on your gameObject
 		}
 	}
 	public AudioClip RecordedClip {
@@ -71,6 +69,12 @@ public class SingleMicrophoneCapture : MonoBehaviour
 	{
 		// This stops only a coroutine that was started by the name "StartRecording".
 		StopCoroutine ("StartRecording");
+		if (Microphone.IsRecording(null)) {
+			Microphone.End(null);
+			if (menuAudio != null) {
+				menuAudio.volume = menuVolume;
+			}
+		}
 
 	}
 	public IEnumerator PlayCurrentSound()
