@@ -78,11 +78,11 @@ public class SnapshotPoses
                 {   
                     CameraPos cameraPos = new CameraPos();
                     cameraPos.m_eSnapshotPose = (eSnapshotPos)System.Enum.Parse(typeof(eSnapshotPos), m_strValues[0]);
-                    float x = System.Convert.ToSingle(m_strValues[1]);
-                    float y = System.Convert.ToSingle(m_strValues[2]);
-                    float z = System.Convert.ToSingle(m_strValues[3]);
+                    float x = System.Convert.ToSingle(m_strValues[1], System.Globalization.CultureInfo.InvariantCulture);
+                    float y = System.Convert.ToSingle(m_strValues[2], System.Globalization.CultureInfo.InvariantCulture);
+                    float z = System.Convert.ToSingle(m_strValues[3], System.Globalization.CultureInfo.InvariantCulture);
                     cameraPos.m_vPositon = new Vector3(x, y,z);
-                    cameraPos.m_fFov = System.Convert.ToSingle(m_strValues[4]);
+                    cameraPos.m_fFov = System.Convert.ToSingle(m_strValues[4], System.Globalization.CultureInfo.InvariantCulture);
                     m_lCameraPoses.Add(cameraPos);
                 }
             }
