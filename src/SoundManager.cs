@@ -313,6 +313,11 @@ public class SoundManager : MonoBehaviour {
 
 	private List<SoundManagerObserver> observers = new List<SoundManagerObserver>();
 
+	/// <summary>
+	/// Sources paused through Pause, kept out of recycling until resumed.
+	/// </summary>
+	private List<GameObject> pausedPool = new List<GameObject>();
+
 	//assets sorted as per SoundEffect
 	private string[] strSounds = new string[] 
 	{
@@ -647,7 +652,7 @@ public class SoundManager : MonoBehaviour {
 		foreach (GameObject go in activePool) {
 			if (go != null) {
 				AudioSource laSrc = go.GetComponent<AudioSource> ();
-				if (!laSrc.isPlaying) {
+				if (!laSrc.isPlaying && !pausedPool.Contains (go)) {
 					laSrc.clip = null;
 					go.SetActive (false);
 					deactivePool.Add (go);
@@ -757,6 +762,9 @@ public class SoundManager : MonoBehaviour {
 			// are currently playing are paused.
 			if (las.isPlaying && las.clip == sounds_specs_Ordered [(int)snd].soundclip) {
 				las.Pause ();
+				if (!pausedPool.Contains (lgo)) {
+					pausedPool.Add (lgo);
+				}
 			}
 		}
 	}
@@ -773,6 +781,7 @@ public class SoundManager : MonoBehaviour {
 			// the paused ones.
 			if (las.clip == sounds_specs_Ordered [(int)snd].soundclip && las.time < las.clip.length) {
 				las.Play ();
+				pausedPool.Remove (lgo);
 			}
 		}
 	}
