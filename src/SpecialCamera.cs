@@ -354,7 +354,7 @@ public class SpecialCamera : MonoBehaviour {
 		float animLength = 0;
 		float fadeDuration = 0;
 
-		// The fade-out is timed against the last intro clip only. Example: a 2.0 s clip fades out
+		// The fade-out is timed against the last intro clip, after the earlier clips. Example: a 2.0 s clip fades out
 		// from 1.5 s for 0.5 s; a 0.3 s clip fades at once over 0.3 s.
 		string strIntroLastAnimName = SpCamAnimTable[eSpCameraState.Intro][SpCamAnimTable[eSpCameraState.Intro].Count - 1];
 		if(GetComponent<Animation>()[strIntroLastAnimName].clip.length > m_fIntroFadeDuration) {
@@ -364,6 +364,10 @@ public class SpecialCamera : MonoBehaviour {
 		else {
 			animLength = 0;
 			fadeDuration = GetComponent<Animation>()[strIntroLastAnimName].clip.length;
+		}
+
+		for (int i = 0; i < SpCamAnimTable[eSpCameraState.Intro].Count - 1; i++) {
+			animLength += GetComponent<Animation>()[SpCamAnimTable[eSpCameraState.Intro][i]].clip.length;
 		}
 
 		yield return new WaitForSeconds(animLength);
