@@ -466,13 +466,15 @@ public class SpecialMoveQTEHandler :MonoBehaviour {
 				}
 				// Clears the flag so that one swipe counts only once.
 				InputBuffer.bIsSpecialMoveSwipeActive = false;
-				if (Globals.currSpecialMoveState == CharacterState.SpecialMove2)
+				if (Globals.currSpecialMoveState == CharacterState.SpecialMove2
+					|| Globals.currSpecialMoveState == CharacterState.SpecialMove2Reaction)
 				{
-					// Only the exact SpecialMove2/3 states set dltVal; in the Reaction states a
-					// swipe adds 0.
+					// SpecialMove2/3 and their Reaction states set dltVal with the same floor for
+					// each move.
 					dltVal = Mathf.Max((1f - m_objPlayerBalanceValue) / 10f, MIN_ONE_SWIPE_CHANGE_PLAYER_SP2);
 				}
-				else if (Globals.currSpecialMoveState == CharacterState.SpecialMove3)
+				else if (Globals.currSpecialMoveState == CharacterState.SpecialMove3
+					|| Globals.currSpecialMoveState == CharacterState.SpecialMove3Reaction)
 				{
 					dltVal = Mathf.Max((1f - m_objPlayerBalanceValue) / 10f, MIN_ONE_SWIPE_CHANGE_PLAYER_SP3);
 				}
