@@ -86,11 +86,10 @@ using UnityEngine;
 
 				int tierIndex = index;
 				float tierMinSpeed = Convert.ToSingle(strTemp[1].Trim());
-				// Columns 2 to 4 go through ToInt32, so they must be whole numbers or Convert
-				// throws.
-				float tierMaxSpeed = Convert.ToInt32(strTemp[2].Trim());
-				float tierMinCriticalProb = Convert.ToInt32(strTemp[3].Trim());
-				float tierMaxCriticalProb = Convert.ToInt32(strTemp[4].Trim());
+				// Columns 2 to 4 go through ToSingle, so they may hold fractional values.
+				float tierMaxSpeed = Convert.ToSingle(strTemp[2].Trim());
+				float tierMinCriticalProb = Convert.ToSingle(strTemp[3].Trim());
+				float tierMaxCriticalProb = Convert.ToSingle(strTemp[4].Trim());
 				
 				hashTableSpeedCriticalDataAllTiers[tierIndex] = new SpeedCriticalDataForTier( tierMinSpeed, tierMaxSpeed, tierMinCriticalProb,tierMaxCriticalProb);
 					
@@ -152,9 +151,9 @@ using UnityEngine;
 
 		public float GetBattleGuageFillRate(float RobotSpeed, int RobotTier)
 		{
-			// Slope divides by the maximum speed alone, not by max minus min; RobotTier is not
+			// Slope divides by the speed range, max minus min; RobotTier is not
 			// used.
-			float m_BattleGuageFillRate = m_NewMinValue + ((m_NewMaxValue-m_NewMinValue)/(m_NewMaxSpeedValue)) * (RobotSpeed - m_NewMinSpeedValue);
+			float m_BattleGuageFillRate = m_NewMinValue + ((m_NewMaxValue-m_NewMinValue)/(m_NewMaxSpeedValue - m_NewMinSpeedValue)) * (RobotSpeed - m_NewMinSpeedValue);
 			
 			return m_BattleGuageFillRate;
 			
