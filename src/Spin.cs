@@ -22,6 +22,7 @@ public class Spin : MonoBehaviour {
 		{
 		
 			pos = Input.GetTouch(0).position;
+			pos.y = Screen.height - pos.y;
 
 		
 		}
