@@ -75,6 +75,7 @@ public class TagAdMonetization :PopupMessageScreen
 			
 		m_adHeaderTexxt.Text = BaseScreen.GetValueText("ad_regen_before_header_text");
 			
+		m_adSubHeaderText.gameObject.SetActive(true);
 		m_adSubHeaderText.Text = BaseScreen.GetValueText("ad_regen_before_text");
 			
 		m_adOptionalText.Text = BaseScreen.GetValueText("ad_regen_warning_text");
