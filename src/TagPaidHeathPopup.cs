@@ -418,8 +418,8 @@ public class TagPaidHeathPopup : PopupMessageScreen
         foreach (string sLine in strLines)
         {
             // Blank lines and lines starting with '#' are skipped. A line holding only '\r' from a
-            // CRLF file is not empty and still gets parsed.
-            if ((string.IsNullOrEmpty(sLine)) || (sLine.StartsWith("#")) == true)
+            // CRLF file counts as blank.
+            if ((string.IsNullOrEmpty(sLine.Trim())) || (sLine.StartsWith("#")) == true)
             {
                 continue;
             }
