@@ -1072,10 +1072,10 @@ public class TagPrefightScreen : PopupMessageScreen,IScreen {
 					Destroy(buffSlot.GetChild(0).gameObject);
 			}
 			
-			// Empty AI slots are hidden, not filled; a slot hidden here is never reactivated in
-			// this method.
+			// Empty AI slots are hidden, not filled; a slot that receives a buff is shown again.
 			if(sameBoost == false && SecureData.UserData.Instance.m_BoostSystem.m_AIBoosts[i] != eTappableBuff.INVALID)
 			{
+				buffSlot.gameObject.SetActive(true);
 				GameObject Buff =  (GameObject) Instantiate(AssetBundles.LoadResource("menuprefabs/buff/"+SecureData.UserData.Instance.m_BoostSystem.m_AIBoosts[i].ToString().ToUpper() , null , typeof(GameObject)));
 				Buff.transform.parent = buffSlot;
 				Buff.transform.localPosition = pos;
