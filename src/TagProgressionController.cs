@@ -90,7 +90,7 @@ public static void ClearInstance()
 instance = null;
 }
 
-	~TagProgressionController(){instance=null;}
+	~TagProgressionController(){if(instance==this)instance=null;}
 	#region Parse SquadBattle Data
 	/// <summary>
 	/// Each recognised line must hold at least as many comma-separated fields as its case reads, or
@@ -314,9 +314,7 @@ instance = null;
 		 {
 			 CarryForwardRobots temp = new CarryForwardRobots();
 			 temp.cf_robotInfo = m_objCurrentOpponentRobotInfoList[TagTeamController.GetInstance().opponentSequenceArr[i]];
-                // This checks robots[i] but reads robots[opponentSequenceArr[i]], so the check and
-                // the read can refer to different entries.
-                if(robots[i]!=null)
+                if(robots[TagTeamController.GetInstance().opponentSequenceArr[i]]!=null)
                  {
 					temp.health = robots[TagTeamController.GetInstance().opponentSequenceArr[i]].m_acRobot.HealthSystemReference.CurrentHealth;
 					temp.battleGaugePoints = robots[TagTeamController.GetInstance().opponentSequenceArr[i]].m_acRobot.BattleMeter.BattleGaugePoints;
