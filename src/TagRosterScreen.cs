@@ -1213,6 +1213,7 @@ public class TagRosterScreen : PopupMessageScreen, IScreen
 			Utility.FindTransform(container,"roster_delete_btn").gameObject.SetActive(false);
 			
 			Utility.FindTransform(container,"bg").GetComponent<UIButton>().Color = new Color (255.0f,255.0f,255.0f,0.3f);
+			Utility.FindTransform(container,"bg").GetComponent<UIButton>().SetValueChangedDelegate(null);
 			
 			Utility.FindTransform(container,"robot_img").gameObject.SetActive(false);
 			
