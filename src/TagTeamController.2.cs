@@ -249,8 +249,8 @@ public class RobotData
 
 				if(fields[0] == m_objRobotInfo.RobotName)
 				{
-					radius = Convert.ToSingle(fields[1]);
-					height = Convert.ToSingle(fields[2]);
+					radius = Convert.ToSingle(fields[1], System.Globalization.CultureInfo.InvariantCulture);
+					height = Convert.ToSingle(fields[2], System.Globalization.CultureInfo.InvariantCulture);
 				}
 			}
 		}
