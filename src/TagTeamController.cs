@@ -200,13 +200,9 @@ public class TagTeamController
 
     public void Clear()
     {
-        if (Instance_TagteamController != null) Instance_TagteamController = null;
+        if (Instance_TagteamController == this) Instance_TagteamController = null;
     }
 
-    /// <summary>
-    /// The finalizer runs on the GC thread and clears the shared static instance even if a newer
-    /// controller has been created since.
-    /// </summary>
     ~TagTeamController()
     {
         Clear();
