@@ -556,8 +556,8 @@ public class TagUIController : MonoBehaviour
     void Update()
     {
         // Holding Space wipes every saved preference and all game data on every frame it is held,
-        // and this happens in any build, not only debug builds.
-        if (Input.GetKey(KeyCode.Space))
+        // and this happens only in debug builds.
+        if (Debug.isDebugBuild && Input.GetKey(KeyCode.Space))
         {
             if (Debug.isDebugBuild)
             {
