@@ -86,8 +86,8 @@ public class TakeSnapShot : MonoBehaviour
 		string filename = "CUSTOM_ROBOT_SNAP_" + slot_no + ".png";
 		string location = System.IO.Path.Combine(path, filename);
 		
-		// OpenOrCreate keeps any longer old file's trailing bytes after this write.
-		System.IO.FileStream fs = new System.IO.FileStream(location, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write);
+		// Create truncates any existing file before this write.
+		System.IO.FileStream fs = new System.IO.FileStream(location, System.IO.FileMode.Create, System.IO.FileAccess.Write);
 		fs.Write(bytes, 0, bytes.Length);
 		
 		if(Debug.isDebugBuild)
