@@ -319,7 +319,7 @@ public class TimeBasedChallengePopup : BaseScreen,IScreen {
 			SpriteText rank = Utility.FindTransform(tGR.transform, "rank").GetComponent<SpriteText>();
 			// The rank is read from the first part's fields, so with several parts the first one's
 			// rank is shown.
-			int iPartLeagueNum = int.Parse(arrgrd[3]);
+			int iPartLeagueNum = int.Parse(arrgrd[3].Split('|')[0]);
 			int iRank = CRobotsInfo.Instance.GetPartInfo(arrgrd[2],(eBodyPartType)(System.Enum.Parse(typeof(eBodyPartType), arrgrd[1].ToUpper())),(eLeague)iPartLeagueNum).GetPartStageAPS( eUpgradeStage.Base ).Rank;
 			rank.Text = "*" + iRank.ToString();
 				
