@@ -478,10 +478,9 @@ public class Tournament
         if (aTierIndex < CurrentProgressedTier)
             return true;
         
-        // A fight counts here when its index is equal to or below the frontier index, so the
-        // current unbeaten fight also returns true. The name-based overload uses a strict
-        // comparison instead.
-        if (CurrentProgressedTier == aTierIndex && aFightIndex <= PlayerProgressionFightIndex)
+        // A fight counts here when its index is below the frontier index. The frontier fight
+        // itself counts only once the whole tournament is finished.
+        if (CurrentProgressedTier == aTierIndex && (aFightIndex < PlayerProgressionFightIndex || (IsAllTournamentFightComplete && aFightIndex == PlayerProgressionFightIndex)))
             return true;
 
         return false;
