@@ -31,8 +31,9 @@ public class TranslateAndFade : MonoBehaviour {
 	// Use this for initialization
 	void Start ()
 	{
+		Vector3 pendingOffset = targetPoint - originalPos;
 		originalPos = transform.position;
-		targetPoint = transform.position;
+		targetPoint = transform.position + pendingOffset;
 		
 		sr = transform.GetComponentsInChildren<SpriteRoot>();
 		st = transform.GetComponentsInChildren<SpriteText>();
