@@ -125,7 +125,7 @@ public class UserDataScreen : PopupMessageScreen, IScreen
 					// length.
 					if(ts.Seconds >= 0)
 					{
-						string objTime = String.Format("{0:00}H:{1:00}M:{2:00}S", ts.Hours,(ts.Minutes),(ts.Seconds));
+						string objTime = String.Format("{0:00}H:{1:00}M:{2:00}S", (int)ts.TotalHours,(ts.Minutes),(ts.Seconds));
 						m_objDealTimer.Text= objTime;
 					}
 					else
