@@ -306,6 +306,11 @@ public class VictoryGUIScreen : PopupMessageScreen, IScreen
 
             yield return new WaitForSeconds(0.25f);
         }
+        else
+        {
+            m_camGui.enabled = true;
+            ShowNextButton();
+        }
     }
 
     #endregion Coroutines
