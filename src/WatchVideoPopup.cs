@@ -152,7 +152,8 @@ public class WatchVideoPopup : PopupMessageScreen
 
         // This runs for every reward type. For CONVERSION it returns an empty string, and any
         // subtype not listed also gives an empty string.
-        m_txtRewardType.Text = GetDisplayTextOfReward(AdMonetizationHandler.Instance.m_currAdmoneInfo.sSubType);
+        eAdMoneRewardType eRewardType = AdMonetizationHandler.Instance.m_currAdmoneInfo.eRewardType;
+        m_txtRewardType.Text = GetDisplayTextOfReward((eRewardType == eAdMoneRewardType.CURRENCY || eRewardType == eAdMoneRewardType.BOOST || eRewardType == eAdMoneRewardType.MODULES) ? AdMonetizationHandler.Instance.m_currAdmoneInfo.sSubType : eRewardType.ToString());
 		
 	}
 
