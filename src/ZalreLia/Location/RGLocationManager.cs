@@ -221,7 +221,7 @@ namespace ZalreLia.Location
                         ZalreLiaLogs.Log("RGLocationManager.GetUserLocation()->>Location Received from Native: " + locationString);
                         RGLocation savedLocation = JsonHelper.DeserializeObject<RGLocation>(locationString);
 
-                        if (savedLocation.latitude > 0 || savedLocation.longitude > 0)
+                        if (savedLocation.latitude != 0 || savedLocation.longitude != 0)
                         {
                             lastKnownLocation = savedLocation;
                         }
