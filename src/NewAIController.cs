@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 [Serializable]
 public class AISettings
@@ -285,30 +286,30 @@ public class NewAIController : AnimationControllerObserver
         ReadTable(ref settings.DefensiveProbabilities	, 150, ref startLine, datalines );
 
         // Ranges are stored as hundredths in the file. E.g. 150 becomes 1.5.
-        settings.MinRange    = Convert.ToSingle(datalines[startLine++])/100f;
-        settings.RangeMid    = Convert.ToSingle(datalines[startLine++])/100f;
-        settings.RangeFar    = Convert.ToSingle(datalines[startLine++])/100f;
-        settings.AIUpdateStepSecs = Convert.ToSingle(datalines[startLine++]);
+        settings.MinRange    = Convert.ToSingle(datalines[startLine++], CultureInfo.InvariantCulture)/100f;
+        settings.RangeMid    = Convert.ToSingle(datalines[startLine++], CultureInfo.InvariantCulture)/100f;
+        settings.RangeFar    = Convert.ToSingle(datalines[startLine++], CultureInfo.InvariantCulture)/100f;
+        settings.AIUpdateStepSecs = Convert.ToSingle(datalines[startLine++], CultureInfo.InvariantCulture);
 
         string[] range = datalines[startLine++].Split(',');
-        settings.ExecutionDelay.x   = Convert.ToSingle(range[0]);
-        settings.ExecutionDelay.y    = Convert.ToSingle(range[1]);
+        settings.ExecutionDelay.x   = Convert.ToSingle(range[0], CultureInfo.InvariantCulture);
+        settings.ExecutionDelay.y    = Convert.ToSingle(range[1], CultureInfo.InvariantCulture);
 
         range = datalines[startLine++].Split(',');
-        settings.BlockHoldMinMax.x   = Convert.ToSingle(range[0]);
-        settings.BlockHoldMinMax.y   = Convert.ToSingle(range[1]);
+        settings.BlockHoldMinMax.x   = Convert.ToSingle(range[0], CultureInfo.InvariantCulture);
+        settings.BlockHoldMinMax.y   = Convert.ToSingle(range[1], CultureInfo.InvariantCulture);
 
         range = datalines[startLine++].Split(',');
-        settings.IdleHoldMinMax.x    = Convert.ToSingle(range[0]);
-        settings.IdleHoldMinMax.y    = Convert.ToSingle(range[1]);
+        settings.IdleHoldMinMax.x    = Convert.ToSingle(range[0], CultureInfo.InvariantCulture);
+        settings.IdleHoldMinMax.y    = Convert.ToSingle(range[1], CultureInfo.InvariantCulture);
 
         range = datalines[startLine++].Split(',');
-        settings.MoveAwayHoldMinMax.x = Convert.ToSingle(range[0]);
-        settings.MoveAwayHoldMinMax.y = Convert.ToSingle(range[1]);
+        settings.MoveAwayHoldMinMax.x = Convert.ToSingle(range[0], CultureInfo.InvariantCulture);
+        settings.MoveAwayHoldMinMax.y = Convert.ToSingle(range[1], CultureInfo.InvariantCulture);
 
         // Stored as a percentage and used as a multiplier of MinRange. E.g. 300 becomes 3, so
         // move-away stops beyond 3 × MinRange.
-        settings.MoveAwayRangePercent = Convert.ToSingle(datalines[startLine++])/100f;
+        settings.MoveAwayRangePercent = Convert.ToSingle(datalines[startLine++], CultureInfo.InvariantCulture)/100f;
 
         range = datalines[startLine++].Split(',');
         settings.ShowAggressivenessAfterMinMax.x = Globals.ConvertToFloat(range[0]);
@@ -321,11 +322,11 @@ public class NewAIController : AnimationControllerObserver
 
         range = datalines[startLine++].Split(',');
         // Five values, indexed by (int)ripOffLevel in RipOff.
-        settings.RipOffProbabilities[0] = Convert.ToSingle(range[0]);
-        settings.RipOffProbabilities[1] = Convert.ToSingle(range[1]);
-        settings.RipOffProbabilities[2] = Convert.ToSingle(range[2]);
-        settings.RipOffProbabilities[3] = Convert.ToSingle(range[3]);
-        settings.RipOffProbabilities[4] = Convert.ToSingle(range[4]);
+        settings.RipOffProbabilities[0] = Convert.ToSingle(range[0], CultureInfo.InvariantCulture);
+        settings.RipOffProbabilities[1] = Convert.ToSingle(range[1], CultureInfo.InvariantCulture);
+        settings.RipOffProbabilities[2] = Convert.ToSingle(range[2], CultureInfo.InvariantCulture);
+        settings.RipOffProbabilities[3] = Convert.ToSingle(range[3], CultureInfo.InvariantCulture);
+        settings.RipOffProbabilities[4] = Convert.ToSingle(range[4], CultureInfo.InvariantCulture);
     }
 
     /// <summary>
@@ -339,7 +340,7 @@ public class NewAIController : AnimationControllerObserver
             string[] row= dataLines[startLine+i].Split(',');
             for(int j = 0; j < row.Length; j++)
             {
-                tableVals[i, j] = Convert.ToSingle(row[j]);
+                tableVals[i, j] = Convert.ToSingle(row[j], CultureInfo.InvariantCulture);
             }
         }
         startLine += numOfRows;
