@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -85,11 +86,11 @@ using UnityEngine;
 				string[] strTemp = str.Split(',');
 
 				int tierIndex = index;
-				float tierMinSpeed = Convert.ToSingle(strTemp[1].Trim());
+				float tierMinSpeed = Convert.ToSingle(strTemp[1].Trim(), CultureInfo.InvariantCulture);
 				// Columns 2 to 4 go through ToSingle, so they may hold fractional values.
-				float tierMaxSpeed = Convert.ToSingle(strTemp[2].Trim());
-				float tierMinCriticalProb = Convert.ToSingle(strTemp[3].Trim());
-				float tierMaxCriticalProb = Convert.ToSingle(strTemp[4].Trim());
+				float tierMaxSpeed = Convert.ToSingle(strTemp[2].Trim(), CultureInfo.InvariantCulture);
+				float tierMinCriticalProb = Convert.ToSingle(strTemp[3].Trim(), CultureInfo.InvariantCulture);
+				float tierMaxCriticalProb = Convert.ToSingle(strTemp[4].Trim(), CultureInfo.InvariantCulture);
 				
 				hashTableSpeedCriticalDataAllTiers[tierIndex] = new SpeedCriticalDataForTier( tierMinSpeed, tierMaxSpeed, tierMinCriticalProb,tierMaxCriticalProb);
 					
@@ -116,10 +117,10 @@ using UnityEngine;
 				
 				string[] strTemp = str.Split(',');
 
-				m_NewMinValue = Convert.ToSingle(strTemp[0].Trim());
-				m_NewMaxValue = Convert.ToSingle(strTemp[1].Trim());
-				m_NewMinSpeedValue = Convert.ToSingle(strTemp[2].Trim());
-				m_NewMaxSpeedValue= Convert.ToSingle(strTemp[3].Trim());
+				m_NewMinValue = Convert.ToSingle(strTemp[0].Trim(), CultureInfo.InvariantCulture);
+				m_NewMaxValue = Convert.ToSingle(strTemp[1].Trim(), CultureInfo.InvariantCulture);
+				m_NewMinSpeedValue = Convert.ToSingle(strTemp[2].Trim(), CultureInfo.InvariantCulture);
+				m_NewMaxSpeedValue= Convert.ToSingle(strTemp[3].Trim(), CultureInfo.InvariantCulture);
 			}
 		}
 
