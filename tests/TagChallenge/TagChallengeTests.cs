@@ -82,6 +82,9 @@ namespace Tests
 			RunUntil(() => false, 30);
 			Assert.True(Shows("TagUIController/TagResultScreen/RB/cta_btn"));
 			Assert.Equal(coins + 100, (int)SecureData.UserData.Instance.Balance.Coins);
+			// A keyboard's Space in the tag scene leaves the saved data alone.
+			GameHost.Execute("key Space");
+			Assert.Equal(coins + 100, CustomPlayerPref.GetInt("USER_COIN"));
 		}
 
 		// A challenge's current fight from its fights screen, won with punches, back to the reward screen; the
