@@ -1051,7 +1051,7 @@ namespace RG_Async
                 {
                     giftList = new List<RG_Gift>();
                 }
-                string key = GetKey(g.request_id, g.sender.attribs["first_name"], g.sender.attribs["last_name"]);
+                string key = GetKey(g.request_id, null, null);
                 RG_Gift gift = null;
                 if (false == Ids.Contains(key))
                 {
