@@ -855,7 +855,7 @@ namespace RG_Async
 				
 				// The request id is already known to be non-empty here, so GetKey always returns
 				// that id and the first and last names are not used for the key.
-				string id 					= GetKey( r.IdToString, r.user.attribs["first_name"], r.user.attribs["last_name"]);
+				string id 					= GetKey( r.IdToString, null, null);
 				
 				RG_ClanJoinRequest req		= null;
 				// Ids holds the keys of requests already in requestList, so a request seen a
