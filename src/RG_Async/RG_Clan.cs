@@ -171,12 +171,12 @@ namespace RG_Async
 					
 					if( clan.attributes.ContainsKey( "latitude"))
 					{
-						latitude					= Convert.ToSingle( clan.attributes[ "latitude"]);
+						latitude					= Convert.ToDouble( clan.attributes[ "latitude"]);
 					}
 					
 					if( clan.attributes.ContainsKey( "longitude"))
 					{
-						longitude					= Convert.ToSingle( clan.attributes[ "longitude"]);
+						longitude					= Convert.ToDouble( clan.attributes[ "longitude"]);
 					}
 					
 					if( clan.attributes.ContainsKey( "joinCriteria"))
@@ -555,12 +555,12 @@ namespace RG_Async
 					
 					if( clan.attributes.ContainsKey( "latitude"))
 					{
-						latitude						= Convert.ToSingle( clan.attributes[ "latitude"]);
+						latitude						= Convert.ToDouble( clan.attributes[ "latitude"]);
 					}
 					
 					if( clan.attributes.ContainsKey( "longitude"))
 					{
-						longitude						= Convert.ToSingle( clan.attributes[ "longitude"]);
+						longitude						= Convert.ToDouble( clan.attributes[ "longitude"]);
 					}
 				}
 				
