@@ -934,7 +934,7 @@ namespace RG_Async {
 		{
 			if (tex != null) 
 			{
-				if (pic != null) 
+				if (pic != null && pic != tex) 
 				{
 					UnityEngine.Object.Destroy(pic);
 					pic = null;
