@@ -938,6 +938,7 @@ namespace RG_Async
 			}
 			
 			count 						= 0;
+			pendingReplies				= 0;
 			
 			startIndex 					= 0;
 			bAutoPooling				= false;
