@@ -443,6 +443,9 @@ namespace RG_Async
                 if(Ids == null)
                 {
                     Ids = new List<string>();
+                    if(requestList != null)
+                        foreach(RG_GiftRequest stored in requestList)
+                            Ids.Add(stored.id);
                 }
 
                 if(requestList == null)
