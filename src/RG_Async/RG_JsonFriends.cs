@@ -223,6 +223,9 @@ namespace RG_Async
 				if(Ids == null)
 				{
 					Ids = new List<string>();
+					if(friendList != null)
+						foreach(RG_Friend stored in friendList)
+							Ids.Add(stored.id);
 				}
 
 				if(friendList==null)
@@ -753,6 +756,9 @@ namespace RG_Async
 				if(Ids == null)
 				{
 					Ids = new List<string>();
+					if(requestList != null)
+						foreach(RG_FriendRequest stored in requestList)
+							Ids.Add(stored.id);
 				}
 
 				if(requestList==null)
