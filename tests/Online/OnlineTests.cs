@@ -210,6 +210,32 @@ namespace Tests
 			}
 		}
 
+		// The completed leagues' chain: when the info request of the last completed league fails (the server no
+		// longer has it), the scores of the completed leagues whose info came are still fetched.
+		[Fact]
+		public void TheCompletedLeaguesScoresAreFetchedWhenTheLastLeaguesInfoFails()
+		{
+			using WebStandIn net = new WebStandIn(null);
+			NewServer();
+			string loggedIn = null, scores = null;
+			RG_AsyncMultiplayer.OnLoginSuccessEvent = (p, tag) => loggedIn = tag;
+			RG_AsyncMultiplayer.Instance.CreateLogin("gus", RG_AsyncMultiplayer.RG_Login_Type.UserName, new Hashtable(), null, null, null, new List<string> { "Normal" }, "CREATE_LOGIN");
+			Assert.True(TestGame.RunUntil(() => loggedIn != null, 10), "no login");
+			string store = Path.Combine(m_sServer, "game_server.json");
+			Newtonsoft.Json.Linq.JObject data = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(store));
+			data["Leagues"] = new Newtonsoft.Json.Linq.JArray(Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(net.DataFile))["Leagues"][0].ToString(Newtonsoft.Json.Formatting.None));
+			File.WriteAllText(store, data.ToString());
+			new GameObject("AsyncController").AddComponent<AsyncController>();
+			RG_AsyncMultiplayer.OnGetMyGameScoreSuccessEvent += (score, tag) => scores = tag;
+			RG_AsyncMultiplayer.OnGetMyGameScoreFailureEvent += (code, msg, tag) => scores = tag;
+			PvPData.Instance.CompletedLeagueList = new List<string> { "bronze", "gone" };
+			PvPData.Instance.CompletedLeagueInfo.Clear();
+			PvPData.Instance.FetchCompleteLeagueInfoCnt = 0;
+			RG_AsyncMultiplayer.Instance.GetLeagueInfo("bronze", "GET_MY_INFO_COMPLEATED_LEAGUES");
+			Assert.True(TestGame.RunUntil(() => scores != null, 20), "no scores asked for");
+			Assert.Equal("GET_MY_GAMESCORE_COMPLETED_LEAGUES", scores);
+		}
+
 		// Without GAME_NET_HOST the ping fails: the menu starts offline and no login is tried.
 		[Fact]
 		public void WithoutTheNetworkTheMenuStartsWithoutALogin()
