@@ -156,9 +156,8 @@ public class PVPReturningUser : PopupMessageScreen
         SetText();
 
         // Skip is hidden only when multiplayer was opened directly, so the player must load or
-        // create a profile. Once hidden, nothing shown here turns it back on.
-        if (Globals.IsPvPBtnClicked)
-            m_objSkipBtn.gameObject.SetActive(false);
+        // create a profile.
+        m_objSkipBtn.gameObject.SetActive(!Globals.IsPvPBtnClicked);
     }
 
     /// <summary>
