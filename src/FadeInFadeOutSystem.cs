@@ -35,9 +35,7 @@ public class FadeInFadeOutSystem : MonoBehaviour {
             {
                 if (m_FadeValue <= m_MaxFadeLimit)
                 {
-                    // Uses fixedDeltaTime rather than the frame delta, so the pulse rate is tied
-                    // to the physics step, not the frame rate.
-                    m_FadeValue += (Time.fixedDeltaTime * m_FadeSpeed);
+                    m_FadeValue += (Time.deltaTime * m_FadeSpeed);
                 }
                 else
                 {
@@ -51,7 +49,7 @@ public class FadeInFadeOutSystem : MonoBehaviour {
             {
                 if (m_FadeValue >= m_MinFadeLimit)
                 {
-                    m_FadeValue -= (Time.fixedDeltaTime * m_FadeSpeed);
+                    m_FadeValue -= (Time.deltaTime * m_FadeSpeed);
                 }
                 else
                 {
