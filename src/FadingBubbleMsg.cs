@@ -52,9 +52,7 @@ public class FadingBubbleMsg : MonoBehaviour
             // for that one frame is set above 1.
             if (this.fadeValue <= 1f)
             {
-                // Uses fixedDeltaTime inside Update, so fade speed follows the physics step rather
-                // than the real frame time; at 0.02 the fade-in takes about 25 frames.
-                this.fadeValue += Time.fixedDeltaTime * 2f;
+                this.fadeValue += Time.deltaTime * 2f;
             }
             else if (this.fadeValue >= 1f)
             {
@@ -70,7 +68,7 @@ public class FadingBubbleMsg : MonoBehaviour
             }
             else
             {
-                this.m_timeDelay += Time.fixedDeltaTime;
+                this.m_timeDelay += Time.deltaTime;
             }
         }
         else if (this.step == FadingBubbleMsg.eSteps.STEP3)
@@ -79,7 +77,7 @@ public class FadingBubbleMsg : MonoBehaviour
             // clamped and the bubble hidden.
             if (this.fadeValue >= 0f)
             {
-                this.fadeValue -= Time.fixedDeltaTime * 2f;
+                this.fadeValue -= Time.deltaTime * 2f;
             }
             else if (this.fadeValue <= 0f)
             {
