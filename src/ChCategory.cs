@@ -81,7 +81,7 @@ public class ChCategory
 	{
 		if (IsCategoryTimeBased()==false)
 			return true;
-		if(System.DateTime.Compare(System.DateTime.Parse(m_EndTime), Globals.GetDateTime())<=0)
+		if(System.DateTime.Compare(System.DateTime.Parse(m_EndTime, System.Globalization.CultureInfo.InvariantCulture), Globals.GetDateTime())<=0)
 			return true;
 
 		return false;
@@ -91,8 +91,8 @@ public class ChCategory
 	public bool IsCategoryTimeValid()
 	{
 		// The window includes the start time and excludes the end time.
-		if(System.DateTime.Compare(Globals.GetDateTime(), System.DateTime.Parse(m_StartTime))<0 ||
-			System.DateTime.Compare(Globals.GetDateTime(), System.DateTime.Parse(m_EndTime))>=0)
+		if(System.DateTime.Compare(Globals.GetDateTime(), System.DateTime.Parse(m_StartTime, System.Globalization.CultureInfo.InvariantCulture))<0 ||
+			System.DateTime.Compare(Globals.GetDateTime(), System.DateTime.Parse(m_EndTime, System.Globalization.CultureInfo.InvariantCulture))>=0)
 			return false;
 
 		return true;
@@ -104,7 +104,7 @@ public class ChCategory
 	/// </summary>
 	public bool GetRemaingHoursofEndTime(double hour )
 	{
-		var remaining = System.DateTime.Parse(m_EndTime).Subtract(Globals.GetDateTime());
+		var remaining = System.DateTime.Parse(m_EndTime, System.Globalization.CultureInfo.InvariantCulture).Subtract(Globals.GetDateTime());
 		if((remaining.TotalHours-hour) > 0)
 		{
 			return true;
@@ -117,7 +117,7 @@ public class ChCategory
 	/// </summary>
 	public string GetRemainingTimeInString()
 	{
-		System.TimeSpan timeUntilEnd = System.DateTime.Parse(m_EndTime).Subtract(Globals.GetDateTime());
+		System.TimeSpan timeUntilEnd = System.DateTime.Parse(m_EndTime, System.Globalization.CultureInfo.InvariantCulture).Subtract(Globals.GetDateTime());
 		string timeString;
 		if(timeUntilEnd.Ticks > 0)
 		{
