@@ -1627,7 +1627,7 @@ public class AnimationController : MonoBehaviour
 			else if(state == CharacterState.Win)
 			{
 				// store the result to FightAnalysisData
-				FightAnalysisData.Instance.SetHealthStatus(this.PlayerType, this.HealthSystemReference.CurrentHealth, this.opponentAnimController.HealthSystemReference.CurrentHealth, this.HealthSystemReference.MaxHealth);
+				FightAnalysisData.Instance.SetHealthStatus(this.PlayerType, this.HealthSystemReference.CurrentHealth, this.opponentAnimController.HealthSystemReference.CurrentHealth, this.HealthSystemReference.MaxHealth, this.opponentAnimController.HealthSystemReference.MaxHealth);
 				if(FightAnalysisData.Instance.FightModePlayed == eGameModes.TOURNAMENT)
 				{
 					if(FightAnalysisData.Instance.IsCurrentTierTournamentLastFight && this.PlayerType == ePlayerType.USER_ROBOT)
@@ -1656,7 +1656,7 @@ public class AnimationController : MonoBehaviour
 				// finishes through the winner's Win state instead.
 				if(transform.name.Contains("Player"))
 				{
-					FightAnalysisData.Instance.SetHealthStatus(this.PlayerType, this.HealthSystemReference.CurrentHealth, this.opponentAnimController.HealthSystemReference.CurrentHealth, this.HealthSystemReference.MaxHealth);
+					FightAnalysisData.Instance.SetHealthStatus(this.PlayerType, this.HealthSystemReference.CurrentHealth, this.opponentAnimController.HealthSystemReference.CurrentHealth, this.HealthSystemReference.MaxHealth, this.opponentAnimController.HealthSystemReference.MaxHealth);
 					GameStateMachine.SetState(GameState.GameOver);
 					if(!WinScreenCalled)
 					{

@@ -504,17 +504,19 @@ public class FightAnalysisData
 		robot.m_LastAction = state;
 	}
 
-	public void SetHealthStatus(ePlayerType playerType, float currentHealth, float opponentHealth, float maxHealth)
+	public void SetHealthStatus(ePlayerType playerType, float currentHealth, float opponentHealth, float maxHealth, float opponentMaxHealth)
 	{
-		m_objUserRobotAnalysisData.MaxHealth = maxHealth;
-		m_objOpponentRobotAnalysisData.MaxHealth = maxHealth;
 		if (playerType == ePlayerType.USER_ROBOT)
 		{
+			m_objUserRobotAnalysisData.MaxHealth = maxHealth;
+			m_objOpponentRobotAnalysisData.MaxHealth = opponentMaxHealth;
 			m_objUserRobotAnalysisData.HealthRemaining = currentHealth;
 			m_objOpponentRobotAnalysisData.HealthRemaining = opponentHealth;
 		}
 		else
 		{
+			m_objOpponentRobotAnalysisData.MaxHealth = maxHealth;
+			m_objUserRobotAnalysisData.MaxHealth = opponentMaxHealth;
 			m_objOpponentRobotAnalysisData.HealthRemaining = currentHealth;
 			m_objUserRobotAnalysisData.HealthRemaining = opponentHealth;
 		}

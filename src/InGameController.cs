@@ -1472,10 +1472,10 @@ public class InGameController : MonoBehaviour
         if (m_bTimeOut)
             return;
 
-        // Each call passes that robot's own health first and its opponent's health second. Max
-        // health is taken from the robot being recorded.
-        FightAnalysisData.Instance.SetHealthStatus(ePlayerType.USER_ROBOT, m_acPlayer.HealthSystemReference.CurrentHealth, m_acOpponent.HealthSystemReference.CurrentHealth, m_acPlayer.HealthSystemReference.MaxHealth);
-        FightAnalysisData.Instance.SetHealthStatus(ePlayerType.OPPONENT_ROBOT, m_acOpponent.HealthSystemReference.CurrentHealth, m_acPlayer.HealthSystemReference.CurrentHealth, m_acOpponent.HealthSystemReference.MaxHealth);
+        // Each call passes that robot's own health first and its opponent's health second, then
+        // their max health in the same order.
+        FightAnalysisData.Instance.SetHealthStatus(ePlayerType.USER_ROBOT, m_acPlayer.HealthSystemReference.CurrentHealth, m_acOpponent.HealthSystemReference.CurrentHealth, m_acPlayer.HealthSystemReference.MaxHealth, m_acOpponent.HealthSystemReference.MaxHealth);
+        FightAnalysisData.Instance.SetHealthStatus(ePlayerType.OPPONENT_ROBOT, m_acOpponent.HealthSystemReference.CurrentHealth, m_acPlayer.HealthSystemReference.CurrentHealth, m_acOpponent.HealthSystemReference.MaxHealth, m_acPlayer.HealthSystemReference.MaxHealth);
 
         GameEventsScreenHandle.ShowTimeUp();
         GameStateMachine.SetState(GameState.GameOver);

@@ -542,7 +542,8 @@ public class PauseMenuScreen : PopupMessageScreen, IScreen
         FightAnalysisData.Instance.SetHealthStatus(ePlayerType.USER_ROBOT,
             m_objInGameControllerHandle.m_acPlayer.HealthSystemReference.CurrentHealth,
             m_objInGameControllerHandle.m_acOpponent.HealthSystemReference.CurrentHealth,
-            m_objInGameControllerHandle.m_acPlayer.HealthSystemReference.MaxHealth);
+            m_objInGameControllerHandle.m_acPlayer.HealthSystemReference.MaxHealth,
+            m_objInGameControllerHandle.m_acOpponent.HealthSystemReference.MaxHealth);
 
         // store the remaining health.
         LiveEventsController.Instance.AssignRemainingHealth(FightAnalysisData.Instance.m_objUserRobotAnalysisData.HealthRemaining);
