@@ -479,7 +479,7 @@ public class PVPUIController : MonoBehaviour
 
 	private void Update()
 	{
-		if (Input.GetKey(KeyCode.Space))
+		if (Debug.isDebugBuild && Input.GetKeyDown(KeyCode.Space))
 		{
 			if (Debug.isDebugBuild)
 			{
