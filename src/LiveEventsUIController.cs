@@ -381,7 +381,7 @@ public class LiveEventsUIController : MonoBehaviour
 
 	private void Update()
 	{
-		if (Input.GetKey(KeyCode.Space))
+		if (Debug.isDebugBuild && Input.GetKeyDown(KeyCode.Space))
 		{
 			if (Debug.isDebugBuild)
 			{
