@@ -57,6 +57,23 @@ namespace Tests
 			Assert.Equal(cash + 100, (int)UserData.Instance.Balance.Cash);
 		}
 
+		// Space on a keyboard in the store, in a release build, leaves the saved game alone.
+		[Fact]
+		public void SpaceInTheStoreKeepsTheSavedGame()
+		{
+			using WebStandIn web = new WebStandIn(null, false);
+			FreshBilling();
+			TestGame.BootToMenu(10);
+			Tap("MainUIController/userdata/RT/cashcoin_addbutton");
+			Assert.True(TestGame.RunUntil(() => TestGame.SceneLoaded("InappScene") && EngineHost.FindExisting(CashBuy) != null, 100), Screen());
+			var saved = CustomPlayerPref.GetPlayerPrefDictList();
+			Assert.NotEmpty(saved);
+
+			EngineHost.PressKey(KeyCode.Space);
+			TestGame.RunUntil(() => false, 2);
+			Assert.Empty(saved.Keys.Except(CustomPlayerPref.GetPlayerPrefDictList().Keys));
+		}
+
 		// A receipt the billing stand-in never issued fails verification: nothing is granted and the
 		// game's piracy popup shows.
 		[Fact]
