@@ -76,7 +76,7 @@ public class ContextualOfferPoup : PopupMessageScreen
 			if(ts.Seconds >= 0)
 			{
 	            string strTime1 = string.Format("{0:00}H:{1:00}M:{2:00}S",
-	                ts.Hours, ts.Minutes, ts.Seconds);
+	                (int)ts.TotalHours, ts.Minutes, ts.Seconds);
 	            m_txtDealTimer.Text = strTime1;
 			}
 			else
