@@ -530,7 +530,6 @@ public class SoundManager : MonoBehaviour {
 				lAudSrc.Stop ();
 			}
 		}
-		// Returns at most one stopped source to the pool; the rest wait for later passes.
 		MoveToDeactivePool ();
 	}
 
@@ -586,8 +585,7 @@ public class SoundManager : MonoBehaviour {
 		// The delay is in samples at 44100 Hz. For example, 22050 becomes a 0.5 s delay.
 		lASrc.PlayDelayed ((float)delay / 44100f);
 		activePool.Add (lsndGO);
-		// Schedules a recycle pass 0.1 s after the clip length. Each pass frees at most one idle
-		// source.
+		// Schedules a recycle pass 0.1 s after the clip length.
 		Invoke ("MoveToDeactivePool", lASrc.clip.length + 0.1f);
 		return lsndGO;
 	}
@@ -645,19 +643,19 @@ public class SoundManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Stops after one move, because removing from activePool inside the foreach would break the
-	/// enumeration. The clip is cleared so that clip-based lookups no longer match the idle source.
+	/// Walks activePool backwards so every idle source can be removed in one pass. The clip is
+	/// cleared so that clip-based lookups no longer match the idle source.
 	/// </summary>
 	private void MoveToDeactivePool () {
-		foreach (GameObject go in activePool) {
+		for (int i = activePool.Count - 1; i >= 0; i--) {
+			GameObject go = activePool [i];
 			if (go != null) {
 				AudioSource laSrc = go.GetComponent<AudioSource> ();
 				if (!laSrc.isPlaying && !pausedPool.Contains (go)) {
 					laSrc.clip = null;
 					go.SetActive (false);
 					deactivePool.Add (go);
-					activePool.Remove (go);
-					break;
+					activePool.RemoveAt (i);
 				}
 			}
 		}
