@@ -41,18 +41,17 @@ namespace Tests
 
 		// The voice-command prototype: Space records two seconds from the microphone (a WAV the test writes),
 		// Return compares the recording with each reference clip and prints the warped distance to each.
-		[Fact]
-		public void AVoiceCommandMatchesTheSameToneBetterThanAnother()
+		static double[] Distances(float[] mic, params AudioClip[] refs)
 		{
 			string dir = TestGame.NewDataFolder();
 			string wav = Path.Combine(dir, "mic.wav");
-			WriteWav(wav, Tone(440));
+			WriteWav(wav, mic);
 			Environment.SetEnvironmentVariable("GAME_MIC_WAV", wav);
 			try
 			{
 				new GameObject("AudioSourceTest").AddComponent<AudioSource>();
 				AudioCompareByCepstral voice = new GameObject("VoiceCommand").AddComponent<AudioCompareByCepstral>();
-				voice.RefSoundFiles = new[] { Clip("other", Tone(1800)), Clip("same", Tone(440)) };
+				voice.RefSoundFiles = refs;
 				EngineHost.Frame();
 				EngineHost.PressKey(KeyCode.Space);
 				for (int i = 0; i < 70; i++)
@@ -64,10 +63,35 @@ namespace Tests
 			{
 				Environment.SetEnvironmentVariable("GAME_MIC_WAV", null);
 			}
-			double[] dist = Regex.Matches(File.ReadAllText(Path.Combine(dir, "log.txt")), @"Ref File No = (\d) Distance = ([-0-9.E+]+)")
+			return Regex.Matches(File.ReadAllText(Path.Combine(dir, "log.txt")), @"Ref File No = (\d) Distance = ([-0-9.E+]+)")
 				.Select(m => double.Parse(m.Groups[2].Value, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+		}
+
+		[Fact]
+		public void AVoiceCommandMatchesTheSameToneBetterThanAnother()
+		{
+			double[] dist = Distances(Tone(440), Clip("other", Tone(1800)), Clip("same", Tone(440)));
 			Assert.Equal(2, dist.Length);
 			Assert.True(dist[1] < dist[0] / 2, "same " + dist[1] + ", other " + dist[0]);
+		}
+
+		// A stereo reference clip (its samples interleaved by channel) is matched by its sound.
+		[Fact]
+		public void AStereoReferenceMatchesTheSameTone()
+		{
+			double[] dist = Distances(Tone(880), Stereo("other", Tone(440)), Stereo("same", Tone(880)));
+			Assert.Equal(2, dist.Length);
+			Assert.True(dist[1] < dist[0] / 2, "same " + dist[1] + ", other " + dist[0]);
+		}
+
+		static AudioClip Stereo(string name, float[] s)
+		{
+			float[] lr = new float[2 * s.Length];
+			for (int i = 0; i < s.Length; i++)
+				lr[2 * i] = lr[2 * i + 1] = s[i];
+			AudioClip clip = AudioClip.Create(name, s.Length, 2, Rate, false);
+			clip.SetData(lr, 0);
+			return clip;
 		}
 
 		// A build without asset bundles: the download manager reports the bundle step complete at once.
