@@ -34,6 +34,7 @@ public class FadeInOutObject : MonoBehaviour {
 	// Use this for initialization
 	void Start () 
 	{	
+		if(bIsFadeIn || bIsFadeOut) return;
 		m_falphaVal = 1f;
 		ReadAndAssignColor(transform, m_falphaVal);
 		foreach(Transform go in m_Child)
