@@ -300,6 +300,7 @@ public class VictoryGUIScreen : PopupMessageScreen, IScreen
             // The PNG bytes are kept in a field because ShareVictoryScreenShotOnFB reads them
             // rather than taking a parameter.
             snapshot_bytes = screenShot.EncodeToPNG();
+            Destroy(screenShot);
             m_camGui.enabled = true;
 
             ShareVictoryScreenShotOnFB();
