@@ -2663,7 +2663,7 @@ public class InAppScreen : PopupMessageScreen, IScreen
 				diffResult = DateTime.FromBinary(ContextualOffersHandler.Instance.m_objCurrCInfo.m_lTime) - Globals.GetDateTime();
 				if(diffResult.Seconds >= 0)
 				{
-					string timerStr = string.Format("{0:00}H:{1:00}M:{2:00}S", diffResult.Hours, diffResult.Minutes, diffResult.Seconds);
+					string timerStr = string.Format("{0:00}H:{1:00}M:{2:00}S", (int)diffResult.TotalHours, diffResult.Minutes, diffResult.Seconds);
 					
 					txtTimer.Text = timerStr;
 				}
