@@ -370,9 +370,7 @@ public class TakeIconSnapShot : MonoBehaviour
 		string filename = "ROBOT_ICON_SNAP_" + slot_no + ".png";
 		string location = System.IO.Path.Combine(path, filename);
 		
-		// OpenOrCreate does not truncate, so a shorter PNG over a longer old file leaves its old
-		// tail bytes in place.
-		System.IO.FileStream fs = new System.IO.FileStream(location, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write);
+		System.IO.FileStream fs = new System.IO.FileStream(location, System.IO.FileMode.Create, System.IO.FileAccess.Write);
         fs.Write(bytes, 0, bytes.Length);
 		
 		if(Debug.isDebugBuild)
