@@ -983,6 +983,7 @@ public class ProfileScreen : PopupMessageScreen, IScreen
 		// depends on it being active.
 		RenderTexture.ReleaseTemporary(rt);
 		this.snapshot_bytes = screenShot.EncodeToPNG();
+		Destroy(screenShot);
 		yield return new WaitForSeconds(0.25f);
 		// The snapshot camera is turned off again after use; the GUI camera used for "trophy" has
 		// to stay on because it draws the live UI.
