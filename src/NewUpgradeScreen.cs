@@ -10,7 +10,7 @@ public partial class NewUpgradeScreen : PopupMessageScreen, IScreen
     /// different state. Append new states just before TUTORIAL_COMPLETE only if old saves can still
     /// map correctly.
     /// </summary>
-#if REPEAT_COPY // built from NewUpgradeScreen.10.cs
+#if REPEAT_COPY // built from NewUpgradeScreen.Abilities.cs
     public enum UPGRADE_TUORIAL_STATES {
         NONE = 0, //Screen Never Ran Tutorial
         INTRO_POPUP_SHOWN, //GS Intro Pop-Up Shown

@@ -6,7 +6,7 @@ using System;
 /// The order of these values must match strSounds in SoundManager, because (int) of a value indexes
 /// the ordered spec table. Add a new effect at the same position in both.
 /// </summary>
-#if REPEAT_COPY // built from MultiActionButton.2.cs
+#if REPEAT_COPY // built from GameEnums.cs
 public enum SoundEffect
 {
 	/// <summary>

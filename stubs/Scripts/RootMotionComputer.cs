@@ -7,7 +7,7 @@ public class RootMotionComputer : MonoBehaviour
 	public Transform rootNode;
 	public Animation anim;
 	public Transform pelvis;
-	// The game's RootMotionComputationMode (src/MultiActionButton.2.cs), held as an Enum so this stand-in builds without that file.
+	// The game's RootMotionComputationMode (src/GameEnums.cs), held as an Enum so this stand-in builds without that file.
 	public Enum computationMode;
 	public bool applyMotion;
 	public bool isDebugMode;

@@ -508,7 +508,7 @@ public partial class NewUpgradeScreen : PopupMessageScreen, IScreen
 		}
 	}
 
-#if REPEAT_COPY // built from NewUpgradeScreen.10.cs
+#if REPEAT_COPY // built from NewUpgradeScreen.Abilities.cs
 	public class UpgradeReward
 	{
 		public int iTier;
