@@ -265,7 +265,7 @@ namespace Tests
 			Restart();
 		}
 
-		// The test: the game's login flow creates a user on the server, the game's save uploads the
+		// The game's login flow creates a user on the server, the game's save uploads the
 		// prefs, and after a restart with fresh prefs the same login finds and restores them.
 		[Fact]
 		public void ALoginCreatedOnTheServerFindsItsSavedDataAfterARestart()
