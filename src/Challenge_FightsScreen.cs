@@ -1147,7 +1147,7 @@ public class Challenge_FightsScreen : PopupMessageScreen, IScreen
 
             if (mod_num < modifiers_list.Count)
             {
-                SpriteText modtxt = (SpriteText)trans_modifier.Find("modifier_text").GetComponent<SpriteText>();
+                SpriteText modtxt = trans_modifier.Find("modifier_text").GetComponent<SpriteText>();
                 modtxt.Text = modifiers_list[mod_num].GetText();
                 trans_modifier.gameObject.SetActive(true);
             }
@@ -1173,7 +1173,7 @@ public class Challenge_FightsScreen : PopupMessageScreen, IScreen
 
             if (i < rws_list.Count)
             {
-                SpriteText rcond_txt = (SpriteText)trans_reward.Find("rcond_text").GetComponent<SpriteText>();
+                SpriteText rcond_txt = trans_reward.Find("rcond_text").GetComponent<SpriteText>();
                 rcond_txt.Text = rws_list[i].GetText();
 
                 trans_reward.gameObject.SetActive(true);

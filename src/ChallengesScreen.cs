@@ -1272,7 +1272,7 @@ public class ChallengesScreen : PopupMessageScreen, IScreen
         //part image
         Transform t_part_image = Utility.FindTransform(m_PartPricingPanel, "part_img");
 		// Elemental parts use the thumbnail prefix 3 instead of their league index.
-		string part_image_path = "byor/thumbnails/" + ((aeLeague == eLeague.ELEMENTAL) ? (int)3 : (int)aeLeague) + "_" + sa_BodyPart + "_" + aeBodyPart.ToString().ToLower() ;
+		string part_image_path = "byor/thumbnails/" + ((aeLeague == eLeague.ELEMENTAL) ? 3 : (int)aeLeague) + "_" + sa_BodyPart + "_" + aeBodyPart.ToString().ToLower() ;
         Texture t_PartImgPath = (Texture)AssetBundles.LoadResource(part_image_path, null, typeof(Texture));
         if (t_part_image != null && t_PartImgPath != null)
         {

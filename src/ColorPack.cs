@@ -174,7 +174,7 @@ public class ColorPackInfo
     private void ReadColorPackData()
     {
         string strData = Utility.GetFileData("paint_shop/color_packs.txt");
-        string[] lines = ((string)strData).ToString().Split('\n');
+        string[] lines = strData.ToString().Split('\n');
 
         bool CustomRobotColorPack = false;
 

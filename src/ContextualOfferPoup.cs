@@ -216,7 +216,7 @@ public class ContextualOfferPoup : PopupMessageScreen
     {
         // Contents are "name-league", trimmed and lower-cased. A missing '-' throws on the index
         // below, and a league name not in eLeague makes Enum.Parse throw.
-        string[] inappItem = ((string)sRobotName).Trim().ToLower().Split('-');
+        string[] inappItem = sRobotName.Trim().ToLower().Split('-');
         sRobotName = inappItem[0];
         eLeague eRobotLeague = (eLeague)System.Enum.Parse(typeof(eLeague), inappItem[1].ToUpper());
         

@@ -228,7 +228,7 @@ public class EventSelectionScreen : PopupMessageScreen, IScreen
 				LiveEventsController.Instance.EventList[i].GetEventHorzImage();
                 
 				if( texEvent != null )
-				 ((Renderer)btnEvent.transform.GetComponent<Renderer>()).material.SetTexture("_MainTex", texEvent);
+				 btnEvent.transform.GetComponent<Renderer>().material.SetTexture("_MainTex", texEvent);
 				UIButton btnViewRewards = Utility.FindTransform( objEvent.transform , "view_rewards_btn").GetComponent<UIButton>();
 				btnViewRewards.Text = GetValueText("view_rewards_text");
 				btnViewRewards.SetValueChangedDelegate(CallbackViewRewardsClicked);

@@ -132,7 +132,7 @@ public class GachaInventoryScreen : PopupMessageScreen, IScreen
 
             // These lookups expect the prefab children to exist. A missing child ends in a
             // NullReferenceException and leaves the rest of this setup undone.
-            m_objInventoryScrollList = Utility.FindTransform(m_CM, "inventory_scrolllist").GetComponent<UIScrollList>() as UIScrollList;
+            m_objInventoryScrollList = Utility.FindTransform(m_CM, "inventory_scrolllist").GetComponent<UIScrollList>();
 
             m_SellBtn = m_CB.Find("sell_button").GetComponent<UIButton>();
             m_SellBtnText = m_SellBtn.transform.Find("cost_value").GetComponent<SpriteText>();

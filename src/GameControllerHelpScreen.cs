@@ -50,7 +50,7 @@ public class GameControllerHelpScreen : BaseScreen
 	public void InitScreen() {
 		m_objPopUpCloseBtn.SetValueChangedDelegate(CallBackCloseButtonClicked);
 		// The lookup key is built from the enum name in lower case plus "_text".
-		m_objtxtGCHelpHeader.Text = GetValueText(((eSettingOptions)eSettingOptions.GAME_CONTROLLER_HELP).ToString().ToLower() + "_text");
+		m_objtxtGCHelpHeader.Text = GetValueText(eSettingOptions.GAME_CONTROLLER_HELP.ToString().ToLower() + "_text");
 	}
 
 	public void ShowScreen() {

@@ -685,8 +685,8 @@ public class InAppScreen : PopupMessageScreen, IScreen
 				SpriteText leagueSprite = null;
 
 				leagueSprite = part_0.Find("league_icon_0").GetComponent<SpriteText>();
-				string part_num = ((object)arrMPack[0]).ToString();
-				string league_num = ((object)arrMPack[1]).ToString();
+				string part_num = arrMPack[0].ToString();
+				string league_num = arrMPack[1].ToString();
 
 				leagueSprite.transform.localPosition = new Vector3(2.35f,-1.44f,0f);
 				// The stage number shown is the league's enum value plus one.
@@ -1145,8 +1145,8 @@ public class InAppScreen : PopupMessageScreen, IScreen
 			string new_rmstr_k;
 			new_rmstr_k=rmstr_k.Replace('_',' ');
 
-			objCoinContainer.transform.Find("iap_bg/Rewards/Reward"+(k+1)+"_name").GetComponent<SpriteText>().Text=((object)new_rmstr_k).ToString().ToUpper();
-			objCoinContainer.transform.Find("iap_bg/Rewards/Reward"+(k+1)+"_cnt").GetComponent<SpriteText>().Text=((object)array_k[1]).ToString().ToUpper();
+			objCoinContainer.transform.Find("iap_bg/Rewards/Reward"+(k+1)+"_name").GetComponent<SpriteText>().Text=new_rmstr_k.ToString().ToUpper();
+			objCoinContainer.transform.Find("iap_bg/Rewards/Reward"+(k+1)+"_cnt").GetComponent<SpriteText>().Text=array_k[1].ToString().ToUpper();
 		}
 		if (m_InAppData.m_BoostPackDataList[i].m_bIsOnDiscount) {
 			Utility.UnhideTransform(goSection,-1);
@@ -1450,7 +1450,7 @@ public class InAppScreen : PopupMessageScreen, IScreen
 						string item_desc = m_InAppData.m_StarterPackDataList[i].ItemList[k].ItemInfo[1] +
 							" "+ m_InAppData.m_StarterPackDataList[i].ItemList[k].ItemInfo[0] + " " + m_InAppData.m_StarterPackDataList[i].ItemList[k].ItemInfo[2] + " " + m_InAppData.m_StarterPackDataList[i].ItemList[k].ItemInfo[3];
 						if(Globals.Equals(m_InAppData.m_StarterPackDataList[i].ItemList[k].ItemInfo[2],eLeague.ELEMENTAL.ToString())) {
-							switch(((object)m_InAppData.m_StarterPackDataList[i].ItemList[k].ItemInfo[3]).ToString())
+							switch(m_InAppData.m_StarterPackDataList[i].ItemList[k].ItemInfo[3].ToString())
 							{
 								case "FIRE": 
 									item_desc = m_InAppData.m_StarterPackDataList[i].ItemList[k].ItemInfo[1] +  " "+ m_InAppData.m_StarterPackDataList[i].ItemList[k].ItemInfo[0]  + " " + m_InAppData.m_StarterPackDataList[i].ItemList[k].ItemInfo[3];
@@ -1512,9 +1512,9 @@ public class InAppScreen : PopupMessageScreen, IScreen
 						string legendRobot = m_InAppData.m_StarterPackDataList[i].ItemList[k].ItemInfo[0]; 
 
 						string[] arrItemData = Globals.Split( legendRobot, '-', false );
-						item_name.Text = ((object)arrItemData[0]).ToString().ToUpper() + " " + GetValueText( "stage_text" ) + " ";
+						item_name.Text = arrItemData[0].ToString().ToUpper() + " " + GetValueText( "stage_text" ) + " ";
 						
-						switch( ((object)arrItemData[1]).ToString().ToUpper() )
+						switch( arrItemData[1].ToString().ToUpper() )
 						{
 							case "BRONZE":
 								item_name.Text = item_name.Text + ( ( int )( eLeague )Enum.Parse( typeof( eLeague ), arrItemData[1] ) + 1 );

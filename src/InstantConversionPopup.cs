@@ -83,34 +83,34 @@ public class InstantConversionPopup : PopupMessageScreen
 			m_objMainControllerHandle = GameObject.Find("MainUIController").GetComponent<MainController>();
 		}
 
-		m_txtHeaderText = m_CM.Find("PopUpwindow/popup_header_part/instant_popup_header").GetComponent<SpriteText>() as SpriteText;
-		m_btnClose = m_CM.Find("PopUpwindow/popup_header_part/popup_close_btn").GetComponent<UIButton>() as UIButton;
+		m_txtHeaderText = m_CM.Find("PopUpwindow/popup_header_part/instant_popup_header").GetComponent<SpriteText>();
+		m_btnClose = m_CM.Find("PopUpwindow/popup_header_part/popup_close_btn").GetComponent<UIButton>();
 
 		m_transPlayerParts = m_CM.Find("PopUpwindow/popup_bg/player_parts");
 		m_transProjParts = m_CM.Find("PopUpwindow/popup_bg/proj_parts");
 
-		m_txtPlayerName = m_transPlayerParts.Find("rps_section/name_overlay/robo_name").GetComponent<SpriteText>() as SpriteText;
-		m_txtPlayerRank = m_transPlayerParts.Find("rps_section/total_rank").GetComponent<SpriteText>() as SpriteText;
-		m_txtPlayerElement = m_transPlayerParts.Find("rps_section/element").GetComponent<SpriteText>() as SpriteText;
+		m_txtPlayerName = m_transPlayerParts.Find("rps_section/name_overlay/robo_name").GetComponent<SpriteText>();
+		m_txtPlayerRank = m_transPlayerParts.Find("rps_section/total_rank").GetComponent<SpriteText>();
+		m_txtPlayerElement = m_transPlayerParts.Find("rps_section/element").GetComponent<SpriteText>();
 		
-		m_txtProjName = m_transProjParts.Find("rps_section/name_overlay/robo_name").GetComponent<SpriteText>() as SpriteText;
-		m_txtProjRank = m_transProjParts.Find("rps_section/total_rank").GetComponent<SpriteText>() as SpriteText;
-		m_txtProjElement = m_transProjParts.Find("rps_section/element").GetComponent<SpriteText>() as SpriteText;
+		m_txtProjName = m_transProjParts.Find("rps_section/name_overlay/robo_name").GetComponent<SpriteText>();
+		m_txtProjRank = m_transProjParts.Find("rps_section/total_rank").GetComponent<SpriteText>();
+		m_txtProjElement = m_transProjParts.Find("rps_section/element").GetComponent<SpriteText>();
 	
 
 		m_transPricingSection = m_CM.Find("PopUpwindow/popup_bg/pricing_section");
 	
-		m_btnConvert = m_transPricingSection.Find("convert_btn").GetComponent<UIButton>() as UIButton;
+		m_btnConvert = m_transPricingSection.Find("convert_btn").GetComponent<UIButton>();
 		
-		m_txtConvertTo = m_transPricingSection.Find("convert_btn/convert_to").GetComponent<SpriteText>() as SpriteText;
-		m_txtConversionDesc = m_transPricingSection.Find("conversion/conversion_desc").GetComponent<SpriteText>() as SpriteText;;
+		m_txtConvertTo = m_transPricingSection.Find("convert_btn/convert_to").GetComponent<SpriteText>();
+		m_txtConversionDesc = m_transPricingSection.Find("conversion/conversion_desc").GetComponent<SpriteText>();;
 
 
 		m_transRPSSection = m_CM.Find("PopUpwindow/popup_bg/rps_circle");
-		m_btnFire = m_transRPSSection.Find("fire").GetComponent<UIButton>() as UIButton;
-		m_btnDarkmatter = m_transRPSSection.Find("darkmatter").GetComponent<UIButton>() as UIButton;
-		m_btnElectric = m_transRPSSection.Find("electric").GetComponent<UIButton>() as UIButton;
-		m_btnIce = m_transRPSSection.Find("ice").GetComponent<UIButton>() as UIButton;
+		m_btnFire = m_transRPSSection.Find("fire").GetComponent<UIButton>();
+		m_btnDarkmatter = m_transRPSSection.Find("darkmatter").GetComponent<UIButton>();
+		m_btnElectric = m_transRPSSection.Find("electric").GetComponent<UIButton>();
+		m_btnIce = m_transRPSSection.Find("ice").GetComponent<UIButton>();
 
 		m_transRPSBG = m_CM.Find("PopUpwindow/popup_bg/rps_bg");
 	}
@@ -389,10 +389,10 @@ public class InstantConversionPopup : PopupMessageScreen
 			objLeagueIcon = objRootPart.transform.Find("part_league").GetComponent<UIStateToggleBtn>();
 			objPartIcon = objRootPart.transform.Find("part_img");
 
-			objPartRank = objRootPart.transform.Find("part_rank/rank").GetComponent<SpriteText>() as SpriteText;
-			objRobotCateg = objRootPart.transform.Find("cat_bg/cat_text").GetComponent<SpriteText>() as SpriteText;
-			objLeagueSym = objRootPart.transform.Find("league_icon").GetComponent<SpriteText>() as SpriteText;
-			objLocked = objRootPart.transform.Find("locked").GetComponent<UIButton>() as UIButton;
+			objPartRank = objRootPart.transform.Find("part_rank/rank").GetComponent<SpriteText>();
+			objRobotCateg = objRootPart.transform.Find("cat_bg/cat_text").GetComponent<SpriteText>();
+			objLeagueSym = objRootPart.transform.Find("league_icon").GetComponent<SpriteText>();
+			objLocked = objRootPart.transform.Find("locked").GetComponent<UIButton>();
 
 			//Now show the players current robot parts on the left
 
@@ -464,10 +464,10 @@ public class InstantConversionPopup : PopupMessageScreen
 			objLeagueIcon = objRootPart.transform.Find("part_league").GetComponent<UIStateToggleBtn>();
 			objPartIcon = objRootPart.transform.Find("part_img");
 
-			objPartRank = objRootPart.transform.Find("part_rank/rank").GetComponent<SpriteText>() as SpriteText;
-			objRobotCateg = objRootPart.transform.Find("cat_bg/cat_text").GetComponent<SpriteText>() as SpriteText;
-			objLeagueSym = objRootPart.transform.Find("league_icon").GetComponent<SpriteText>() as SpriteText;
-			objLocked = objRootPart.transform.Find("locked").GetComponent<UIButton>() as UIButton;
+			objPartRank = objRootPart.transform.Find("part_rank/rank").GetComponent<SpriteText>();
+			objRobotCateg = objRootPart.transform.Find("cat_bg/cat_text").GetComponent<SpriteText>();
+			objLeagueSym = objRootPart.transform.Find("league_icon").GetComponent<SpriteText>();
+			objLocked = objRootPart.transform.Find("locked").GetComponent<UIButton>();
 
 			//Now show the projected robot parts on the right as well as their ranks on the left
 			if (SecureData.UserData.Instance.SelectedRobot.CustomRobotData.CustomRobotPartElement[i] != -1 && SecureData.UserData.Instance.SelectedRobot.CustomRobotData.CustomRobotPartElement[i] == (int)m_eSelElement)
@@ -484,7 +484,7 @@ public class InstantConversionPopup : PopupMessageScreen
 
 			// The projected thumbnails always use league 3 in their path.
 			string strResPath = "byor/thumbnails/" + 
-								((int)3).ToString() + 
+								"3" + 
 									"_" + 
 										SecureData.UserData.Instance.SelectedRobot.CustomRobotData.CustomRobotPartInfo[i].ToLower() +
 											"_" + 
@@ -649,7 +649,7 @@ public class InstantConversionPopup : PopupMessageScreen
 		if (SecureData.UserData.Instance.SelectedRobot.CustomRobotData.IsAnyPartElement() != eElement.NONE && 
 		    SecureData.UserData.Instance.SelectedRobot.CustomRobotData.AllPartsElement(SecureData.UserData.Instance.SelectedRobot.CustomRobotData.IsAnyPartElement()) == true)
 		{//The robot has no conflicts with itself, all parts are of one element
-			((Component)m_txtConversionDesc.transform.parent).gameObject.SetActive(true);
+			m_txtConversionDesc.transform.parent.gameObject.SetActive(true);
 
 			//Differentiate between whether the user has enough currency or not
 			int iReqModules = SecureData.UserData.Instance.SelectedRobot.CustomRobotData.GetConversionCost() - 
@@ -697,7 +697,7 @@ public class InstantConversionPopup : PopupMessageScreen
 		    SecureData.UserData.Instance.SelectedRobot.CustomRobotData.AllPartsElement(SecureData.UserData.Instance.SelectedRobot.CustomRobotData.IsAnyPartElement()) == false)
 		{//The robot has conflicts, there is some combination of elements and other parts. 
 			//Convert the conflicting parts with Premium
-			((Component)m_txtConversionDesc.transform.parent).gameObject.SetActive(false);
+			m_txtConversionDesc.transform.parent.gameObject.SetActive(false);
 
 			//Find out all robot parts that are not already of this element and add up the premium to convert those
 			for (int i = 0; i < 6; i++)
@@ -731,7 +731,7 @@ public class InstantConversionPopup : PopupMessageScreen
 		else 
 		{
 			//There is no single element in the selected robot, so ask premium to convert every non-elemental robot part
-			((Component)m_txtConversionDesc.transform.parent).gameObject.SetActive(false);
+			m_txtConversionDesc.transform.parent.gameObject.SetActive(false);
 
 			for (int i = 0; i < 6; i++)
 			{

@@ -851,15 +851,15 @@ public class LECustomConfig
     public LECustomConfig(string eventName, string startTime, string endTime, string fileName, string defaultImage, string serverImage, string diffFileNames, string defaultHorzImage, string serverHorzImage, string eventDispKey)
     {
         data = new Dictionary<string, object>();
-        data.Add("eventName", (object)eventName);
-        data.Add("startTime", (object)startTime);
-        data.Add("endTime", (object)endTime);
-        data.Add("defaultImage", (object)defaultImage);
-        data.Add("serverImage", (object)serverImage);
-        data.Add("defaultHorzImage", (object)defaultHorzImage);
-        data.Add("serverHorzImage", (object)serverHorzImage);
-        data.Add("DiffModesFiles", (object)diffFileNames);
-        data.Add("eventDispKey", (object)eventDispKey);
+        data.Add("eventName", eventName);
+        data.Add("startTime", startTime);
+        data.Add("endTime", endTime);
+        data.Add("defaultImage", defaultImage);
+        data.Add("serverImage", serverImage);
+        data.Add("defaultHorzImage", defaultHorzImage);
+        data.Add("serverHorzImage", serverHorzImage);
+        data.Add("DiffModesFiles", diffFileNames);
+        data.Add("eventDispKey", eventDispKey);
         LoadData(fileName, data);
         isDifficultyFileAvailable = CheckDifficultyFiles(diffFileNames.Split('|'));
     }

@@ -369,7 +369,7 @@ public partial class NewUpgradeScreen: PopupMessageScreen, IScreen
         // unit of time used by the caller.
         m_fSelectorRotateSpeedDegrees = -30f;
 
-        ((UIButton)m_transOverlayBg.GetComponent<UIButton>()).SetValueChangedDelegate(CallbackTapToContinue);
+        m_transOverlayBg.GetComponent<UIButton>().SetValueChangedDelegate(CallbackTapToContinue);
         m_btnInfo.SetValueChangedDelegate(CallbackInfoBtnClicked);
         // Runs after the overlay and info button are wired.
         ReadUpgradeRewards();

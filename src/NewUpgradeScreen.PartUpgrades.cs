@@ -253,7 +253,7 @@ public partial class NewUpgradeScreen : PopupMessageScreen, IScreen
 
         part_info.gameObject.SetActive(true);
         part_max_reached.gameObject.SetActive(true);
-        ((SpriteText)Utility.FindTransform(part_max_reached, "max_reached_text").GetComponent<SpriteText>()).Text = BaseScreen.GetValueText("text_max_reached");
+        Utility.FindTransform(part_max_reached, "max_reached_text").GetComponent<SpriteText>().Text = BaseScreen.GetValueText("text_max_reached");
 
         part_diff_rank.Text = string.Empty;
         m_objProjRank.Text = string.Empty;

@@ -722,7 +722,7 @@ public class OptionsScreen : PopupMessageScreen, IScreen
 
 				GameObject item_index = new GameObject(sTokenData[0]);
 				item_index.transform.position = Vector3.zero;
-				UIListItemContainer temp_list_item = item_index.AddComponent<UIListItemContainer>() as UIListItemContainer;
+				UIListItemContainer temp_list_item = item_index.AddComponent<UIListItemContainer>();
 
 				GameObject item_gameobj;
 				if(isBold)
@@ -790,7 +790,7 @@ public class OptionsScreen : PopupMessageScreen, IScreen
 				GameObject item_index = new GameObject(temp[0]);
 				item_index.transform.position = Vector3.zero;
 				
-				UIListItemContainer temp_list_item = item_index.AddComponent<UIListItemContainer>() as UIListItemContainer;
+				UIListItemContainer temp_list_item = item_index.AddComponent<UIListItemContainer>();
 
 				GameObject item_gameobj = (GameObject)GameObject.Instantiate(AssetBundles.LoadResource("menuprefabs/options/language/" + temp[0]));
 				item_gameobj.name = temp[0];
@@ -922,7 +922,7 @@ public class OptionsScreen : PopupMessageScreen, IScreen
 
 				GameObject item_index = new GameObject(temp[0]);
 				item_index.transform.position = Vector3.zero;
-				UIListItemContainer temp_list_item = item_index.AddComponent<UIListItemContainer>() as UIListItemContainer;
+				UIListItemContainer temp_list_item = item_index.AddComponent<UIListItemContainer>();
 
 				GameObject item_gameobj = (GameObject)GameObject.Instantiate(AssetBundles.LoadResource("menuprefabs/options/button_config/" + temp[0]));
 				item_gameobj.name = temp[0];
@@ -1007,7 +1007,7 @@ public class OptionsScreen : PopupMessageScreen, IScreen
 			
 			GameObject item_index = new GameObject(commandListClassInstance.CommandList[iCnt].CommandName);
 			item_index.transform.position = Vector3.zero;
-			UIListItemContainer temp_list_item = item_index.AddComponent<UIListItemContainer>() as UIListItemContainer;
+			UIListItemContainer temp_list_item = item_index.AddComponent<UIListItemContainer>();
 
 			GameObject command_name = (GameObject)GameObject.Instantiate(AssetBundles.LoadResource("menuprefabs/empty_label_bold_item"));
 			command_name.name = commandListClassInstance.CommandList[iCnt].CommandName;

@@ -93,43 +93,43 @@ public class PVPLoginController : PopupMessageScreen
 			uiRootObj = null;
 		}
 
-		m_LoginInfo = ((Transform)Utility.FindTransform (m_CM, "Login")).transform;
-		m_LoginInput = ((Transform)m_LoginInfo.Find ("login_input_part")).transform;
+		m_LoginInfo = Utility.FindTransform (m_CM, "Login").transform;
+		m_LoginInput = m_LoginInfo.Find ("login_input_part").transform;
 
-		m_LoginSuccessInfo = ((Transform)m_LoginInfo.Find ("login_success")).transform;
-		m_WelcomeScreen = ((Transform)Utility.FindTransform (m_CM, "welcome_screen_bg")).transform;
-		m_objNextBtn = ((Component)Utility.FindTransform(m_RB, "w_next_button")).GetComponent<UIButton>();
-		m_objAsyncCreateBtn = ((Component)m_LoginInput.Find("async_create_button")).GetComponent<UIButton>();
+		m_LoginSuccessInfo = m_LoginInfo.Find ("login_success").transform;
+		m_WelcomeScreen = Utility.FindTransform (m_CM, "welcome_screen_bg").transform;
+		m_objNextBtn = Utility.FindTransform(m_RB, "w_next_button").GetComponent<UIButton>();
+		m_objAsyncCreateBtn = m_LoginInput.Find("async_create_button").GetComponent<UIButton>();
 
-		m_objSkipBtn = ((Component)m_LoginInput.Find("skip_button")).GetComponent<UIButton>();
-		m_SkipBtnText = ((Component)m_objSkipBtn.transform.Find("skip_text")).GetComponent<SpriteText>();
+		m_objSkipBtn = m_LoginInput.Find("skip_button").GetComponent<UIButton>();
+		m_SkipBtnText = m_objSkipBtn.transform.Find("skip_text").GetComponent<SpriteText>();
 		
-		m_objFBBtn = ((Component)Utility.FindTransform(m_CM, "fb_button")).GetComponent<UIButton>();
+		m_objFBBtn = Utility.FindTransform(m_CM, "fb_button").GetComponent<UIButton>();
 
-		m_popup_close_btn = ((Component)Utility.FindTransform(m_CM, "popup_close_btn")).GetComponent<UIButton>();
-		userNameTextField = ((Component)Utility.FindTransform (m_CM, "username_text_field")).GetComponent<UITextField> ();
+		m_popup_close_btn = Utility.FindTransform(m_CM, "popup_close_btn").GetComponent<UIButton>();
+		userNameTextField = Utility.FindTransform (m_CM, "username_text_field").GetComponent<UITextField> ();
 		
-		m_NextBtnText = ((Component)m_objNextBtn.transform.Find("w_next_text")).GetComponent<SpriteText>();
-		m_LoginHeaderText = ((Component)m_LoginInput.Find("login_header")).GetComponent<SpriteText>();
-		m_CreateBtnText = ((Component)m_objAsyncCreateBtn.transform.Find("create_text")).GetComponent<SpriteText>();
-		m_NameText = ((Component)userNameTextField.transform.Find("name_text")).GetComponent<SpriteText>();
+		m_NextBtnText = m_objNextBtn.transform.Find("w_next_text").GetComponent<SpriteText>();
+		m_LoginHeaderText = m_LoginInput.Find("login_header").GetComponent<SpriteText>();
+		m_CreateBtnText = m_objAsyncCreateBtn.transform.Find("create_text").GetComponent<SpriteText>();
+		m_NameText = userNameTextField.transform.Find("name_text").GetComponent<SpriteText>();
 		
-		m_AvailableText = ((Component)m_LoginInput.Find("available_char_text")).GetComponent<SpriteText>();
-		m_MaxCharText = ((Component)m_LoginInput.Find("max_char_text")).GetComponent<SpriteText>();
+		m_AvailableText = m_LoginInput.Find("available_char_text").GetComponent<SpriteText>();
+		m_MaxCharText = m_LoginInput.Find("max_char_text").GetComponent<SpriteText>();
 		
-		m_WelcomeText = ((Component)m_LoginSuccessInfo.Find("welcome_text")).GetComponent<SpriteText>();
-		m_UserNameText = ((Component)m_LoginSuccessInfo.Find("user_name_text")).GetComponent<SpriteText>();
-		m_SuccessfulText = ((Component)m_LoginSuccessInfo.Find("successful_text")).GetComponent<SpriteText>();
+		m_WelcomeText = m_LoginSuccessInfo.Find("welcome_text").GetComponent<SpriteText>();
+		m_UserNameText = m_LoginSuccessInfo.Find("user_name_text").GetComponent<SpriteText>();
+		m_SuccessfulText = m_LoginSuccessInfo.Find("successful_text").GetComponent<SpriteText>();
 		
-		m_LoginFBText = ((Component)Utility.FindTransform (m_CM, "login_fb_text")).GetComponent<SpriteText>();
-		m_InfoText = ((Component)Utility.FindTransform (m_CM, "info_text")).GetComponent<SpriteText>();
+		m_LoginFBText = Utility.FindTransform (m_CM, "login_fb_text").GetComponent<SpriteText>();
+		m_InfoText = Utility.FindTransform (m_CM, "info_text").GetComponent<SpriteText>();
 		
-		m_W_taglineText = ((Component)m_WelcomeScreen.Find("w_tagline_text")).GetComponent<SpriteText>();
-		m_W_WelcomeText = ((Component)m_WelcomeScreen.Find("Welcome_user_text")).GetComponent<SpriteText>();
+		m_W_taglineText = m_WelcomeScreen.Find("w_tagline_text").GetComponent<SpriteText>();
+		m_W_WelcomeText = m_WelcomeScreen.Find("Welcome_user_text").GetComponent<SpriteText>();
 		
-		m_UsernameRuleText = ((Component)Utility.FindTransform (m_CM, "user_name_rule_text")).GetComponent<SpriteText>();
+		m_UsernameRuleText = Utility.FindTransform (m_CM, "user_name_rule_text").GetComponent<SpriteText>();
 		
-		m_ObjUserNameBubble = ((Transform)Utility.FindTransform (m_CM, "user_name_bubble")).gameObject;
+		m_ObjUserNameBubble = Utility.FindTransform (m_CM, "user_name_bubble").gameObject;
 	}
 
 	public void InitScreen()

@@ -339,7 +339,7 @@ public class PVPResultScreen : PopupMessageScreen, IScreen {
             // Team modes tint a result button. 1v1 uses a two-state toggle instead: state 0 for a
             // win and 1 otherwise.
             if(PvPController.Instance.currentFightData.m_eSelectedPVPMode != ePVPMode.ONE_VS_ONE ){
-                m_btnResultBg = m_transCurrSection.Find("pvp_result_bg").GetComponent<UIButton>() as UIButton;
+                m_btnResultBg = m_transCurrSection.Find("pvp_result_bg").GetComponent<UIButton>();
                 m_txtResult = m_transCurrSection.Find("pvp_result").GetComponent<SpriteText>();
                 if(PvPController.Instance.currentFightData.eResult == ePvPResult.WON){
                     m_btnResultBg.SetColor(greenColor);
@@ -415,7 +415,7 @@ public class PVPResultScreen : PopupMessageScreen, IScreen {
                 }
 
                 Texture robotSnapshot = null;
-                Transform robotSnapshotTransform = robotSlot.Find("bg/robot_bg/part_img") as Transform;
+                Transform robotSnapshotTransform = robotSlot.Find("bg/robot_bg/part_img");
                 SpriteText m_ElementSymbol = robotSlot.Find("bg/robot_bg/league_icon").GetComponent<SpriteText>();
 
                 if(PvPController.Instance.currentFightData.selectedRobots[i].IsCustomRobot)
@@ -501,7 +501,7 @@ public class PVPResultScreen : PopupMessageScreen, IScreen {
                 }
 
                 Texture robotSnapshot = null;
-                Transform robotSnapshotTransform = robotSlot.Find("bg/robot_bg/part_img") as Transform;
+                Transform robotSnapshotTransform = robotSlot.Find("bg/robot_bg/part_img");
                 SpriteText m_ElementSymbol = robotSlot.Find("bg/robot_bg/league_icon").GetComponent<SpriteText>();
 
                 // Custom opponent robots have no snapshot to show, so a fixed generic card is used
@@ -534,7 +534,7 @@ public class PVPResultScreen : PopupMessageScreen, IScreen {
                 // have at least as many entries as oppSlots.
                 m_OpponentName.Text = PvPData.Instance.GetDisplayName( PvPController.Instance.sortedUser[PvPController.Instance.selectedOppSlot][i].userName ,PvPController.Instance.sortedUser[PvPController.Instance.selectedOppSlot][i].name , PvPController.Instance.sortedUser[PvPController.Instance.selectedOppSlot][i].email).ToUpper();
 
-                Transform modTransform = robotSlot.Find("bg/mod/mod_icon") as Transform;
+                Transform modTransform = robotSlot.Find("bg/mod/mod_icon");
                 Texture modTexture = null;
                 if(PvPController.Instance.oppSlots[PvPController.Instance.selectedOppSlot][i].m_objModValues != null){
                     modTransform.parent.gameObject.SetActive(true);

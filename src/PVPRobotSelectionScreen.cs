@@ -80,7 +80,7 @@ public class PVPRobotSelectionScreen : PopupMessageScreen, IScreen
 
 		if(m_objPVPController == null)
 		{
-            m_objPVPController = GameObject.Find("PVPUIController").GetComponent<PVPUIController>() as PVPUIController;
+            m_objPVPController = GameObject.Find("PVPUIController").GetComponent<PVPUIController>();
 		}
 		
 		m_scrollRobots = Utility.FindTransform(m_CB, "robots_scroll").GetComponent<UIScrollList>();
@@ -448,7 +448,7 @@ public class PVPRobotSelectionScreen : PopupMessageScreen, IScreen
             
             UpdateThumnail(gm.transform, benchRobots[index]);
 
-            UIButton robotSelectionBtn = gm.transform.Find("robot_bg").GetComponent<UIButton>() as UIButton;
+            UIButton robotSelectionBtn = gm.transform.Find("robot_bg").GetComponent<UIButton>();
             robotSelectionBtn.SetValueChangedDelegate(CallbackRobotSelected);
         }
         m_scrollRobots.ScrollToItem(lastIndexPlayed, 0);

@@ -116,7 +116,7 @@ public class ProfileScreen : PopupMessageScreen, IScreen
 		this.m_ObjStatsList = this.m_CM.Find("statisticslist").GetComponent<UIScrollList>();
 		this.m_transAchlistscroller = this.m_CM.Find("achlistscroller");
 		this.m_transStatslistscroller = this.m_CM.Find("statisticslistscroller");
-		this.m_ObjPrfScrSelList = ((Transform)this.m_CB.Find("profscrselectorlist")).GetComponent<UIScrollList>();
+		this.m_ObjPrfScrSelList = this.m_CB.Find("profscrselectorlist").GetComponent<UIScrollList>();
 		this.m_tShareButton = this.m_RB.Find("shareButton").GetComponent<UIButton>();
 		this.m_tShareButton.gameObject.SetActive(false);
 		this.m_shareTxt = this.m_tShareButton.transform.Find("share_txt").GetComponent<SpriteText>();

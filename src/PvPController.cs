@@ -905,7 +905,7 @@ public class PvPController
 			string[] item = reward[i].Split(new char[]{';'});
 			// Each '|' entry is "type;name;quantity". An entry with fewer than three fields, or a
 			// non-integer quantity, throws.
-			box.m_rewardItems.Add(new RewardItem(((string)item[0]).ToString().Trim(),((string)item[1]).ToString().Trim(), System.Convert.ToInt32(((string)item[2]).ToString().Trim())));
+			box.m_rewardItems.Add(new RewardItem(item[0].ToString().Trim(),item[1].ToString().Trim(), System.Convert.ToInt32(item[2].ToString().Trim())));
 		}
 
 		return box;
@@ -1074,7 +1074,7 @@ public class PvPController
 			for(int i=0;i<rewardDataObj.Length;i++)
 			{
 				string[] item = rewardDataObj[i].Split(new char[]{';'});
-				rewards.m_rewardItems.Add(new RewardItem(((string)item[0]).ToString().Trim(),((string)item[1]).ToString().Trim(), System.Convert.ToInt32(((string)item[2]).ToString().Trim())));;
+				rewards.m_rewardItems.Add(new RewardItem(item[0].ToString().Trim(),item[1].ToString().Trim(), System.Convert.ToInt32(item[2].ToString().Trim())));;
 			}
 			
 			Rewards.Add(Globals.ConvertToInt(rewards.m_boxID), rewards);

@@ -93,10 +93,10 @@ public class PvPLeagueRewardPopup : PopupMessageScreen
     {
         if (m_objPVPController == null)
         {
-            m_objPVPController = GameObject.Find("PVPUIController").GetComponent<PVPUIController>() as PVPUIController;
+            m_objPVPController = GameObject.Find("PVPUIController").GetComponent<PVPUIController>();
         }
 
-        m_CloseBtn = Utility.FindTransform(m_CM, "popup_close_btn").GetComponent<UIButton>() as UIButton;
+        m_CloseBtn = Utility.FindTransform(m_CM, "popup_close_btn").GetComponent<UIButton>();
         m_CloseBtn.SetValueChangedDelegate(CallBackCloseClicked);
 
         rbtn_leaderboard = Utility.FindTransform(m_CM, "leaderboard_tab").GetComponent<UIRadioBtn>();
@@ -110,10 +110,10 @@ public class PvPLeagueRewardPopup : PopupMessageScreen
         rbtn_dailyReward.SetValueChangedDelegate(CallBackLeagueBtnClicked);
 
         PopUpwindow = Utility.FindTransform(m_CM, "PopUpwindow");
-        league_bg = PopUpwindow.Find("popup_header/league_info").GetComponent<UIButton>() as UIButton;
-        league_name = PopUpwindow.Find("popup_header/league_info/league_name").GetComponent<SpriteText>() as SpriteText;
-        league_status = PopUpwindow.Find("popup_header/league_info/league_status").GetComponent<SpriteText>() as SpriteText;
-        league_timer = PopUpwindow.Find("popup_header/league_info/league_timer").GetComponent<SpriteText>() as SpriteText;
+        league_bg = PopUpwindow.Find("popup_header/league_info").GetComponent<UIButton>();
+        league_name = PopUpwindow.Find("popup_header/league_info/league_name").GetComponent<SpriteText>();
+        league_status = PopUpwindow.Find("popup_header/league_info/league_status").GetComponent<SpriteText>();
+        league_timer = PopUpwindow.Find("popup_header/league_info/league_timer").GetComponent<SpriteText>();
 
         m_transLeaderboard = Utility.FindTransform(m_CM, "Leaderboard");
         m_scrollListLeaderboard = Utility.FindTransform(m_transLeaderboard, "Scrollist").GetComponent<UIScrollList>();
@@ -126,30 +126,30 @@ public class PvPLeagueRewardPopup : PopupMessageScreen
         m_transMilestoneReward = Utility.FindTransform(m_CM, "MilestoneReward");
         m_scrollListMilestoneReward = Utility.FindTransform(m_transMilestoneReward, "Scrollist").GetComponent<UIScrollList>();
         m_SliderMilestoneReward = Utility.FindTransform(m_transMilestoneReward, "slider").GetComponent<UISlider>();
-        winsteak_value = Utility.FindTransform(m_transMilestoneReward, "winsteak_value").GetComponent<SpriteText>() as SpriteText;
-        multiplier_value = Utility.FindTransform(m_transMilestoneReward, "multiplier_value").GetComponent<SpriteText>() as SpriteText;
-        milestonepoints_value = Utility.FindTransform(m_transMilestoneReward, "milestonepoints_value").GetComponent<SpriteText>() as SpriteText;
+        winsteak_value = Utility.FindTransform(m_transMilestoneReward, "winsteak_value").GetComponent<SpriteText>();
+        multiplier_value = Utility.FindTransform(m_transMilestoneReward, "multiplier_value").GetComponent<SpriteText>();
+        milestonepoints_value = Utility.FindTransform(m_transMilestoneReward, "milestonepoints_value").GetComponent<SpriteText>();
 
         m_transDailyReward = Utility.FindTransform(m_CM, "DailyReward");
         m_scrollListDailyReward = Utility.FindTransform(m_transDailyReward, "Scrollist").GetComponent<UIScrollList>();
         m_SliderDailyReward = Utility.FindTransform(m_transDailyReward, "slider").GetComponent<UISlider>();
-        countdown_timer = Utility.FindTransform(m_transDailyReward, "countdown_timer").GetComponent<SpriteText>() as SpriteText;
-        league_score = Utility.FindTransform(m_transDailyReward, "league_score").GetComponent<SpriteText>() as SpriteText;
-        bottom_reward_msg = Utility.FindTransform(m_transDailyReward, "bottom_reward_msg").GetComponent<SpriteText>() as SpriteText;
+        countdown_timer = Utility.FindTransform(m_transDailyReward, "countdown_timer").GetComponent<SpriteText>();
+        league_score = Utility.FindTransform(m_transDailyReward, "league_score").GetComponent<SpriteText>();
+        bottom_reward_msg = Utility.FindTransform(m_transDailyReward, "bottom_reward_msg").GetComponent<SpriteText>();
 
-        running_league_header = Utility.FindTransform(m_transDailyReward, "running_league_header") as Transform;
+        running_league_header = Utility.FindTransform(m_transDailyReward, "running_league_header");
     }
 
     void InitScreen()
     {
-        (Utility.FindTransform(rbtn_leaderboard.transform, "leaderboard_heading").GetComponent<SpriteText>() as SpriteText).Text = GetValueText("gc_leaderbd_bt_text").ToUpper();
-        (Utility.FindTransform(rbtn_rankReward.transform, "rank_reward_heading").GetComponent<SpriteText>() as SpriteText).Text = GetValueText("rank_reward_text").ToUpper();
-        (Utility.FindTransform(rbtn_milestoneReward.transform, "milestone_reward_heading").GetComponent<SpriteText>() as SpriteText).Text = GetValueText("milestone_reward_text").ToUpper();
-        (Utility.FindTransform(rbtn_dailyReward.transform, "daily_reward_heading").GetComponent<SpriteText>() as SpriteText).Text = GetValueText("daily_reward_text").ToUpper();
+        Utility.FindTransform(rbtn_leaderboard.transform, "leaderboard_heading").GetComponent<SpriteText>().Text = GetValueText("gc_leaderbd_bt_text").ToUpper();
+        Utility.FindTransform(rbtn_rankReward.transform, "rank_reward_heading").GetComponent<SpriteText>().Text = GetValueText("rank_reward_text").ToUpper();
+        Utility.FindTransform(rbtn_milestoneReward.transform, "milestone_reward_heading").GetComponent<SpriteText>().Text = GetValueText("milestone_reward_text").ToUpper();
+        Utility.FindTransform(rbtn_dailyReward.transform, "daily_reward_heading").GetComponent<SpriteText>().Text = GetValueText("daily_reward_text").ToUpper();
 
-        (Utility.FindTransform(m_transLeaderboard, "rank_heading").GetComponent<SpriteText>() as SpriteText).Text = GetValueText("rank_text").ToUpper();
-        (Utility.FindTransform(m_transLeaderboard, "user_name_heading").GetComponent<SpriteText>() as SpriteText).Text = GetValueText("top_player_text").ToUpper();
-        (Utility.FindTransform(m_transLeaderboard, "score_heading").GetComponent<SpriteText>() as SpriteText).Text = GetValueText("medal_text").ToUpper();
+        Utility.FindTransform(m_transLeaderboard, "rank_heading").GetComponent<SpriteText>().Text = GetValueText("rank_text").ToUpper();
+        Utility.FindTransform(m_transLeaderboard, "user_name_heading").GetComponent<SpriteText>().Text = GetValueText("top_player_text").ToUpper();
+        Utility.FindTransform(m_transLeaderboard, "score_heading").GetComponent<SpriteText>().Text = GetValueText("medal_text").ToUpper();
     }
 
     void CallBackLeagueBtnClicked(IUIObject obj)
@@ -379,7 +379,7 @@ public class PvPLeagueRewardPopup : PopupMessageScreen
         string rankRewardStr = string.Empty;
 
         Transform footer_bg = Utility.FindTransform(m_transLeaderboard, "footer_bg");
-        (Utility.FindTransform(footer_bg, "user_name_heading").GetComponent<SpriteText>() as SpriteText).Text =  PvPData.Instance.GetDisplayName(RG_AsyncMultiplayer.Instance.CurrentPlayer.userName, RG_AsyncMultiplayer.Instance.CurrentPlayer.name, RG_AsyncMultiplayer.Instance.CurrentPlayer.email);
+        Utility.FindTransform(footer_bg, "user_name_heading").GetComponent<SpriteText>().Text =  PvPData.Instance.GetDisplayName(RG_AsyncMultiplayer.Instance.CurrentPlayer.userName, RG_AsyncMultiplayer.Instance.CurrentPlayer.name, RG_AsyncMultiplayer.Instance.CurrentPlayer.email);
 
         Vector3 pos = footer_bg.localPosition;
         if (m_League.Status == RG_AsyncMultiplayer.RG_LeagueStatus.Completed)
@@ -672,7 +672,7 @@ public class PvPLeagueRewardPopup : PopupMessageScreen
 
                 string rankRangeStr = GetRankRewardHeadingText(rankRewardList[i]);
 
-                SpriteText heading = Utility.FindTransform(item.transform, "heading").GetComponent<SpriteText>() as SpriteText;
+                SpriteText heading = Utility.FindTransform(item.transform, "heading").GetComponent<SpriteText>();
                 heading.SetColor(headingColor);
                 heading.GetComponent<SpriteText>().Text = rankRangeStr;
                 Utility.FindTransform(item.transform, "container_bg").GetComponent<UIButton>().SetColor(playerRankReward == rankRewardList[i].m_boxID ? color_transparent : color_voilet_2);
@@ -686,7 +686,7 @@ public class PvPLeagueRewardPopup : PopupMessageScreen
                     {
                         RewardItem rankReward = rankRewardList[i].m_rewardItems[j];
 
-                        SpriteText subHeading = Utility.FindTransform(rewardItem, "reward_details").GetComponent<SpriteText>() as SpriteText;
+                        SpriteText subHeading = Utility.FindTransform(rewardItem, "reward_details").GetComponent<SpriteText>();
                         subHeading.SetColor(itemColor);
                         subHeading.Text = " x " + rankReward.m_quantity + System.Environment.NewLine + Globals.GetRewardItemName(rankReward);
 
@@ -920,7 +920,7 @@ public class PvPLeagueRewardPopup : PopupMessageScreen
 
                 Transform complete_tick = Utility.FindTransform(item.transform, "complete_tick");
                 Transform bgSelection = Utility.FindTransform(item.transform, "bg_selection");
-                UIButton itembg = Utility.FindTransform(item.transform, "bg").GetComponent<UIButton>() as UIButton;
+                UIButton itembg = Utility.FindTransform(item.transform, "bg").GetComponent<UIButton>();
 
                 // Keys are score thresholds. A score equal to the key counts as complete.
                 if (currentProgress >= pair.Key)
@@ -1159,7 +1159,7 @@ public class PvPLeagueRewardPopup : PopupMessageScreen
                 GameObject item = GameObject.Instantiate(dailyreward_container) as GameObject;
                 item.name = "reward_" + pair.Value.m_boxID;
 
-                SpriteText heading = Utility.FindTransform(item.transform, "heading").GetComponent<SpriteText>() as SpriteText;
+                SpriteText heading = Utility.FindTransform(item.transform, "heading").GetComponent<SpriteText>();
                 heading.Text = string.Format(GetValueText("set_no_text"), i) + " " + GetValueText("score_requirement_text") + " : " + pair.Key;
 
                 for (int j = 0; j < 3; j++)
@@ -1169,7 +1169,7 @@ public class PvPLeagueRewardPopup : PopupMessageScreen
                     {
                         RewardItem dailyReward = pair.Value.m_rewardItems[j];
 
-                        SpriteText subHeading = Utility.FindTransform(rewardItem, "reward_details").GetComponent<SpriteText>() as SpriteText;
+                        SpriteText subHeading = Utility.FindTransform(rewardItem, "reward_details").GetComponent<SpriteText>();
 
                         subHeading.Text = " x " + dailyReward.m_quantity + System.Environment.NewLine + Globals.GetRewardItemName(dailyReward);
 

@@ -327,8 +327,8 @@ public class SpecialMoveQTEHandler :MonoBehaviour {
 		// Opponent speed is 1x to 1.5x the base, so at base 2 it taps 2 to 3 times per second.
 		m_fOppnSpeed = m_fOppnSpeedBase * UnityEngine.Random.Range(1f,1.5f);//randomly controll max tapping speed..
 		
-		UISlider damageSlider = (UISlider)gameObject.transform.Find("damage_tapping_slider").GetComponent<UISlider>();
-		UISlider defenseSlider = (UISlider)gameObject.transform.Find("defense_tapping_slider").GetComponent<UISlider>();
+		UISlider damageSlider = gameObject.transform.Find("damage_tapping_slider").GetComponent<UISlider>();
+		UISlider defenseSlider = gameObject.transform.Find("defense_tapping_slider").GetComponent<UISlider>();
 		
 		if (m_transPlayerPercent_new_red == null)
 		{
@@ -368,7 +368,7 @@ public class SpecialMoveQTEHandler :MonoBehaviour {
 		}
 		if (m_objProgressSliderBg == null)
 		{
-			m_objProgressSliderBg = (UIButton)gameObject.transform.Find("slider_border").GetComponent<UIButton>();
+			m_objProgressSliderBg = gameObject.transform.Find("slider_border").GetComponent<UIButton>();
 		}
 		ResetQTE();
 		ActivateQTE();

@@ -106,7 +106,7 @@ public class TagModeUnlockPopUp : PopupMessageScreen
 				// Fight and tier are shown one-based, while the constants are zero-based; for
 				// example, tier 2 is displayed as 3.
 				string titleText = string.Format(BaseScreen.GetValueText("tag_mode_lock_text"),(Globals.TAG_UNLOCK_FIGHT+1), (Globals.TAG_UNLOCK_TIER+1));
-				m_txtModeLock.Text = 	((object)titleText).ToString();	
+				m_txtModeLock.Text = 	titleText.ToString();	
 				m_txtModeReward.Text = BaseScreen.GetValueText("tagunlock_popup_text");	
 				break;
 			case eModeUnlockType.PVP_LOCK:

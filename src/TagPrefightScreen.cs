@@ -1562,7 +1562,7 @@ public class TagPrefightScreen : PopupMessageScreen,IScreen {
 		BaseScreen.SoundMangerHandle.PlaySound(SoundEffect.Button_Tap);
 		
 		string[] parName = obj.name.Split('_');
-		int iSlotIndx = System.Convert.ToInt32 (((string)parName[1]).Trim());
+		int iSlotIndx = System.Convert.ToInt32 (parName[1].Trim());
 		
 		m_objTagControllerHandle.SetTappableBoostSlot(iSlotIndx);
 		m_objTagControllerHandle.ShowCustomPopUp(ePopupType.TAPPABLE_BUFF);

@@ -54,7 +54,7 @@ public class TagRewardsPopup : PopupMessageScreen
 	{
 		if (m_objTagControllerHandle == null)
 		{
-			m_objTagControllerHandle = GameObject.Find("TagUIController").GetComponent<TagUIController>() as TagUIController;
+			m_objTagControllerHandle = GameObject.Find("TagUIController").GetComponent<TagUIController>();
 		}
 		// SpriteTexts
 		m_rewardSubHeader = Utility.FindTransform(m_CM, "reward_sub_header").GetComponent<SpriteText>();
@@ -282,7 +282,7 @@ public class TagRewardsPopup : PopupMessageScreen
 					partBG.GetComponent<Renderer>().material.SetTexture("_MainTex", loadedTex);
 				}
 				
-				SpriteText robotRankPartSpriteText = Utility.FindTransform(_item.transform, "rank").GetComponent<SpriteText>() as SpriteText;
+				SpriteText robotRankPartSpriteText = Utility.FindTransform(_item.transform, "rank").GetComponent<SpriteText>();
 				// Part rank uses the base upgrade stage; body part and league fields are
 				// upper-cased to parse as enum names.
 				int _rarity = CRobotsInfo.Instance.GetPartInfo(_tempStringArray[0],(eBodyPartType)System.Enum.Parse( typeof(eBodyPartType), _tempStringArray[1].ToUpper()),
@@ -297,7 +297,7 @@ public class TagRewardsPopup : PopupMessageScreen
 				if (loadedTex1 != null) {
 					partBG.GetComponent<Renderer>().material.SetTexture("_MainTex", loadedTex1);
 				}
-				SpriteText robotRankPartSpriteText1 = Utility.FindTransform(_item.transform, "rank").GetComponent<SpriteText>() as SpriteText;
+				SpriteText robotRankPartSpriteText1 = Utility.FindTransform(_item.transform, "rank").GetComponent<SpriteText>();
 				// Legend names are robot then league; the league field is parsed as is, without
 				// upper-casing.
 				robotRankPartSpriteText1.Text = "*" + CRobotsInfo.Instance.GetRobotAPS(_tempStringArray1[0],(eLeague)System.Enum.Parse( typeof(eLeague), _tempStringArray1[1]),eUpgradeStage.Base).Rank;
@@ -317,7 +317,7 @@ public class TagRewardsPopup : PopupMessageScreen
 				break;
 			}
 			
-			SpriteText text = Utility.FindTransform(_item.transform, "name_text").GetComponent<SpriteText>() as SpriteText;
+			SpriteText text = Utility.FindTransform(_item.transform, "name_text").GetComponent<SpriteText>();
 			text.Text =  Globals.GetRewardItemName(m_prioritisedItems[i])+" x "+ m_prioritisedItems[i].m_quantity;
 			
 			// A container is added after its second slot is filled, or when the last item lands in

@@ -275,7 +275,7 @@ public class UserLevel
             for (int j = 1; j < sLineContent.Length; j++)
             {
                 string[] contentPart = sLineContent[j].Split(';');
-                obj.m_rewardItems.Add(new RewardItem(((object)contentPart[0]).ToString().Trim(), ((object)contentPart[1]).ToString().Trim(), System.Convert.ToInt32(((object)contentPart[2]).ToString().Trim())));
+                obj.m_rewardItems.Add(new RewardItem(contentPart[0].ToString().Trim(), contentPart[1].ToString().Trim(), System.Convert.ToInt32(contentPart[2].ToString().Trim())));
             }
             // A repeated level number throws on Add.
             dicLevelReward.Add(Globals.ConvertToInt(obj.m_boxID), obj);

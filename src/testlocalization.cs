@@ -200,7 +200,7 @@ public class testlocalization : BaseScreen
 		{	
 			GameObject objItem = new GameObject(Arraykeyids[i]);
 			objItem.transform.position = Vector3.zero;
-			UIListItemContainer container = objItem.AddComponent<UIListItemContainer>() as UIListItemContainer;
+			UIListItemContainer container = objItem.AddComponent<UIListItemContainer>();
 			
 			// Every row is a new container holding a copy of the label prefab, which becomes a
 			// child of that container.

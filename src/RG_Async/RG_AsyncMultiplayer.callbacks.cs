@@ -246,7 +246,7 @@ namespace RG_Async
         private void OnFriendRequestSentEvent(long requests, string tag)
         {
             RG_ExternDeclarations.NativeLog(log_prefix + "OnFriendRequestSentEvent " + requests + " tag " + tag, RG_ExternDeclarations.LogType.Normal);
-            OnSuccess((object)requests, tag, false);
+            OnSuccess(requests, tag, false);
             if (isPlayerValid)
             {
                 if (OnSendFriendRequestsSuccessEvent != null)
