@@ -150,7 +150,6 @@ public class MelCepstral
         for (int i = 0; i < NumWindows; i++)
         {
             double[] RC = new double[NumFilters];// Melfilterbank Delta computaion
-            double[] RCDT = new double[NumFilters];
             for (int k = 0; k < NCutOff; k++)
             {
                 RC[k] = 0;
@@ -166,24 +165,10 @@ public class MelCepstral
                     }
                 }
                 RC[k] = RC[k]/(2*LF);
-
-                for (int l = 1; l <= LowerFilterDeltaWin; l++)
-                {
-                    // LF keeps adding here, so the delta-delta divisor is 2*28 instead of 2*14.
-                    LF += l * l;
-                    if (i >= LowerFilterDeltaWin && i < (NumWindows - LowerFilterDeltaWin))
-                    {
-                        // The deltas of the neighbouring frames are computed from the MFCC columns.
-                        RCDT[k] += l*(RegressionDelta(FeatureVectors, k + 1, i + l, LowerFilterDeltaWin, NumWindows) -
-                                      RegressionDelta(FeatureVectors, k + 1, i - l, LowerFilterDeltaWin, NumWindows));
-                    }
-                }
-                RCDT[k] = RCDT[k]/(2*LF);
                 FeatureVectors[i, NCutOff + k + 2] = RC[k];//deltaCC
-                FeatureVectors[i, (2 * NCutOff + 3) + k] = RCDT[k];//DeltaDeltaCC
             }
 
-            //Save Energy, DeltaEnergy and DeltaDeltaEnergy
+            //Save Energy and DeltaEnergy
             int LF1 = 0;//Lower Filter for deltaEnergy computation
             for (int l = 1; l <= LowerFilterDeltaWin; l++)
             {
@@ -194,45 +179,45 @@ public class MelCepstral
                 }
             }
             FrameEnergyDt[i] = FrameEnergyDt[i] / (2 * LF1);
+            FeatureVectors[i, 0] = FrameEnergy[i]; // Save Frame Energy
+            FeatureVectors[i, NCutOff + 1] = FrameEnergyDt[i];// Save Frame Energy Delta
+        }
 
+        // The delta-deltas run once every frame's deltas are written, as they read the deltas of
+        // the neighbouring frames.
+        for (int i = 0; i < NumWindows; i++)
+        {
+            double[] RCDT = new double[NumFilters];
+            for (int k = 0; k < NCutOff; k++)
+            {
+                int LF = 0;
+                for (int l = 1; l <= LowerFilterDeltaWin; l++)
+                {
+                    // LF counts each window weight twice, so the delta-delta divisor is 2*28
+                    // instead of 2*14.
+                    LF += 2 * l * l;
+                    if (i >= LowerFilterDeltaWin && i < (NumWindows - LowerFilterDeltaWin))
+                    {
+                        RCDT[k] += l*(FeatureVectors[i + l, NCutOff+k+2] - FeatureVectors[i - l, NCutOff+k+2]);
+                    }
+                }
+                RCDT[k] = RCDT[k]/(2*LF);
+                FeatureVectors[i, (2 * NCutOff + 3) + k] = RCDT[k];//DeltaDeltaCC
+            }
+
+            //Save DeltaDeltaEnergy
+            int LF1 = 0;
             for (int l = 1; l <= LowerFilterDeltaWin; l++)
             {
-                LF1 += l * l;
+                LF1 += 2 * l * l;
                 if (i >= LowerFilterDeltaWin && i < (NumWindows - LowerFilterDeltaWin))
                 {
-                    FrameEnergyDtDt[i] += l * (RegressionDelta(FrameEnergy, i + l, LowerFilterDeltaWin, NumWindows) -
-                                               RegressionDelta(FrameEnergy, i - l, LowerFilterDeltaWin, NumWindows));
+                    FrameEnergyDtDt[i] += l * (FrameEnergyDt[i + l] - FrameEnergyDt[i - l]);
                 }
             }
             FrameEnergyDtDt[i] = FrameEnergyDtDt[i] / (2 * LF1);
-            FeatureVectors[i, 0] = FrameEnergy[i]; // Save Frame Energy
-            FeatureVectors[i, NCutOff + 1] = FrameEnergyDt[i];// Save Frame Energy Delta
             FeatureVectors[i, 2 * NCutOff + 2] = FrameEnergyDtDt[i];// Save Frame Energy DeltaDelta
         }
-    }
-    private static double RegressionDelta(double[,] Values, int Column, int i, int Win, int NumWindows)
-    {
-        double Sum = 0;
-        int Norm = 0;
-        for (int l = 1; l <= Win; l++)
-        {
-            Norm += l * l;
-            if (i >= Win && i < (NumWindows - Win))
-                Sum += l * (Values[i + l, Column] - Values[i - l, Column]);
-        }
-        return Sum / (2 * Norm);
-    }
-    private static double RegressionDelta(double[] Values, int i, int Win, int NumWindows)
-    {
-        double Sum = 0;
-        int Norm = 0;
-        for (int l = 1; l <= Win; l++)
-        {
-            Norm += l * l;
-            if (i >= Win && i < (NumWindows - Win))
-                Sum += l * (Values[i + l] - Values[i - l]);
-        }
-        return Sum / (2 * Norm);
     }
     public static double HammingCoefficient(int n, int WinSize)
     {
