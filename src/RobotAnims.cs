@@ -148,21 +148,7 @@ public class RobotAnims
 
     public string GetRandomAnim( eCustomRobotAnimTypes aAnim )
     {
-        // Special moves 2 and 3 share the entries of special move 1.
-        if(aAnim == eCustomRobotAnimTypes.SPECIAL_MOVE_2 || aAnim == eCustomRobotAnimTypes.SPECIAL_MOVE_3)
-        {
-            aAnim = eCustomRobotAnimTypes.SPECIAL_MOVE_1;
-        }
-
-        List<string> list = new List<string>();
-
-        for( int i = 0; i < m_lRobotAnimData.Count ; ++i )
-        {
-            if( m_lRobotAnimData[i].RobotAnimType == aAnim )
-            {
-                list.Add( m_lRobotAnimData[i].RobotName );
-            }
-        }
+        List<string> list = GetRobotListForAnim( aAnim );
 
 	// Range with int bounds excludes the top, so the index is valid; an empty list makes this
 	// index throw.
