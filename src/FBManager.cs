@@ -244,9 +244,9 @@ public class FBFeedsEventHandler //Events
         string message = String.Format(BaseScreen.GetValueText("FBWallPosting_UNLOCK_ROBOT_TROPHY_Text"), aRobotName);
         if (Utility.CheckInternetConnection() && MyFaceBook.Instance.IsSessionValid)
         {
-            MyFaceBook.Instance.FacebookWallPostingPopup(BaseScreen.GetValueText("FBWallPosting_UNLOCK_ROBOT_TROPHY_Title"),
+            MyFaceBook.Instance.FacebookWallPostingPopup("http://social.partnerstudio.example/Facebook/wrb/wrb_trophy_icon.png",
+                                                                                BaseScreen.GetValueText("FBWallPosting_UNLOCK_ROBOT_TROPHY_Title"),
                                                                                 message,
-                                                                                "http://social.partnerstudio.example/Facebook/wrb/wrb_trophy_icon.png",
                                                                                 "http://social.gamestudio.example/Facebook/rschampions/rsc_icon.png");
         }
     }
