@@ -149,7 +149,11 @@ public class MeshMerger : MonoBehaviour
 		mesh.bindposes = bindPoses;
 		
 		//Write new skinned mesh renderer component to the existing gameobject and assign all the passed values to this.
-		smr = gameObject.AddComponent(typeof(SkinnedMeshRenderer)) as SkinnedMeshRenderer;		
+		// A merge after seperate reuses the renderer the first merge added and shows it again.
+		smr = gameObject.GetComponent<SkinnedMeshRenderer>();
+		if(smr == null)
+			smr = gameObject.AddComponent(typeof(SkinnedMeshRenderer)) as SkinnedMeshRenderer;		
+		smr.enabled = true;
 		smr.sharedMesh = mesh; 
 		smr.bones = bones;
 		// Always updating keeps the bounds right as bones move, at extra cost each frame.
