@@ -8,7 +8,7 @@ public class FadeInOutObject : MonoBehaviour {
 	public delegate void ActionAfterFadeOut();
 	
 	float m_fFadeSpeed = 1f;
-	float m_falphaVal;
+	float m_falphaVal = -1f;	// below 0 until a fade or SetSprite call sets it
 	
 	bool bIsFadeIn = false;
 	bool bIsFadeOut = false;
@@ -34,7 +34,8 @@ public class FadeInOutObject : MonoBehaviour {
 	// Use this for initialization
 	void Start () 
 	{	
-		if(bIsFadeIn || bIsFadeOut) return;
+		// An alpha set before Start (a fade, or SetSpriteTransparant) is kept.
+		if(m_falphaVal >= 0f) return;
 		m_falphaVal = 1f;
 		ReadAndAssignColor(transform, m_falphaVal);
 		foreach(Transform go in m_Child)
