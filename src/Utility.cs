@@ -342,8 +342,8 @@ public static class Utility
     static byte[] dest = null;
     public static string Encrypt_Aes(string plainText, byte[] Key, byte[] IV)
     {
-        // The first call's Key and IV are kept in the shared static instance. Later calls reuse it
-        // and ignore their Key and IV arguments.
+        // The shared static instance keeps the mode and padding; each call's transform takes that
+        // call's Key and IV.
         if (aesAlg1 == null)
         {
             aesAlg1 = Aes.Create();
@@ -359,7 +359,7 @@ public static class Utility
         // Encoding.Default depends on the platform. Decrypt_Aes must use the same encoding to
         // round-trip the text.
         src = System.Text.Encoding.Default.GetBytes(plainText);
-        using (ICryptoTransform encryptor = aesAlg1.CreateEncryptor())
+        using (ICryptoTransform encryptor = aesAlg1.CreateEncryptor(Key, IV))
         {
             // TransformFinalBlock pads with PKCS7, so the output is the input length rounded up to
             // the next 16 bytes. A 16-byte input becomes 32.
@@ -377,8 +377,8 @@ public static class Utility
 
     public static string Decrypt_Aes(string base64EncodedCipherText, byte[] Key, byte[] IV)
     {
-        // Decrypt_Aes shares the same cached instance as Encrypt_Aes, so whichever runs first
-        // fixes the Key and IV for both.
+        // Decrypt_Aes shares the same cached instance as Encrypt_Aes; its transform takes this
+        // call's Key and IV.
         if (aesAlg1 == null)
         {
             aesAlg1 = Aes.Create();
@@ -392,7 +392,7 @@ public static class Utility
         src1 = System.Convert.FromBase64String(base64EncodedCipherText);
 
         // Create a decryptor to perform the stream transform.
-        using (ICryptoTransform decryptor = aesAlg1.CreateDecryptor())
+        using (ICryptoTransform decryptor = aesAlg1.CreateDecryptor(Key, IV))
         {
             // Throws CryptographicException if the padding is invalid, for example with a wrong
             // key or truncated data.
