@@ -136,13 +136,13 @@ public sealed partial class MainController : MonoBehaviour
             m_objCustomRobot.DestroyRobot();
             m_objCustomRobot = null;
         }
-        if (m_objCustomRobot == null)
-        {
-            m_objCustomRobot = new CustomRobot(m_objCustomRobotData, Globals.BYORCubemapName, false, false, true, true);
-        }
         if (m_objCustomRobotData == null)
         {
             m_objCustomRobotData = CustomRobotHandler.Instance.GetCustomRobotInfo(SecureData.UserData.Instance.SelectedRobot.CustomRobotData.CustomRobotSlot);
+        }
+        if (m_objCustomRobot == null)
+        {
+            m_objCustomRobot = new CustomRobot(m_objCustomRobotData, Globals.BYORCubemapName, false, false, true, true);
         }
         m_objCustomRobot.PlayMenuStanceAnimation();
         
