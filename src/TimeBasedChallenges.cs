@@ -479,11 +479,12 @@ public class TimeBasedChallenges
 		long iNotificationGap = Convert.ToInt64(timeInMin);
 		long notificationtime = iNotificationGap * 60 * 1000;
 		
-		ZalreLia.PushNotificationData notificationData = new ZalreLia.PushNotificationData(string.Empty, true);
+		ZalreLia.PushNotificationData notificationData = new ZalreLia.PushNotificationData(developerData, true);
 		notificationData.title = "";
 		notificationData.message = msgTxt;
 		notificationData.pnid = pushID;
 		ZalreLia.PushNotification.RGPushNotification.CancelLocalNotification(pushID);
+		ZalreLia.PushNotification.RGPushNotification.ScheduleLocalNotification(notificationData, notificationtime);
 	}
 	
 	/// <summary>

@@ -148,6 +148,22 @@ namespace Tests
 			Assert.Equal(cash + 5, (int)SecureData.UserData.Instance.Balance.Cash);
 			Assert.True(TestGame.Shows("MainUIController/LocalPushRewardPopUp"));
 		}
+		// Once the challenge tutorial is over, the next launch sets the time-based challenges and schedules each of the
+		// five slots' reminders for its start, with the payload that an opened reminder hands back to the challenges.
+		[Fact]
+		public void TheTimeBasedChallengesScheduleAReminderForEachSlot()
+		{
+			TestGame.BootToMenu(30);
+			CustomPlayerPref.SetInt("key_chf_tut_status", 1);
+			TestGame.Relaunch();
+			for (int i = 0; i < 5; i++)
+			{
+				RGPushNotification.ScheduledNotification notification = RGPushNotification.Scheduled[9890 + i];
+				Assert.Equal("TimBasedChallenge", notification.Data.DataForDeveloper);
+				Assert.InRange((notification.FireTime - new System.DateTime(TimeBasedChallenges.Instance.GetChallengeStartTimeTicks(i))).TotalMinutes, -1, 1);
+			}
+		}
+
 			// A won legend fight adds the daily objective's and the legend's score; the second reaches the first
 		// milestone, whose claim is kept, and the day's reward set comes from the challenge asset.
 		[Fact]
