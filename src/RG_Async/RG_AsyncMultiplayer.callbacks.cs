@@ -53,11 +53,12 @@ namespace RG_Async
 
         private void OnUserLBNearbyEntriesRetrieved(LBEntry own, PBLeaderboard near_by, PBLeaderboard top, string tag)
         {
-            // top is dereferenced here before its null check further down, so a null top leaves
-            // this method before OnSuccess or any event runs.
-            foreach (LBEntry entry in top.entries)
+            if (top != null && top.entries != null)
             {
-                RG_ExternDeclarations.NativeLog(log_prefix + "\tUSER LB - Top entry score: " + entry.score, RG_ExternDeclarations.LogType.Normal);
+                foreach (LBEntry entry in top.entries)
+                {
+                    RG_ExternDeclarations.NativeLog(log_prefix + "\tUSER LB - Top entry score: " + entry.score, RG_ExternDeclarations.LogType.Normal);
+                }
             }
             // gameScores is rebuilt only when own is present. Without own, the previous gameScores
             // object (possibly null) gets the new global and nearby lists.
@@ -74,7 +75,10 @@ namespace RG_Async
                     // the value.
                     gameScores.id = String.Empty + top.lb_id;
                 }
-                gameScores.totalEntries = top.total_entries;
+                if (top != null)
+                {
+                    gameScores.totalEntries = top.total_entries;
+                }
                 // The top board's id takes priority, and the nearby board's id is used only when
                 // top has none.
                 if (String.IsNullOrEmpty(gameScores.id))
@@ -84,7 +88,7 @@ namespace RG_Async
                         gameScores.id = String.Empty + near_by.lb_id;
                     }
                 }
-                gameScores.PopulateYou(own, top.total_entries);
+                gameScores.PopulateYou(own, gameScores.totalEntries);
             }
             if (top != null)
             {
