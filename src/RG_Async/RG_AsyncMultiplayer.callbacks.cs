@@ -60,42 +60,39 @@ namespace RG_Async
                     RG_ExternDeclarations.NativeLog(log_prefix + "\tUSER LB - Top entry score: " + entry.score, RG_ExternDeclarations.LogType.Normal);
                 }
             }
-            // gameScores is rebuilt only when own is present. Without own, the previous gameScores
-            // object (possibly null) gets the new global and nearby lists.
-            if (own != null)
+            // gameScores is rebuilt for every reply, so a reply without own holds no own entry
+            // from an earlier reply or board.
+            if (gameScores != null)
             {
-                if (gameScores != null)
-                {
-                    gameScores = null;
-                }
-                gameScores = new RG_GameScores();
-                if (top != null && !String.IsNullOrEmpty(top.lb_id))
-                {
-                    // Concatenating with String.Empty yields a new string reference while keeping
-                    // the value.
-                    gameScores.id = String.Empty + top.lb_id;
-                }
-                if (top != null)
-                {
-                    gameScores.totalEntries = top.total_entries;
-                }
-                // The top board's id takes priority, and the nearby board's id is used only when
-                // top has none.
-                if (String.IsNullOrEmpty(gameScores.id))
-                {
-                    if (near_by != null && !String.IsNullOrEmpty(near_by.lb_id))
-                    {
-                        gameScores.id = String.Empty + near_by.lb_id;
-                    }
-                }
-                gameScores.PopulateYou(own, gameScores.totalEntries);
+                gameScores = null;
             }
+            gameScores = new RG_GameScores();
+            if (top != null && !String.IsNullOrEmpty(top.lb_id))
+            {
+                // Concatenating with String.Empty yields a new string reference while keeping
+                // the value.
+                gameScores.id = String.Empty + top.lb_id;
+            }
+            if (top != null)
+            {
+                gameScores.totalEntries = top.total_entries;
+            }
+            // The top board's id takes priority, and the nearby board's id is used only when
+            // top has none.
+            if (String.IsNullOrEmpty(gameScores.id))
+            {
+                if (near_by != null && !String.IsNullOrEmpty(near_by.lb_id))
+                {
+                    gameScores.id = String.Empty + near_by.lb_id;
+                }
+            }
+            gameScores.PopulateYou(own, gameScores.totalEntries);
             if (top != null)
             {
                 if (top.entries != null && top.entries.Count > 0)
                 {
                     // The list is replaced, not appended to, so global holds only this reply's top
-                    // entries. If own was null and gameScores is still null, this line throws.
+                    // entries.
                     gameScores.global = new List<RG_GameScore>();
                     gameScores.Populate(ref gameScores.global, top);
                 }

@@ -236,6 +236,38 @@ namespace Tests
 			Assert.Equal("GET_MY_GAMESCORE_COMPLETED_LEAGUES", scores);
 		}
 
+		// The league board's nearby scores for a player not on that board: the first answer, and one after the
+		// player's own entry on another board, both bring this board's top entries and no own entry.
+		[Fact]
+		public void TheNearbyScoresOfABoardThePlayerIsNotOnShowItsTopEntries()
+		{
+			using WebStandIn net = new WebStandIn(null);
+			NewServer();
+			string loggedIn = null;
+			RG_GameScores got = null;
+			RG_AsyncMultiplayer.OnLoginSuccessEvent = (p, tag) => loggedIn = tag;
+			RG_AsyncMultiplayer.OnGetNearByGameScoresSuccessEvent = (scores, tag) => got = scores;
+			foreach (string name in new[] { "bob", "cy" })
+			{
+				loggedIn = null;
+				RG_AsyncMultiplayer.Instance.CreateLogin(name, RG_AsyncMultiplayer.RG_Login_Type.UserName, new Hashtable(), null, null, null, new List<string> { "Normal" }, "CREATE_LOGIN");
+				Assert.True(TestGame.RunUntil(() => loggedIn != null, 10), "no login");
+			}
+			string store = Path.Combine(m_sServer, "game_server.json");
+			Newtonsoft.Json.Linq.JObject data = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(store));
+			data["Boards"] = Newtonsoft.Json.Linq.JObject.Parse("{ \"silver_lb\": { \"1\": 40 }, \"bronze_lb\": { \"2\": 30 } }");
+			File.WriteAllText(store, data.ToString());
+			foreach (string board in new[] { "silver_lb", "bronze_lb", "silver_lb" })
+			{
+				got = null;
+				RG_AsyncMultiplayer.Instance.GetNearByGameScores(board, 5, 20, 20, "GET_LEADERBOARD");
+				Assert.True(TestGame.RunUntil(() => got != null, 10), "no scores for " + board);
+				Assert.Equal(board, got.id);
+			}
+			Assert.Null(got.you);
+			Assert.Equal("bob", Assert.Single(got.global).userName);
+		}
+
 		// Without GAME_NET_HOST the ping fails: the menu starts offline and no login is tried.
 		[Fact]
 		public void WithoutTheNetworkTheMenuStartsWithoutALogin()
