@@ -218,9 +218,7 @@ namespace RG_Async
                     OnGetFriendListSuccessEvent(player.friends, tag);
                 }
                 
-                // If the reply was empty and player.friends was never created, this line throws,
-                // because only the branches above guard against null.
-                if (player.friends.IsAutoUpdating)
+                if (player.friends != null && player.friends.IsAutoUpdating)
                 {
                     player.friends.UpdateFriendList(RG_Friend_Status.None);
                 }
