@@ -262,14 +262,14 @@ namespace RG_Async
         {
         }
         /// <summary>
-        /// A null texture is ignored, keeping the current picture; otherwise the old texture is
-        /// destroyed before the new one is stored.
+        /// A null texture is ignored, keeping the current picture; otherwise an old texture other
+        /// than the new one is destroyed before the new one is stored.
         /// </summary>
         public void SetPic(Texture2D tex)
         {
             if (tex != null)
             {
-                if (pic != null)
+                if (pic != null && pic != tex)
                 {
                     UnityEngine.Object.Destroy(pic);
                     pic = null;
