@@ -308,12 +308,12 @@ namespace RG_Async
 			}
 		}
 
-		// Create: RG_Sessions from JSON
-		public static RG_Sessions Create(string json)
+		// Create: RG_Leagues from JSON
+		public static RG_Leagues Create(string json)
 		{
-			if(!string.IsNullOrEmpty(json) && json.Contains(typeof(RG_Sessions).ToString()))
+			if(!string.IsNullOrEmpty(json) && json.Contains(typeof(RG_Leagues).ToString()))
 			{
-				return (RG_Sessions) JsonConvert.DeserializeObject(json, typeof(RG_Sessions));
+				return (RG_Leagues) JsonConvert.DeserializeObject(json, typeof(RG_Leagues));
 			}
 			
 			return null;
