@@ -178,9 +178,12 @@ namespace RG_Async
 			count = 0;
 		}
 		
+		// The leagues and lists may still be held elsewhere, so they are let go here, not cleared.
 		~RG_Leagues() 
 		{
-			Clear();
+			leagueList = null;
+			tempRunningLeagues = null;
+			tempUpComingLeagues = null;
 		}
 		
 		/// <summary>
