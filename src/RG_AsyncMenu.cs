@@ -804,7 +804,7 @@ public class RG_AsyncMenu : MonoBehaviour
             ShowScreen(eMenuScreens.NotificationsScreen);
         }
         // The badge appears only while replies are pending, and shows their count.
-        if (RG_AsyncMultiplayer.Instance.CurrentPlayer.friendRequests.PendingReplies > 0)
+        if (RG_AsyncMultiplayer.Instance.CurrentPlayer != null && RG_AsyncMultiplayer.Instance.CurrentPlayer.friendRequests.PendingReplies > 0)
         {
             GUI.Box(NotificationBadgeRect, "" + RG_AsyncMultiplayer.Instance.CurrentPlayer.friendRequests.PendingReplies,buttonStyle_6);
         }
@@ -823,7 +823,7 @@ public class RG_AsyncMenu : MonoBehaviour
 
         // With no sessions, the content is still sized for 25 rows, so the scroll view keeps a
         // scrollbar over an empty area.
-        int len = RG_AsyncMultiplayer.Instance.CurrentPlayer.sessions.count > 0 ? RG_AsyncMultiplayer.Instance.CurrentPlayer.sessions.count : 25;
+        int len = RG_AsyncMultiplayer.Instance.CurrentPlayer != null && RG_AsyncMultiplayer.Instance.CurrentPlayer.sessions.count > 0 ? RG_AsyncMultiplayer.Instance.CurrentPlayer.sessions.count : 25;
 
         Rect srect = FightHistoryBgRect;
         srect.y = FightHistoryBgRect.y + GetHeight(40);
@@ -842,7 +842,7 @@ public class RG_AsyncMenu : MonoBehaviour
         Rect brect = RevengeBtRect;
         Rect prect = PicRect;
 
-        if (RG_AsyncMultiplayer.Instance.CurrentPlayer.sessions.count > 0)
+        if (RG_AsyncMultiplayer.Instance.CurrentPlayer != null && RG_AsyncMultiplayer.Instance.CurrentPlayer.sessions.count > 0)
         {
             int i = 0;
             foreach (RG_Session session in RG_AsyncMultiplayer.Instance.CurrentPlayer.sessions.sessionList)
@@ -1085,7 +1085,7 @@ public class RG_AsyncMenu : MonoBehaviour
                             GUI.Label(ProfileTextRect, profileDetails, textStyle_3);
 
                             //show profile image also here
-                            if (crntPlayer.GetPic() != null)
+                            if (crntPlayer != null && crntPlayer.GetPic() != null)
                                 GUI.DrawTexture(ProfilePicRect, crntPlayer.GetPic());
                             ShowSessions();
 
