@@ -685,8 +685,10 @@ public class CriticalDamageData
                         if (UnityEngine.Random.Range(0, 100) <= m_objAnimController.RobotConfiguration.RobotInformation.m_objModValues.m_iParam1)
                         {
 
-                            // A perfect block cancels everything queued so far, not just this hit.
+                            // A perfect block cancels everything queued so far, not just this hit,
+                            // and the potion bonus worked out from it.
                             m_fDamageInflicted = 0;
+                            fpotion_damage = 0;
                             (m_objAnimController.PlayerType == ePlayerType.USER_ROBOT ? m_objInGameController.m_objInitGame.GetPlayerAnimEvent() : m_objInGameController.m_objInitGame.GetOppAnimEvent()).SpawnAbiltyVfx(SparkingPartReactant.MiddleBody, -1, eMods.PERFECT_BLOCK);
                             bSkipRemainingMods = true;
                         }
@@ -712,6 +714,7 @@ public class CriticalDamageData
                         float fhealthend = m_fDamageInflicted * m_objAnimController.RobotConfiguration.RobotInformation.m_objModValues.m_iParam2 / 100.0f;
 
                         m_fDamageInflicted = 0;
+                        fpotion_damage = 0;
                         m_fCurrentHealth += fhealthend;
                         if (m_fCurrentHealth > m_fStartHealth)
                         {
