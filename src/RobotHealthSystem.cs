@@ -889,9 +889,16 @@ public class CriticalDamageData
 
 	public void AddHealthPoints(float fHP)
 	{
-        // Healing works by lowering the queue, so with nothing queued it goes negative and the
-        // drain leaves it there. Health does not change here.
+        // Healing first lowers the queued damage; what is left over raises health, capped at
+        // start health.
         m_fDamageInflicted -= fHP;
+        if (m_fDamageInflicted < 0)
+        {
+            m_fCurrentHealth -= m_fDamageInflicted;
+            m_fDamageInflicted = 0;
+            if (m_fCurrentHealth > m_fStartHealth)
+                m_fCurrentHealth = m_fStartHealth;
+        }
 	}
 
     public void SetHealthInstantaneous()
