@@ -391,8 +391,7 @@ public class TagTeamController
     /// <summary>
     /// On a swap, a running DOUBLE_DAMAGE or FULL_DEFENSE buff is taken off the old bindings, the
     /// buff systems are re-bound, and the buff is applied to the new fighter. An active
-    /// FULL_BATTLEGUAGE or FULL_HEALTH buff skips re-binding entirely, so the buff systems keep
-    /// their previous fighter until that buff ends.
+    /// FULL_BATTLEGUAGE or FULL_HEALTH buff has already acted, so the systems are only re-bound.
     /// </summary>
     private void ProcessBoost(RobotType type, RobotData player, RobotData opponent)
     {
@@ -405,6 +404,10 @@ public class TagTeamController
                     ResetBoostEffect(type);
                     SetBoost(player, opponent);
                     LoadBoostEffect(m_TappableBuffSysPlayer.m_ActiveTappableBuff.MyBuffID, type);
+                }
+                else
+                {
+                    SetBoost(player, opponent);
                 }
             }
             else
@@ -421,6 +424,10 @@ public class TagTeamController
                     ResetBoostEffect(type);
                     SetBoost(player, opponent);
                     LoadBoostEffect(m_TappableBuffSysOpponent.m_ActiveTappableBuff.MyBuffID, type);
+                }
+                else
+                {
+                    SetBoost(player, opponent);
                 }
             }
             else

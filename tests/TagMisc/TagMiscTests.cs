@@ -230,6 +230,44 @@ namespace Tests
 			}
 		}
 
+		// A tag fight with a full health boost: the player taps it and at once tags the second robot in; once the boost
+		// is spent, the player's boost system acts on the robot in the ring, not on the one tagged out.
+		[Fact]
+		public void BoostsActOnTheRobotTaggedInWhileAFullHealthBoostRuns()
+		{
+			try
+			{
+				EnterTagMode("axelrod", "pinhead");
+				// The two robots with the default moves, whose camera animations the fight loads.
+				TestGame.SelectBuiltRobot(0, "axelrod");
+				TestGame.SelectBuiltRobot(1, "pinhead");
+				SecureData.UserData.Instance.m_BoostSystem.SavePlayerBoost(0, eTappableBuff.FULL_HEALTH);
+				Tap(Ladder0);
+				Tap("auto_assign_btn");
+				Tap("next_btn");
+				Tap("TagUIController/TagMapScreen/MapNodes/MapScroller/0");
+				Tap("TagUIController/TagPrefightScreen/RB/fight_btn");
+				Assert.True(TestGame.RunUntil(() => GameStateMachine.GetState() == GameState.Fight_With_AI, 1500));
+				GameObject menu = EngineHost.FindExisting("ingame_menu");
+				TagTeamController tag = TagTeamController.GetInstance();
+				GameObject boost = menu.GetComponentsInChildren<TappableBuffButton>(true).Single(b => b.name == "buff_btn_FULL_HEALTH").gameObject;
+				Assert.True(TestGame.RunUntil(() => boost.activeInHierarchy, 600));
+				Assert.True(EZHostInput.Tap(boost));
+				// The swap that a tap on the second robot's HUD frame asks for (the stand-in's HUD keeps that frame hidden).
+				tag.SwapRobot(RobotType.PLAYER, 1);
+				Assert.Equal(1, tag.GetCurrentPlayerIndex());
+				InGameController game = menu.GetComponent<InGameController>();
+				Assert.True(TestGame.RunUntil(() => game.m_objTappableBuffSysPlayer.m_ActiveTappableBuff == null, 300));
+				Assert.Same(tag.GetCurrentPlayer().m_acRobot, game.m_objTappableBuffSysPlayer.MyAnimController);
+				Assert.Same(tag.GetCurrentPlayer().m_acRobot.HealthSystemReference, game.m_objTappableBuffSysPlayer.MyHealthSystem);
+			}
+			finally
+			{
+				Globals.isTagMode = false;
+				Globals.LastScreenInfo.Contoller = 0;
+			}
+		}
+
 		// The ladder's map rules on its data: a fight's stretch runs from the previous checkpoint (or the
 		// start) to the next one, and the checkpoint fight carries its reward box.
 		[Fact]
