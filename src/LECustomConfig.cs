@@ -249,17 +249,20 @@ public class LiveEvent
 
     private RewardBox CheckForMileStoneRewad(int previousMSpts, int newMSpts)
     {
-        // This returns only the first threshold crossed. For thresholds 100,200,300 and a jump
-        // from 90 to 250, only the 100 box is returned, and the 200 box is skipped for good
-        // because maxMilestoneReached moves past it.
+        // Every threshold crossed gives its reward. For thresholds 100,200,300 and a jump from
+        // 90 to 250, a copy of the 100 box is returned with the 200 box's items added to it.
+        RewardBox reward = null;
         foreach (var item in milestonesData)
         {
             if (previousMSpts < item.Key && newMSpts >= item.Key)
             {
-                return item.Value.rewardBox;
+                if (reward == null)
+                    reward = new RewardBox(item.Value.rewardBox);
+                else
+                    reward.m_rewardItems.AddRange(item.Value.rewardBox.m_rewardItems);
             }
         }
-        return null;
+        return reward;
     }
 
     private void UpdatePrefValues()

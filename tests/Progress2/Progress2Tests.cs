@@ -155,9 +155,10 @@ namespace Tests
 		}
 
 		// The menu's modes (career, then the map) with a built robot selected.
-		static void OpenModes()
+		static void OpenModes(Action downloaded = null)
 		{
 			BootToMenu(false);
+			downloaded?.Invoke();
 			TestGame.RunUntil(() => false, 100);
 			TestGame.SelectBuiltRobot();
 			Tap("MainUIController/title_screen/CM/career_button");
@@ -186,6 +187,7 @@ namespace Tests
 		// the event scene; the event's newbie difficulty opens its prefight screen with the player's robot at full health
 		// and the difficulty's 30 points; find opponent brings the custom rival, fight loads an arena, the player punches
 		// it down and the event's result screen records the 30 points and a win streak of one, and the log holds no exception.
+		// With the event's downloaded file setting milestones at 20 and 30 points, the one win passes both and pays both.
 		[Fact]
 		public void ALiveEventFightIsWonFromItsPrefightScreenAndScoresItsPoints()
 		{
@@ -193,7 +195,16 @@ namespace Tests
 			const string Prefight = "LiveEventsUIController/EventPrefightScreen/";
 			using (WebStandIn server = new WebStandIn("2026-12-13T12:00:00Z", false))
 			{
-				OpenModes();
+				OpenModes(() =>
+				{
+					string[] lines = Resources.Load<TextAsset>("SeldeTroData/game_variable_api_files/cdn_files/live_events/roborumble").text.Split('\n');
+					lines[25] = "20,30";
+					lines[26] = "Currency;coin;500,Currency;cash;10";
+					lines[28] = lines[29] = "10,10";
+					string cdn = System.IO.Path.Combine(Application.persistentDataPath, ZalreLia.PluginsManager.CDN_FOLDER, "live_events");
+					System.IO.Directory.CreateDirectory(cdn);
+					System.IO.File.WriteAllText(System.IO.Path.Combine(cdn, "roborumble.txt"), string.Join("\n", lines));
+				});
 				server.Start();
 				Assert.True(RunOnline(() => InternetCheker.bInternetAvailable, 600));
 				Tournament.Instance.PlayerProgressionFightIndex = 4;
@@ -208,6 +219,7 @@ namespace Tests
 				Assert.Equal("30", EngineHost.FindExisting(Prefight + "CM/vs_section/rewad_bg/fight_points_text/fight_points").GetComponent<SpriteText>().Text);
 				Tap(Prefight + "CM/opponent/find_opp_btn");
 				Assert.Equal("RIVAL", EngineHost.FindExisting(Prefight + "CM/opponent/robot_info/name_bg/robot_name").GetComponent<SpriteText>().Text);
+				int cash = (int)UserData.Instance.Balance.Cash;
 				Tap(Prefight + "RB/fight/fight_btn");
 				Assert.True(RunOnline(() => GameStateMachine.GetState() == GameState.Fight_With_AI, 1500), string.Join("\n", TestGame.Output));
 				TestGame.PunchUntilTheOpponentFalls();
@@ -217,6 +229,7 @@ namespace Tests
 				Assert.Equal(30, LiveEventsController.Instance.selectedEvent.GetScorePoints());
 				Assert.Equal(1, LiveEventsController.Instance.selectedEvent.GetWinSteak());
 				Assert.Equal("30", EngineHost.FindExisting("LiveEventsUIController/EventResultScreen/CM/event_info/score_value").GetComponent<SpriteText>().Text);
+				Assert.Equal(cash + 10, (int)UserData.Instance.Balance.Cash);
 				Assert.DoesNotContain("Exception:", TestGame.DataFileText("log.txt"));
 			}
 		}
