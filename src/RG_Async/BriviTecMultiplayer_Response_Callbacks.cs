@@ -660,30 +660,27 @@ namespace RG_Async
                     RG_ExternDeclarations.NativeLog(log_prefix + "\tUSER LB - Global entry score: " + entry.score);
                 }
             }
-            // Without an own entry, gameScores is not rebuilt. The global and friends lists below
-            // are then written into the previous object, which may be null.
-            if (own != null)
-            {
-                if (gameScores != null)
-                    gameScores = null;
-                gameScores = new RG_GameScores();
-                if (global != null && !string.IsNullOrEmpty(global.lb_id))
-                    gameScores.id = string.Empty + global.lb_id;
-                if (global != null)
-                    gameScores.totalEntries = global.total_entries;
-                // When the global board has no id, the friends board's id is used, so the result
-                // can still be matched to a league.
-                if (string.IsNullOrEmpty(gameScores.id) && friends != null && !string.IsNullOrEmpty(friends.lb_id))
-                    gameScores.id = string.Empty + friends.lb_id;
-                // The player's rank is taken against the global total, not the friends board.
-                gameScores.PopulateYou(own, gameScores.totalEntries);
-            }
-            if (gameScores != null && global != null && global.entries != null && global.entries.Count > 0)
+            // gameScores is rebuilt for every reply, so a reply without own holds no own entry
+            // from an earlier reply or board.
+            if (gameScores != null)
+                gameScores = null;
+            gameScores = new RG_GameScores();
+            if (global != null && !string.IsNullOrEmpty(global.lb_id))
+                gameScores.id = string.Empty + global.lb_id;
+            if (global != null)
+                gameScores.totalEntries = global.total_entries;
+            // When the global board has no id, the friends board's id is used, so the result
+            // can still be matched to a league.
+            if (string.IsNullOrEmpty(gameScores.id) && friends != null && !string.IsNullOrEmpty(friends.lb_id))
+                gameScores.id = string.Empty + friends.lb_id;
+            // The player's rank is taken against the global total, not the friends board.
+            gameScores.PopulateYou(own, gameScores.totalEntries);
+            if (global != null && global.entries != null && global.entries.Count > 0)
             {
                 gameScores.global = new List<RG_GameScore>();
                 gameScores.Populate(ref gameScores.global, global);
             }
-            if (gameScores!=null && friends != null && friends.entries != null && friends.entries.Count > 0)
+            if (friends != null && friends.entries != null && friends.entries.Count > 0)
             {
                 gameScores.friends = new List<RG_GameScore>();
                 gameScores.Populate(ref gameScores.friends, friends);

@@ -236,17 +236,18 @@ namespace Tests
 			Assert.Equal("GET_MY_GAMESCORE_COMPLETED_LEAGUES", scores);
 		}
 
-		// The league board's nearby scores for a player not on that board: the first answer, and one after the
-		// player's own entry on another board, both bring this board's top entries and no own entry.
+		// The league board's nearby scores, and its scores, for a player not on that board: the first answer, and one
+		// after the player's own entry on another board, both bring this board's top entries and no own entry.
 		[Fact]
 		public void TheNearbyScoresOfABoardThePlayerIsNotOnShowItsTopEntries()
 		{
 			using WebStandIn net = new WebStandIn(null);
 			NewServer();
 			string loggedIn = null;
-			RG_GameScores got = null;
+			RG_GameScores got = null, scored = null;
 			RG_AsyncMultiplayer.OnLoginSuccessEvent = (p, tag) => loggedIn = tag;
 			RG_AsyncMultiplayer.OnGetNearByGameScoresSuccessEvent = (scores, tag) => got = scores;
+			RG_AsyncMultiplayer.OnGetGameScoresSuccessEvent = (scores, tag) => scored = scores;
 			foreach (string name in new[] { "bob", "cy" })
 			{
 				loggedIn = null;
@@ -259,12 +260,17 @@ namespace Tests
 			File.WriteAllText(store, data.ToString());
 			foreach (string board in new[] { "silver_lb", "bronze_lb", "silver_lb" })
 			{
+				scored = null;
+				RG_AsyncMultiplayer.Instance.GetGameScores(board, 5, "GET_SCORES");
+				Assert.True(TestGame.RunUntil(() => scored != null, 10), "no board scores for " + board);
+				Assert.Equal(board, scored.id);
 				got = null;
 				RG_AsyncMultiplayer.Instance.GetNearByGameScores(board, 5, 20, 20, "GET_LEADERBOARD");
 				Assert.True(TestGame.RunUntil(() => got != null, 10), "no scores for " + board);
 				Assert.Equal(board, got.id);
 			}
 			Assert.Null(got.you);
+			Assert.Null(scored.you);
 			Assert.Equal("bob", Assert.Single(got.global).userName);
 		}
 
