@@ -484,7 +484,7 @@ public class SoundManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Returns null when no spec matched this effect in Awake.
+	/// Returns null when no spec matched this effect in Awake and no clip was loaded for it since.
 	/// </summary>
 	public Sound_Specs GetSoundSpecs(SoundEffect snd)
 	{
@@ -687,20 +687,27 @@ public class SoundManager : MonoBehaviour {
 			if(Debug.isDebugBuild)	Debug.Log ("Clip Not Found....!");
 			return null;
 		}
-		// This replaces the spec's clip for all later plays of this effect. The spec for snd must
-		// be non-null.
+		// This replaces the spec's clip for all later plays of this effect. An effect that Awake
+		// matched to no spec gets a default one.
+		if (sounds_specs_Ordered [(int)snd] == null)
+			sounds_specs_Ordered [(int)snd] = new Sound_Specs ();
 		sounds_specs_Ordered [(int)snd].soundclip = _tmpClip;
 		ulong _delay = (ulong)(44100*delay);
 		return PlaySoundAtPoint (snd, Vector3.zero, _delay);
 	}
 
 	public GameObject PlaySound (SoundEffect snd, AudioClip audClip) {
+		if (sounds_specs_Ordered [(int)snd] == null)
+			sounds_specs_Ordered [(int)snd] = new Sound_Specs ();
 		sounds_specs_Ordered [(int)snd].soundclip = audClip;
 		return PlaySoundAtPoint (snd, Vector3.zero);
 	}
 
 	public void LoadSFX(SoundEffect snd, string clipPath, string name = null)
 	{
+		// An effect that Awake matched to no spec gets a default one to hold the loaded clip.
+		if (sounds_specs_Ordered[(int)snd] == null)
+			sounds_specs_Ordered[(int)snd] = new Sound_Specs();
 		AudioClip _tmpClip = (AudioClip)AssetBundles.LoadResource(clipPath, null, typeof(AudioClip));
 		if (_tmpClip == null)
 		{
