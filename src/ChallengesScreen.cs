@@ -594,6 +594,20 @@ public class ChallengesScreen : PopupMessageScreen, IScreen
                 case Ch_Cond_Const.CC_REQ_ROBO:
                 case Ch_Cond_Const.CC_REQ_TIER:
                     {
+                        // A robot condition's value is the robot name; a tier condition's value
+                        // is the 1-based tier, so an owned robot of that tier is equipped.
+                        string sRobotName = cdata.m_Val;
+                        if (cdata.m_Cond == Ch_Cond_Const.CC_REQ_TIER)
+                        {
+                            sRobotName = null;
+                            foreach (COwnedRobot objOwnedRobot in COwnedRobotsInfo.Instance.GetOwnedRobotsList().Values)
+                            {
+                                if ((int)objOwnedRobot.m_eCurrLeague == Globals.ConvertToInt(cdata.m_Val) - 1)
+                                    sRobotName = objOwnedRobot.m_sRobotName;
+                            }
+                            if (sRobotName == null)
+                                break;
+                        }
                         //Destroy user custom robot if owned
                         if (SecureData.UserData.Instance.SelectedRobot.IsCustomRobot)
                         {
@@ -603,9 +617,7 @@ public class ChallengesScreen : PopupMessageScreen, IScreen
                             MainController.bIsEditRobot = false;
                         }
                         
-                        // Equipping a named or tier robot means selecting it by name; the
-                        // condition value is that robot name.
-                        SecureData.UserData.Instance.PlayerRobotName = cdata.m_Val;
+                        SecureData.UserData.Instance.PlayerRobotName = sRobotName;
                         m_objMainControllerHandle.UpdateUserDataOnScreen();
                         UpdateChallengeInfoSection(DoesPlayerFulfillAllChCond());
                     }
