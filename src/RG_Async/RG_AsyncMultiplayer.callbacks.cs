@@ -267,8 +267,7 @@ namespace RG_Async
 
         private void OnFriendRequestsRetrievedEvent(List<PBFriendRequest> requests, string tag)
         {
-            // requests.Count is read before the null check below, so a null list throws here.
-            RG_ExternDeclarations.NativeLog(log_prefix + "OnFriendRequestsRetrievedEvent " + requests.Count + " tag " + tag, RG_ExternDeclarations.LogType.Normal);
+            RG_ExternDeclarations.NativeLog(log_prefix + "OnFriendRequestsRetrievedEvent " + (requests != null ? requests.Count : 0) + " tag " + tag, RG_ExternDeclarations.LogType.Normal);
             List<RG_FriendRequest> freqs = null;
             if (isPlayerValid)
             {
@@ -379,7 +378,7 @@ namespace RG_Async
 
         private void OnGiftRequestsRetrievedEvent(List<PBGiftRequest> requests, string tag)
         {
-            RG_ExternDeclarations.NativeLog(log_prefix + "OnGiftRequestsRetrievedEvent " + requests.Count + " tag " + tag, RG_ExternDeclarations.LogType.Normal);
+            RG_ExternDeclarations.NativeLog(log_prefix + "OnGiftRequestsRetrievedEvent " + (requests != null ? requests.Count : 0) + " tag " + tag, RG_ExternDeclarations.LogType.Normal);
             List<RG_GiftRequest> greqs = null;
             if (isPlayerValid)
             {
@@ -549,12 +548,12 @@ namespace RG_Async
             }
             OnSuccess(records, tag, false);
             // This is a looser test than isPlayerValid. If sessions were never created, the
-            // sessions argument throws.
+            // event carries no sessions.
             if (player != null && !String.IsNullOrEmpty(player.userName))
             {
                 if (OnGetSessionsSuccessEvent != null)
                 {
-                    OnGetSessionsSuccessEvent(player.sessions, player.sessions.RecentSessions, tag);
+                    OnGetSessionsSuccessEvent(player.sessions, player.sessions != null ? player.sessions.RecentSessions : null, tag);
                 }
             }
         }
