@@ -231,7 +231,7 @@ public class AssetsBundleInfo
 		{
 			if(m_size == 0 && ABUtility.GetIntPlayerPrefs("ABVERSION_"+m_bundleName,0) == m_bundleVersion)
 			{
-				m_size = (long)ABUtility.GetFloatPlayerPrefs("ABSIZE_"+m_bundleName);
+				m_size = Globals.ConvertToLong(ABUtility.GetStringPlayerPrefs("ABSIZE_"+m_bundleName, "0"));
 			}
 			return m_size;
 		}
@@ -241,7 +241,7 @@ public class AssetsBundleInfo
 			if(m_size != 0)
 			{
 				ABUtility.SetIntPlayerPrefs("ABVERSION_" + m_bundleName , m_bundleVersion);
-				ABUtility.SetFloatPlayerPrefs("ABSIZE_" + m_bundleName , m_size);
+				ABUtility.SetStringPlayerPrefs("ABSIZE_" + m_bundleName , m_size.ToString());
 			}
 		}
 	}
@@ -502,7 +502,7 @@ public class AssetsBundleInfo
 		{	
 			if(ABUtility.GetIntPlayerPrefs("ABVERSION_" + m_bundleName,0) == m_bundleVersion)
 			{
-				m_size = (long)ABUtility.GetFloatPlayerPrefs("ABSIZE_" + m_bundleName);
+				m_size = Globals.ConvertToLong(ABUtility.GetStringPlayerPrefs("ABSIZE_" + m_bundleName, "0"));
 			}
 			else if( ABConfig.bEnableResumeFunctionality)
 			{
