@@ -572,10 +572,6 @@ public class CustomPlayerPref {
 			}
 		}
 		
-		// The change counter is reset only when no match is found, since every match returns
-		// earlier.
-		CustomPlayerPref.ChangeCount = 0;
-		
 		return string.Empty;
 	}
 
