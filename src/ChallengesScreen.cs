@@ -628,9 +628,10 @@ public class ChallengesScreen : PopupMessageScreen, IScreen
                         MainController.m_objCustomRobotData = CustomRobotHandler.Instance.GetCustomRobotInfo(0);
                         SecureData.UserData.Instance.PlayerRobotName = MainController.m_objCustomRobotData.CustomRobotName;
                         Globals.LastEquippedCustomRobot = MainController.m_objCustomRobotData.CustomRobotName;
-                        // The existing 3D custom robot is destroyed before being rebuilt from the
-                        // slot-0 data.
-                        MainController.m_objCustomRobot.DestroyRobot();
+                        // The existing 3D custom robot, if any (equipping a named or tier robot
+                        // above releases it), is destroyed before being rebuilt from the slot-0 data.
+                        if (MainController.m_objCustomRobot != null)
+                            MainController.m_objCustomRobot.DestroyRobot();
                         MainController.m_objCustomRobot = new CustomRobot(MainController.m_objCustomRobotData, Globals.BYORCubemapName, false, false, true, true);
                         UpdateChallengeInfoSection(DoesPlayerFulfillAllChCond());
                     }
